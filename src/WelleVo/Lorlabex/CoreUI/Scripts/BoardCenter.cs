@@ -1,0 +1,17 @@
+using LitJson;
+using MeltaRen;
+using WelleVo.Lorlabex;
+using WelleVo.goplay.network;
+using WelleVo.Scripts.UI;
+using WelleVo.Tienlen;
+using UnityEngine;
+namespace WelleVo.Lorlabex.CoreUI.Scripts
+{
+    /// <summary>
+    /// Holder on the board area; other components reach the shown feedback animation here.
+    /// </summary>
+    public class BoardCenter : MonoBehaviour
+    {
+        public FeedbackAnimation CurrentFeedBackAnimation;
+    }
+}
