@@ -13,7 +13,7 @@ namespace System.Net
         }
         public static HttpWebRequest createHttpWebReqest(Uri uri)
         {
-            return new HttpWebRequest(uri);
+            return (HttpWebRequest)WebRequest.Create(uri);
         }
 
     }

@@ -1,7 +1,6 @@
 using FendeNor.Lorlabex.Core;
 using FendeNor.Lorlabex.Core.NetUtils.Backend;
 using WelleVo.MatchEngine.Libs;
-using System.Runtime.Hosting;
 using WelleVo.MatchEngine.Libs.DataStore;
 using WelleVo.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages;
 using WelleVo.Utils;

@@ -2,7 +2,6 @@ using System;
 using FendeNor.Lorlabex.Core;
 using WelleVo.MatchEngine.Libs;
 using System.Text;
-using System.Runtime.Hosting;
 using WelleVo.MatchEngine.Libs.DataStore;
 using WelleVo.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages;
 using WelleVo.Utils;

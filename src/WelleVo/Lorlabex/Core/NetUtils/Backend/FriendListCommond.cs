@@ -1,4 +1,3 @@
-using System.Runtime.Hosting;
 using System;
 using FendeNor.Lorlabex.Core;
 using WelleVo.MatchEngine.Libs;

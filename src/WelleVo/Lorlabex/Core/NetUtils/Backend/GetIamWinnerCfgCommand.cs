@@ -1,4 +1,3 @@
-using System.Runtime.Hosting;
 using FendeNor.Lorlabex.Core;
 using WelleVo.MatchEngine.Libs;
 using WelleVo.MatchEngine.Libs.DataStore;

@@ -2,7 +2,6 @@ using System;
 using UnityEngine.UI;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 using WelleVo.Lorlabex.CoreUI.Scripts.Dialogs;
 using WelleVo.Lorlabex.CoreUI.Scripts.AnimationQueue;
 

@@ -1,0 +1,99 @@
+// The start: Unity's part and no more. It sets the stand-in's data and Resources folders, runs frames,
+// and reads typed commands, each doing what a player's hand would:
+//   tree         print the active objects: names, positions, texts and sprites
+//   click NAME   click the active button or object of that name
+//   touch X Y    a touch at a screen position
+//   wait S       run S seconds of frames
+//   quit
+// After each command it runs frames until nothing is pending.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        string root = FindRoot();
+        Host.DataPath = args.Length > 0 ? Path.GetFullPath(args[0]) : Path.Combine(root, "examples", "Start", "data");
+        Host.ResourcesPath = Path.Combine(root, "src", "Resources");
+        Host.RunUntilIdle(10f);
+        Console.WriteLine("ready");
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) continue;
+            switch (words[0])
+            {
+                case "quit":
+                    return;
+                case "tree":
+                    foreach (GameObject go in Host.Roots) Print(go.transform, 0);
+                    break;
+                case "click":
+                    Click(string.Join(" ", words.Skip(1)));
+                    break;
+                case "touch":
+                    Input.PutTouch(Number(words[1]), Number(words[2]));
+                    break;
+                case "wait":
+                    Host.Run(Number(words[1]));
+                    break;
+                default:
+                    Console.WriteLine("commands: tree, click NAME, touch X Y, wait S, quit");
+                    continue;
+            }
+            Host.RunUntilIdle(10f);
+            Console.WriteLine("ok");
+        }
+    }
+
+    private static float Number(string word)
+    {
+        return float.Parse(word, CultureInfo.InvariantCulture);
+    }
+
+    private static string FindRoot()
+    {
+        string dir = AppContext.BaseDirectory;
+        while (dir != null && !File.Exists(Path.Combine(dir, "README.md"))) dir = Path.GetDirectoryName(dir);
+        return dir ?? Directory.GetCurrentDirectory();
+    }
+
+    private static void Print(Transform t, int depth)
+    {
+        if (!t.gameObject.activeSelf) return;
+        string line = new string(' ', depth * 2) + t.name + " " + t.position;
+        Text text = t.gameObject.GetComponents<Text>().FirstOrDefault();
+        if (text != null && text.text != "") line += " \"" + text.text + "\"";
+        Image image = t.gameObject.GetComponents<Image>().FirstOrDefault();
+        if (image != null && image.sprite != null) line += " [" + image.sprite.name + "]";
+        if (t.gameObject.GetComponents<Button>().Length > 0) line += " (button)";
+        Console.WriteLine(line);
+        for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1);
+    }
+
+    private static void Click(string name)
+    {
+        GameObject target = Host.Roots.Where(g => g.activeInHierarchy)
+            .SelectMany(g => g.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
+            .FirstOrDefault(g => g.name == name);
+        if (target == null)
+        {
+            Console.WriteLine("no active object named " + name);
+            return;
+        }
+        Button button = target.GetComponents<Button>().FirstOrDefault();
+        if (button != null)
+        {
+            if (button.interactable && button.enabled) button.onClick.Invoke();
+            return;
+        }
+        Vector3 p = target.transform.position;
+        Input.PutTouch(p.x, p.y);
+    }
+}

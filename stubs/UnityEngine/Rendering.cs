@@ -1,0 +1,76 @@
+// Stand-in for Unity's rendering side. Nothing is drawn: sprites, textures, renderers, particles and the
+// immediate-mode GUI keep the values the game sets, so what a player would see can be read from them.
+using System;
+
+namespace UnityEngine
+{
+    public enum TextureFormat { RGB24, RGBA32, ARGB32 }
+
+    public class Texture2D : Object
+    {
+        public int width { get; private set; }
+        public int height { get; private set; }
+
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+
+        /// <summary>Keeps the image's bytes; no pixels are decoded.</summary>
+        public bool LoadImage(byte[] data)
+        {
+            return data != null && data.Length > 0;
+        }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : "sprite" };
+        }
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public int sortingOrder;
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+    }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public bool enableEmission = true;
+
+        public void Play() { isPlaying = true; }
+
+        public void Stop() { isPlaying = false; }
+    }
+
+    public class GUIStyleState
+    {
+        public Color textColor;
+    }
+
+    public class GUIStyle
+    {
+        public int fontSize;
+        public GUIStyleState normal = new GUIStyleState();
+    }
+
+    /// <summary>Immediate-mode GUI: never drawn and never pressed.</summary>
+    public static class GUILayout
+    {
+        public static void Label(string text, GUIStyle style) { }
+
+        public static bool Button(string text) { return false; }
+    }
+}

@@ -1,0 +1,83 @@
+// Stand-in for Unity's UI (UnityEngine.UI) and UnityEngine.Events: the widgets keep what the game sets
+// (text, sprite, colour, fill), and a Button's onClick runs its listeners when the host clicks it.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public class UnityEvent
+    {
+        private readonly List<UnityAction> listeners = new List<UnityAction>();
+
+        public void AddListener(UnityAction call) { listeners.Add(call); }
+
+        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
+
+        public void RemoveAllListeners() { listeners.Clear(); }
+
+        public void Invoke()
+        {
+            foreach (UnityAction a in listeners.ToArray()) a();
+        }
+    }
+
+    public class UnityEvent<T0>
+    {
+        private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+
+        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
+
+        public void RemoveAllListeners() { listeners.Clear(); }
+
+        public void Invoke(T0 arg)
+        {
+            foreach (UnityAction<T0> a in listeners.ToArray()) a(arg);
+        }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Graphic : MonoBehaviour
+    {
+        public Color color = Color.white;
+
+        public RectTransform rectTransform { get { return gameObject.AddComponent<RectTransform>(); } }
+    }
+
+    public class Image : Graphic
+    {
+        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+
+        public Sprite sprite;
+        public float fillAmount = 1f;
+        public FillMethod fillMethod;
+
+        public void SetNativeSize() { }
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+        public int fontSize = 14;
+    }
+
+    public class Selectable : MonoBehaviour
+    {
+        public bool interactable = true;
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
+}
