@@ -1,4 +1,5 @@
-// The start: Unity's part and no more. It sets the stand-in's data and Resources folders, runs frames,
+// The start: Unity's part and no more. It sets the stand-in's data and Resources folders and the game's
+// server address setting (this machine), runs frames,
 // and reads typed commands, each doing what a player's hand would:
 //   tree         print the active objects: names, positions, texts and sprites
 //   click NAME   click the active button or object of that name
@@ -12,6 +13,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using WelleVo.Lorlabex.Core.Helpers;
 
 public static class Program
 {
@@ -20,6 +22,7 @@ public static class Program
         string root = FindRoot();
         Host.DataPath = args.Length > 0 ? Path.GetFullPath(args[0]) : Path.Combine(root, "examples", "Start", "data");
         Host.ResourcesPath = Path.Combine(root, "src", "Resources");
+        Constants.ServerUrl = "http://127.0.0.1:8600/";
         Host.RunUntilIdle(10f);
         Console.WriteLine("ready");
         string line;

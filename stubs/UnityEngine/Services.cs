@@ -27,9 +27,38 @@ namespace UnityEngine
         public static void LogException(Exception e) { Write("exception", e); }
     }
 
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
     public static class Application
     {
         public static string persistentDataPath { get; internal set; } = Path.Combine(Path.GetTempPath(), "game-data");
+
+        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+    }
+
+    /// <summary>A portrait phone screen of fixed size; the camera maps screen to world one to one.</summary>
+    public static class Screen
+    {
+        public static int width { get { return 720; } }
+        public static int height { get { return 1280; } }
+    }
+
+    public static class SystemInfo
+    {
+        /// <summary>An id made once for the data folder and kept in it, so each data folder is one device.</summary>
+        public static string deviceUniqueIdentifier
+        {
+            get
+            {
+                string file = Path.Combine(Application.persistentDataPath, "device-id");
+                if (!File.Exists(file))
+                {
+                    Directory.CreateDirectory(Application.persistentDataPath);
+                    File.WriteAllText(file, Guid.NewGuid().ToString("N"));
+                }
+                return File.ReadAllText(file);
+            }
+        }
     }
 
     /// <summary>Keys and values saved as JSON in the data folder on every change.</summary>

@@ -257,7 +257,7 @@ public class PomeloHelper
 
   private static string signKey = "<SIGN_KEY>";
 
-  private static string ossUrl = "http://api.game-platform.example/game_api/";
+  private static string ossUrl { get { return Constants.ServerUrl; } }
   private static void InitEntry(string serverHost, int serverPort, Action successAction, Action<int> failAction)
   {
     Debug.Log("pomelo InitEntry => " + serverHost + " : " + serverPort);

@@ -3,7 +3,6 @@ using net.calvitec.calvitecapi;
 using WelleVo.Lorlabex.Core.DataHelpers;
 using WelleVo.Lorlabex.Core.Helpers;
 using WelleVo.Lorlabex.CoreUI.Scripts.Helpers;
-using WelleVo.MatchEngine.CoreUI.Scripts.DontDestroy;
 using WelleVo.MatchEngine.Libs.DataStore;
 using WelleVo.Utils;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System;
 using WelleVo.Lorlabex.Core.DataHelpers;
 using WelleVo.Lorlabex.Core.GameHandlers;
-using WelleVo.Lorlabex.Core.GameHandlers.Exceptions;
 using WelleVo.Lorlabex.Core.Helpers;
 using System.Security.Cryptography;
 using WelleVo.Lorlabex.Core;
@@ -90,10 +89,11 @@ namespace WelleVo.MatchEngine.Libs.DataStore{
         BuyAward = 55,
         
         WheelDate = 56,
+        WheelCostData = 57,
 
 
 		/// <summary>
-		/// The jump to 100 leaves 57 to 99 free. The ranges 122 to 130, 132 to 140, and 149 to 1000
+		/// The jump to 100 leaves 58 to 99 free. The ranges 122 to 130, 132 to 140, and 149 to 1000
 		/// are also unassigned.
 		/// </summary>
 		PlayerID = 100,
