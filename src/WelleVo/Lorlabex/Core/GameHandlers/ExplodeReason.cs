@@ -93,5 +93,10 @@ namespace WelleVo.Lorlabex.Core.GameHandlers
 		/// Happens, when Gift items Explodes
 		/// </summary>
 		GiftExplode,
+
+		/// <summary>
+		/// Happens, when a bucket is tapped
+		/// </summary>
+		BucketTapped,
 	}
 }

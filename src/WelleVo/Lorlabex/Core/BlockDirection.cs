@@ -1,0 +1,11 @@
+namespace WelleVo.Lorlabex.Core
+{
+	/// <summary>
+	/// The side a generator throws its items to.
+	/// </summary>
+	public enum BlockDirection
+	{
+		LEFT,
+		RIGHT
+	}
+}

@@ -1,0 +1,11 @@
+namespace WelleVo.Lorlabex.Core
+{
+	/// <summary>
+	/// A Normal cell is part of the board; a Ghost cell is a hole in it.
+	/// </summary>
+	public enum BlockSpaceType
+	{
+		Normal,
+		Ghost
+	}
+}
