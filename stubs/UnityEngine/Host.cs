@@ -83,11 +83,18 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        /// <summary>Runs frames until no timed work, coroutine, tween or web request is left, or the limit passes.</summary>
+        /// <summary>
+        /// Runs frames until no timed work, coroutine or tween has been left for a few frames in a row
+        /// (scripts may still act on what just finished), or the limit passes.
+        /// </summary>
         public static void RunUntilIdle(float maxSeconds)
         {
             float end = Time.time + maxSeconds;
-            do RunFrame(); while (Busy && Time.time < end);
+            for (int idle = 0; idle < 3 && Time.time < end; )
+            {
+                RunFrame();
+                idle = Busy ? 0 : idle + 1;
+            }
         }
 
         /// <summary>Runs frames for the given simulated seconds.</summary>

@@ -1,3 +1,8 @@
+using System.Collections.Generic;
+using WelleVo.Lorlabex.Core.GameHandlers;
+using WelleVo.Lorlabex.CoreUI.Scripts.AnimationQueue;
+using WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts;
+
 namespace WelleVo.Lorlabex.Core
 {
 	/// <summary>
@@ -47,7 +52,8 @@ namespace WelleVo.Lorlabex.Core
 		}
 
 		/// <summary>
-		/// Walls, ice, generators and pinwheels: fixed, and only some are cleared by blasts.
+		/// Walls, ice, generators, pinwheels and bowling balls: fixed, and only some are cleared by
+		/// blasts.
 		/// </summary>
 		private bool IsFixed()
 		{
@@ -62,6 +68,10 @@ namespace WelleVo.Lorlabex.Core
 				case BlockType.PinWheelBlock4:
 				case BlockType.PinWheelBlock5:
 				case BlockType.PinWheelBlock6:
+				case BlockType.BowlingBlock1:
+				case BlockType.BowlingBlock2:
+				case BlockType.BowlingBlock3:
+				case BlockType.BowlingBlock4:
 					return true;
 			}
 			return false;
@@ -73,9 +83,12 @@ namespace WelleVo.Lorlabex.Core
 				|| BlockType == BlockType.BeachBallGeneratorLeft || BlockType == BlockType.BeachBallGeneratorRight || IsToy();
 		}
 
+		/// <summary>
+		/// Coloured cubes match by colour; closed and opened gifts match with gifts of their kind.
+		/// </summary>
 		public bool CanBeMatchedWithSameColor()
 		{
-			return IsColoredCube();
+			return IsColoredCube() || BlockType == BlockType.GiftClosedBlock || BlockType == BlockType.GiftOpenedBlock;
 		}
 
 		public bool DoesBehaveLikeNormalBlock()
@@ -83,9 +96,13 @@ namespace WelleVo.Lorlabex.Core
 			return IsColoredCube();
 		}
 
+		/// <summary>
+		/// Cubes and special pieces that a tap (or a bucket of their colour) clears, unless held by
+		/// cinnamon.
+		/// </summary>
 		public bool CanBeTappedToDestroy()
 		{
-			return IsSpecial() && !_cinnamonned;
+			return (IsColoredCube() || IsSpecial()) && !_cinnamonned;
 		}
 
 		public bool IsPositiveItem()
@@ -95,7 +112,7 @@ namespace WelleVo.Lorlabex.Core
 
 		public bool IsValidToTouch()
 		{
-			return IsColoredCube() || IsSpecial();
+			return CanBeMatchedWithSameColor() || IsSpecial();
 		}
 
 		public bool IsCinnamonned()
@@ -171,9 +188,12 @@ namespace WelleVo.Lorlabex.Core
 			return IsColoredCube();
 		}
 
+		/// <summary>
+		/// A toy is marked when it first touches the ground and collected on the next touch.
+		/// </summary>
 		public bool CanBeCollected()
 		{
-			return AsCollectGoal() != CollectGoal.None;
+			return _marked;
 		}
 
 		public bool IsMarked()
@@ -215,8 +235,6 @@ namespace WelleVo.Lorlabex.Core
 				case BlockType.RockBlock:
 				case BlockType.DoublePiggyBlock: return CollectGoal.Rock;
 				case BlockType.BeachBall: return CollectGoal.BeachBall;
-				case BlockType.GiftClosedBlock:
-				case BlockType.GiftOpenedBlock:
 				case BlockType.GiftExposedBlock: return CollectGoal.GiftItem;
 			}
 			if (BlockType >= BlockType.Bucket1 && BlockType <= BlockType.Bucket6) return CollectGoal.Bucket;
@@ -233,6 +251,77 @@ namespace WelleVo.Lorlabex.Core
 			if (BlockType >= BlockType.BowlingBlock1 && BlockType <= BlockType.BowlingBlock4) return CollectGoal.Bowling;
 			if (BlockType >= BlockType.PinWheelBlock4 && BlockType <= BlockType.PinWheelBlock6) return CollectGoal.PinWheel;
 			return CollectGoal.None;
+		}
+
+		/// <summary>
+		/// Hits the block for the given reason and tells whether it left its cell. The cell counts
+		/// as hit for the rest of the turn. A block held by cinnamon is only freed (the cinnamon
+		/// goal counts it); a brick with layers left loses one; anything else leaves its cell, a
+		/// bowling ball with all its cells. A block leaving by a match or a blast takes a waffle
+		/// layer from under it; a bucket clears waffles itself.
+		/// </summary>
+		public bool RemoveBlock(TurnSessionContext context, BlockSpaceGrid grid, Board board, ExplodeReason reason, Queue<AnimationItem> subQueue = null, int xDist = 0, int yDist = 0)
+		{
+			BlockSpace blockSpace = CurrentBlockSpace;
+			if (blockSpace == null)
+			{
+				return false;
+			}
+			if (context != null)
+			{
+				context.EffectedBlockSpaces.Add(blockSpace);
+			}
+			if (_cinnamonned && reason != ExplodeReason.Ice)
+			{
+				_cinnamonned = false;
+				board.TriggerCollectEvents(context, new List<CollectItem> { new CollectItem(CollectGoal.Cinnamon, blockSpace, xDist, yDist, BlockType) }, true, subQueue);
+				return false;
+			}
+			if ((BlockType > BlockType.LegoBlock && BlockType <= BlockType.LegoBlock5)
+				|| (BlockType >= BlockType.YellowLegoBlock && BlockType <= BlockType.OrangeLegoBlock5 && (BlockType - BlockType.YellowLegoBlock) % 5 != 0))
+			{
+				BlockType--;
+				return false;
+			}
+			if (reason != ExplodeReason.Bucket && reason != ExplodeReason.BucketTapped && reason != ExplodeReason.Ice && CanExplodeFreeBubble())
+			{
+				board.TriggerRemoveWaffle(context, blockSpace, xDist, yDist, subQueue);
+			}
+			if (BlockType == BlockType.Ice)
+			{
+				board.TempIceBlocks.Remove(blockSpace);
+				if (context != null)
+				{
+					context[TurnSessionContextKeys.IceDestroyed] = true;
+				}
+			}
+			CountUsed(board);
+			var bowling = this as BowlingBlock;
+			foreach (BlockSpace cell in bowling != null ? bowling.manager.BlockSpaces : new List<BlockSpace> { blockSpace })
+			{
+				if (cell.CurrentBlock != null)
+				{
+					cell.CurrentBlock.CurrentBlockSpace = null;
+				}
+				cell.CurrentBlock = null;
+			}
+			return true;
+		}
+
+		private void CountUsed(Board board)
+		{
+			if (this is RotorBlock)
+			{
+				board.CurrentBoardItemCounter.IncreaseUsedCount(BoardItemKeys.RotorBlock);
+			}
+			else if (this is TntBlock)
+			{
+				board.CurrentBoardItemCounter.IncreaseUsedCount(BoardItemKeys.TntBlock);
+			}
+			else if (this is BucketBlock)
+			{
+				board.CurrentBoardItemCounter.IncreaseUsedCount(BoardItemKeys.BucketBlock);
+			}
 		}
 
 		/// <summary>

@@ -20,6 +20,8 @@ namespace WelleVo.Lorlabex.Core
 
 		private readonly List<BlockGroupObject> _objects = new List<BlockGroupObject>();
 		private readonly List<IGroupCondition> _conditions = new List<IGroupCondition>();
+		private readonly Dictionary<BlockGroupObject, int> _dropped = new Dictionary<BlockGroupObject, int>();
+		private int _droppedThisTurn;
 
 		public void Add(BlockGroupObject blockGroupObject)
 		{
@@ -32,18 +34,19 @@ namespace WelleVo.Lorlabex.Core
 		}
 
 		/// <summary>
-		/// Picks one of the group's blocks at random, weighted by their ratios; null for an
-		/// empty group.
+		/// Picks one of the group's blocks at random, weighted by their ratios, leaving out those
+		/// that have made their most; null when none is left.
 		/// </summary>
 		public BlockGroupObject PickObject()
 		{
+			var open = _objects.FindAll(item => DroppedOf(item) < item.MaxDrops);
 			int total = 0;
-			foreach (BlockGroupObject item in _objects)
+			foreach (BlockGroupObject item in open)
 			{
 				total += item.Ratio;
 			}
 			int roll = UnityEngine.Random.Range(0, total);
-			foreach (BlockGroupObject item in _objects)
+			foreach (BlockGroupObject item in open)
 			{
 				roll -= item.Ratio;
 				if (roll < 0)
@@ -51,7 +54,54 @@ namespace WelleVo.Lorlabex.Core
 					return item;
 				}
 			}
-			return _objects.Count > 0 ? _objects[0] : null;
+			return open.Count > 0 ? open[0] : null;
+		}
+
+		/// <summary>
+		/// Whether the group may drop a new block into the column now: it is used for drops, has
+		/// not made its blocks for this turn, and its conditions hold.
+		/// </summary>
+		public bool CanDropInto(Board board, int column)
+		{
+			if (!CanBeUsedForDrops || (GeneratePerTurn > 0 && _droppedThisTurn >= GeneratePerTurn))
+			{
+				return false;
+			}
+			if (_conditions.Count == 0)
+			{
+				return true;
+			}
+			bool any = false;
+			foreach (IGroupCondition condition in _conditions)
+			{
+				bool holds = condition.CanFallFromColumn(board, column);
+				if (ConditionAndIsUsed && !holds)
+				{
+					return false;
+				}
+				any |= holds;
+			}
+			return any;
+		}
+
+		/// <summary>
+		/// Counts a block the group dropped.
+		/// </summary>
+		public void Dropped(BlockGroupObject item)
+		{
+			_dropped[item] = DroppedOf(item) + 1;
+			_droppedThisTurn++;
+		}
+
+		public void ResetTurnData()
+		{
+			_droppedThisTurn = 0;
+		}
+
+		private int DroppedOf(BlockGroupObject item)
+		{
+			int count;
+			return _dropped.TryGetValue(item, out count) ? count : 0;
 		}
 	}
 }

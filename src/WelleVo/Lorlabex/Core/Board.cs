@@ -1,15 +1,22 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using FendeNor.Lorlabex.Core.BoosterOperations;
+using UnityEngine;
+using WelleVo.Lorlabex.Core.GameHandlers;
+using WelleVo.Lorlabex.Core.GameStatus;
 using WelleVo.Lorlabex.Core.SimpleTypes;
 using WelleVo.Lorlabex.CoreUI.Scripts.AnimationQueue;
+using WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts;
 
 namespace WelleVo.Lorlabex.Core
 {
 	/// <summary>
 	/// The state of a level being played: its grid, score and moves, and the events through which
 	/// the level screen learns what happened. Each Trigger method raises the event of the same
-	/// name without "Trigger"; adding score and counting a move also update the board.
+	/// name without "Trigger". Those that change the game also update the board and the level's
+	/// goals: adding score, counting a move, collecting, removing a waffle, rescuing a toy and
+	/// raising a goal. An emoticon trigger runs its callback itself when no one plays it.
 	/// </summary>
 	public class Board
 	{
@@ -20,7 +27,6 @@ namespace WelleVo.Lorlabex.Core
 		public int Score;
 		public int MovesPerformed;
 		public int MovesBought;
-		public int StarsWon;
 		public int DiamondWon;
 		public int AddHeart;
 		public int MarkedToyCount;
@@ -30,6 +36,29 @@ namespace WelleVo.Lorlabex.Core
 		public bool IsUserInteractionEnabled = true;
 		public readonly List<BlockSpace> TempIceBlocks = new List<BlockSpace>();
 		public readonly Queue BucketComboItemsQueue = new Queue();
+		public readonly GameState CurrentGameState = new GameState();
+		public readonly Dictionary<BoosterType, int> UesBootserInGame = new Dictionary<BoosterType, int>();
+
+		/// <summary>
+		/// The stars the score has earned so far, from the level's star scores.
+		/// </summary>
+		public int StarsWon
+		{
+			get
+			{
+				if (CurrentLevel.StarThree > 0 && Score >= CurrentLevel.StarThree) return 3;
+				if (CurrentLevel.StarTwo > 0 && Score >= CurrentLevel.StarTwo) return 2;
+				return CurrentLevel.StarOne > 0 && Score >= CurrentLevel.StarOne ? 1 : 0;
+			}
+		}
+
+		/// <summary>
+		/// The gold for the stars won beyond those the player already had: 10 a star.
+		/// </summary>
+		public int GetGold(int prevStars)
+		{
+			return Math.Max(0, StarsWon - prevStars) * 10;
+		}
 
 		public Board(Level level)
 		{
@@ -47,6 +76,132 @@ namespace WelleVo.Lorlabex.Core
 			if (AddScore != null)
 			{
 				AddScore(score, point, showScore, bigScore);
+			}
+		}
+
+		public event Action EndGameAi;
+
+		/// <summary>
+		/// The end-game play has another piece to set off.
+		/// </summary>
+		public void OnEndGameAi()
+		{
+			if (EndGameAi != null)
+			{
+				EndGameAi();
+			}
+		}
+
+		public event Action<TurnSessionContext, List<CollectItem>, bool, Queue<AnimationItem>, bool, bool, bool, Vector3, List<CollectItem>> CollectEvents;
+
+		/// <summary>
+		/// Counts the collected items down from the level's goals, then raises the event.
+		/// </summary>
+		public void TriggerCollectEvents(TurnSessionContext context, List<CollectItem> items, bool playAnimation, Queue<AnimationItem> overrideAnimationQueues = null,
+			bool disableDynamicCollect = false, bool forceShowToast = false, bool fromBooster = false, Vector3 targetPosition = default(Vector3), List<CollectItem> animationItems = null)
+		{
+			foreach (CollectItem item in items)
+			{
+				if (CurrentLevel.CollectGoals.ContainsKey(item.Goal) && CurrentLevel.CollectGoals[item.Goal] > 0)
+				{
+					CurrentLevel.CollectGoals[item.Goal]--;
+				}
+			}
+			if (CollectEvents != null)
+			{
+				CollectEvents(context, items, playAnimation, overrideAnimationQueues, disableDynamicCollect, forceShowToast, fromBooster, targetPosition, animationItems);
+			}
+		}
+
+		public event Action<TurnSessionContext, BlockSpace, int, int, Queue<AnimationItem>> RemoveWaffle;
+
+		/// <summary>
+		/// Takes one waffle layer off the cell and counts it for the waffle goal.
+		/// </summary>
+		public void TriggerRemoveWaffle(TurnSessionContext context, BlockSpace blockSpace, int xDist, int yDist, Queue<AnimationItem> queue)
+		{
+			if (blockSpace.WaffleLayerCount <= 0)
+			{
+				return;
+			}
+			blockSpace.WaffleLayerCount--;
+			if (CurrentLevel.CollectGoals.ContainsKey(CollectGoal.Waffle) && CurrentLevel.CollectGoals[CollectGoal.Waffle] > 0)
+			{
+				CurrentLevel.CollectGoals[CollectGoal.Waffle]--;
+			}
+			if (RemoveWaffle != null)
+			{
+				RemoveWaffle(context, blockSpace, xDist, yDist, queue);
+			}
+		}
+
+		public event Action<List<BlockSpace>, bool, int, List<BlockSpace>, bool, Queue<AnimationItem>, Queue<AnimationItem>, bool, Dictionary<BlockSpace, Queue<AnimationItem>>> CollectByBucketEvents;
+
+		public void TriggerCollectByBucketEvents(List<BlockSpace> collectedBlockSpaces, bool isBooster, int increaseScore, List<BlockSpace> specials, bool isCombo, Queue<AnimationItem> currentQueue, Queue<AnimationItem> bucketQueue, bool isDoubleBucket, Dictionary<BlockSpace, Queue<AnimationItem>> blockSpaceQueues)
+		{
+			if (CollectByBucketEvents != null)
+			{
+				CollectByBucketEvents(collectedBlockSpaces, isBooster, increaseScore, specials, isCombo, currentQueue, bucketQueue, isDoubleBucket, blockSpaceQueues);
+			}
+		}
+
+		public event Action<BlockSpace, List<BlockSpace>, BlockType, List<BlockSpace>, Queue<AnimationItem>> RePaintBlockUiEvents;
+
+		public void TriggerRePaintBlockUiEvents(BlockSpace source, List<BlockSpace> blockSpaces, BlockType blockType, List<BlockSpace> extraRays, Queue<AnimationItem> queue)
+		{
+			if (RePaintBlockUiEvents != null)
+			{
+				RePaintBlockUiEvents(source, blockSpaces, blockType, extraRays, queue);
+			}
+		}
+
+		public event Action<List<BlockSpace>, bool, Queue<AnimationItem>> ExplodeEvents;
+
+		public void TriggerExplodeEvents(List<BlockSpace> blockSpaces, bool queue, Queue<AnimationItem> optionalQueue)
+		{
+			if (ExplodeEvents != null)
+			{
+				ExplodeEvents(blockSpaces, queue, optionalQueue);
+			}
+		}
+
+		public event Action<BlockSpace, List<BlockSpace>, bool, bool, float, bool, bool, bool, Queue<AnimationItem>> ExplodeTntEvents;
+
+		public void TriggerExplodeTntEvents(BlockSpace tnt, List<BlockSpace> blockSpaces, bool isBooster, bool animate, float delay, bool addWaitAll, bool doubleTnt, bool isLast, Queue<AnimationItem> queue)
+		{
+			if (ExplodeTntEvents != null)
+			{
+				ExplodeTntEvents(tnt, blockSpaces, isBooster, animate, delay, addWaitAll, doubleTnt, isLast, queue);
+			}
+		}
+
+		public event Action<BlockSpace, bool, bool, bool, Queue<AnimationItem>, Queue<AnimationItem>, bool, bool, bool> PlayRotorAnimationEvents;
+
+		public void TriggerPlayRotorAnimationEvents(BlockSpace rotor, bool horizontal, bool tntCombo, bool fastAnimation, Queue<AnimationItem> currentQueue, Queue<AnimationItem> newQueue, bool startConsumingNewQueueOnEnd, bool instantDestroy, bool rotorRotorCombo)
+		{
+			if (PlayRotorAnimationEvents != null)
+			{
+				PlayRotorAnimationEvents(rotor, horizontal, tntCombo, fastAnimation, currentQueue, newQueue, startConsumingNewQueueOnEnd, instantDestroy, rotorRotorCombo);
+			}
+		}
+
+		public event Action<int, bool, Queue<AnimationItem>> RotorBlockingEvents;
+
+		public void TriggerRotorBlockingEvents(int count, bool fastAnimation = false, Queue<AnimationItem> queue = null)
+		{
+			if (RotorBlockingEvents != null)
+			{
+				RotorBlockingEvents(count, fastAnimation, queue);
+			}
+		}
+
+		public event Action<BlockSpace, Queue<AnimationItem>> PlayRotorBlockExplodeEvents;
+
+		public void TriggerPlayRotorBlockExplodeEvents(BlockSpace blockSpace, Queue<AnimationItem> queue = null)
+		{
+			if (PlayRotorBlockExplodeEvents != null)
+			{
+				PlayRotorBlockExplodeEvents(blockSpace, queue);
 			}
 		}
 
@@ -159,6 +314,10 @@ namespace WelleVo.Lorlabex.Core
 			{
 				CollectEmoticonEvents(blockSpace, onEnd);
 			}
+			else
+			{
+				onEnd();
+			}
 		}
 
 		public event Action<BlockSpace, Action> RotorEmoticonEvents;
@@ -169,6 +328,10 @@ namespace WelleVo.Lorlabex.Core
 			{
 				RotorEmoticonEvents(blockSpace, onEnd);
 			}
+			else
+			{
+				onEnd();
+			}
 		}
 
 		public event Action<BlockSpace, Action> TntEmoticonEvents;
@@ -178,6 +341,10 @@ namespace WelleVo.Lorlabex.Core
 			if (TntEmoticonEvents != null)
 			{
 				TntEmoticonEvents(blockSpace, onEnd);
+			}
+			else
+			{
+				onEnd();
 			}
 		}
 
@@ -305,6 +472,10 @@ namespace WelleVo.Lorlabex.Core
 
 		public void TriggerIncreaseCollectGoalEvents(CollectGoal goal)
 		{
+			if (CurrentLevel.CollectGoals.ContainsKey(goal))
+			{
+				CurrentLevel.CollectGoals[goal]++;
+			}
 			if (IncreaseCollectGoalEvents != null)
 			{
 				IncreaseCollectGoalEvents(goal);
@@ -345,6 +516,10 @@ namespace WelleVo.Lorlabex.Core
 
 		public void TriggerToyRescued(BlockSpacePoint point, ToyGoal toyGoal)
 		{
+			if (CurrentLevel.ToyGoals.ContainsKey(toyGoal) && CurrentLevel.ToyGoals[toyGoal] > 0)
+			{
+				CurrentLevel.ToyGoals[toyGoal]--;
+			}
 			if (ToyRescued != null)
 			{
 				ToyRescued(point, toyGoal);

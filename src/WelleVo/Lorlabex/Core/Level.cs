@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using WelleVo.Lorlabex.Core.GameHandlers;
+using WelleVo.Lorlabex.Core.GameHandlers.Moves;
 
 namespace WelleVo.Lorlabex.Core
 {
@@ -18,6 +20,8 @@ namespace WelleVo.Lorlabex.Core
 		public HatItemBag HatItemBag;
 		public List<BlockType> ColorChangingCubeTypes;
 		public readonly KontagentData CurrentKontagentData = new KontagentData();
+		public FallDownAndLeftHandler CurrentFallDownAndLeftHandler;
+		public AiMoveHandler CurrentAiMoveHandler;
 
 		public readonly IDictionary<CollectGoal, int> CollectGoals = new Dictionary<CollectGoal, int>();
 		public readonly IDictionary<ToyGoal, int> ToyGoals = new Dictionary<ToyGoal, int>();
@@ -42,5 +46,16 @@ namespace WelleVo.Lorlabex.Core
 		public SInt StarTwo;
 		public SInt StarThree;
 		public int StarFour;
+
+		/// <summary>
+		/// Starts a new turn for the drop groups' per-turn counts.
+		/// </summary>
+		public void ResetTurnDataForBlockGroups()
+		{
+			if (BlockGroups != null)
+			{
+				BlockGroups.ResetTurnData();
+			}
+		}
 	}
 }

@@ -41,7 +41,8 @@ namespace WelleVo.Lorlabex.Core
 		/// cell a hole and Empty leaves it without a block. A group type (Group1 to Group11) takes
 		/// a block from the level's drop group of that number ("group1" and so on). The last four
 		/// values set up the block where its kind uses them (-1 when unset): the time a timer cube
-		/// adds, the moves a move bomb has left, and a generator's stage and throw counts.
+		/// adds, the moves a move bomb has left, and a generator's stage and throw counts. Ice and
+		/// ice generators join the board's list of cells that ice spreads from.
 		/// </summary>
 		public static void InitBlockSpace(Board board, BlockType blockType, BlockSpace blockSpace, IDictionary groups = null,
 			int timeToAdd = -1, int movesLeftToLost = -1, int stage = -1, int throwCount = -1)
@@ -74,6 +75,10 @@ namespace WelleVo.Lorlabex.Core
 			if (block is BowlingBlock)
 			{
 				JoinBowlingBall((BowlingBlock)block, blockSpace, board.CurrentBlockSpaceGrid);
+			}
+			if ((blockType == BlockType.Ice || blockType == BlockType.IceGenerator) && !board.TempIceBlocks.Contains(blockSpace))
+			{
+				board.TempIceBlocks.Add(blockSpace);
 			}
 		}
 

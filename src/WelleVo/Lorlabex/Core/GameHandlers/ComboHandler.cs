@@ -5,7 +5,6 @@ using WelleVo.Lorlabex.Core.GameHandlers.Matchers;
 using WelleVo.Lorlabex.Core.GameHandlers.Moves;
 using WelleVo.Lorlabex.Core.SimpleTypes;
 using WelleVo.Lorlabex.Core.Helpers;
-using WelleVo.Lorlabex.CoreUI.Behaviours;
 using WelleVo.Lorlabex.CoreUI.Scripts;
 using UnityEngine;
 using WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts;

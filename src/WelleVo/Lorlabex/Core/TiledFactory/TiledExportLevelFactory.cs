@@ -7,6 +7,7 @@ using System.Linq;
 
 using WelleVo.Lorlabex.Core.Exceptions;
 using WelleVo.Lorlabex.Core.GroupConditions;
+using WelleVo.Lorlabex.Core.GameStatus;
 using WelleVo.Utils;
 using Calvitec.MatchEngine.Libs.SimpleJSON;
 using WelleVo.Lorlabex;

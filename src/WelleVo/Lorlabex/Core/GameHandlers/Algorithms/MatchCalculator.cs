@@ -125,13 +125,12 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Algorithms
                         else
                         {
                             // Cell joins both a left and a top region; relabel the top one to the
-                            // left one. Only columns up to y are rewritten because later columns
-                            // are not labelled yet.
+                            // left one wherever it is already set.
                             if (leftRegion != 0)
                             {
                                 for (int i = 0; i < maxX; i++)
                                 {
-                                    for (int j = 0; j <= y; j++)
+                                    for (int j = 0; j < maxY; j++)
                                     {
                                         if (_m_region[i, j] == topRegion)
                                         {

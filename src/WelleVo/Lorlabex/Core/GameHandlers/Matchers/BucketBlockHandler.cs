@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using WelleVo.Lorlabex.Core.Effects;
 using WelleVo.Lorlabex.Core.SimpleTypes;
 using WelleVo.Lorlabex.Core.GameHandlers.Algorithms;
 using UnityEngine;

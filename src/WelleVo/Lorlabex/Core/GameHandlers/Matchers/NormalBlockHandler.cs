@@ -5,7 +5,6 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
 	using System.Collections.Generic;
 	using WelleVo.Lorlabex.Core.GameHandlers.Algorithms;
 	using WelleVo.Lorlabex.Core.Helpers;
-	using WelleVo.Lorlabex.Core.Model.Blocks;
 	using WelleVo.Lorlabex.Core.SimpleTypes;
 	using WelleVo.Lorlabex.CoreUI.Scripts;
 	using WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts;

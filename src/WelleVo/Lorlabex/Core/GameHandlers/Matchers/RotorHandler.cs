@@ -1,15 +1,10 @@
 using System;
 using System.Collections.Generic;
-using WelleVo.Lorlabex.Core.DataModels;
-using WelleVo.Lorlabex.Core.Scripts.GameHandlers.Matchers;
 using WelleVo.Lorlabex.CoreUI.Scripts;
 using WelleVo.Lorlabex.CoreUI.Scripts.AnimationQueue;
 using System.Linq;
 using WelleVo.Lorlabex.Core.GameHandlers.Algorithms;
-using WelleVo.Lorlabex.Core.Utils;
 using System.Collections;
-using WelleVo.Lorlabex.Core.DataModels.Events;
-using ExtraBoosterType = WelleVo.Lorlabex.Core.DataModels.Session.ExtraBoosterType;
 using WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts;
 
 namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers

@@ -1,0 +1,27 @@
+namespace WelleVo.Lorlabex.Core.GameStatus
+{
+	/// <summary>
+	/// Whether the board is still moving (falls, blasts and their effects under way) and whether
+	/// the game has ended. Taps wait while the board moves.
+	/// </summary>
+	public class GameState
+	{
+		public bool IsBoardMoving { get; private set; }
+		public bool IsGameEnded { get; private set; }
+
+		public void BoardMoving()
+		{
+			IsBoardMoving = true;
+		}
+
+		public void BoardStop()
+		{
+			IsBoardMoving = false;
+		}
+
+		public void GameEnded()
+		{
+			IsGameEnded = true;
+		}
+	}
+}

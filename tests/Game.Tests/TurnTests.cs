@@ -1,0 +1,255 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using WelleVo.Lorlabex.Core;
+using WelleVo.Lorlabex.Core.DataHelpers;
+using WelleVo.Lorlabex.Core.GameHandlers;
+using WelleVo.Lorlabex.Core.GameHandlers.Algorithms;
+using WelleVo.Lorlabex.CoreUI.Scripts;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Turns played through the level screen's handlers, on shipped levels whose cells are set
+    /// up with the game's own LevelFactory.InitBlockSpace.
+    /// </summary>
+    public class TurnTests
+    {
+        private static readonly Dictionary<char, BlockType> Kinds = new Dictionary<char, BlockType>
+        {
+            { 'y', BlockType.SolidColor1 }, { 'r', BlockType.SolidColor2 }, { 'b', BlockType.SolidColor3 },
+            { 'g', BlockType.SolidColor4 }, { 'p', BlockType.SolidColor5 }, { 'o', BlockType.SolidColor6 },
+            { 'R', BlockType.Rotor }, { 'V', BlockType.RotorVertical }, { 'T', BlockType.TntBlock }, { 'B', BlockType.Bucket3 },
+            { 'I', BlockType.Ice }, { 'G', BlockType.GiftClosedBlock }, { 'O', BlockType.GiftOpenedBlock }, { 'Y', BlockType.Toy1 },
+            { '#', BlockType.Blocking }, { '.', BlockType.Empty }
+        };
+
+        private LevelManager _manager;
+        private Board _board;
+        private BlockSpaceGrid _grid;
+
+        private void Play(int levelNo, params string[] rowsFromTop)
+        {
+            TestGame.Start();
+            _manager = new GameObject("LevelManager").AddComponent<LevelManager>();
+            _manager.LoadLevel(levelNo);
+            _board = _manager.CurrentLevel.CurrentBoard;
+            _grid = _board.CurrentBlockSpaceGrid;
+            for (int row = 0; row < rowsFromTop.Length; row++)
+            {
+                for (int x = 0; x < rowsFromTop[row].Length; x++)
+                {
+                    LevelFactory.InitBlockSpace(_board, Kinds[rowsFromTop[row][x]], _grid[x, _grid.YLength - 1 - row]);
+                }
+            }
+            Host.RunUntilIdle(5f);
+        }
+
+        private void Tap(int x, int y)
+        {
+            Assert.True(_manager.SelectBlockSpace(_grid[x, y]));
+            Host.RunUntilIdle(10f);
+        }
+
+        private int Count(BlockType type)
+        {
+            int count = 0;
+            for (int x = 0; x < _grid.XLength; x++)
+                for (int y = 0; y < _grid.YLength; y++)
+                    count += _grid[x, y].HasBlock() && _grid[x, y].CurrentBlock.BlockType == type ? 1 : 0;
+            return count;
+        }
+
+        private bool Full()
+        {
+            for (int x = 0; x < _grid.XLength; x++)
+                for (int y = 0; y < _grid.YLength; y++)
+                    if (_grid[x, y].IsEmpty()) return false;
+            return true;
+        }
+
+        // A board with no group of two: every plain cell differs from its neighbours.
+        private static readonly string[] Checkers =
+        {
+            "gpgpgpg", "pgpgpgp", "gpgpgpg", "pgpgpgp", "gpgpgpg", "pgpgpgp", "gpgpgpg"
+        };
+
+        private static string[] With(params string[] rowsFromTop)
+        {
+            var rows = (string[])Checkers.Clone();
+            for (int i = 0; i < rowsFromTop.Length; i++)
+                rows[i] = rowsFromTop[i] + rows[i].Substring(rowsFromTop[i].Length);
+            return rows;
+        }
+
+        [Fact]
+        public void TappingAGroupRemovesItScoresCountsTheGoalAndRefills()
+        {
+            Play(1, With("bbb"));
+            Tap(1, 6);
+
+            Assert.Equal(ScoreCalculator.Calculate(3), _board.Score);
+            Assert.Equal(7, _manager.CurrentLevel.CollectGoals[CollectGoal.BlueCube]);
+            Assert.Equal(1, _board.MovesPerformed);
+            Assert.True(Full());
+        }
+
+        [Fact]
+        public void ALoneBlockIsAWrongMove()
+        {
+            Play(1, Checkers);
+            BlockSpace wrong = null;
+            _board.WrongMovePerformedEvents += bs => wrong = bs;
+            Tap(0, 6);
+
+            Assert.Same(_grid[0, 6], wrong);
+            Assert.Equal(0, _board.MovesPerformed);
+            Assert.Equal(BlockType.SolidColor4, _grid[0, 6].CurrentBlock.BlockType);
+        }
+
+        [Fact]
+        public void BigGroupsMakeARotorATntOrABucketWhereTapped()
+        {
+            Play(1, With("bbbbb"));
+            Tap(0, 6);
+            Assert.Equal(1, Count(BlockType.Rotor) + Count(BlockType.RotorVertical));
+
+            Play(1, With("bbbbbbb"));
+            Tap(0, 6);
+            Assert.Equal(1, Count(BlockType.TntBlock));
+
+            Play(1, With("bbbbbbb", "bb"));
+            Tap(0, 6);
+            Assert.Equal(1, Count(BlockType.Bucket3));
+        }
+
+        [Fact]
+        public void SpecialPiecesClearTheirRowTheirAreaOrTheirColourAndSetEachOtherOff()
+        {
+            Play(1, With("", "", "", "bbRbbTp"));
+            Tap(2, 3);
+            Assert.Equal(0, Count(BlockType.TntBlock));
+            Assert.Equal(1, _board.MovesPerformed);
+            Assert.True(_manager.CurrentLevel.CollectGoals[CollectGoal.BlueCube] <= 6);
+            Assert.True(Full());
+
+            Play(1, With("", "bbb", "bTb", "bbb"));
+            Tap(1, 4);
+            Assert.Equal(2, _manager.CurrentLevel.CollectGoals[CollectGoal.BlueCube]);
+
+            Play(1, With("b", "", "b", "", "bB"));
+            Tap(1, 2);
+            Assert.Equal(7, _manager.CurrentLevel.CollectGoals[CollectGoal.BlueCube]);
+        }
+
+        [Fact]
+        public void TouchingSpecialPiecesCombine()
+        {
+            Play(1, With("", "", "", "pRTp"));
+            Tap(1, 3);
+
+            Assert.Equal(1, _manager.CurrentLevel.CurrentKontagentData.CurrentKontagentDataPI12);
+            Assert.Equal(0, Count(BlockType.TntBlock));
+            Assert.Equal(1, _board.MovesPerformed);
+        }
+
+        [Fact]
+        public void AVacuumBoosterClearsAColumnWithoutUsingAMove()
+        {
+            Play(1, With("ppb", "ggb", "ppb", "ggb", "ppb", "ggb", "ppb"));
+            Assert.True(_manager.UseBooster(TurnSessionContextKeys.VacuumBoosterUsedAt, 2));
+            Host.RunUntilIdle(10f);
+
+            Assert.Equal(3, _manager.CurrentLevel.CollectGoals[CollectGoal.BlueCube]);
+            Assert.Equal(0, _board.MovesPerformed);
+        }
+
+        [Fact]
+        public void HintsFindWholeGroupsOfFiveOrMore()
+        {
+            List<List<BlockSpace>> special = null;
+            List<List<BlockSpace>> idle = null;
+            TestGame.Start();
+            _manager = new GameObject("LevelManager").AddComponent<LevelManager>();
+            _manager.LoadLevel(1);
+            _board = _manager.CurrentLevel.CurrentBoard;
+            _grid = _board.CurrentBlockSpaceGrid;
+            _board.ShowSpecialItemEvents += groups => special = groups;
+            _board.ShowIdleHintEvents += groups => idle = groups;
+            string[] columns = { "yyyy", "ybbb", "ybyb", "yyyb" };
+            for (int x = 0; x < 7; x++)
+                for (int y = 0; y < 7; y++)
+                    LevelFactory.InitBlockSpace(_board, x < 4 && y < 4 ? Kinds[columns[x][y]] : (x + y) % 2 == 0 ? BlockType.SolidColor4 : BlockType.SolidColor5, _grid[x, y]);
+            Host.RunUntilIdle(5f);
+
+            Assert.Equal(new[] { 6, 10 }, special.Select(g => g.Count).OrderBy(n => n));
+            Assert.DoesNotContain(idle, g => g.Count < 2);
+        }
+
+        [Fact]
+        public void IceSpreadsOneCellAfterAMove()
+        {
+            Play(3);
+            int ice = Count(BlockType.Ice);
+            Assert.Equal(ice, _manager.CurrentLevel.CollectGoals[CollectGoal.Ice]);
+            LevelFactory.InitBlockSpace(_board, BlockType.SolidColor3, _grid[3, 1]);
+            LevelFactory.InitBlockSpace(_board, BlockType.SolidColor3, _grid[4, 1]);
+            Tap(3, 1);
+
+            Assert.Equal(ice + 1, Count(BlockType.Ice));
+            Assert.Equal(ice + 1, _manager.CurrentLevel.CollectGoals[CollectGoal.Ice]);
+        }
+
+        [Fact]
+        public void GiftsOpenThenGoAndToysAreRescuedAtTheBottom()
+        {
+            Play(3, "..", ".GG", ".OO");
+            LevelFactory.InitBlockSpace(_board, BlockType.Toy1, _grid[3, 0]);
+            Host.RunUntilIdle(5f);
+            Assert.Equal(0, _manager.CurrentLevel.ToyGoals[ToyGoal.ToyGoal1]);
+            Assert.Equal(2500, _board.Score);
+
+            Tap(1, 6);
+            Assert.Equal(BlockType.GiftOpenedBlock, _grid[1, 6].CurrentBlock.BlockType);
+            Assert.Equal(0, Count(BlockType.GiftClosedBlock));
+            Tap(1, 5);
+            // The level's own opened gift at (4, 5) stays; the tapped group of three is gone.
+            Assert.Equal(1, Count(BlockType.GiftOpenedBlock));
+            Assert.Equal(0, Count(BlockType.GiftExposedBlock));
+        }
+
+        [Fact]
+        public void AWonLevelSavesItsStarsAndOpensTheNext()
+        {
+            Play(1, With("bb"));
+            _manager.CurrentLevel.CollectGoals.Remove(CollectGoal.RedCube);
+            _manager.CurrentLevel.CollectGoals[CollectGoal.BlueCube] = 2;
+            Tap(0, 6);
+            Host.Run(10f);
+
+            Assert.True(_board.CurrentGameState.IsGameEnded);
+            UserLevelData saved = UserLevelDataHelper.GetDataOfLevel(1);
+            Assert.Equal(_board.StarsWon, saved.StarsWon);
+            Assert.Equal(_board.Score, saved.Score);
+            Assert.True(saved.StarsWon > 0);
+            Assert.Equal(2, UserLevelDataHelper.GetMaxReachedCoreLevel());
+            int score = _board.Score;
+            Host.RunUntilIdle(5f);
+            Assert.Equal(score, _board.Score);
+        }
+
+        [Fact]
+        public void RunningOutOfMovesLosesTheLevel()
+        {
+            Play(1, With("bb"));
+            bool lost = false;
+            _manager.LevelLost += () => lost = true;
+            _manager.CurrentLevel.MoveGoal = 1;
+            Tap(0, 6);
+
+            Assert.True(lost);
+            Assert.False(_manager.SelectBlockSpace(_grid[3, 3]));
+        }
+    }
+}
