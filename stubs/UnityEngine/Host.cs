@@ -29,8 +29,8 @@ namespace UnityEngine
         /// <summary>Called once a frame after LateUpdate; tween stand-ins hook in here.</summary>
         public static event Action OnFrame;
 
-        /// <summary>Tells whether a frame callback (a tween) still has work.</summary>
-        public static Func<bool> FrameWorkPending;
+        /// <summary>Each tells whether a frame callback (a tween engine) still has work.</summary>
+        public static readonly List<Func<bool>> FrameWorkPending = new List<Func<bool>>();
 
         /// <summary>The folder that PlayerPrefs and Application.persistentDataPath use.</summary>
         public static string DataPath
@@ -109,7 +109,7 @@ namespace UnityEngine
             get
             {
                 return endOfFrame.Count > 0 || timed.Any(t => t.Repeat <= 0f) || routines.Any(r => !r.Done)
-                    || (FrameWorkPending != null && FrameWorkPending());
+                    || FrameWorkPending.Any(pending => pending());
             }
         }
 
