@@ -217,11 +217,16 @@ namespace UnityEngine
 
         internal static void StopCoroutine(MonoBehaviour owner, Coroutine handle, IEnumerator body)
         {
-            foreach (Routine r in routines.Where(r => r.Owner == owner && (handle == null && body == null || r.Handle == handle || r.Body == body)).ToArray())
-            {
-                r.Done = true;
-                routines.Remove(r);
-            }
+            foreach (Routine r in routines.Where(r => r.Owner == owner && r.Parent == null
+                && (handle != null ? r.Handle == handle : body == null || r.Body == body)).ToArray())
+                Stop(r);
+        }
+
+        private static void Stop(Routine r)
+        {
+            r.Done = true;
+            routines.Remove(r);
+            foreach (Routine nested in routines.Where(n => n.Parent == r).ToArray()) Stop(nested);
         }
 
         private static void StepRoutines(bool endOfFrameOnly)
@@ -271,7 +276,7 @@ namespace UnityEngine
             if (y is WaitForSeconds w) w.until = Time.time + w.seconds;
             if (y is IEnumerator inner && !(y is CustomYieldInstruction))
             {
-                var nested = new Routine { Owner = r.Owner, Body = inner };
+                var nested = new Routine { Owner = r.Owner, Body = inner, Parent = r };
                 routines.Add(nested);
                 Step(nested);
                 y = nested;
@@ -284,6 +289,7 @@ namespace UnityEngine
             public MonoBehaviour Owner;
             public IEnumerator Body;
             public Coroutine Handle;
+            public Routine Parent;
             public object Waiting;
             public bool Done;
         }

@@ -37,6 +37,8 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public int sortingOrder;
+        public int sortingLayerID;
+        public string sortingLayerName = "Default";
     }
 
     public class SpriteRenderer : Renderer
@@ -72,5 +74,30 @@ namespace UnityEngine
         public static void Label(string text, GUIStyle style) { }
 
         public static bool Button(string text) { return false; }
+    }
+}
+
+namespace UnityEngine
+{
+    /// <summary>Stand-in for Unity's Animator: no clips play; it keeps the last trigger and values set.</summary>
+    public class Animator : Behaviour
+    {
+        public string LastTrigger { get; private set; }
+
+        public void SetTrigger(string name) { LastTrigger = name; }
+
+        public void Play(string stateName) { LastTrigger = stateName; }
+    }
+
+    public class SpriteMask : Renderer
+    {
+        public Sprite sprite;
+    }
+
+    public class Collider2D : Behaviour { }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size;
     }
 }

@@ -20,7 +20,7 @@ namespace WelleVo.Lorlabex.Core
 		/// <summary>
 		/// The colour index 0-5 of a coloured block, or -1 for a block without a colour.
 		/// </summary>
-		private static int ColorIndex(this BlockType blockType)
+		public static int AsColorNo(this BlockType blockType)
 		{
 			foreach (BlockType[] family in _colored)
 			{
@@ -39,7 +39,7 @@ namespace WelleVo.Lorlabex.Core
 		/// </summary>
 		public static BlockType AsSolidColor(this BlockType blockType)
 		{
-			int index = blockType.ColorIndex();
+			int index = blockType.AsColorNo();
 			return index < 0 ? blockType : _colored[0][index];
 		}
 
@@ -49,7 +49,7 @@ namespace WelleVo.Lorlabex.Core
 		/// </summary>
 		public static BlockType AsBucketColor(this BlockType blockType)
 		{
-			int index = blockType.ColorIndex();
+			int index = blockType.AsColorNo();
 			return index < 0 ? blockType : _colored[1][index];
 		}
 	}

@@ -490,6 +490,14 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationQueue
         /// <summary>
         /// The heart fly clip.
         /// </summary>
-        HeartFlyClip
+        HeartFlyClip,
+        /// <summary>
+        /// A pinwheel leaf takes its colour.
+        /// </summary>
+        ColorTargetUpdate,
+        /// <summary>
+        /// A pinwheel has all its colours.
+        /// </summary>
+        ColorTargetFinish
     }
 }

@@ -1,5 +1,4 @@
 //! namespace
-using WelleVo.MatchEngine.Libs.SmartLocalizeExtensions;
 using WelleVo.MatchEngine.Libs.DataStore;
 
 namespace WelleVo.Lorlabex.CoreUI.Scripts.Helpers
