@@ -2,7 +2,6 @@ using WelleVo.Utils;
 using System;
 using WelleVo.Lorlabex.Core;
 using UnityEngine;
-using WelleVo.MatchEngine.Models.Data;
 
 /// <summary>
 /// 转盘控制器

@@ -107,27 +107,47 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Fills an added script's null serialized fields of engine types with blank objects, as a prefab
-        /// would have them wired; arrays and lists are empty rather than null, as Unity serializes them.
+        /// Fills an added script's null serialized fields of object types (GameObject, components,
+        /// sprites, ...) with blank objects, as a prefab would have them wired; arrays and lists are
+        /// empty rather than null, as Unity serializes them. Fields hidden from the inspector are left
+        /// to the script, and the filling stops a few levels down so that scripts pointing at each
+        /// other do not go on for ever.
         /// </summary>
         public static void FillFields(Component comp)
         {
-            for (Type t = comp.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            if (depth > 3) return;
+            depth++;
+            try
             {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                for (Type t = comp.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
                 {
-                    if (f.IsStatic || f.GetValue(comp) != null) continue;
-                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                    Type ft = f.FieldType;
-                    if (ft.IsArray) f.SetValue(comp, Array.CreateInstance(ft.GetElementType(), 0));
-                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(comp, Activator.CreateInstance(ft));
-                    else if (ft.Assembly != typeof(Object).Assembly || !typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract) continue;
-                    else if (ft == typeof(GameObject)) f.SetValue(comp, Child(comp, f.Name));
-                    else if (typeof(Component).IsAssignableFrom(ft)) f.SetValue(comp, Child(comp, f.Name).GetComponent(ft));
-                    else if (ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(comp, Activator.CreateInstance(ft));
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (f.IsStatic || f.IsInitOnly || f.GetValue(comp) != null) continue;
+                        if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                        if (f.GetCustomAttribute<HideInInspector>() != null || f.IsNotSerialized) continue;
+                        Type ft = f.FieldType;
+                        if (ft.IsArray) f.SetValue(comp, Array.CreateInstance(ft.GetElementType(), 0));
+                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(comp, Activator.CreateInstance(ft));
+                        else if (!typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract) continue;
+                        else if (ft == typeof(GameObject)) f.SetValue(comp, Child(comp, f.Name));
+                        else if (typeof(Component).IsAssignableFrom(ft)) f.SetValue(comp, Child(comp, f.Name).GetComponent(ft));
+                        else if (ft.GetConstructor(Type.EmptyTypes) != null)
+                        {
+                            var art = (Object)Activator.CreateInstance(ft);
+                            art.name = f.Name;
+                            f.SetValue(comp, art);
+                        }
+                    }
                 }
             }
+            finally
+            {
+                depth--;
+            }
         }
+
+        [ThreadStatic] private static int depth;
 
         private static GameObject Child(Component owner, string name)
         {

@@ -51,6 +51,8 @@ namespace UnityEngine
     {
         public bool isPlaying { get; private set; }
         public bool enableEmission = true;
+        public float startLifetime = 1f;
+        public Color startColor = Color.white;
 
         public void Play() { isPlaying = true; }
 
@@ -86,6 +88,8 @@ namespace UnityEngine
 
         public void SetTrigger(string name) { LastTrigger = name; }
 
+        public void SetInteger(string name, int value) { LastTrigger = name + "=" + value; }
+
         public void Play(string stateName) { LastTrigger = stateName; }
     }
 
@@ -99,5 +103,43 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size;
+    }
+}
+
+namespace UnityEngine
+{
+    /// <summary>Stand-in for Unity's Camera: screen and world map one to one, so it keeps only its settings.</summary>
+    public class Camera : Behaviour
+    {
+        public float orthographicSize = Screen.height / 2f;
+        public float aspect = (float)Screen.width / Screen.height;
+        public float depth;
+    }
+
+    /// <summary>Stand-in for Unity's Canvas: keeps the camera it draws for.</summary>
+    public class Canvas : Behaviour
+    {
+        public Camera worldCamera;
+        public int sortingOrder;
+    }
+}
+
+namespace UnityEngine
+{
+    /// <summary>Stand-in for Unity's layers: the built-in layer names and their numbers.</summary>
+    public struct LayerMask
+    {
+        public static int NameToLayer(string layerName)
+        {
+            switch (layerName)
+            {
+                case "Default": return 0;
+                case "TransparentFX": return 1;
+                case "Ignore Raycast": return 2;
+                case "Water": return 4;
+                case "UI": return 5;
+                default: return -1;
+            }
+        }
     }
 }

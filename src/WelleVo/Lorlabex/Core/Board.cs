@@ -34,10 +34,36 @@ namespace WelleVo.Lorlabex.Core
 		public bool GameWon;
 		public bool InWinState;
 		public bool IsUserInteractionEnabled = true;
+
+		/// <summary>
+		/// A timed level's clock stops while this is set (a dialog or an animation is up).
+		/// </summary>
+		public bool TimeGoalPaused;
 		public readonly List<BlockSpace> TempIceBlocks = new List<BlockSpace>();
 		public readonly Queue BucketComboItemsQueue = new Queue();
 		public readonly GameState CurrentGameState = new GameState();
 		public readonly Dictionary<BoosterType, int> UesBootserInGame = new Dictionary<BoosterType, int>();
+
+		/// <summary>
+		/// The cubes with move bombs on the board.
+		/// </summary>
+		public IEnumerable<MoveBombBlock> TempMoveBombBlocks
+		{
+			get
+			{
+				for (int x = 0; x < CurrentBlockSpaceGrid.XLength; x++)
+				{
+					for (int y = 0; y < CurrentBlockSpaceGrid.YLength; y++)
+					{
+						var block = CurrentBlockSpaceGrid[x, y].CurrentBlock as MoveBombBlock;
+						if (block != null)
+						{
+							yield return block;
+						}
+					}
+				}
+			}
+		}
 
 		/// <summary>
 		/// The stars the score has earned so far, from the level's star scores.
@@ -97,8 +123,8 @@ namespace WelleVo.Lorlabex.Core
 		/// <summary>
 		/// Counts the collected items down from the level's goals, then raises the event.
 		/// </summary>
-		public void TriggerCollectEvents(TurnSessionContext context, List<CollectItem> items, bool playAnimation, Queue<AnimationItem> overrideAnimationQueues = null,
-			bool disableDynamicCollect = false, bool forceShowToast = false, bool fromBooster = false, Vector3 targetPosition = default(Vector3), List<CollectItem> animationItems = null)
+		public void TriggerCollectEvents(TurnSessionContext context, List<CollectItem> items, bool exploded, Queue<AnimationItem> overrideAnimationQueues = null,
+			bool disableDynamicCollect = false, bool forceShowToast = false, bool blockParticle = false, Vector3 emitterPosition = default(Vector3), List<CollectItem> animationItems = null)
 		{
 			foreach (CollectItem item in items)
 			{
@@ -109,7 +135,7 @@ namespace WelleVo.Lorlabex.Core
 			}
 			if (CollectEvents != null)
 			{
-				CollectEvents(context, items, playAnimation, overrideAnimationQueues, disableDynamicCollect, forceShowToast, fromBooster, targetPosition, animationItems);
+				CollectEvents(context, items, exploded, overrideAnimationQueues, disableDynamicCollect, forceShowToast, blockParticle, emitterPosition, animationItems);
 			}
 		}
 

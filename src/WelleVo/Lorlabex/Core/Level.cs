@@ -22,6 +22,7 @@ namespace WelleVo.Lorlabex.Core
 		public readonly KontagentData CurrentKontagentData = new KontagentData();
 		public FallDownAndLeftHandler CurrentFallDownAndLeftHandler;
 		public AiMoveHandler CurrentAiMoveHandler;
+		public readonly ItemGeneratorHandler CurrentItemGeneratorHandler = new ItemGeneratorHandler();
 
 		public readonly IDictionary<CollectGoal, int> CollectGoals = new Dictionary<CollectGoal, int>();
 		public readonly IDictionary<ToyGoal, int> ToyGoals = new Dictionary<ToyGoal, int>();

@@ -97,6 +97,14 @@ namespace WelleVo.Lorlabex.Core
 					return new GiftClosedBlock(blockType);
 				case BlockType.GiftOpenedBlock:
 					return new GiftOpenedBlock(blockType);
+				case BlockType.Pumpkin:
+					return new PumpkinBlock(blockType);
+				case BlockType.BubbleGenerator:
+					return new GeneratorBlock(blockType);
+			}
+			if (blockType >= BlockType.PinWheelBlock4 && blockType <= BlockType.PinWheelBlock6)
+			{
+				return new PinWheelBlock(blockType);
 			}
 			if (blockType >= BlockType.Bucket1 && blockType <= BlockType.Bucket6)
 			{

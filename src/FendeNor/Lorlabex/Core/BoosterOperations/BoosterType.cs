@@ -13,6 +13,7 @@ namespace FendeNor.Lorlabex.Core.BoosterOperations
 		Drill,
 		Paintbrush,
 		PaintbrushStep,
+		PaintbrushStep2,
 		Swap,
 		RotorItem,
 		PuzzleCube,

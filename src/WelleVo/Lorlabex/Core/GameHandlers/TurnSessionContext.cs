@@ -27,7 +27,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers
 		/// <summary>
 		/// How much the turn deserves praise; a toy touching the ground adds 5.
 		/// </summary>
-		public int FeedbackCount { get; private set; }
+		public int FeedbackCount { get; set; }
 
 		/// <summary>
 		/// The cells whose blocks were removed in this turn, kept under EffectedBlockspaces.

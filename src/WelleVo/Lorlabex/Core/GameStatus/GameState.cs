@@ -19,6 +19,14 @@ namespace WelleVo.Lorlabex.Core.GameStatus
 			IsBoardMoving = false;
 		}
 
+		/// <summary>
+		/// Lets a paused game go on: the board is no longer held.
+		/// </summary>
+		public void ResumeGame()
+		{
+			IsBoardMoving = false;
+		}
+
 		public void GameEnded()
 		{
 			IsGameEnded = true;

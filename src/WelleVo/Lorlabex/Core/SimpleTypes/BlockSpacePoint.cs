@@ -21,6 +21,11 @@ namespace WelleVo.Lorlabex.Core.SimpleTypes
 		{
 		}
 
+		public UnmutableBlockSpacePoint AsUnmutable()
+		{
+			return new UnmutableBlockSpacePoint(X, Y);
+		}
+
 		public bool MoveLeft()
 		{
 			return Move(-1, 0);

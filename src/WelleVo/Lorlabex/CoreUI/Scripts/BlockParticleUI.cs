@@ -1,10 +1,8 @@
 using FendeNor.Lorlabex.CoreUI.Scripts;
 using WelleVo.Lorlabex.Core;
-using WelleVo.Lorlabex.CoreUI.Scripts.CoreUI.Helpers;
 using WelleVo.Lorlabex.CoreUI.Scripts.Helpers;
 using WelleVo.Lorlabex.Core;
 using UnityEngine;
-using UnityEngine.Rendering;
 
 namespace WelleVo.Lorlabex.CoreUI.Scripts
 {

@@ -56,7 +56,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		}
 
 		/// <summary>
-		/// Gives the view the extra piece its kind shows, or takes it away, as BoardUi paints it.
+		/// Gives the view the extra piece its kind shows (from its prefab,
+		/// Resources/Prefabs/{name}), or takes it away, as BoardUi paints it.
 		/// </summary>
 		internal void SetExtras(BlockType blockType)
 		{
@@ -69,9 +70,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		{
 			if (wanted && extra == null)
 			{
-				extra = new GameObject(name);
-				extra.transform.SetParent(transform, false);
-				extra.AddComponent<Animator>();
+				extra = Instantiate(Resources.Load<GameObject>("Prefabs/" + name), transform);
+				extra.name = name;
 			}
 			if (extra != null)
 			{

@@ -1,9 +1,5 @@
 using LitJson;
-using MeltaRen;
 using WelleVo.Lorlabex;
-using WelleVo.goplay.network;
-using WelleVo.Scripts.UI;
-using WelleVo.Tienlen;
 using UnityEngine;
 namespace WelleVo.Lorlabex.CoreUI.Scripts
 {

@@ -1,8 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using WelleVo.Lorlabex.Core;
 using WelleVo.Lorlabex.Core.GameHandlers;
+using WelleVo.Lorlabex.Core.SimpleTypes;
+using WelleVo.Lorlabex.CoreUI.Scripts.AnimationQueue;
+using WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts;
+using WelleVo.Lorlabex.CoreUI.Scripts.Goals;
 using WelleVo.Lorlabex.Core.GameHandlers.Algorithms;
 using WelleVo.Lorlabex.Core.GameHandlers.Matchers;
 using WelleVo.Lorlabex.Core.GameHandlers.Moves;
@@ -12,7 +17,9 @@ using WelleVo.MatchEngine.Lorlabex.GameHandlers;
 namespace WelleVo.Lorlabex.CoreUI.Scripts
 {
 	/// <summary>
-	/// The level screen: it loads the level being played and runs its turns. Every frame the
+	/// The level screen: it loads the level being played, shows it (board, moves, score, goals)
+	/// and runs its turns. The board's events are handed to the animation scripts that play them,
+	/// through the animation queue. Every frame the
 	/// game handlers run in order over the turn's context: combos first, then the taps on special
 	/// pieces and the boosters, the tap on cubes, ice, gravity and refill, the win and the
 	/// end-game play, and last the hints, which wait for the board to change. A tap or a booster
@@ -29,6 +36,37 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		/// </summary>
 		public event Action LevelLost;
 
+		/// <summary>
+		/// Raised when the level is won and its end-game has played.
+		/// </summary>
+		public event Action LevelWon;
+
+		/// <summary>
+		/// Seconds without a touch before the idle hint shows a move.
+		/// </summary>
+		public float IdleHintDelay = 5f;
+
+		public BoardUi CurrentBoardUi;
+		public AnimationQueueManager CurrentAnimationQueueManager;
+		public AudioManager CurrentAudioManager;
+		public CanvasManager CurrentCanvasManager;
+		public OrientationManager CurrentOrientationManager;
+		public TouchManager CurrentTouchManager;
+		public TutorialManager CurrentTutorialManager;
+		public SettingsManager CurrentSettingsManager;
+		public FeedbackAnimation CurrentFeedbackAnimation;
+		public ParticlePrefabHandler ParticlePrefabHandler;
+		public ObjectPool CurrentBubbleThrowItemPool;
+		public ObjectPool CurrentLeftMovePool;
+		public ObjectPool CurrentGiftAnimationPool;
+		public CubeExplodeAnimation CubeExplodeAnimationController;
+
+		private FeedbackAnimationController _feedback;
+		private SuggestMoveBlocksAnimation _suggestMove;
+		private List<List<BlockSpace>> _idleHints;
+		private float _lastTouchTime;
+		private bool _idleHintShown;
+
 		private readonly List<GameHandler> _handlers = new List<GameHandler>();
 		private TurnSessionContext _context;
 		private bool _lost;
@@ -36,6 +74,33 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		private void Awake()
 		{
 			Instance = this;
+			CurrentAnimationQueueManager = gameObject.AddComponent<AnimationQueueManager>();
+			CurrentAudioManager = Part<AudioManager>("AudioManager");
+			CurrentBoardUi = Part<BoardUi>("Board");
+			CurrentCanvasManager = Part<CanvasManager>("Canvas");
+			CurrentOrientationManager = Part<OrientationManager>("Cameras");
+			CurrentTouchManager = Part<TouchManager>("TouchManager");
+			CurrentTouchManager.CurrentLevelManager = this;
+			CurrentTutorialManager = Part<TutorialManager>("Tutorial");
+			CurrentTutorialManager.ButtonsBlocker.SetActive(false);
+			CurrentSettingsManager = Part<SettingsManager>("Settings");
+			CurrentSettingsManager.Menu.SetActive(false);
+			CurrentFeedbackAnimation = Part<FeedbackAnimation>("Feedback");
+			CurrentFeedbackAnimation.gameObject.SetActive(false);
+			ParticlePrefabHandler = Part<ParticlePrefabHandler>("ParticlePrefabHandler");
+			CurrentBubbleThrowItemPool = new ObjectPool(Resources.Load<GameObject>("Prefabs/BubbleThrowItem"), transform);
+			CurrentLeftMovePool = new ObjectPool(Resources.Load<GameObject>("Prefabs/LeftMove"), transform);
+			CurrentGiftAnimationPool = new ObjectPool(Resources.Load<GameObject>("Prefabs/GiftAnimation"), transform);
+		}
+
+		/// <summary>
+		/// A part of the screen, made from its prefab (Resources/Prefabs/{name}).
+		/// </summary>
+		private T Part<T>(string name) where T : Component
+		{
+			GameObject part = Instantiate(Resources.Load<GameObject>("Prefabs/" + name), transform);
+			part.name = name;
+			return part.GetComponent<T>();
 		}
 
 		private void OnDestroy()
@@ -96,6 +161,94 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			board.MoveIncrease += () => _context[TurnSessionContextKeys.UserMakedAMove] = true;
 			_lost = false;
 			MovesLeft.Reset();
+			ShowLevel(board);
+		}
+
+		/// <summary>
+		/// Builds the level's views and hands the board's events to the scripts that play them.
+		/// </summary>
+		private void ShowLevel(Board board)
+		{
+			CurrentBoardUi.Build(CurrentLevel);
+			GoalsPanel goals = CurrentCanvasManager.GoalPanel.GetComponent<GoalsPanel>();
+			goals.Build(this, CurrentLevel);
+			CurrentCanvasManager.ShowScore(0);
+			CurrentCanvasManager.ShowMoves(CurrentLevel.MoveGoal);
+			AnimationQueueManager queue = CurrentAnimationQueueManager;
+			CubeExplodeAnimationController = new CubeExplodeAnimation(this);
+			var newBlocks = new NewBlocksAnimation(this);
+			var specialItems = new CreateSpecialItemEventsAnimation(this);
+			var comboStart = new ComboStartAnimation(this);
+			var iceGenerator = new IceGeneratorAnimation(this);
+			var comboHint = new ComboHintAnimation(this);
+			var specialHint = new SpecialItemHintAnimation(this);
+			_feedback = new FeedbackAnimationController(this);
+			_suggestMove = new SuggestMoveBlocksAnimation(this);
+			board.ExplodeEvents += (blockSpaces, queued, subQueue) => CubeExplodeAnimationController.OnExplodeBlocks(blockSpaces, queued, subQueue);
+			board.PlayRotorBlockExplodeEvents += (blockSpace, subQueue) => CubeExplodeAnimationController.OnExplodeBlocks(new List<BlockSpace> { blockSpace }, true, subQueue);
+			board.ExplodeTntEvents += (tnt, blockSpaces, isBooster, animate, delay, waitAll, doubleTnt, isLast, subQueue) =>
+				CubeExplodeAnimationController.OnExplodeBlocks(new List<BlockSpace> { tnt }.Concat(blockSpaces).ToList(), true, subQueue);
+			board.VacuumExplodeEvents += points => CubeExplodeAnimationController.OnExplodeBlocks(points.Select(p => board.CurrentBlockSpaceGrid[p]).ToList(), true);
+			board.NewBlocksEvents += (moves, delay) => newBlocks.OnNewBlocks(moves, delay);
+			board.MoveBlocksDownEvents += (moves, delay, wait) => CurrentBoardUi.MoveBlocksDown(moves, delay, wait, queue);
+			board.CreateSpecialItemEvents += specialItems.OnCreateSpecialItemEvents;
+			board.RePaintBlockUiEvents += specialItems.OnCreateBucketComboEvents;
+			board.IceAnimationEvents += specialItems.OnCreateIceEvents;
+			board.IceGeneratorAnimation += iceGenerator.OnIceGeneratorAnimationEvents;
+			board.CreateComboStartEvents += (target, blockSpaces, playParticle, forceType) => comboStart.OnCreateComboStartEvents(target, blockSpaces, playParticle, forceType);
+			board.CollectByBucketEvents += (collected, isBooster, score, specials, rainbow, current, next, doubleBucket, perCell) =>
+				CubeExplodeAnimationController.OnExplodeBlocks(collected, true, current);
+			board.ComboHintEvents += comboHint.OnShowComboHintEvents;
+			board.ShowSpecialItemEvents += specialHint.OnShowSpecialItemEvents;
+			board.ShowIdleHintEvents += hints => { _idleHints = hints; _idleHintShown = false; };
+			board.CreateAIItemEvents += blockSpaces => blockSpaces.ForEach(blockSpace => CurrentBoardUi.CreateSpecialItem(blockSpace, Helpers.CharColor.defaultColor));
+			board.PlaySoundEffects += effect => CurrentAudioManager.PlayShortAudioEffect(effect);
+			board.TouchEnableAnimationEvents += () => queue.Queue(AnimationItemFactory.CreateTouchEnableAnimation(this));
+			board.AddDynamicBlockingAnimationEvents += () => queue.Queue(AnimationItemFactory.CreateDynamicBlockingAnimation("waitSubQueue"));
+			board.WaitAllFallDown += () => queue.Queue(AnimationItemFactory.CreateWaitAllAnimation("WaitAllFallDown", null));
+			board.AddScore += (score, point, show, big) => CurrentCanvasManager.ShowScore(board.Score);
+			board.MoveIncrease += () => CurrentCanvasManager.ShowMoves(CurrentLevel.MoveGoal + board.MovesBought - board.MovesPerformed);
+			board.CollectEvents += (context, items, exploded, subQueue, shuffle, gifted, noParticle, emitter, animationItems) =>
+			{
+				foreach (CollectItem item in items)
+				{
+					GoalUi goalUi = goals.GetGoalUi(item.Goal);
+					if (goalUi != null)
+					{
+						goalUi.ItemCollected();
+					}
+				}
+			};
+			board.IncreaseCollectGoalEvents += goal =>
+			{
+				GoalUi goalUi = goals.GetGoalUi(goal);
+				if (goalUi != null)
+				{
+					goalUi.CountLeft += 1;
+					goalUi.UpdateText(goalUi.CountLeft);
+				}
+			};
+			board.ToyRescued += (point, toyGoal) =>
+			{
+				GoalUi goalUi = goals.GetGoalUi(toyGoal);
+				if (goalUi != null)
+				{
+					goalUi.ItemCollected();
+				}
+				CubeExplodeAnimationController.OnExplodeBlocks(new List<BlockSpace> { board.CurrentBlockSpaceGrid[point] }, true);
+			};
+			board.ShowFireworksHandlerEvents += show => CurrentAudioManager.PlayShortAudioEffect(ShortAudioEffectType.FireworkLaunchClips);
+			board.GameWonEvents += movesLeft => queue.QueueAfterLast(AnimationItemFactory.CreateStopBasedAnimation("LevelWon", Won()));
+			_lastTouchTime = Time.time;
+		}
+
+		private System.Collections.IEnumerator Won()
+		{
+			if (LevelWon != null)
+			{
+				LevelWon();
+			}
+			yield break;
 		}
 
 		/// <summary>
@@ -130,17 +283,40 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			_context[TurnSessionContextKeys.ToyRescued] = null;
 			_context[TurnSessionContextKeys.SubQueueGenerated] = null;
 			_context[TurnSessionContextKeys.FirstTimeTurn] = false;
+			_context.FeedbackCount = 0;
 			_context[TurnSessionContextKeys.LatestUserTouchTimestamp] = Time.time;
 			CurrentLevel.ResetTurnDataForBlockGroups();
 			_context[key] = value;
+			_lastTouchTime = Time.time;
+			_idleHintShown = false;
 			return true;
 		}
 
 		private void Update()
 		{
-			if (CurrentLevel != null)
+			if (CurrentLevel == null)
 			{
-				RunHandlers();
+				return;
+			}
+			RunHandlers();
+			ShowIdleHint();
+		}
+
+		/// <summary>
+		/// After IdleHintDelay seconds without a touch, while nothing plays, shows the biggest move
+		/// the last hint search found.
+		/// </summary>
+		private void ShowIdleHint()
+		{
+			if (_idleHintShown || _idleHints == null || Time.time - _lastTouchTime < IdleHintDelay || CurrentAnimationQueueManager.IsBusy)
+			{
+				return;
+			}
+			List<BlockSpace> best = _idleHints.Where(g => g.Count >= 2).OrderByDescending(g => g.Count).FirstOrDefault();
+			_idleHintShown = true;
+			if (best != null)
+			{
+				_suggestMove.OnSuggestMoveBlocks(best);
 			}
 		}
 
@@ -176,7 +352,24 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			_context[TurnSessionContextKeys.UserMakedAMove] = false;
 			_context[TurnSessionContextKeys.FakeUserMove] = false;
 			_context[TurnSessionContextKeys.BoardEdited] = false;
+			Praise();
 			CheckLost(board);
+		}
+
+		/// <summary>
+		/// Once a move's effects have played, praises it by how much it cleared: a rank for every
+		/// six cells cleared or feedback points earned, up to 5.
+		/// </summary>
+		private void Praise()
+		{
+			int cleared = _context.EffectedBlockSpaces.Count + _context.FeedbackCount;
+			int feedbackNo = Math.Min(5, cleared / 6);
+			if (feedbackNo > 0 && _context[TurnSessionContextKeys.SelectedBlockSpace] == null && !CurrentAnimationQueueManager.IsBusy)
+			{
+				_feedback.OnFeedback(feedbackNo, _context.FeedbackWaitDuration);
+				_context[TurnSessionContextKeys.EffectedBlockspaces] = null;
+				_context.FeedbackCount = 0;
+			}
 		}
 
 		private void CheckLost(Board board)
@@ -190,10 +383,16 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			}
 			_lost = true;
 			_context[TurnSessionContextKeys.LostCondition] = true;
+			CurrentAnimationQueueManager.QueueAfterLast(AnimationItemFactory.CreateStopBasedAnimation("LevelLost", Lost()));
+		}
+
+		private System.Collections.IEnumerator Lost()
+		{
 			if (LevelLost != null)
 			{
 				LevelLost();
 			}
+			yield break;
 		}
 
 		/// <summary>

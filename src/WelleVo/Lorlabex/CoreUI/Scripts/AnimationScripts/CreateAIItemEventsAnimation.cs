@@ -11,7 +11,6 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
     using MatchEngine.Libs.AutoMotion.Scripts;
     using WelleVo.Lorlabex.Core;
     using UnityEngine;
-    using UnityEngine.EventSystems;
 
     /// <summary>
     /// End-of-level bonus: locks the board, plays the fanfare, then throws one leftover move onto
@@ -121,7 +120,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
             CurrentLevelManager.CurrentAudioManager
                 .PlayLongAudioEffect(LongAudioEffectType.StringerPerfectClip);
             var sourcePosition = Vector3.zero;
-            var toyBlastSpine = CurrentLevelManager.CurrentCanvasManager.ToyBlastSpine;
+            var toyBlastSpine = CurrentLevelManager.CurrentCanvasManager.FanfareSpine;
             toyBlastSpine.SetActive(true);
             toyBlastSpine.GetComponent<RectTransform>().localPosition = sourcePosition;
             var animator = toyBlastSpine.GetComponentInChildren<Animator>();

@@ -2,9 +2,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
 {
     using WelleVo.Lorlabex.Core;
     using WelleVo.Lorlabex.Core.Helpers;
-    using WelleVo.Lorlabex.Core.LevelSystem;
     using WelleVo.Lorlabex.CoreUI.Scripts.AnimationQueue;
-    using WelleVo.Lorlabex.CoreUI.Scripts.BackgroundGenerator;
     using WelleVo.Lorlabex.CoreUI.Scripts.Helpers;
     using WelleVo.MatchEngine.Libs.AutoMotion.Scripts;
     using System.Collections;

@@ -1,9 +1,7 @@
 namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
 {
     using WelleVo.Lorlabex.Core;
-    using WelleVo.Lorlabex.Core.LevelSystem;
     using WelleVo.Lorlabex.CoreUI.Scripts.AnimationQueue;
-    using WelleVo.Lorlabex.CoreUI.Scripts.BackgroundGenerator;
     using WelleVo.MatchEngine.Libs.Tasks;
     using System.Collections;
     using System.Collections.Generic;

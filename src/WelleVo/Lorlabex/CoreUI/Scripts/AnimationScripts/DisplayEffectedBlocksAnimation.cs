@@ -2,8 +2,6 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
 {
     using WelleVo.Lorlabex.Core;
     using WelleVo.Lorlabex.Core.Helpers;
-    using WelleVo.Lorlabex.Core.LevelSystem;
-    using WelleVo.Lorlabex.CoreUI.Scripts.BackgroundGenerator;
     using System.Collections.Generic;
 
     /// <summary>

@@ -41,9 +41,9 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts {
       CurrentLevelManager.CurrentLevel.CurrentBoard.TriggerCollectEvents(context,
           new System.Collections.Generic.List<CollectItem>(2) { new CollectItem(CollectGoal.GiftItem, bs, 4, 0, BlockType.Blocking) },
           exploded: true,
-          queue: queue,
-          shuffle: false,
-          isGifted:true,
+          overrideAnimationQueues: queue,
+          disableDynamicCollect: false,
+          forceShowToast:true,
           blockParticle:blockParticle, emitterPosition:emitterPosition);
     }
 

@@ -1,7 +1,6 @@
 using System.Linq;
 using WelleVo.MatchEngine.Libs.AutoMotion.Scripts;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 namespace WelleVo.Lorlabex.CoreUI.Scripts.Tutorial

@@ -1,4 +1,4 @@
-namespace WelleVo.Lorlabex.Core
+namespace WelleVo.Lorlabex.CoreUI.Scripts
 {
 	/// <summary>
 	/// The side a generator throws its items to.

@@ -1,0 +1,63 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+using WelleVo.Lorlabex.CoreUI.Scripts.Helpers;
+
+namespace WelleVo.Lorlabex.CoreUI.Scripts
+{
+	/// <summary>
+	/// The level screen's interface: the score, the moves left, the goals panel, the bottom panel
+	/// with the boosters, the mascot and the end-game fanfare.
+	/// </summary>
+	public class CanvasManager : MonoBehaviour
+	{
+		public Text ScoreText;
+		public Text MovesText;
+		public GameObject GoalPanel;
+		public GameObject MovesGO;
+		public GameObject BottomPanel;
+		public GameObject FanfareSpine;
+		public LorlabexAnimationController CurrentLorlabexAnimationController;
+
+		private int _shownScore;
+
+		public void ShowMoves(int movesLeft)
+		{
+			MovesText.text = movesLeft.ToString();
+		}
+
+		public void ShowBottomPanel(bool animate)
+		{
+			BottomPanel.SetActive(true);
+		}
+
+		public void HideBottomPanel(bool animate, bool hideMoves, bool hideGoals)
+		{
+			BottomPanel.SetActive(false);
+		}
+
+		/// <summary>
+		/// Counts the shown score up by the amount, over a short time.
+		/// </summary>
+		public IEnumerator RaiseScoreEnumerator(int increase, BlockSpaceUi from, CharColor color)
+		{
+			int target = _shownScore + increase;
+			for (int step = 1; step <= 5; step++)
+			{
+				ScoreText.text = (_shownScore + increase * step / 5).ToString();
+				yield return null;
+			}
+			_shownScore = target;
+			ScoreText.text = _shownScore.ToString();
+		}
+
+		/// <summary>
+		/// Shows the score at once.
+		/// </summary>
+		public void ShowScore(int score)
+		{
+			_shownScore = score;
+			ScoreText.text = score.ToString();
+		}
+	}
+}

@@ -1,0 +1,60 @@
+using UnityEngine;
+using WelleVo.Lorlabex.Core;
+
+namespace WelleVo.Lorlabex.CoreUI.Scripts
+{
+	/// <summary>
+	/// Turns a touch on the board into a move: in the normal state a touch on a cell selects it,
+	/// in a booster's state it is where the booster is used. Touches wait while the board or its
+	/// animations are busy.
+	/// </summary>
+	public class TouchManager : MonoBehaviour
+	{
+		public enum TouchState
+		{
+			Normal,
+			RotorBooster,
+			BucketBooster,
+			VacuumBooster,
+			DrillBooster,
+			PaintbrushBooster
+		}
+
+		[HideInInspector] public LevelManager CurrentLevelManager;
+
+		public TouchState CurrentTouchState { get; private set; }
+
+		public void SwitchBooster(TouchState touchState)
+		{
+			CurrentTouchState = touchState;
+		}
+
+		private void Update()
+		{
+			if (!Input.GetMouseButtonDown(0) || CurrentLevelManager == null || CurrentLevelManager.CurrentLevel == null || !IsTouchable())
+			{
+				return;
+			}
+			BlockSpaceUi cell = CurrentLevelManager.CurrentBoardUi.CellAt(Input.mousePosition);
+			if (cell != null)
+			{
+				Touched(cell.BlockSpaceObject);
+			}
+		}
+
+		private bool IsTouchable()
+		{
+			Board board = CurrentLevelManager.CurrentLevel.CurrentBoard;
+			return board.IsUserInteractionEnabled && !CurrentLevelManager.CurrentAnimationQueueManager.IsBusy
+				&& CurrentLevelManager.CurrentLevel.CurrentItemGeneratorHandler.InputBlockerCount <= 0;
+		}
+
+		private void Touched(BlockSpace blockSpace)
+		{
+			if (CurrentTouchState == TouchState.Normal)
+			{
+				CurrentLevelManager.SelectBlockSpace(blockSpace);
+			}
+		}
+	}
+}
