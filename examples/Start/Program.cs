@@ -6,7 +6,8 @@
 //   touch X Y    a touch at a screen position
 //   wait S       run S seconds of frames
 //   quit
-// After each command it runs frames until nothing is pending.
+// After each command it runs frames until nothing is pending. With --level N it opens the level screen on
+// level N, as the editor would play that scene on its own.
 using System;
 using System.Globalization;
 using System.IO;
@@ -20,9 +21,15 @@ public static class Program
     public static void Main(string[] args)
     {
         string root = FindRoot();
-        Host.DataPath = args.Length > 0 ? Path.GetFullPath(args[0]) : Path.Combine(root, "examples", "Start", "data");
+        int level = Array.IndexOf(args, "--level");
+        string[] rest = args.Where((a, i) => i != level && i != level + 1).ToArray();
+        Host.DataPath = rest.Length > 0 ? Path.GetFullPath(rest[0]) : Path.Combine(root, "examples", "Start", "data");
         Host.ResourcesPath = Path.Combine(root, "src", "Resources");
         Constants.ServerUrl = "http://127.0.0.1:8600/";
+        if (level >= 0)
+        {
+            new GameObject("LevelManager").AddComponent<WelleVo.Lorlabex.CoreUI.Scripts.LevelManager>().LoadLevel(int.Parse(args[level + 1]));
+        }
         Host.RunUntilIdle(10f);
         Console.WriteLine("ready");
         string line;
@@ -67,17 +74,36 @@ public static class Program
         return dir ?? Directory.GetCurrentDirectory();
     }
 
+    /// <summary>
+    /// Prints the active objects that show something (a text, a sprite or a button), under the
+    /// names of the objects that hold them.
+    /// </summary>
     private static void Print(Transform t, int depth)
     {
-        if (!t.gameObject.activeSelf) return;
-        string line = new string(' ', depth * 2) + t.name + " " + t.position;
-        Text text = t.gameObject.GetComponents<Text>().FirstOrDefault();
-        if (text != null && text.text != "") line += " \"" + text.text + "\"";
-        Image image = t.gameObject.GetComponents<Image>().FirstOrDefault();
-        if (image != null && image.sprite != null) line += " [" + image.sprite.name + "]";
-        if (t.gameObject.GetComponents<Button>().Length > 0) line += " (button)";
-        Console.WriteLine(line);
+        if (!t.gameObject.activeSelf || !Shows(t)) return;
+        Console.WriteLine(new string(' ', depth * 2) + t.name + " " + t.position + Shown(t.gameObject));
         for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1);
+    }
+
+    private static bool Shows(Transform t)
+    {
+        if (Shown(t.gameObject) != "") return true;
+        for (int i = 0; i < t.childCount; i++)
+            if (t.GetChild(i).gameObject.activeSelf && Shows(t.GetChild(i))) return true;
+        return false;
+    }
+
+    private static string Shown(GameObject go)
+    {
+        string shown = "";
+        string text = go.GetComponents<Text>().Select(x => x.text)
+            .Concat(go.GetComponents<TMPro.TextMeshProUGUI>().Select(x => x.text)).FirstOrDefault(x => !string.IsNullOrEmpty(x));
+        if (text != null) shown += " \"" + text + "\"";
+        Sprite sprite = go.GetComponents<Image>().Where(x => x.enabled).Select(x => x.sprite)
+            .Concat(go.GetComponents<SpriteRenderer>().Where(x => x.enabled).Select(x => x.sprite)).FirstOrDefault(x => x != null);
+        if (sprite != null) shown += " [" + sprite.name + "]";
+        if (go.GetComponents<Button>().Length > 0) shown += " (button)";
+        return shown;
     }
 
     private static void Click(string name)

@@ -109,9 +109,9 @@ namespace UnityEngine
         /// <summary>
         /// Fills an added script's null serialized fields of object types (GameObject, components,
         /// sprites, ...) with blank objects, as a prefab would have them wired; arrays and lists are
-        /// empty rather than null, as Unity serializes them. Fields hidden from the inspector are left
-        /// to the script, and the filling stops a few levels down so that scripts pointing at each
-        /// other do not go on for ever.
+        /// empty rather than null, as Unity serializes them. Fields hidden from the inspector or named
+        /// with a leading underscore are left to the script, and the filling stops a few levels down so
+        /// that scripts pointing at each other do not go on for ever.
         /// </summary>
         public static void FillFields(Component comp)
         {
@@ -119,13 +119,13 @@ namespace UnityEngine
             depth++;
             try
             {
-                for (Type t = comp.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+                for (Type t = comp.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
                 {
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
                         if (f.IsStatic || f.IsInitOnly || f.GetValue(comp) != null) continue;
                         if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                        if (f.GetCustomAttribute<HideInInspector>() != null || f.IsNotSerialized) continue;
+                        if (f.GetCustomAttribute<HideInInspector>() != null || f.Name.StartsWith("_")) continue;
                         Type ft = f.FieldType;
                         if (ft.IsArray) f.SetValue(comp, Array.CreateInstance(ft.GetElementType(), 0));
                         else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(comp, Activator.CreateInstance(ft));
