@@ -98,9 +98,9 @@ namespace FendeNor.Lorlabex.Core.BoosterOperations
                         GetValue
                         (DataStoreKey.Boosters);
 
-                if (boosters == null)
+                if (boosters == null || !boosters.ContainsKey(type))
                 {
-                    boosters = new Dictionary<BoosterType, BoosterStoreItem>();
+                    boosters = boosters ?? new Dictionary<BoosterType, BoosterStoreItem>();
                     // The first stored expiry string repeats the time with a comma between. For
                     // example, an ExpiredTime of "T" becomes "T,T".
                     string expTime = item.ExpiredTime + ",";
@@ -111,12 +111,7 @@ namespace FendeNor.Lorlabex.Core.BoosterOperations
                 }
                 else
                 {
-                    // If the dictionary exists but has no entry for this type, nothing is added.
-                    // The unchanged dictionary is still written back and saved.
-                    if (boosters.ContainsKey(type))
-                    {
-                        boosters[type].IncreaseBoosterCount(count, item.ExpiredTime);
-                    }
+                    boosters[type].IncreaseBoosterCount(count, item.ExpiredTime);
                 }
 
                 DataService.GetInstance().SetValue(DataStoreKey.Boosters, boosters);
@@ -335,8 +330,7 @@ namespace FendeNor.Lorlabex.Core.BoosterOperations
         public static BoosterStoreItem GetBoosterLimitItem(BoosterType boosterType)
         {
             BoosterType dataStoreKey;
-            // Maps a plain booster type to its timed counterpart. Any type not listed falls back
-            // to Vacuum.
+            // Maps a plain booster type to its timed counterpart. Any type not listed has none.
             switch (boosterType)
             {
                 case BoosterType.Drill:
@@ -364,7 +358,7 @@ namespace FendeNor.Lorlabex.Core.BoosterOperations
                     dataStoreKey = BoosterType.TimeRotor;
                     break;
                 default:
-                    dataStoreKey = BoosterType.Vacuum;
+                    dataStoreKey = BoosterType.Null;
                     break;
             }
             if (dataStoreKey != BoosterType.Null)
@@ -374,7 +368,7 @@ namespace FendeNor.Lorlabex.Core.BoosterOperations
                         (DataStoreKey.Boosters);
                 if (boosters != null && boosters.ContainsKey(dataStoreKey))
                 {
-                    BoosterStoreItem result = boosters[boosterType];
+                    BoosterStoreItem result = boosters[dataStoreKey];
                     // The item is flushed and the dictionary written back with SetValue, but Save
                     // is not called here.
                     result.FlushStoreItem();
@@ -406,27 +400,35 @@ namespace FendeNor.Lorlabex.Core.BoosterOperations
         }
 
         /// <summary>
-        /// Only the Time* booster types have a dedicated list key. Every other type gets the
+        /// A plain booster type and its Time* type share one list key. Every other type gets the
         /// FacebookId key.
         /// </summary>
         public static DataStoreKey GetBoosterTimeKey(BoosterType boosterType)
         {
             switch (boosterType)
             {
+                case BoosterType.Vacuum:
                 case BoosterType.TimeVacuum:
                     return DataStoreKey.BoosterTimeVacuum;
+                case BoosterType.Rotor:
                 case BoosterType.TimeRotor:
                     return DataStoreKey.BoosterTimeRotor;
+                case BoosterType.Bucket:
                 case BoosterType.TimeBucket:
                     return DataStoreKey.BoosterTimeBucket;
+                case BoosterType.Drill:
                 case BoosterType.TimeDrill:
                     return DataStoreKey.BoosterTimeDrill;
+                case BoosterType.Tnt:
                 case BoosterType.TimeTnt:
                     return DataStoreKey.BoosterTimeTnt;
+                case BoosterType.Paintbrush:
                 case BoosterType.TimePaintbrush:
                     return DataStoreKey.BoosterTimePaintbrush;
+                case BoosterType.RotorItem:
                 case BoosterType.TimeRotorItem:
                     return DataStoreKey.BoosterTimeRotorItem;
+                case BoosterType.PuzzleCube:
                 case BoosterType.TimePuzzleCube:
                     return DataStoreKey.BoosterTimePuzzleCube;
                 default:

@@ -57,6 +57,15 @@ namespace WelleVo.Lorlabex.Core.DataHelpers
 			return max is int ? (int)max : 1;
 		}
 
+		/// <summary>
+		/// Makes level 1 the highest level reached again, as before the server's progress is
+		/// read in.
+		/// </summary>
+		public static void ResetMaxReached()
+		{
+			Services.GetDataService().SetValue(DataStoreKey.MaxMapLevel, 1);
+		}
+
 		private static void Save(bool save)
 		{
 			if (save)
