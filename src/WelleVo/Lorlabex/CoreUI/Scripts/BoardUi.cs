@@ -134,13 +134,14 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		}
 
 		/// <summary>
-		/// Dresses a block view as the kind: its sprite, score colour and extra pieces.
+		/// Dresses a block view as the kind: its sprite (kept as its own sprite, which a hint
+		/// shown over it gives back), score colour and extra pieces.
 		/// </summary>
 		public void PaintBlocks(GameObject blockUiObject, BlockType blockType, bool animate, CharColor color, Sprite overrideSprite = null)
 		{
 			var blockUi = blockUiObject.GetComponent<BlockUi>();
-			blockUi.OldBlockSprite = blockUi.BlockSprite.sprite;
 			blockUi.BlockSprite.sprite = overrideSprite ?? Resources.Load<Sprite>("Blocks/" + blockType);
+			blockUi.OldBlockSprite = blockUi.BlockSprite.sprite;
 			blockUi.BlockSprite.enabled = true;
 			blockUi.ScoreColor = color == CharColor.defaultColor && blockType.AsColorNo() >= 0 ? _charColors[blockType.AsColorNo()] : color;
 			blockUi.CubeExplosionColor = GetRandomCubeExplodeColor(blockType.AsColorNo());

@@ -1,0 +1,153 @@
+using System.Linq;
+using UnityEngine;
+using WelleVo.Lorlabex.Core;
+using WelleVo.Lorlabex.CoreUI.Scripts;
+using WelleVo.Lorlabex.CoreUI.Scripts.AnimationQueue;
+using WelleVo.Lorlabex.CoreUI.Scripts.Goals;
+using WelleVo.MatchEngine.Libs.DataStore;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The level screen as the player sees it: what its views show before and after a touch put
+    /// on the screen, as the game receives touches.
+    /// </summary>
+    public class LevelScreenTests
+    {
+        private LevelManager _manager;
+
+        private void Open(int levelNo)
+        {
+            TestGame.Start();
+            _manager = new GameObject("LevelManager").AddComponent<LevelManager>();
+            _manager.LoadLevel(levelNo);
+            Host.RunUntilIdle(5f);
+        }
+
+        private void Touch(int x, int y)
+        {
+            Vector3 position = _manager.CurrentBoardUi.CurrentBlockSpaceUiGrid[x, y].transform.position;
+            Input.PutTouch(position.x, position.y);
+            Host.RunUntilIdle(20f);
+        }
+
+        /// <summary>
+        /// Every cell's block has a view in its cell showing its kind (or, in a big group, the
+        /// special piece it would make), and no empty cell has one.
+        /// </summary>
+        private void AssertViewsMatchTheBoard()
+        {
+            BlockSpaceGrid grid = _manager.CurrentLevel.CurrentBoard.CurrentBlockSpaceGrid;
+            BlockSpaceUiGrid views = _manager.CurrentBoardUi.CurrentBlockSpaceUiGrid;
+            for (int x = 0; x < grid.XLength; x++)
+            {
+                for (int y = 0; y < grid.YLength; y++)
+                {
+                    BlockUi view = views[x, y]._currentBlockUi;
+                    Assert.Equal(grid[x, y].HasBlock(), view != null);
+                    if (view != null)
+                    {
+                        Assert.Same(grid[x, y].CurrentBlock, view.BlockObject);
+                        Assert.Equal(views[x, y].transform.position, view.transform.position);
+                        if (!view.HasSpecialItemHint)
+                        {
+                            Assert.Equal(grid[x, y].CurrentBlock.BlockType.ToString(), view.BlockSprite.sprite.name);
+                        }
+                    }
+                }
+            }
+        }
+
+        private GoalUi Goal(CollectGoal goal)
+        {
+            return _manager.CurrentCanvasManager.GoalPanel.GetComponent<GoalsPanel>().GetGoalUi(goal);
+        }
+
+        [Fact]
+        public void AnOpenedLevelShowsItsBoardMovesAndGoals()
+        {
+            Open(1);
+
+            AssertViewsMatchTheBoard();
+            Assert.Equal("20", _manager.CurrentCanvasManager.MovesText.text);
+            Assert.Equal("10", Goal(CollectGoal.BlueCube).NumberText.text);
+            Assert.Equal("BlueCube", Goal(CollectGoal.BlueCube).GoalImage.sprite.name);
+        }
+
+        [Fact]
+        public void ATouchOnAGroupPlaysTheMoveAndUpdatesWhatIsShown()
+        {
+            Open(2);
+            Touch(2, 4);
+
+            AssertViewsMatchTheBoard();
+            Assert.Equal(1, Enumerable.Range(0, 7).SelectMany(x => Enumerable.Range(0, 7).Select(y => _manager.CurrentLevel.CurrentBoard.CurrentBlockSpaceGrid[x, y]))
+                .Count(bs => bs.CurrentBlock is BucketBlock && bs.CurrentBlock.BlockType == BlockType.Bucket2));
+            Assert.Equal("1760", _manager.CurrentCanvasManager.ScoreText.text);
+            Assert.Equal("14", _manager.CurrentCanvasManager.MovesText.text);
+            Assert.Equal("11", Goal(CollectGoal.RedCube).NumberText.text);
+            Assert.False(_manager.CurrentAnimationQueueManager.IsBusy);
+            Assert.True(_manager.CurrentFeedbackAnimation.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void SpecialPiecesPlayOutAndLeaveTheViewsAsTheBoard()
+        {
+            Open(2);
+            foreach (var (x, y) in new[] { (1, 5), (5, 3) })
+            {
+                Touch(x, y);
+                AssertViewsMatchTheBoard();
+            }
+            Assert.Equal(2, _manager.CurrentLevel.CurrentBoard.MovesPerformed);
+        }
+
+        [Fact]
+        public void AWrongMoveShakesAndAnIdleBoardHintsAMove()
+        {
+            Open(1);
+            Touch(6, 6);
+            Assert.Equal(new Vector2(6, 6), FruitEffects.Instance.LastShakePosition);
+
+            Host.Run(_manager.IdleHintDelay + 1f);
+            Assert.Contains(_manager.CurrentBoardUi.GetComponentsInChildren<BlockAnimationController>(), c => c.GetComponent<Animator>().LastTrigger == "Hint");
+        }
+
+        [Fact]
+        public void TheQueueHoldsForStopBasedItemsAndHandsOnAtTheirEnd()
+        {
+            Open(1);
+            AnimationQueueManager queue = _manager.CurrentAnimationQueueManager;
+            var order = new System.Collections.Generic.List<string>();
+            AnimationItem first = AnimationItemFactory.CreateBlockingAnimation(1f);
+            first.OnAnimationEnded += () => order.Add("first ended");
+            AnimationItem second = AnimationItemFactory.CreateStopBasedAnimation("second");
+            second.OnAnimationStarted += () => order.Add("second started");
+            queue.Queue(first);
+            queue.Queue(second);
+            Host.Run(0.5f);
+            Assert.Empty(order);
+            Host.RunUntilIdle(5f);
+            Assert.Equal(new[] { "first ended", "second started" }, order);
+        }
+
+        [Fact]
+        public void TheEndOfALevelAsksForItsDialogAndSoundsFollowTheMuteSetting()
+        {
+            Open(1);
+            bool won = false;
+            _manager.LevelWon += () => won = true;
+            _manager.CurrentLevel.CollectGoals.Clear();
+            Host.Run(15f);
+            Assert.True(won);
+            Assert.Contains(_manager.CurrentAudioManager.EffectsSource.Played, clip => clip.name == "FireworkLaunchClips");
+
+            Services.GetDataService().SetValue(DataStoreKey.MuteSound, true);
+            _manager.CurrentAudioManager.Toggle();
+            int played = _manager.CurrentAudioManager.EffectsSource.Played.Count;
+            _manager.CurrentAudioManager.PlayShortAudioEffect(ShortAudioEffectType.ButtonClickClip);
+            Assert.Equal(played, _manager.CurrentAudioManager.EffectsSource.Played.Count);
+        }
+    }
+}
