@@ -29,6 +29,7 @@ namespace Game.Tests
             Host.DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Host.ResourcesPath = Path.Combine(Root, "src", "Resources");
             Debug.Quiet = true;
+            WelleVo.MatchEngine.Libs.DataStore.DataService.GetInstance().Load();
         }
     }
 }

@@ -249,6 +249,7 @@ namespace Game.Tests
             Tap(0, 6);
 
             Assert.True(lost);
+            Assert.Equal(WelleVo.Lorlabex.Core.Helpers.Constants.MaximumLives - 1, LivesHelper.GetLives().NumberOfLives);
             Assert.False(_manager.SelectBlockSpace(_grid[3, 3]));
         }
     }

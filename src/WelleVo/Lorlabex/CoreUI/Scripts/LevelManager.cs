@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using WelleVo.Lorlabex.Core;
+using WelleVo.Lorlabex.Core.DataHelpers;
 using WelleVo.Lorlabex.Core.GameHandlers;
 using WelleVo.Lorlabex.Core.SimpleTypes;
 using WelleVo.Lorlabex.CoreUI.Scripts.AnimationQueue;
@@ -23,7 +24,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 	/// game handlers run in order over the turn's context: combos first, then the taps on special
 	/// pieces and the boosters, the tap on cubes, ice, gravity and refill, the win and the
 	/// end-game play, and last the hints, which wait for the board to change. A tap or a booster
-	/// starts a new turn. Out of moves without the goals, the level is lost.
+	/// starts a new turn. Out of moves without the goals, the level is lost and takes a life.
 	/// </summary>
 	public class LevelManager : MonoBehaviour
 	{
@@ -383,6 +384,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			}
 			_lost = true;
 			_context[TurnSessionContextKeys.LostCondition] = true;
+			LivesHelper.DecreaseOne();
 			CurrentAnimationQueueManager.QueueAfterLast(AnimationItemFactory.CreateStopBasedAnimation("LevelLost", Lost()));
 		}
 
