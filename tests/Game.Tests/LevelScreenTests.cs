@@ -115,6 +115,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ATutorialStepLiftsItsPiecesAboveTheMask()
+        {
+            Open(1);
+            BlockUi[] pieces = { _manager.CurrentBoardUi.CurrentBlockSpaceUiGrid[0, 6]._currentBlockUi, _manager.CurrentBoardUi.CurrentBlockSpaceUiGrid[1, 6]._currentBlockUi };
+            WelleVo.Lorlabex.CoreUI.Scripts.Tutorial.TutorialHighlighter.BringBlockUIsFront(_manager, pieces, _manager.CurrentTutorialManager.gameObject, null, 0);
+
+            Assert.Equal(pieces, _manager.CurrentTutorialManager.HighlightedBlockUIs);
+            Assert.All(pieces, piece => Assert.Equal("VeryFront", piece.BlockSprite.sortingLayerName));
+            Assert.Contains(_manager.CurrentTutorialManager.GetComponentsInChildren<Transform>(), t => t.tag == "canttouchthis");
+        }
+
+        [Fact]
         public void TheQueueHoldsForStopBasedItemsAndHandsOnAtTheirEnd()
         {
             Open(1);

@@ -32,9 +32,16 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		[HideInInspector] public bool HasSpecialItemHint;
 		[HideInInspector] public bool HasComboHint;
 
+		/// <summary>
+		/// Set once a tutorial step has lifted the view above its mask, and once it has put it back.
+		/// </summary>
+		[HideInInspector] public bool Highlight;
+		[HideInInspector] public bool ResetHighlight;
+
 		private GameObject _puzzleBox;
 		private GameObject _pinWheel;
 		private GameObject _bubbleGenerator;
+		private GameObject _beachBallGenerator;
 
 		public Block BlockObject { get; set; }
 
@@ -64,6 +71,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			_puzzleBox = Extra(_puzzleBox, "PuzzleBox", blockType >= BlockType.Bucket1 && blockType <= BlockType.Bucket6);
 			_pinWheel = Extra(_pinWheel, "PinWheel", blockType >= BlockType.PinWheelBlock4 && blockType <= BlockType.PinWheelBlock6);
 			_bubbleGenerator = Extra(_bubbleGenerator, "BubbleGenerator", blockType == BlockType.BubbleGenerator);
+			_beachBallGenerator = Extra(_beachBallGenerator, "BeachBallGenerator", blockType == BlockType.BeachBallGeneratorLeft || blockType == BlockType.BeachBallGeneratorRight);
 		}
 
 		private GameObject Extra(GameObject extra, string name, bool wanted)
@@ -93,6 +101,11 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		public GameObject GetBubbleGenerator()
 		{
 			return _bubbleGenerator != null && _bubbleGenerator.activeSelf ? _bubbleGenerator : null;
+		}
+
+		public GameObject GetBeachBallGenerator()
+		{
+			return _beachBallGenerator != null && _beachBallGenerator.activeSelf ? _beachBallGenerator : null;
 		}
 
 		public BlockParticleUi CreateParticleUi(bool keepExisting = true)

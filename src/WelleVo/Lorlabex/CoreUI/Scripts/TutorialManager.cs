@@ -10,8 +10,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 	{
 		public GameObject DepthMaskPrefab;
 		public GameObject ButtonsBlocker;
-		public readonly List<GameObject> HighlightedBlockUIs = new List<GameObject>();
-		public readonly List<GameObject> HighlightedBlockSpaceUIs = new List<GameObject>();
+		public readonly List<BlockUi> HighlightedBlockUIs = new List<BlockUi>();
+		public readonly List<BlockSpaceUi> HighlightedBlockSpaceUIs = new List<BlockSpaceUi>();
 
 		/// <summary>
 		/// Keeps the interface's buttons from taking taps while the end-game plays.
