@@ -40,6 +40,7 @@ public static class Program
             switch (words[0])
             {
                 case "quit":
+                    Host.ApplicationQuit();
                     return;
                 case "tree":
                     foreach (GameObject go in Host.Roots) Print(go.transform, 0);

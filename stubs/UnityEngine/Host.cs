@@ -97,6 +97,18 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Tells every live script the application gained or lost focus, as Unity does.</summary>
+        public static void ApplicationFocus(bool focus)
+        {
+            foreach (MonoBehaviour mb in Live()) Messages.Send(mb, "OnApplicationFocus", focus);
+        }
+
+        /// <summary>Tells every live script the application is quitting, as Unity does at its end.</summary>
+        public static void ApplicationQuit()
+        {
+            foreach (MonoBehaviour mb in Live()) Messages.Send(mb, "OnApplicationQuit");
+        }
+
         /// <summary>Runs frames for the given simulated seconds.</summary>
         public static void Run(float seconds)
         {

@@ -403,27 +403,28 @@ namespace UnityEngine
     /// <summary>Finds the lifecycle and message methods a script declares, public or not.</summary>
     internal static class Messages
     {
-        private static readonly Dictionary<(Type, string), MethodInfo> cache = new Dictionary<(Type, string), MethodInfo>();
+        private static readonly Dictionary<(Type, string, Type), MethodInfo> cache = new Dictionary<(Type, string, Type), MethodInfo>();
 
-        public static MethodInfo Find(Type type, string name)
+        public static MethodInfo Find(Type type, string name, Type argument = null)
         {
-            if (cache.TryGetValue((type, name), out MethodInfo m)) return m;
+            if (cache.TryGetValue((type, name, argument), out MethodInfo m)) return m;
+            Type[] parameters = argument == null ? Type.EmptyTypes : new[] { argument };
             for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
-                m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, parameters, null);
                 if (m != null) break;
             }
-            cache[(type, name)] = m;
+            cache[(type, name, argument)] = m;
             return m;
         }
 
-        public static object Send(MonoBehaviour mb, string name)
+        public static object Send(MonoBehaviour mb, string name, object argument = null)
         {
-            MethodInfo m = Find(mb.GetType(), name);
+            MethodInfo m = Find(mb.GetType(), name, argument == null ? null : argument.GetType());
             if (m == null) return null;
             try
             {
-                return m.Invoke(mb, null);
+                return m.Invoke(mb, argument == null ? null : new[] { argument });
             }
             catch (TargetInvocationException e)
             {
