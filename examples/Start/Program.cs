@@ -1,5 +1,5 @@
-// The start: Unity's part and no more. It sets the stand-in's data and Resources folders and the game's
-// server address setting (this machine), runs frames,
+// The start: Unity's part and no more. It starts the stand-in game server on this machine, sets the
+// stand-in's data and Resources folders and the game's server address setting (that server), runs frames,
 // and reads typed commands, each doing what a player's hand would:
 //   tree         print the active objects: names, positions, texts and sprites
 //   click NAME   click the active button or object of that name
@@ -25,7 +25,8 @@ public static class Program
         string[] rest = args.Where((a, i) => i != level && i != level + 1).ToArray();
         Host.DataPath = rest.Length > 0 ? Path.GetFullPath(rest[0]) : Path.Combine(root, "examples", "Start", "data");
         Host.ResourcesPath = Path.Combine(root, "src", "Resources");
-        Constants.ServerUrl = "http://127.0.0.1:8600/";
+        GameServer.Server server = GameServer.Server.Start(0, Path.Combine(root, "src", "Resources", "Levels"));
+        Constants.ServerUrl = server.Url;
         if (level >= 0)
         {
             new GameObject("LevelManager").AddComponent<WelleVo.Lorlabex.CoreUI.Scripts.LevelManager>().LoadLevel(int.Parse(args[level + 1]));
