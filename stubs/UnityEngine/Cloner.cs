@@ -109,7 +109,8 @@ namespace UnityEngine
         /// <summary>
         /// Fills an added script's null serialized fields of object types (GameObject, components,
         /// sprites, ...) with blank objects, as a prefab would have them wired; arrays and lists are
-        /// empty rather than null, as Unity serializes them. Fields hidden from the inspector or named
+        /// empty rather than null, as Unity serializes them; a script field takes the script of that type
+        /// on the object or above it when there is one. Fields hidden from the inspector or named
         /// with a leading underscore are left to the script, and the filling stops a few levels down so
         /// that scripts pointing at each other do not go on for ever.
         /// </summary>
@@ -131,7 +132,7 @@ namespace UnityEngine
                         else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(comp, Activator.CreateInstance(ft));
                         else if (!typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract) continue;
                         else if (ft == typeof(GameObject)) f.SetValue(comp, Child(comp, f.Name));
-                        else if (typeof(Component).IsAssignableFrom(ft)) f.SetValue(comp, Child(comp, f.Name).GetComponent(ft));
+                        else if (typeof(Component).IsAssignableFrom(ft)) f.SetValue(comp, Above(comp, ft) ?? Child(comp, f.Name).GetComponent(ft));
                         else if (ft.GetConstructor(Type.EmptyTypes) != null)
                         {
                             var art = (Object)Activator.CreateInstance(ft);
@@ -148,6 +149,19 @@ namespace UnityEngine
         }
 
         [ThreadStatic] private static int depth;
+
+        /// <summary>
+        /// A script of the field's type on the object or above it: a prefab placed under a scene
+        /// object has its references to that object's scripts wired to them.
+        /// </summary>
+        private static Component Above(Component owner, Type type)
+        {
+            if (!typeof(MonoBehaviour).IsAssignableFrom(type)) return null;
+            for (Transform t = owner.transform; t != null; t = t.parent)
+                foreach (Component c in t.gameObject.components)
+                    if (c != owner && type.IsInstanceOfType(c)) return c;
+            return null;
+        }
 
         private static GameObject Child(Component owner, string name)
         {

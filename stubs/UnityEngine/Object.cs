@@ -220,8 +220,18 @@ namespace UnityEngine
         {
             foreach (Component c in components)
                 if (type.IsInstanceOfType(c)) return c;
-            if (isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) return AddComponent(type);
+            if (isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !(IsScript(type) && components.Any(c => IsScript(c.GetType()))))
+                return AddComponent(type);
             return null;
+        }
+
+        /// <summary>
+        /// A game's script (not an engine component). A placeholder holds one: asked for another,
+        /// it answers null, as a prefab with a different script would.
+        /// </summary>
+        private static bool IsScript(Type type)
+        {
+            return typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly != typeof(Object).Assembly;
         }
 
         /// <summary>The components of the type that the object holds; unlike GetComponent, never adds one.</summary>

@@ -121,6 +121,15 @@ namespace UnityEngine
     {
         public Camera worldCamera;
         public int sortingOrder;
+        public string sortingLayerName = "Default";
+    }
+
+    /// <summary>Stand-in for Unity's CanvasGroup: whether the group's widgets take taps.</summary>
+    public class CanvasGroup : Behaviour
+    {
+        public bool interactable = true;
+        public bool blocksRaycasts = true;
+        public float alpha = 1f;
     }
 }
 

@@ -79,5 +79,36 @@ namespace UnityEngine.UI
         public class ButtonClickedEvent : UnityEvent { }
 
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        /// <summary>The button's own image.</summary>
+        public Image image { get { return GetComponent<Image>() ?? gameObject.AddComponent<Image>(); } }
     }
+
+    /// <summary>A switch whose isOn change runs onValueChanged.</summary>
+    public class Toggle : Selectable
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        private bool _isOn = true;
+
+        public bool isOn
+        {
+            get { return _isOn; }
+            set
+            {
+                if (_isOn == value) return;
+                _isOn = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+    }
+
+    public class ScrollRect : MonoBehaviour
+    {
+        public RectTransform content;
+    }
+
+    /// <summary>Lets a canvas take taps while enabled.</summary>
+    public class GraphicRaycaster : Behaviour { }
 }

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using FendeNor.Lorlabex.Core.BoosterOperations;
 using UnityEngine;
+using WelleVo.Lorlabex.Core.BoosterOperations;
 using WelleVo.Lorlabex.Core.GameHandlers;
 using WelleVo.Lorlabex.Core.GameStatus;
 using WelleVo.Lorlabex.Core.SimpleTypes;
@@ -43,6 +44,7 @@ namespace WelleVo.Lorlabex.Core
 		public readonly Queue BucketComboItemsQueue = new Queue();
 		public readonly GameState CurrentGameState = new GameState();
 		public readonly Dictionary<BoosterType, int> UesBootserInGame = new Dictionary<BoosterType, int>();
+		public readonly BoardBoosterManager CurrentBoosterManager;
 
 		/// <summary>
 		/// The cubes with move bombs on the board.
@@ -89,6 +91,7 @@ namespace WelleVo.Lorlabex.Core
 		public Board(Level level)
 		{
 			CurrentLevel = level;
+			CurrentBoosterManager = new BoardBoosterManager(this);
 		}
 
 		/// <summary>

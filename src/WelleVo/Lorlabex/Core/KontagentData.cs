@@ -1,3 +1,5 @@
+using FendeNor.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages;
+
 namespace WelleVo.Lorlabex.Core
 {
 	/// <summary>
@@ -16,5 +18,11 @@ namespace WelleVo.Lorlabex.Core
 		public int CurrentKontagentDataPI23;
 		public int CurrentKontagentDataPI33;
 		public string LastOffers;
+		public int BoostersBought;
+
+		public void BoosterBought(ShopOfferData offerData, int count)
+		{
+			BoostersBought += count;
+		}
 	}
 }

@@ -44,6 +44,14 @@ namespace WelleVo.Lorlabex.Core.DataHelpers
 			PlayerPrefs.SetInt(MaxLevelKey, level);
 		}
 
+		/// <summary>
+		/// The server's switch for the new player's tasks.
+		/// </summary>
+		public static bool canShowNewbieTask()
+		{
+			return PlayerPrefs.GetInt("ShowNewbieTask") == 1;
+		}
+
 		public static void Save()
 		{
 			PlayerPrefs.Save();

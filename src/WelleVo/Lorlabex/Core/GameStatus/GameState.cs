@@ -20,6 +20,14 @@ namespace WelleVo.Lorlabex.Core.GameStatus
 		}
 
 		/// <summary>
+		/// Holds the board while a dialog is up: taps wait as if it moved.
+		/// </summary>
+		public void PauseGame()
+		{
+			IsBoardMoving = true;
+		}
+
+		/// <summary>
 		/// Lets a paused game go on: the board is no longer held.
 		/// </summary>
 		public void ResumeGame()

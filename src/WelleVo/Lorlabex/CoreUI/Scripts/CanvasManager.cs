@@ -1,4 +1,5 @@
 using System.Collections;
+using FendeNor.Lorlabex.Core.BoosterOperations;
 using UnityEngine;
 using UnityEngine.UI;
 using WelleVo.Lorlabex.CoreUI.Scripts.Helpers;
@@ -18,6 +19,35 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		public GameObject BottomPanel;
 		public GameObject FanfareSpine;
 		public LorlabexAnimationController CurrentLorlabexAnimationController;
+		public Canvas TopPanelCanvas;
+
+		public static CanvasManager Instance;
+
+		/// <summary>
+		/// Raised when a booster's use mode is entered from the bar.
+		/// </summary>
+		public event System.Action<BoosterType> UseBoosterEvents;
+
+		private void Awake()
+		{
+			Instance = this;
+		}
+
+		/// <summary>
+		/// Whether the bar's button of the booster can be tapped.
+		/// </summary>
+		public bool IsBoosterButtonEnabled(BoosterType boosterType)
+		{
+			return !BoosterManagerUi.IsBoosterLocked(boosterType);
+		}
+
+		public void OnUseBoosterEvents(BoosterType boosterType)
+		{
+			if (UseBoosterEvents != null)
+			{
+				UseBoosterEvents(boosterType);
+			}
+		}
 
 		private int _shownScore;
 

@@ -8,6 +8,7 @@ using WelleVo.Lorlabex.Core.GameHandlers;
 using WelleVo.Lorlabex.Core.SimpleTypes;
 using WelleVo.Lorlabex.CoreUI.Scripts.AnimationQueue;
 using WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts;
+using WelleVo.Lorlabex.CoreUI.Scripts.Dialogs;
 using WelleVo.Lorlabex.CoreUI.Scripts.Goals;
 using WelleVo.Lorlabex.Core.GameHandlers.Algorithms;
 using WelleVo.Lorlabex.Core.GameHandlers.Matchers;
@@ -50,6 +51,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		public BoardUi CurrentBoardUi;
 		public AnimationQueueManager CurrentAnimationQueueManager;
 		public AudioManager CurrentAudioManager;
+		public BoosterManagerUi CurrentBoosterManagerUi;
+		public DialogManager CurrentDialogManager;
 		public CanvasManager CurrentCanvasManager;
 		public OrientationManager CurrentOrientationManager;
 		public TouchManager CurrentTouchManager;
@@ -89,6 +92,10 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			CurrentFeedbackAnimation = Part<FeedbackAnimation>("Feedback");
 			CurrentFeedbackAnimation.gameObject.SetActive(false);
 			ParticlePrefabHandler = Part<ParticlePrefabHandler>("ParticlePrefabHandler");
+			CurrentBoosterManagerUi = Part<BoosterManagerUi>("Boosters");
+			CurrentBoosterManagerUi.CurrentLevelManager = this;
+			CurrentDialogManager = Part<DialogManager>("Dialogs");
+			CurrentDialogManager.CurrentLevelManager = this;
 			CurrentBubbleThrowItemPool = new ObjectPool(Resources.Load<GameObject>("Prefabs/BubbleThrowItem"), transform);
 			CurrentLeftMovePool = new ObjectPool(Resources.Load<GameObject>("Prefabs/LeftMove"), transform);
 			CurrentGiftAnimationPool = new ObjectPool(Resources.Load<GameObject>("Prefabs/GiftAnimation"), transform);

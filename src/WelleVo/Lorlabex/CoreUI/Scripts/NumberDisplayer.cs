@@ -12,6 +12,16 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		public Text NumberText;
 		public CharColor Color = CharColor.defaultColor;
 
+		public string Text
+		{
+			get { return NumberText.text; }
+		}
+
+		public void UpdateText(string text)
+		{
+			UpdateText(text, Color);
+		}
+
 		public void UpdateText(string text, CharColor color, float scale = 1f)
 		{
 			NumberText.text = text;

@@ -15,7 +15,13 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		public float UICameraMultiplier = 1f;
 		public GameObject Background;
 
-		public static bool IsPortrait = true;
+		/// <summary>
+		/// The screen stands upright.
+		/// </summary>
+		public static bool IsPortrait(Camera camera)
+		{
+			return Screen.height >= Screen.width;
+		}
 		public static bool IsOrientationLocked { get; private set; }
 
 		public static void DisableOrientationChange(Camera camera)
@@ -49,6 +55,13 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		/// Moves the board's background into the interface layer, so a tutorial's mask can cover
 		/// the board.
 		/// </summary>
+		/// <summary>
+		/// The paintbrush panel keeps its place: the screen does not turn.
+		/// </summary>
+		public void ArrangePaintBrushPanel()
+		{
+		}
+
 		public void PushBackgroundToUi()
 		{
 			Background.transform.position = PositionInUiCamera(Background.transform.position);

@@ -1,12 +1,14 @@
+using FendeNor.Lorlabex.Core.BoosterOperations;
 using UnityEngine;
 using WelleVo.Lorlabex.Core;
+using WelleVo.Lorlabex.Core.SimpleTypes;
 
 namespace WelleVo.Lorlabex.CoreUI.Scripts
 {
 	/// <summary>
 	/// Turns a touch on the board into a move: in the normal state a touch on a cell selects it,
-	/// in a booster's state it is where the booster is used. Touches wait while the board or its
-	/// animations are busy.
+	/// in a booster's state it is handed to the booster bar as where the booster is used. Touches
+	/// wait while the board or its animations are busy.
 	/// </summary>
 	public class TouchManager : MonoBehaviour
 	{
@@ -51,9 +53,28 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 
 		private void Touched(BlockSpace blockSpace)
 		{
-			if (CurrentTouchState == TouchState.Normal)
+			var point = new BlockSpacePoint(blockSpace.X, blockSpace.Y, blockSpace.CurrentBlockSpaceGrid);
+			BoosterManagerUi boosters = CurrentLevelManager.CurrentBoosterManagerUi;
+			switch (CurrentTouchState)
 			{
-				CurrentLevelManager.SelectBlockSpace(blockSpace);
+				case TouchState.Normal:
+					CurrentLevelManager.SelectBlockSpace(blockSpace);
+					break;
+				case TouchState.RotorBooster:
+					boosters.RotorBoosterUsedAt(point);
+					break;
+				case TouchState.BucketBooster:
+					boosters.BucketBoosterUsedAt(point);
+					break;
+				case TouchState.DrillBooster:
+					boosters.DrillBoosterUsedAt(point);
+					break;
+				case TouchState.VacuumBooster:
+					boosters.BoosterUsedAt(point, BoosterType.Vacuum);
+					break;
+				case TouchState.PaintbrushBooster:
+					boosters.BoosterUsedAt(point, BoosterType.Paintbrush);
+					break;
 			}
 		}
 	}

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using FendeNor.Lorlabex.Core.BoosterOperations;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace WelleVo.Lorlabex.CoreUI.Scripts
 {
@@ -20,5 +22,51 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		{
 			ButtonsBlocker.SetActive(true);
 		}
+
+		public void EnableButtons()
+		{
+			ButtonsBlocker.SetActive(false);
+		}
+
+		/// <summary>
+		/// Whether a tutorial step is waiting for the player; none is in this build.
+		/// </summary>
+		public bool IsTutorialActive()
+		{
+			return false;
+		}
+
+		/// <summary>
+		/// Lifts the booster's button above the rest while its booster is in use.
+		/// </summary>
+		public void HighlightBoosterButton(BoosterType boosterType, Button button, bool isSkill)
+		{
+			_highlightedBooster = boosterType;
+			_highlightedIsSkill = isSkill;
+			LevelManager.Instance.CurrentBoosterManagerUi.HighlightBoosterButton(boosterType, true, isSkill);
+		}
+
+		/// <summary>
+		/// Ends the step that is waiting for the player.
+		/// </summary>
+		public void TutorialEndEvents()
+		{
+		}
+
+		/// <summary>
+		/// A booster's use has ended: its button goes back to the bar and the step ends.
+		/// </summary>
+		public void TriggerTutorialEndEvents()
+		{
+			if (_highlightedBooster != null)
+			{
+				LevelManager.Instance.CurrentBoosterManagerUi.HighlightBoosterButton(_highlightedBooster.Value, false, _highlightedIsSkill);
+				_highlightedBooster = null;
+			}
+			TutorialEndEvents();
+		}
+
+		private BoosterType? _highlightedBooster;
+		private bool _highlightedIsSkill;
 	}
 }

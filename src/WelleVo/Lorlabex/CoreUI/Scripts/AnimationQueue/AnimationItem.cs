@@ -40,11 +40,17 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationQueue
 		/// </summary>
 		public bool WaitsForSubQueues;
 
+		/// <summary>
+		/// Seconds from its start that the item lasts at least, however soon its coroutine ends.
+		/// </summary>
+		public float WaitDuration;
+
 		public Action OnAnimationStarted;
 		public Action OnAnimationEnded;
 
 		public virtual IEnumerator Play()
 		{
+			float startedAt = Time.time;
 			if (OnAnimationStarted != null)
 			{
 				OnAnimationStarted();
@@ -52,6 +58,10 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationQueue
 			if (DelayedCoroutine != null)
 			{
 				yield return DelayedCoroutine;
+			}
+			if (Time.time - startedAt < WaitDuration)
+			{
+				yield return new WaitForSeconds(WaitDuration - (Time.time - startedAt));
 			}
 			if (BlockingDuration > 0f)
 			{

@@ -1,7 +1,3 @@
-using FendeNor.Lorlabex.CoreUI.Scripts.Board.Animations;
-using FendeNor.Lorlabex.CoreUI.Scripts.Effects;
-using WelleVo.Game;
-using WelleVo.MatchEngine.Scripts.Util;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,7 +8,6 @@ using FendeNor.Lorlabex.Core.BoosterOperations;
 using FendeNor.Lorlabex.Core.NetUtils.Backend;
 using FendeNor.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages;
 using FendeNor.Lorlabex.CoreUI.Scripts;
-using FendeNor.Lorlabex.CoreUI.Scripts.Helpers;
 using WelleVo.Lorlabex;
 using WelleVo.Lorlabex.Core.DataHelpers;
 using WelleVo.Lorlabex.Core.Helpers;

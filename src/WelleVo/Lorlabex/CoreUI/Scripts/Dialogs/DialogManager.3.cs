@@ -2,14 +2,10 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
 {
   using DG.Tweening;
   using FendeNor.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages;
-  using WelleVo.Lorlabex.Core.Data;
   using WelleVo.Lorlabex.Core.DataHelpers;
   using WelleVo.Lorlabex.Core.Helpers;
-  using WelleVo.Lorlabex.CoreUI.Localization;
   using WelleVo.Lorlabex.CoreUI.Scripts.AnimationQueue;
-  using WelleVo.Lorlabex.CoreUI.Scripts.Data;
   using WelleVo.Lorlabex.CoreUI.Scripts.MapUi;
-  using WelleVo.Lorlabex.CoreUI.Scripts.Watson;
   using WelleVo.MatchEngine.Libs;
   using WelleVo.MatchEngine.Libs.AutoMotion.Scripts;
   using WelleVo.MatchEngine.Libs.Tasks;
@@ -105,6 +101,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       }
 
       var showDialog = this.PrepareForShow(this.NoConnectionPrefab);
+      this._noConnDialog = showDialog;
       var dialogScript = showDialog.GetComponent<NoConnection>();
       dialogScript.CameraCanvas.worldCamera = this.UiCamera;
       dialogScript.CloseMethod += this.HideCurrentDialog;
