@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using WelleVo.Lorlabex.PlayerInformation;
 using WelleVo.MatchEngine.Libs.DataStore;
 using UnityEngine;
 

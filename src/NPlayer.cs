@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Text;
-using Facebook;
 using LitJson;
 using net.Domain;
 using Newtonsoft.Json;
@@ -229,6 +228,14 @@ public class NPlayer
             _playerId = value;
             TalkingDataDemoScript.setPlayerId(_playerId);
         }
+    }
+
+    /// <summary>
+    /// The name the player shows: the nickname, or the account name when there is none.
+    /// </summary>
+    public string PlayerName
+    {
+        get { return string.IsNullOrEmpty(_player.Nickname) ? _player.Name ?? string.Empty : _player.Nickname; }
     }
 
     public List<NewPlayerTaskInterface> Tasks { get; set; }

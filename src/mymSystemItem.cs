@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using WelleVo.Socket;
-using WelleVo.Lorlabex.Core.NetUtils.Backend.Contracts.ValueObjects;
 using WelleVo.Lorlabex.Core.NetUtils.Backend.ValueObjects;
 using WelleVo.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages;
 using WelleVo.Lorlabex.Core.Helpers;
@@ -9,8 +7,6 @@ using DG.Tweening;
 using TMPro;
 using net.pomelo;
 using WelleVo.Lorlabex.CoreUI.Scripts.Dialogs;
-using WelleVo.Lorlabex.CoreUI.Scripts.Managers;
-using WelleVo.Lorlabex.CoreUI.Scripts.Controllers;
 
 
 /// <summary>

@@ -1,5 +1,7 @@
+using System.Collections;
 using System.Collections.Generic;
 using net.Domain;
+using net.pomelo;
 using WelleVo.MatchEngine.Libs.DataStore;
 
 namespace net
@@ -25,6 +27,40 @@ namespace net
 		{
 			GetOperations().Add(operation);
 			Services.GetDataService().Save();
+		}
+
+		/// <summary>
+		/// Sends the logged levels; once the server has taken them they leave the log and its sync
+		/// version is kept. A failed sync keeps them for the next one.
+		/// </summary>
+		public static IEnumerator Sync()
+		{
+			var sent = new List<LevelOperation>(GetOperations());
+			if (sent.Count == 0)
+			{
+				yield break;
+			}
+			bool done = false;
+			PomeloHelper.Sync(new List<AllOperation> { new AllOperation { levelOperations = sent } }, result =>
+			{
+				done = true;
+				if (result == null || result.Get<int>("code") != 200)
+				{
+					NetWorkModule.Instance.ShowSyncError();
+					return;
+				}
+				GetOperations().RemoveAll(sent.Contains);
+				Services.GetDataService().SetValue(DataStoreKey.SyncVersion, result.Get<long>("version"));
+				Services.GetDataService().Save();
+			}, code =>
+			{
+				done = true;
+				NetWorkModule.Instance.ShowSyncError();
+			});
+			while (!done)
+			{
+				yield return null;
+			}
 		}
 	}
 }

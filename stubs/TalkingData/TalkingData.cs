@@ -12,6 +12,14 @@ public static class TalkingDataGA
     }
 }
 
+public static class TalkingDataDemoScript
+{
+    public static void setPlayerId(int playerId)
+    {
+        TalkingDataGA.Sent.Add("player " + playerId);
+    }
+}
+
 public static class TDGAItem
 {
     public static void OnPurchase(string item, int itemNumber, double priceInVirtualCurrency)

@@ -227,6 +227,13 @@ namespace UnityEngine
             return r.Handle;
         }
 
+        internal static void StopCoroutine(MonoBehaviour owner, string methodName)
+        {
+            foreach (Routine r in routines.Where(r => r.Owner == owner && r.Parent == null
+                && r.Body.GetType().Name.StartsWith("<" + methodName + ">")).ToArray())
+                Stop(r);
+        }
+
         internal static void StopCoroutine(MonoBehaviour owner, Coroutine handle, IEnumerator body)
         {
             foreach (Routine r in routines.Where(r => r.Owner == owner && r.Parent == null

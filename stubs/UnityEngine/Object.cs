@@ -367,6 +367,12 @@ namespace UnityEngine
             Host.StopCoroutine(this, null, routine);
         }
 
+        /// <summary>Stops the coroutines this script runs from its method of that name.</summary>
+        public void StopCoroutine(string methodName)
+        {
+            Host.StopCoroutine(this, methodName);
+        }
+
         public void StopAllCoroutines()
         {
             Host.StopCoroutine(this, null, null);

@@ -185,6 +185,17 @@ namespace UnityEngine
         public float progress { get { return 1f; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
+        /// <summary>The reply as an image: its bytes kept, no pixels decoded.</summary>
+        public Texture2D texture
+        {
+            get
+            {
+                var image = new Texture2D(2, 2);
+                image.LoadImage(bytes);
+                return image;
+            }
+        }
+
         public WWW(string url) : this(url, (byte[])null) { }
 
         public WWW(string url, WWWForm form) : this(url, form.data) { }

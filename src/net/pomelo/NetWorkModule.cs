@@ -6,6 +6,7 @@ using UnityEngine.UI;
 using net.pomelo;
 using WelleVo.Lorlabex.Core.Helpers;
 using WelleVo.Lorlabex.CoreUI.Scripts;
+using WelleVo.Lorlabex.CoreUI.Scripts.Dialogs;
 using WelleVo.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages;
 using Newtonsoft.Json;
 using FendeNor.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages;

@@ -9,7 +9,6 @@ using System.Collections;
 using System.Collections.Generic;
 using WelleVo.Lorlabex.Core.Helpers;
 using WelleVo.Lorlabex.CoreUI.Scripts.Helpers;
-using WelleVo.Lorlabex.Properties;
 
 
 namespace Assets.Scripts.net

@@ -21,6 +21,17 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
             Gold
         }
 
+        /// <summary>
+        /// Tells TalkingData of a paid purchase: its price, what was bought and the diamonds it gave.
+        /// </summary>
+        public static void TalkingDataPurchased(string price, string item, string diamonds = null)
+        {
+            TalkingDataGA.OnEvent("purchase", new Dictionary<string, object>
+            {
+                { "price", price }, { "item", item }, { "diamonds", diamonds }
+            });
+        }
+
         public Text Title;
         public Text Balance;
         public Text Cost;

@@ -1,0 +1,9 @@
+namespace WelleVo.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages
+{
+    /// <summary>
+    /// One task for a new player.
+    /// </summary>
+    public class NewPlayerTaskInterface
+    {
+    }
+}
