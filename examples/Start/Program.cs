@@ -27,9 +27,14 @@ public static class Program
         Host.ResourcesPath = Path.Combine(root, "src", "Resources");
         GameServer.Server server = GameServer.Server.Start(0, Path.Combine(root, "src", "Resources", "Levels"));
         Constants.ServerUrl = server.Url;
+        Host.FrameRealMs = 2;
         if (level >= 0)
         {
             new GameObject("LevelManager").AddComponent<WelleVo.Lorlabex.CoreUI.Scripts.LevelManager>().LoadLevel(int.Parse(args[level + 1]));
+        }
+        else
+        {
+            new GameObject("Login").AddComponent<WelleVo.Lorlabex.CoreUI.Scripts.LoginSceneScript>();
         }
         Host.RunUntilIdle(10f);
         Console.WriteLine("ready");

@@ -29,6 +29,12 @@ namespace UnityEngine
         /// <summary>Called once a frame after LateUpdate; tween stand-ins hook in here.</summary>
         public static event Action OnFrame;
 
+        /// <summary>
+        /// Real milliseconds each frame takes at least (0: none), so that work outside the loop (a
+        /// server's replies) has time to arrive between frames, as it has between a device's frames.
+        /// </summary>
+        public static int FrameRealMs;
+
         /// <summary>Each tells whether a frame callback (a tween engine) still has work.</summary>
         public static readonly List<Func<bool>> FrameWorkPending = new List<Func<bool>>();
 
@@ -59,6 +65,7 @@ namespace UnityEngine
             Time.time = 0f;
             Time.frameCount = 0;
             Input.Clear();
+            FrameRealMs = 0;
         }
 
         public static void RunFrame()
@@ -81,6 +88,7 @@ namespace UnityEngine
             endOfFrame.Clear();
             foreach (Action a in work) a();
             Input.EndFrame();
+            if (FrameRealMs > 0) System.Threading.Thread.Sleep(FrameRealMs);
         }
 
         /// <summary>

@@ -80,7 +80,7 @@ namespace net.pomelo
         /// </summary>
         public void StartLogin(Action loginAction, Action faileAction)
         {
-            PomeloHelper.GetGameToken(() => { }, faileAction);
+            PomeloHelper.GetGameToken(loginAction, faileAction);
         }
 
         IEnumerator DoPull()
@@ -200,7 +200,8 @@ namespace net.pomelo
             StartCoroutine(DoNoticeGet(mailId, action));
             PomeloHelper.NoticeGet(mailId, noticeId =>
             {
-                var notice = NPlayer.Instance.MailNotices[noticeId];
+                MailNotice notice;
+                NPlayer.Instance.MailNotices.TryGetValue(noticeId, out notice);
                 if (notice != null && notice.Awards != null)
                 {
                     foreach (var award in notice.Awards)

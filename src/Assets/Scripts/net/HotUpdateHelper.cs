@@ -387,7 +387,7 @@ namespace Assets.Scripts.net
             {
                 if (changelog[i].Contains("MD5"))
                 {
-                    fileMd5 = changelog[i].Split('\n')[1];
+                    fileMd5 = changelog[i].Split(':')[1].Trim();
                     break;
                 }
             }
