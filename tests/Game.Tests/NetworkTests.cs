@@ -1,14 +1,30 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using Assets.Scripts.net;
+using FendeNor.Lorlabex.Core.BoosterOperations;
+using net;
+using net.Domain;
 using net.pomelo;
 using UnityEngine;
+using WelleVo.Lorlabex.Core;
+using WelleVo.Lorlabex.Core.BoosterOperations;
+using WelleVo.Lorlabex.Core.DataHelpers;
 using WelleVo.Lorlabex.Core.Helpers;
+using WelleVo.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages;
+using WelleVo.Lorlabex.Core.TiledFactory;
 using WelleVo.Lorlabex.CoreUI.Scripts;
+using WelleVo.MatchEngine.Libs.DataStore;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// The network jobs against the stand-in server, through the game's own network classes.
+    /// The network jobs against the stand-in server, through the game's own network classes as the
+    /// game calls them, after the first scene has logged in.
     /// </summary>
     public class NetworkTests : IDisposable
     {
@@ -17,32 +33,238 @@ namespace Game.Tests
         public NetworkTests()
         {
             TestGame.Start();
-            _server = GameServer.Server.Start(0, System.IO.Path.Combine(TestGame.Root, "src", "Resources", "Levels"));
+            _server = GameServer.Server.Start(0, Path.Combine(TestGame.Root, "src", "Resources", "Levels"));
             Constants.ServerUrl = _server.Url;
             Host.FrameRealMs = 2;
         }
 
         public void Dispose()
         {
+            if (PomeloHelper.PomeloEntry != null) PomeloHelper.PomeloEntry.Disconnect();
             _server.Stop();
         }
 
-        /// <summary>Runs frames until the condition holds, giving the server real time between them.</summary>
+        /// <summary>Runs frames (each taking a little real time) until the condition holds.</summary>
         private static void Until(Func<bool> condition, float seconds = 20f)
         {
             float end = Time.time + seconds;
-            while (!condition() && Time.time < end)
-            {
-                Host.RunFrame();
-            }
+            while (!condition() && Time.time < end) Host.RunFrame();
             Assert.True(condition(), "timed out");
         }
 
-        [Fact]
-        public void LoginRunsTheWholeChain()
+        private static void LogIn()
         {
             new GameObject("Login").AddComponent<LoginSceneScript>();
             Until(() => LoginSceneScript.LoggedIn);
+        }
+
+        private static bool Shown(string name)
+        {
+            return Host.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Any(t => t.name == name && t.gameObject.activeInHierarchy);
+        }
+
+        private static int Count(BoosterType type)
+        {
+            var item = BoosterManager.GetBoosterStoreItem(type);
+            return item == null ? 0 : item.BoosterCount;
+        }
+
+        [Fact]
+        public void LoginKeepsTheTokenFillsTheStoreAndTakesPushedAttachmentsOnce()
+        {
+            LogIn();
+            Assert.False(string.IsNullOrEmpty(GamePrefs.Token));
+            Assert.True(NPlayer.Instance.PlayerId > 10000);
+            Assert.Equal("1", CalviTecConfig.Instance.ServerId);
+            Assert.Equal(50, CoinService.GetCurrencyBalance());
+            Assert.Equal(1, Count(BoosterType.Drill));
+            Assert.False(Shown("NoConnectionPrefab"));
+
+            long id = _server.AddAttachment(NPlayer.Instance.PlayerId, 30, "[{\"5\":2}]", "GIFT");
+            Until(() => CoinService.GetCurrencyBalance() == 80);
+            Assert.Equal(3, Count(BoosterType.Drill));
+            NetWorkModule.Instance.Attachment(new SimpleJson.JsonObject { { "id", id }, { "diamond", 30 } });
+            Host.Run(1f);
+            Assert.Equal(80, CoinService.GetCurrencyBalance());
+
+            bool devLogin = false;
+            NetWorkModule.Instance.StartLogin(() => devLogin = true, () => { });
+            Until(() => devLogin);
+        }
+
+        [Fact]
+        public void ARefusedIdentityOrNoServerShowsTheNoConnectionDialog()
+        {
+            _server.RefuseIdentity(Constants.UUID);
+            new GameObject("Login").AddComponent<LoginSceneScript>();
+            Until(() => Shown("NoConnectionPrefab"));
+            Assert.False(LoginSceneScript.LoggedIn);
+
+            TestGame.Start();
+            Constants.ServerUrl = "http://127.0.0.1:1/";
+            new GameObject("Login").AddComponent<LoginSceneScript>();
+            Until(() => Shown("NoConnectionPrefab"));
+            Assert.False(LoginSceneScript.LoggedIn);
+        }
+
+        [Fact]
+        public void AWonLevelIsSyncedPulledBackAndVersionsAreChecked()
+        {
+            LogIn();
+            SyncHelper.SaveOperation(new LevelOperation { id = 1, star = 3, highestScore = 4321, consumPropDatas = new Dictionary<int, int>() });
+            NetWorkModule.Instance.Sync();
+            Until(() => Equals(Services.GetDataService().GetValue(DataStoreKey.SyncVersion), 1L));
+
+            SimpleJson.JsonObject pulled = null;
+            PomeloHelper.Pull(r => pulled = r, () => { });
+            Until(() => pulled != null);
+            Assert.Equal(3, UserLevelDataHelper.GetDataOfLevel(1).StarsWon);
+            Assert.Equal(4321, NPlayer.Instance.AllData.levelDatas[1].highestScore);
+            long version = -1;
+            PomeloHelper.CheckSyncVersion((v, context, attachment, mail) => version = v, code => { });
+            Until(() => version == 1);
+            Assert.Equal(7, NPlayer.Instance.SignDataLists.Count);
+            Assert.Equal("1.0.0", NPlayer.Instance.ClientVersoin.currentVersion);
+        }
+
+        [Fact]
+        public void SignInNoticesWheelRankingAndCdKeys()
+        {
+            LogIn();
+            int signed = 0;
+            PomeloHelper.Sign(() => signed++, () => signed += 10);
+            Until(() => signed == 1);
+            PomeloHelper.Sign(() => signed++, () => signed += 10);
+            Until(() => signed == 11);
+
+            NetWorkModule.Instance.FetchNotice();
+            Until(() => NPlayer.Instance.MailNotices.Count == 2);
+            bool taken = false;
+            NetWorkModule.Instance.NoticeGet(2, () => taken = true);
+            Until(() => taken);
+            Assert.Equal(2, Count(BoosterType.Drill));
+            Assert.False(NPlayer.Instance.MailNotices.ContainsKey(2));
+
+            SimpleJson.JsonArray cells = null;
+            int wheel = 0;
+            PomeloHelper.GetWheelData(res => cells = res, () => { });
+            PomeloHelper.RandWheel(id => wheel = id, () => { });
+            Until(() => cells != null && wheel > 0);
+            Assert.Equal(8, cells.Count);
+            Assert.Equal(8, RouletteData.GetRouletteDatas().Count);
+
+            bool ranked = false;
+            PomeloHelper.GetRank(r => ranked = true, () => { });
+            Until(() => ranked);
+            Assert.Equal(NPlayer.Instance.PlayerId, NPlayer.Instance.PlayerRank.playerId);
+            Assert.Equal(5, NPlayer.Instance.Ranks.Count);
+
+            List<AwardItem> awards = null;
+            var errors = new List<string>();
+            PomeloHelper.CdKey("GIFT-0002", a => awards = a, errors.Add);
+            PomeloHelper.CdKey("GIFT-0002", a => { }, errors.Add);
+            PomeloHelper.CdKey("NO-SUCH-KEY", a => { }, errors.Add);
+            Until(() => awards != null && errors.Count == 2);
+            Assert.Equal(new[] { 1, 2 }, awards.Select(a => a.PropId));
+            Assert.Equal(new[] { "该CDKey已经被使用", "兑换码不存在" }, errors);
+        }
+
+        [Fact]
+        public void MailFriendsMessagesAndLevelScores()
+        {
+            LogIn();
+            bool listed = false;
+            NetWorkModule.Instance.GetMailList(() => listed = true);
+            Until(() => listed);
+            Assert.Single(NPlayer.Instance.Mail.mails);
+            Assert.Single(NPlayer.Instance.Mail.gMails);
+            var results = new List<string>();
+            PomeloHelper.ReceiveJMail(NPlayer.Instance.Mail.mails[0].id, r => results.Add("ok"), r => results.Add("fail"));
+            PomeloHelper.ReceiveJMail(NPlayer.Instance.Mail.mails[0].id, r => results.Add("ok"), r => results.Add("fail"));
+            Until(() => results.Count == 2);
+            Assert.Equal(new[] { "ok", "fail" }, results);
+
+            bool got = false;
+            MyMessageDataHelper.GetData(() => got = true, code => { });
+            Until(() => got);
+            Assert.Equal(new[] { MessageType.ReceiveLife, MessageType.AskForLife }, MyMessageDataHelper.MessagesList.Select(m => m.MessageType));
+            MyMessageDataHelper.MessagesList[0].MessageType = MessageType.ReceiveLifeOk;
+            MyMessageDataHelper.BulkOpt();
+            Until(() => MyMessageDataHelper.MessagesList.Count == 1);
+
+            bool friends = false;
+            GameFriend found = null;
+            PomeloHelper.GetFriend(() => friends = true, () => { });
+            PomeloHelper.SearchFriend(1002, f => found = f, e => { });
+            Until(() => friends && found != null);
+            Assert.Equal("Lily", GameFriendsHelper.GetGameFriendById("1001").Name);
+            Assert.Equal("Max", found.Name);
+            var done = new List<string>();
+            PomeloHelper.AddFriend(new ArrayList { 1002 }, () => done.Add("added"), c => done.Add("add " + c));
+            PomeloHelper.DeleteFriend(new ArrayList { 1002 }, () => done.Add("removed"), done.Add);
+            PomeloHelper.DeleteFriend(new ArrayList { 1002 }, () => done.Add("removed"), done.Add);
+            Until(() => done.Count == 3);
+            Assert.Equal(new[] { "added", "removed", "你已经添删除该好友" }, done);
+
+            SimpleJson.JsonArray scores = null;
+            PomeloHelper.GetLevelFriendRank(1, res => scores = res, () => { });
+            Until(() => scores != null);
+            NPlayer.Instance.DeserializeLevelFriendRank(scores);
+            Assert.Equal(1000 + 150, GameFriendsHelper.GetFriendsCellDataByLevel(1).Single().Score);
+
+            bool invitable = false;
+            GameFriendsHelper.GetInvitableFriendsAsync((ok, list) => invitable = ok && list.Any(f => f.Name == "Max"), false, false);
+            Until(() => invitable);
+        }
+
+        [Fact]
+        public void AShopOrderIsCreatedAndNotifiedButNothingArrivesUnpaid()
+        {
+            LogIn();
+            int balance = CoinService.GetCurrencyBalance();
+            bool arrived = false, failed = false;
+            NetWorkModule.Instance.Pay(3, shop => arrived = true, shop => failed = true);
+            Until(() => _server.OrderStatus(1001) == "notified");
+            Host.Run(2f);
+            Assert.False(arrived || failed);
+            Assert.Equal(balance, CoinService.GetCurrencyBalance());
+        }
+
+        [Fact]
+        public void HotUpdateManifestLevelDownloadAndResumedApk()
+        {
+            HotUpdateHelper.instance.Syn();
+            Assert.Equal("level_002.txt", HotUpdateHelper.instance.GetFileEntity(2).Id);
+            string path = Path.Combine(Application.persistentDataPath, "level_2.dat");
+            HotUpdateHelper.instance.SynDownLoadLevel(2, path);
+            Assert.Equal(NetState.DownLoaded, HotUpdateHelper.instance.NetWorkState);
+            Assert.Equal(HotUpdateHelper.instance.GetFileEntity(2).FileSize, new FileInfo(path).Length);
+            Assert.Equal(2, new TiledExportLevelFactory().LoadLevel(2).LevelNo);
+
+            var release = new WWW(_server.Url + "apk/latest").text;
+            string apk = Path.Combine(Application.persistentDataPath, "game_1.0.0.apk");
+            byte[] whole = new WWW(_server.Url + "apk/game_1.0.0.apk").bytes;
+            File.WriteAllBytes(apk, whole.Take(1000).ToArray());
+            HotUpdateHelper.instance.APKDownLoad(release);
+            for (int i = 0; i < 2000 && HotUpdateHelper.instance.progress < 100f; i++) System.Threading.Thread.Sleep(5);
+            System.Threading.Thread.Sleep(50);
+            Assert.Equal(whole, File.ReadAllBytes(apk));
+            Assert.Contains("MD5:" + Convert.ToHexString(MD5.HashData(whole)).ToLowerInvariant(), release);
+        }
+
+        [Fact]
+        public void TheBusyMaskShowsWhileARequestIsPending()
+        {
+            LogIn();
+            Assert.False(LoadingMask.Instance.Mark.activeSelf);
+            bool done = false;
+            PomeloHelper.GetFriend(() => done = true, () => { });
+            Assert.Equal(1, PomeloHelper.InRequestCount);
+            typeof(LoadingMask).GetMethod("Update", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(LoadingMask.Instance, null);
+            Assert.True(LoadingMask.Instance.Mark.activeSelf);
+            Until(() => done);
+            Host.RunFrame();
+            Assert.False(LoadingMask.Instance.Mark.activeSelf);
         }
     }
 }
