@@ -22,7 +22,7 @@ public class AtlasManager : MonoBehaviour
 
         string language = (string)DataStore.Services.GetDataService().GetValue(DataStoreKey.Language);
         string localAtlasDir = string.Format("Atlas_{0}", language);
-        if (!Directory.Exists(localAtlasDir))
+        if (Resources.LoadAll(localAtlasDir).Length == 0)
         {
             //Atlas_en、Atlas_zh、Atlas_zh_TW
             //在Resource文件夹，定义需要替换的图集
@@ -92,7 +92,7 @@ public class AtlasManager : MonoBehaviour
         {
             // The result is cached even when nothing loads, so a missing atlas is not loaded again
             // in the same pass.
-            m_pAtlasDic[ttName] = Resources.LoadAll(string.Format("Resources/{0}/{1}", _atlasDic, ttName));
+            m_pAtlasDic[ttName] = Resources.LoadAll(string.Format("{0}/{1}", _atlasDic, ttName));
         }
     }
 

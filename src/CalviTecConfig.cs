@@ -1,3 +1,4 @@
+using Assets.Scripts.AdService;
 using WelleVo.Lorlabex.Core.Helpers;
 
 /// <summary>
@@ -22,4 +23,9 @@ public class CalviTecConfig
     /// Whether this channel has the friends' side of the mailbox.
     /// </summary>
     public bool FriendPermission = true;
+
+    /// <summary>
+    /// The ad provider this build shows rewarded ads from.
+    /// </summary>
+    public AdvertType AdvertType = AdvertType.UnityAds;
 }

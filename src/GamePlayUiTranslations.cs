@@ -1,4 +1,3 @@
-using FendeNor.Lorlabex.Core.Helpers;
 using WelleVo.Lorlabex.CoreUI.Scripts;
 using UnityEngine.UI;
 using TMPro;

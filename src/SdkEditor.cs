@@ -8,15 +8,14 @@ using WelleVo.Lorlabex.Core;
 using WelleVo.Lorlabex.Core.BoosterOperations;
 using WelleVo.Lorlabex.Core.Helpers;
 using WelleVo.Lorlabex.Core.DataHelpers;
-using WelleVo.Lorlabex.Core.NetworkEvent;
 using WelleVo.Lorlabex.CoreUI.Scripts;
+using WelleVo.Lorlabex.CoreUI.Scripts.Dialogs;
 using FendeNor.Lorlabex.Core.NetUtils.Backend;
 
 using WelleVo.Lorlabex.Core.NetUtils.Backend;
 using WelleVo.MatchEngine.Lorlabex.GameHandlers;
 using Calvitec.MatchEngine.Libs.SimpleJSON;
 using WelleVo.MatchEngine.Lorlabex;
-using WelleVo.MatchEngine.Lorlabex.ReplayEngine;
 using Calvitec.MatchEngine.Libs.SimpleJSON;
 using FendeNor.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages;
 

@@ -4,8 +4,9 @@ using WelleVo.MatchEngine.Libs.DataStore;
 
 /// <summary>
 /// Looks up the game's texts in the language file Resources/Localization/{language}, one
-/// "key=text" per line. The language is the stored one, English when none is stored. A key the
-/// file does not hold reads as the key itself.
+/// "key=text" per line. The language is the stored one, English when none is stored; when the
+/// stored language changes, the next read takes the new one. A key the file does not hold reads as
+/// the key itself.
 /// </summary>
 public class TranslationHelper
 {
@@ -13,14 +14,28 @@ public class TranslationHelper
 
 	private readonly Dictionary<string, string> _texts = new Dictionary<string, string>();
 
+	private readonly string _language;
+
 	public static TranslationHelper Instance
 	{
-		get { return _instance ?? (_instance = new TranslationHelper()); }
+		get
+		{
+			if (_instance == null || _instance._language != StoredLanguage())
+			{
+				_instance = new TranslationHelper();
+			}
+			return _instance;
+		}
+	}
+
+	private static string StoredLanguage()
+	{
+		return Services.GetDataService().GetValue(DataStoreKey.Language) as string ?? "en";
 	}
 
 	private TranslationHelper()
 	{
-		string language = Services.GetDataService().GetValue(DataStoreKey.Language) as string ?? "en";
+		string language = _language = StoredLanguage();
 		TextAsset file = Resources.Load<TextAsset>("Localization/" + language) ?? Resources.Load<TextAsset>("Localization/en");
 		if (file == null)
 		{

@@ -1,6 +1,7 @@
 // Stand-in for the TalkingData game analytics SDK: the calls the game makes, each kept in a list
-// instead of being sent.
+// (an event with its parameters, "event ID {key=value, ...}") instead of being sent.
 using System.Collections.Generic;
+using System.Linq;
 
 public static class TalkingDataGA
 {
@@ -8,7 +9,8 @@ public static class TalkingDataGA
 
     public static void OnEvent(string actionId, Dictionary<string, object> parameters)
     {
-        Sent.Add("event " + actionId);
+        Sent.Add("event " + actionId + (parameters == null ? "" :
+            " {" + string.Join(", ", parameters.Select(p => p.Key + "=" + p.Value)) + "}"));
     }
 }
 
@@ -33,7 +35,8 @@ public static class TDGAVirtualCurrency
     public static void OnChargeRequest(string orderId, string iapId, double currencyAmount, string currencyType,
         double virtualCurrencyAmount, string paymentType)
     {
-        TalkingDataGA.Sent.Add("charge request " + orderId);
+        TalkingDataGA.Sent.Add("charge request " + orderId + " " + iapId + " " + currencyAmount + " " + currencyType + " for "
+            + virtualCurrencyAmount + " by " + paymentType);
     }
 
     public static void OnChargeSuccess(string orderId)
@@ -48,5 +51,5 @@ public static class TDGAMission
 
     public static void OnCompleted(string missionId) { TalkingDataGA.Sent.Add("completed " + missionId); }
 
-    public static void OnFailed(string missionId, string cause) { TalkingDataGA.Sent.Add("failed " + missionId); }
+    public static void OnFailed(string missionId, string cause) { TalkingDataGA.Sent.Add("failed " + missionId + ": " + cause); }
 }

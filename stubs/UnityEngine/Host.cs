@@ -82,6 +82,8 @@ namespace UnityEngine
                 t.Action();
             }
             foreach (MonoBehaviour mb in Live()) Messages.Send(mb, "LateUpdate");
+            GUILayout.Labels.Clear();
+            foreach (MonoBehaviour mb in Live()) Messages.Send(mb, "OnGUI");
             OnFrame?.Invoke();
             StepRoutines(true);
             Action[] work = endOfFrame.ToArray();

@@ -6,14 +6,24 @@ namespace UnityEngine
 {
     public enum TextureFormat { RGB24, RGBA32, ARGB32 }
 
-    public class Texture2D : Object
+    public class Texture : Object { }
+
+    public class Texture2D : Texture
     {
+        private Color32[] pixels;
+
         public int width { get; private set; }
         public int height { get; private set; }
 
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
 
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+
+        public void SetPixels32(Color32[] colors) { pixels = (Color32[])colors.Clone(); }
+
+        public Color32[] GetPixels32() { return pixels ?? new Color32[width * height]; }
+
+        public void Apply() { }
 
         /// <summary>Keeps the image's bytes; no pixels are decoded.</summary>
         public bool LoadImage(byte[] data)
@@ -70,10 +80,15 @@ namespace UnityEngine
         public GUIStyleState normal = new GUIStyleState();
     }
 
-    /// <summary>Immediate-mode GUI: never drawn and never pressed.</summary>
+    /// <summary>
+    /// Immediate-mode GUI: never drawn and never pressed; the labels of the last frame's OnGUI
+    /// calls are kept in Labels.
+    /// </summary>
     public static class GUILayout
     {
-        public static void Label(string text, GUIStyle style) { }
+        public static readonly System.Collections.Generic.List<string> Labels = new System.Collections.Generic.List<string>();
+
+        public static void Label(string text, GUIStyle style) { Labels.Add(text); }
 
         public static bool Button(string text) { return false; }
     }

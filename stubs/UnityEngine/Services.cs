@@ -34,7 +34,20 @@ namespace UnityEngine
         public static string persistentDataPath { get; internal set; } = Path.Combine(Path.GetTempPath(), "game-data");
 
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+
+        private static readonly HashSet<UserAuthorization> granted = new HashSet<UserAuthorization>();
+
+        /// <summary>The player allows what is asked for, at once.</summary>
+        public static AsyncOperation RequestUserAuthorization(UserAuthorization mode)
+        {
+            granted.Add(mode);
+            return new AsyncOperation { done = true };
+        }
+
+        public static bool HasUserAuthorization(UserAuthorization mode) { return granted.Contains(mode); }
     }
+
+    public enum UserAuthorization { WebCam = 1, Microphone = 2 }
 
     /// <summary>A portrait phone screen of fixed size; the camera maps screen to world one to one.</summary>
     public static class Screen
@@ -161,13 +174,32 @@ namespace UnityEngine
             return null;
         }
 
+        /// <summary>
+        /// Everything in the folder and its subfolders. An image (.png, .jpg) is a sprite named after
+        /// its file, cut from a texture named after its folder: a folder of images stands for one
+        /// sliced atlas. Any other file is a TextAsset.
+        /// </summary>
         public static Object[] LoadAll(string path)
         {
             if (Host.ResourcesPath == null) return new Object[0];
             string dir = Path.Combine(Host.ResourcesPath, path);
             if (!Directory.Exists(dir)) return new Object[0];
-            return Directory.GetFiles(dir).Where(f => !f.EndsWith(".meta"))
-                .Select(f => (Object)new TextAsset { name = Path.GetFileNameWithoutExtension(f), bytes = File.ReadAllBytes(f) }).ToArray();
+            return Directory.GetFiles(dir, "*", SearchOption.AllDirectories).Where(f => !f.EndsWith(".meta"))
+                .Select(f => LoadFile(f)).ToArray();
+        }
+
+        private static Object LoadFile(string file)
+        {
+            string name = Path.GetFileNameWithoutExtension(file);
+            string extension = Path.GetExtension(file).ToLowerInvariant();
+            if (extension == ".png" || extension == ".jpg")
+            {
+                var atlas = new Texture2D(1, 1) { name = Path.GetFileName(Path.GetDirectoryName(file)) };
+                Sprite sprite = Sprite.Create(atlas, new Rect(0, 0, 1, 1), Vector2.zero);
+                sprite.name = name;
+                return sprite;
+            }
+            return new TextAsset { name = name, bytes = File.ReadAllBytes(file) };
         }
 
         public static void UnloadUnusedAssets() { }

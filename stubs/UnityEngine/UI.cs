@@ -52,12 +52,20 @@ namespace UnityEngine.UI
         public RectTransform rectTransform { get { return gameObject.AddComponent<RectTransform>(); } }
     }
 
+    public class RawImage : Graphic
+    {
+        public Texture texture;
+    }
+
     public class Image : Graphic
     {
         public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 
         public Sprite sprite;
-        public float fillAmount = 1f;
+        private float _fillAmount = 1f;
+
+        /// <summary>Kept within 0..1, as Unity keeps it.</summary>
+        public float fillAmount { get { return _fillAmount; } set { _fillAmount = Mathf.Clamp01(value); } }
         public FillMethod fillMethod;
 
         public void SetNativeSize() { }

@@ -432,6 +432,17 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
             BoosterDialogBuyButton(offerData, count, true);
         }
 
+        /// <summary>
+        /// A booster paid on the device (not with diamonds): one is given, the bar shows it and
+        /// its use starts, as after a purchase with diamonds.
+        /// </summary>
+        public void offlineAddBooster(BoosterType boosterType)
+        {
+            BoosterManager.AddBooster(boosterType, 1);
+            ArrangeBoosterBar();
+            StartCoroutine(EnterBoosterUseStateEnumerator(boosterType));
+        }
+
         public void BoosterDialogBuyButton(ShopOfferData offerData, int count, bool shouldReturn)
         {
             // Cost is unit price times count. The balance must be strictly greater than the cost,

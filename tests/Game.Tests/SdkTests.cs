@@ -1,0 +1,314 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using FendeNor.Lorlabex.Core.BoosterOperations;
+using net.Domain;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.UI;
+using WelleVo.Lorlabex.Core;
+using WelleVo.Lorlabex.Core.BoosterOperations;
+using WelleVo.Lorlabex.Core.DataHelpers;
+using WelleVo.Lorlabex.CoreUI.Scripts;
+using WelleVo.Lorlabex.CoreUI.Scripts.AnimationQueue;
+using WelleVo.MatchEngine.Libs.DataStore;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The device's services as the game uses them: the Migu billing bridge, rewarded ads and their
+    /// daily caps, analytics, QR codes, language art, and the small scene scripts.
+    /// </summary>
+    public class SdkTests
+    {
+        private static T Make<T>(string name) where T : Component
+        {
+            return Object.Instantiate(Resources.Load<GameObject>(name)).GetComponent<T>();
+        }
+
+        private static void Frames(int count)
+        {
+            for (int i = 0; i < count; i++) Host.RunFrame();
+        }
+
+        private static LevelManager OpenLevel()
+        {
+            TestGame.Start();
+            var manager = new GameObject("LevelManager").AddComponent<LevelManager>();
+            manager.LoadLevel(1);
+            Host.RunUntilIdle(5f);
+            return manager;
+        }
+
+        [Fact]
+        public void MiguLoginAndPayGoThroughTheJavaBridgeAndStayUnpaidWithoutTheOperatorsService()
+        {
+            TestGame.Start();
+            AndroidJavaObject.Calls.Clear();
+            int diamonds = BalanceHelper.GetBalance();
+            var migu = new MiguSDK();
+
+            migu.Login("1", false);
+            Assert.Null(migu.GetLoginUsername("info"));
+            Assert.False(migu.Logout());
+
+            // The shop id picks the operator's trade code; an unknown id pays as "006".
+            Assert.Null(migu.PreparePay("30", "Diamonds", "60 diamonds", 6, 6, 1, "data"));
+            Assert.Null(migu.PreparePay("99", "Diamonds", "60 diamonds", 6, 6, 1, "data"));
+            migu.PayOrderInfo("order1", "info", "51", "Pack", "a pack", 12, 10, 2, "data");
+
+            Assert.Equal(new[]
+            {
+                "login 1,False", "getLoginUsername info", "logout ",
+                "preparePay 002,Diamonds,60 diamonds,6,1,1", "preparePay 006,Diamonds,60 diamonds,6,1,1",
+                "payOrderInfo order1,info,001,Pack,a pack,12,10,2,data"
+            }, AndroidJavaObject.Calls);
+            Assert.Equal(diamonds, BalanceHelper.GetBalance());
+        }
+
+        [Fact]
+        public void AnAdReportsWhetherItWasWatchedAndTheDailyCapStopsFurtherAds()
+        {
+            TestGame.Start();
+            var ads = new GameObject("AdService").AddComponent<AdService>();
+            Assert.Same(ads, AdService.Instance);
+            var answers = new List<string>();
+
+            // No ad network answers here: an ad asked for is not watched.
+            ads.ShowAd(() => answers.Add("watched"), () => answers.Add("not watched"));
+            Host.RunUntilIdle(5f);
+            Advertisement.WatchNext(ShowResult.Skipped);
+            ads.ShowAd(() => answers.Add("watched"), () => answers.Add("not watched"));
+            Host.RunUntilIdle(5f);
+            Assert.Equal(new[] { "not watched", "not watched" }, answers);
+
+            // Each watched ad is counted; the fourth is refused for the day.
+            answers.Clear();
+            while (NPlayer.Instance.GetAdStatus(ADType.ADLessFinger))
+            {
+                Advertisement.WatchNext(ShowResult.Finished);
+                ads.ShowAd(() => { answers.Add("watched"); NPlayer.Instance.SetAdStatus(ADType.ADLessFinger); },
+                    () => answers.Add("not watched"));
+                Host.RunUntilIdle(5f);
+                Assert.True(answers.Count <= 3);
+            }
+            Assert.Equal(new[] { "watched", "watched", "watched" }, answers);
+            Assert.Equal(3, NPlayer.Instance.GetAdLeftNumber(ADType.ADLessFinger));
+            Assert.True(NPlayer.Instance.GetAdStatus(ADType.AdBless));
+        }
+
+        [Fact]
+        public void AnalyticsGetsEachEventWithItsParameters()
+        {
+            LevelManager manager = OpenLevel();
+            TalkingDataGA.Sent.Clear();
+
+            manager.CurrentBoosterManagerUi.EnterBoosterUseState(BoosterType.Rotor);
+            Assert.StartsWith("event 100", TalkingDataGA.Sent.Single());
+            Assert.Contains("type=Rotor", TalkingDataGA.Sent.Single());
+
+            TalkingDataGA.Sent.Clear();
+            StatisticalData.SendData(Data(StatisticalDataInterface.GAME, "GameRank", 3));
+            StatisticalData.SendData(Data(StatisticalDataInterface.GAME_Tutorial_start, "TutorialIndex", 2));
+            StatisticalData.SendData(Data(StatisticalDataInterface.GAME_WIN, "GAME_WIN", 3));
+            StatisticalData.SendData(Data(StatisticalDataInterface.GAME_LOSE, "GAME_LOSE", 4));
+            StatisticalData.SendData(Data(StatisticalDataInterface.BILLING_SDK_BUY, "orderId", "o1", "name", "pack",
+                "price", "6", "Count", "60"));
+            StatisticalData.SendData(Data(StatisticalDataInterface.GAME_UI_SHOP, "from", "map"));
+            Assert.Equal(new[]
+            {
+                "begin StartGame_rank3", "begin 2", "completed 2", "completed WIN_rank3", "failed LOSE_rank4: lose",
+                "charge request o1 pack 6 CNY for 60 by MONEY", "charge success o1", "event 311 {from=map}"
+            }, TalkingDataGA.Sent);
+        }
+
+        private static StatisticalDataInterface.SDData Data(int id, params object[] pairs)
+        {
+            var data = new StatisticalDataInterface.SDData { dataID = id, va = new Dictionary<string, object>() };
+            for (int i = 0; i < pairs.Length; i += 2) data.va[(string)pairs[i]] = pairs[i + 1];
+            return data;
+        }
+
+        [Fact]
+        public void AQrCodeMadeFromTextIsShownAndTheCameraStopsOnceItReadsOne()
+        {
+            TestGame.Start();
+            var picture = Make<MyOwnPicture>("MyOwnPicture");
+            Host.RunUntilIdle(1f);
+            Texture2D shown = picture.DrawImage.sprite.texture;
+            Assert.Equal(256, shown.width);
+            Color32[] code = shown.GetPixels32();
+            Assert.Equal(picture.Content, new ZXing.BarcodeReader().Decode(code, 256, 256).Text);
+
+            // A blank view: the camera keeps looking.
+            WebCamTexture.Show(new Color32[200 * 200], 200, 200);
+            picture.Scan();
+            Frames(10);
+            Assert.True(picture.CameraTexture.gameObject.activeSelf);
+            Assert.False(picture.ContentTransform.gameObject.activeSelf);
+
+            // The code held before the camera for two seconds is read, and the camera closes.
+            WebCamTexture.Show(code, 256, 256);
+            Host.RunUntilIdle(5f);
+            Assert.False(picture.CameraTexture.gameObject.activeSelf);
+            Assert.True(picture.ContentTransform.gameObject.activeSelf);
+            Assert.False(((WebCamTexture)picture.CameraTexture.texture).isPlaying);
+        }
+
+        [Fact]
+        public void TheStoredLanguageSwapsTheArtAndTheLabels()
+        {
+            TestGame.Start();
+            string resources = Path.Combine(Host.DataPath, "Resources");
+            Directory.CreateDirectory(Path.Combine(resources, "Localization"));
+            Directory.CreateDirectory(Path.Combine(resources, "Atlas_zh", "ui_main"));
+            File.Copy(Path.Combine(TestGame.Root, "src", "Resources", "Localization", "en.txt"),
+                Path.Combine(resources, "Localization", "en.txt"));
+            File.WriteAllText(Path.Combine(resources, "Localization", "zh.txt"), "strMoves=步数\nstrGoal=目标\n");
+            File.WriteAllBytes(Path.Combine(resources, "Atlas_zh", "ui_main", "btn_play.png"), new byte[0]);
+            Host.ResourcesPath = resources;
+
+            Func<Image[]> screen = () =>
+            {
+                var root = new GameObject("Screen");
+                root.SetActive(false);
+                var atlas = new Texture2D(1, 1) { name = "ui_main" };
+                foreach (string name in new[] { "btn_play", "btn_quit" })
+                {
+                    var image = new GameObject(name).AddComponent<Image>();
+                    image.sprite = Sprite.Create(atlas, new Rect(0, 0, 1, 1), Vector2.zero);
+                    image.sprite.name = name;
+                    image.transform.SetParent(root.transform);
+                }
+                root.AddComponent<AtlasManager>();
+                Image[] images = root.GetComponentsInChildren<Image>(true);
+                Sprite[] before = images.Select(i => i.sprite).ToArray();
+                root.SetActive(true);
+                return images.Where((image, i) => image.sprite != before[i]).ToArray();
+            };
+
+            // English is the default: nothing is swapped and the labels are English.
+            Assert.Empty(screen());
+            Func<GamePlayUiTranslations> labels = () =>
+            {
+                var ui = new GameObject("GamePlayUi");
+                ui.SetActive(false);
+                var translations = ui.AddComponent<GamePlayUiTranslations>();
+                translations.MovesText = new GameObject("Moves").AddComponent<TextMeshProUGUI>();
+                translations.GoalText = new GameObject("Goal").AddComponent<TextMeshProUGUI>();
+                ui.SetActive(true);
+                return translations;
+            };
+            Assert.Equal("Moves", labels().MovesText.text);
+
+            Services.GetDataService().SetValue(DataStoreKey.Language, "zh");
+            Image swapped = screen().Single();
+            Assert.Equal("btn_play", swapped.sprite.name);
+            Assert.Equal("ui_main", swapped.sprite.texture.name);
+            GamePlayUiTranslations chinese = labels();
+            Assert.Equal("步数", chinese.MovesText.text);
+            Assert.Equal("目标", chinese.GoalText.text);
+        }
+
+        [Fact]
+        public void ThePowerBarFillsOnlyForABoughtRoleAndItsTapFiresTheRolesSkill()
+        {
+            LevelManager manager = OpenLevel();
+            var bar = new GameObject("PowerBar");
+            bar.SetActive(false);
+            bar.AddComponent<Button>();
+            Image process = new GameObject("process").AddComponent<Image>();
+            process.transform.SetParent(bar.transform);
+            new GameObject("BoosterIcon").AddComponent<Image>().transform.SetParent(bar.transform);
+            var power = bar.AddComponent<PowerBarScript>();
+            bar.SetActive(true);
+            GamePrefs.SetRole(1);
+            power.SetRole(1);
+            power.StartGame();
+            Host.RunUntilIdle(5f);
+            Assert.Equal(0f, process.fillAmount);
+
+            // Not bought: no power.
+            power.AddRatio(0.5f);
+            Assert.Equal(0f, process.fillAmount);
+
+            GamePrefs.SetBoughtRoles(1);
+            power.AddRatio(0.5f);
+            bar.GetComponent<Button>().onClick.Invoke();
+            Assert.False(manager.CurrentBoosterManagerUi.IsSkill);
+            power.AddRatio(0.7f);
+            Assert.True(power.IsPowerFull());
+
+            // Role 1's skill paints like the paintbrush, spending none.
+            int paintbrushes = BoosterManager.GetBoosterStoreItem(BoosterType.Paintbrush)?.BoosterCount ?? 0;
+            bar.GetComponent<Button>().onClick.Invoke();
+            Host.RunUntilIdle(5f);
+            Assert.True(manager.CurrentBoosterManagerUi.IsSkill);
+            Assert.Equal(paintbrushes, BoosterManager.GetBoosterStoreItem(BoosterType.Paintbrush)?.BoosterCount ?? 0);
+            power.RecoveryRatio();
+            Host.RunUntilIdle(5f);
+            Assert.Equal(0f, process.fillAmount);
+        }
+
+        [Fact]
+        public void TheSceneHelpersShowWhatTheyAreGiven()
+        {
+            LevelManager manager = OpenLevel();
+
+            // The frame rate of the fixed frames.
+            new GameObject("Fps").AddComponent<YoFps>();
+            Frames(40);
+            Assert.Contains(" 30.00", GUILayout.Labels);
+
+            // A heart flies to its target, then calls back with a sound.
+            var heart = Make<MoveHeard>("Heart");
+            heart.startTrans = new GameObject("Start").transform;
+            heart.target = new GameObject("Target");
+            heart.target.transform.position = new Vector3(20, 0, 0);
+            int called = 0, sounds = AudioManager.Instance.EffectsSource.Played.Count;
+            heart.MoveFinished = () => called++;
+            heart.Play();
+            Frames(10);
+            Assert.Equal(0, called);
+            Frames(10);
+            Assert.Equal(1, called);
+            Assert.Equal(heart.target.transform.position, heart.transform.position);
+            Assert.True(heart.liveParticle.isPlaying);
+            Assert.Equal(sounds + 1, AudioManager.Instance.EffectsSource.Played.Count);
+
+            // A reward tile, and a JPEG shown as a sprite.
+            var award = Make<AwardImage>("Award");
+            award.ImageSprites = Enumerable.Range(0, 12).Select(i => new Sprite { name = "award" + i }).ToArray();
+            award.SetAward(new AwardItem { PropId = (int)FendeNor.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages.SaleItemType.Drill, PropNum = 3 });
+            Assert.Equal(new[] { "award2", "X3", "Drill" }, new[] { award.AwardSprite.sprite.name, award.AwardNumText.text, award.NameText.text });
+            award.SetGold(100);
+            Assert.Equal(new[] { "award0", "X100", "Gold" }, new[] { award.AwardSprite.sprite.name, award.AwardNumText.text, award.NameText.text });
+
+            var jpeg = Object.Instantiate(Resources.Load<GameObject>("Photo"));
+            jpeg.SetActive(false);
+            var loader = jpeg.GetComponent<JpegImageLoader>();
+            loader.imageAsset = new TextAsset();
+            loader.Width = 64;
+            loader.Height = 32;
+            jpeg.SetActive(true);
+            Frames(1);
+            Assert.Equal(new Rect(0, 0, 64, 32), jpeg.GetComponent<Image>().sprite.rect);
+
+            // A pinwheel shows its filled leaves and spins.
+            var wind = Make<WindController>("Wind");
+            wind.Leaves = Enumerable.Range(0, 4).Select(i => new GameObject("leaf" + i).AddComponent<SpriteRenderer>()).ToArray();
+            wind.ParticleColors = new[] { Color.red, Color.green, Color.yellow, Color.white };
+            var pinwheel = new PinWheelBlock(BlockType.PinWheelBlock4);
+            pinwheel.FilledData[1] = true;
+            wind.StopRotate();
+            wind.PaintPinWheel(pinwheel, false);
+            Assert.Equal(new[] { false, true, false, false }, wind.Leaves.Select(l => l.gameObject.activeSelf));
+            Assert.Equal(Color.white, wind.StarParticles.startColor);
+            Assert.True(wind.GetComponent<Animator>().enabled);
+        }
+    }
+}
