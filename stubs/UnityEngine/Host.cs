@@ -282,33 +282,39 @@ namespace UnityEngine
 
         private static void Step(Routine r)
         {
-            r.Waiting = null;
-            bool more;
-            try
+            while (true)
             {
-                more = r.Body.MoveNext();
-            }
-            catch (Exception e)
-            {
-                Debug.LogException(e);
-                more = false;
-            }
-            if (!more)
-            {
-                r.Done = true;
-                routines.Remove(r);
+                r.Waiting = null;
+                bool more;
+                try
+                {
+                    more = r.Body.MoveNext();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                    more = false;
+                }
+                if (!more)
+                {
+                    r.Done = true;
+                    routines.Remove(r);
+                    return;
+                }
+                object y = r.Body.Current;
+                if (y is WaitForSeconds w) w.until = Time.time + w.seconds;
+                if (y is IEnumerator inner && !(y is CustomYieldInstruction))
+                {
+                    var nested = new Routine { Owner = r.Owner, Body = inner, Parent = r };
+                    routines.Add(nested);
+                    Step(nested);
+                    // A nested coroutine that ends at once lets its parent go on in the same frame.
+                    if (nested.Done) continue;
+                    y = nested;
+                }
+                r.Waiting = y;
                 return;
             }
-            object y = r.Body.Current;
-            if (y is WaitForSeconds w) w.until = Time.time + w.seconds;
-            if (y is IEnumerator inner && !(y is CustomYieldInstruction))
-            {
-                var nested = new Routine { Owner = r.Owner, Body = inner, Parent = r };
-                routines.Add(nested);
-                Step(nested);
-                y = nested;
-            }
-            r.Waiting = y;
         }
 
         internal sealed class Routine

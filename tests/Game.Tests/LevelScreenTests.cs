@@ -151,7 +151,7 @@ namespace Game.Tests
             bool won = false;
             _manager.LevelWon += () => won = true;
             _manager.CurrentLevel.CollectGoals.Clear();
-            Host.Run(15f);
+            Host.Run(30f);
             Assert.True(won);
             Assert.Contains(_manager.CurrentAudioManager.EffectsSource.Played, clip => clip.name == "FireworkLaunchClips");
 

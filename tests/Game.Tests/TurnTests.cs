@@ -29,20 +29,31 @@ namespace Game.Tests
         private Board _board;
         private BlockSpaceGrid _grid;
 
+        private static readonly Dictionary<char, int> Tiles = new Dictionary<char, int>
+        {
+            { 'y', 1 }, { 'r', 2 }, { 'b', 3 }, { 'g', 4 }, { 'p', 5 }, { 'o', 21 }, { 'R', 36 }, { 'V', 38 }, { 'T', 86 },
+            { 'B', 43 }, { 'I', 56 }, { 'G', 17 }, { 'O', 18 }, { 'Y', 63 }, { '#', 110 }, { '.', 101 }
+        };
+
+        /// <summary>
+        /// Plays a shipped level whose top rows are replaced by the given ones, handed to the game
+        /// as a downloaded level file.
+        /// </summary>
         private void Play(int levelNo, params string[] rowsFromTop)
         {
             TestGame.Start();
+            var level = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(
+                System.IO.Path.Combine(TestGame.Root, "src", "Resources", "Levels", "level_" + levelNo + ".json")));
+            var grid = level["layers"].AsArray().First(layer => (string)layer["name"] == "grid");
+            int width = (int)grid["width"];
+            for (int row = 0; row < rowsFromTop.Length; row++)
+                for (int x = 0; x < rowsFromTop[row].Length; x++)
+                    grid["data"][row * width + x] = Tiles[rowsFromTop[row][x]];
+            System.IO.File.WriteAllText(System.IO.Path.Combine(Application.persistentDataPath, "level_" + levelNo + ".dat"), level.ToJsonString());
             _manager = new GameObject("LevelManager").AddComponent<LevelManager>();
             _manager.LoadLevel(levelNo);
             _board = _manager.CurrentLevel.CurrentBoard;
             _grid = _board.CurrentBlockSpaceGrid;
-            for (int row = 0; row < rowsFromTop.Length; row++)
-            {
-                for (int x = 0; x < rowsFromTop[row].Length; x++)
-                {
-                    LevelFactory.InitBlockSpace(_board, Kinds[rowsFromTop[row][x]], _grid[x, _grid.YLength - 1 - row]);
-                }
-            }
             Host.RunUntilIdle(5f);
         }
 
@@ -226,7 +237,7 @@ namespace Game.Tests
             _manager.CurrentLevel.CollectGoals.Remove(CollectGoal.RedCube);
             _manager.CurrentLevel.CollectGoals[CollectGoal.BlueCube] = 2;
             Tap(0, 6);
-            Host.Run(10f);
+            Host.Run(30f);
 
             Assert.True(_board.CurrentGameState.IsGameEnded);
             UserLevelData saved = UserLevelDataHelper.GetDataOfLevel(1);

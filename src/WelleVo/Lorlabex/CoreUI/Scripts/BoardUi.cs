@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using WelleVo.Lorlabex.Core;
 using WelleVo.Lorlabex.Core.SimpleTypes;
@@ -73,6 +74,20 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		public void Build(Level level)
 		{
 			if (BlockPrefab == null) BlockPrefab = Resources.Load<GameObject>("Prefabs/Block");
+			EasterEgg = Art(EasterEgg, "EasterEgg");
+			Pumpkin = Art(Pumpkin, "Pumpkin");
+			MagicHatFronts = Art(MagicHatFronts, "MagicHatFront");
+			MoveBombs = Art(MoveBombs, "MoveBomb");
+			YellowLego = Art(YellowLego, "YellowLego");
+			RedLego = Art(RedLego, "RedLego");
+			BlueLego = Art(BlueLego, "BlueLego");
+			GreenLego = Art(GreenLego, "GreenLego");
+			PurpleLego = Art(PurpleLego, "PurpleLego");
+			OrangeLego = Art(OrangeLego, "OrangeLego");
+			BucketImages = Art(BucketImages, "Bucket");
+			BucketFrontImages = Art(BucketFrontImages, "BucketFront");
+			PuzzleEmoticons = Art(PuzzleEmoticons, "PuzzleEmoticon");
+			if (ExplosionColors.Length == 0) ExplosionColors = Enumerable.Repeat(Color.white, 6).ToArray();
 			if (BlockSpacePrefab == null) BlockSpacePrefab = Resources.Load<GameObject>("Prefabs/BlockSpace");
 			BlockSpaceGrid grid = level.CurrentBoard.CurrentBlockSpaceGrid;
 			_origin = new Vector3(Screen.width / 2f - (grid.XLength - 1) * CellSize / 2f, Screen.height / 2f - (grid.YLength - 1) * CellSize / 2f, 0f);
@@ -102,6 +117,15 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// The board's sprites of a kind, one per colour or stage (Resources/Blocks/{name}{1-6}),
+		/// where the board was given none.
+		/// </summary>
+		private static Sprite[] Art(Sprite[] given, string name)
+		{
+			return given.Length > 0 ? given : Enumerable.Range(1, 6).Select(i => Resources.Load<Sprite>("Blocks/" + name + i)).ToArray();
 		}
 
 		/// <summary>

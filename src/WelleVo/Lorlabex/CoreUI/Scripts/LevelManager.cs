@@ -190,6 +190,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			var iceGenerator = new IceGeneratorAnimation(this);
 			var comboHint = new ComboHintAnimation(this);
 			var specialHint = new SpecialItemHintAnimation(this);
+			var bucket = new BucketCollectCubesAnimation(this);
+			var aiItems = new CreateAIItemEventsAnimation(this);
 			_feedback = new FeedbackAnimationController(this);
 			_suggestMove = new SuggestMoveBlocksAnimation(this);
 			board.ExplodeEvents += (blockSpaces, queued, subQueue) => CubeExplodeAnimationController.OnExplodeBlocks(blockSpaces, queued, subQueue);
@@ -205,11 +207,18 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			board.IceGeneratorAnimation += iceGenerator.OnIceGeneratorAnimationEvents;
 			board.CreateComboStartEvents += (target, blockSpaces, playParticle, forceType) => comboStart.OnCreateComboStartEvents(target, blockSpaces, playParticle, forceType);
 			board.CollectByBucketEvents += (collected, isBooster, score, specials, rainbow, current, next, doubleBucket, perCell) =>
-				CubeExplodeAnimationController.OnExplodeBlocks(collected, true, current);
+				bucket.OnCollectByBucket(collected, isBooster, score, specials, rainbow, current, next, doubleBucket, perCell);
+			board.CollectEmoticonEvents += bucket.OnPlayBucketEmoticonAnimation;
+			board.StartPuzzleAnimationEvents += bucket.OnStartPuzzleRotateAnimation;
 			board.ComboHintEvents += comboHint.OnShowComboHintEvents;
 			board.ShowSpecialItemEvents += specialHint.OnShowSpecialItemEvents;
 			board.ShowIdleHintEvents += hints => { _idleHints = hints; _idleHintShown = false; };
-			board.CreateAIItemEvents += blockSpaces => blockSpaces.ForEach(blockSpace => CurrentBoardUi.CreateSpecialItem(blockSpace, Helpers.CharColor.defaultColor));
+			board.CreateAIItemEvents += blockSpaces =>
+			{
+				// The end-game play waits until the pieces have been shown; the animation lifts the lock.
+				CurrentLevel.CurrentAiMoveHandler.AILock = blockSpaces.Count > 0;
+				aiItems.OnCreateAIItemEvents(blockSpaces);
+			};
 			board.PlaySoundEffects += effect => CurrentAudioManager.PlayShortAudioEffect(effect);
 			board.TouchEnableAnimationEvents += () => queue.Queue(AnimationItemFactory.CreateTouchEnableAnimation(this));
 			board.AddDynamicBlockingAnimationEvents += () => queue.Queue(AnimationItemFactory.CreateDynamicBlockingAnimation("waitSubQueue"));

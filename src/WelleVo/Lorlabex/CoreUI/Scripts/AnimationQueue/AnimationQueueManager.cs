@@ -62,7 +62,37 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationQueue
 			Consume();
 		}
 
+		private bool _consuming;
+		private bool _consumeAgain;
+
+		/// <summary>
+		/// Starts what may start now. An item that ends at once asks for another round, which the
+		/// round under way takes on instead of starting a nested one.
+		/// </summary>
 		private void Consume()
+		{
+			if (_consuming)
+			{
+				_consumeAgain = true;
+				return;
+			}
+			_consuming = true;
+			try
+			{
+				do
+				{
+					_consumeAgain = false;
+					ConsumeLanes();
+				}
+				while (_consumeAgain);
+			}
+			finally
+			{
+				_consuming = false;
+			}
+		}
+
+		private void ConsumeLanes()
 		{
 			Consume(_main);
 			foreach (Lane lane in _subQueues.ToArray())
