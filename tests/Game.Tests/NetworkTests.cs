@@ -218,6 +218,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheMailboxAcceptsAllWithinTheDailyAllowance()
+        {
+            LogIn();
+            bool got = false;
+            MyMessageDataHelper.GetData(() => got = true, code => { });
+            Until(() => got);
+            var mailbox = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Dialog/MyMessageDialog")).GetComponent<MyMessageDialogScript>();
+            mailbox.CurrentAudioManager = WelleVo.Lorlabex.CoreUI.Scripts.Dialogs.DialogManager.Instance.CurrentAudioManager;
+            MyMessageDataHelper.SndLeft = 0;
+            LivesHelper.DecreaseOne();
+            int lives = LivesHelper.GetLives().NumberOfLives;
+
+            mailbox.AllAgreeClick();
+            Until(() => MyMessageDataHelper.MessagesList.Count == 1);
+
+            Assert.Equal(MessageType.AskForLife, MyMessageDataHelper.MessagesList.Single().MessageType);
+            Assert.Equal(lives + 1, LivesHelper.GetLives().NumberOfLives);
+        }
+
+        [Fact]
         public void AShopOrderIsCreatedAndNotifiedButNothingArrivesUnpaid()
         {
             LogIn();
