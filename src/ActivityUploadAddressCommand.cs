@@ -1,7 +1,6 @@
 using System.Collections;
 using WelleVo.Lorlabex.Core.DataHelpers;
 using WelleVo.Lorlabex.Core.NetUtils.Backend;
-using WelleVo.Lorlabex.Utility;
 
 /// <summary>
 /// Sends the player's real name, phone and postal address for an activity reward; the three fields

@@ -1,5 +1,6 @@
 // Stand-in game server: the HTTP endpoints the game builds from Constants.ServerUrl (see the game's
-// WelleVo/Lorlabex/Core/Helpers/Constants.cs and net/pomelo/PomeloHelper.cs), with the shapes its callers read.
+// WelleVo/Lorlabex/Core/Helpers/Constants.cs and net/pomelo/PomeloHelper.cs), with the shapes its callers read;
+// the backend commands' endpoint and the Graph calls of the Facebook stand-in are in Backend.cs.
 using System;
 using System.IO;
 using System.Linq;
@@ -26,7 +27,7 @@ namespace GameServer
         private static readonly string[] Endpoints =
         {
             "servers_list", "servers", "identity", "login", "version", "notice", "announcement", "about", "cdkey",
-            "pay", "notify", "newtask", "hotupdate", "levels", "apk"
+            "pay", "notify", "newtask", "hotupdate", "levels", "apk", "backend", "graph"
         };
 
         private static bool IsEndpoint(string segment) { return Endpoints.Contains(segment); }
@@ -84,6 +85,8 @@ namespace GameServer
                 case "hotupdate": return Manifest();
                 case "levels": return LevelFile(r.Segment(1));
                 case "apk": return Apk(r);
+                case "backend": return Backend(r);
+                case "graph": return Graph(r);
             }
             return Reply.NotFound();
         }

@@ -239,6 +239,8 @@ namespace GameServer
             public string Base;
             public List<string> Segments = new List<string>();
             public Dictionary<string, string> Query = new Dictionary<string, string>();
+            /// <summary>The fields of a form body (name=value&amp;...).</summary>
+            public Dictionary<string, string> Form = new Dictionary<string, string>();
             public Dictionary<string, string> Headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             public string Segment(int i) { return i < Segments.Count ? Segments[i] : string.Empty; }
         }
@@ -288,18 +290,13 @@ namespace GameServer
                     if (n <= 0) break;
                     read += n;
                 }
+                ReadFields(Encoding.UTF8.GetString(body, 0, read), request.Form);
             }
             string target = parts[1];
             int q = target.IndexOf('?');
             if (q >= 0)
             {
-                foreach (var pair in target.Substring(q + 1).Split('&'))
-                {
-                    if (pair.Length == 0) continue;
-                    int eq = pair.IndexOf('=');
-                    string key = Uri.UnescapeDataString(eq < 0 ? pair : pair.Substring(0, eq));
-                    request.Query[key] = eq < 0 ? string.Empty : Uri.UnescapeDataString(pair.Substring(eq + 1).Replace('+', ' '));
-                }
+                ReadFields(target.Substring(q + 1), request.Query);
                 target = target.Substring(0, q);
             }
             foreach (var segment in target.Split('/'))
@@ -326,6 +323,17 @@ namespace GameServer
                 reply.Status = 500;
             }
             WriteReply(stream, request, reply);
+        }
+
+        private static void ReadFields(string text, Dictionary<string, string> fields)
+        {
+            foreach (var pair in text.Split('&'))
+            {
+                if (pair.Length == 0) continue;
+                int eq = pair.IndexOf('=');
+                string key = Uri.UnescapeDataString(eq < 0 ? pair : pair.Substring(0, eq));
+                fields[key] = eq < 0 ? string.Empty : Uri.UnescapeDataString(pair.Substring(eq + 1).Replace('+', ' '));
+            }
         }
 
         private static void WriteReply(Stream stream, Request request, Reply reply)

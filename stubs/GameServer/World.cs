@@ -1,5 +1,5 @@
 // Stand-in game server: the state it keeps in memory (players, friends, mail, notices, attachments, CD keys,
-// orders) and the calls a test makes on it (ConfirmOrder, RefuseIdentity, AddAttachment, AddMail, AddCdKey).
+// orders; the backend's in Backend.cs) and the calls a test makes on it (ConfirmOrder, RefuseIdentity, AddAttachment, AddMail, AddCdKey).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,6 +28,8 @@ namespace GameServer
         {
             public int Id, FromId, ToId;
             public string Subject, Content, Attachment;
+            /// <summary>The id of the request the message came with; answered once the recipient acts on it.</summary>
+            public string RequestId = string.Empty;
         }
 
         internal class Mail
@@ -60,7 +62,7 @@ namespace GameServer
         internal class Player
         {
             public int Id;
-            public string Uid, Identity, Name, Nickname = string.Empty, AvatarUrl = string.Empty;
+            public string Uid, Identity, Name, Nickname = string.Empty, AvatarUrl = string.Empty, FacebookId;
             public bool Npc;
             public long CreateTime, LastOffline, UnlimitedLives, WheelSpinTime;
             public int Coin = 500, Gold = 50, Stamina = 5, BoosterStep, WheelSpinCount, OnlineDays = 1;
@@ -139,8 +141,8 @@ namespace GameServer
             player = new Player { Id = id, Uid = (100000 + id).ToString(), Identity = identity, Name = "player" + id, CreateTime = NowMs };
             player.Friends.Add(1001);
             players[1001].Friends.Add(id);
-            player.Inbox.Add(new FriendMessage { Id = nextMessageId++, FromId = 1001, ToId = id, Subject = "1", Content = string.Empty, Attachment = string.Empty });
-            player.Inbox.Add(new FriendMessage { Id = nextMessageId++, FromId = 1001, ToId = id, Subject = "0", Content = string.Empty, Attachment = string.Empty });
+            player.Inbox.Add(new FriendMessage { Id = nextMessageId, FromId = 1001, ToId = id, Subject = "1", Content = string.Empty, Attachment = string.Empty, RequestId = "npc-" + nextMessageId++ });
+            player.Inbox.Add(new FriendMessage { Id = nextMessageId, FromId = 1001, ToId = id, Subject = "0", Content = string.Empty, Attachment = string.Empty, RequestId = "npc-" + nextMessageId++ });
             player.Notices.Add(new Notice { Id = 1, Type = 1, Subject = "Welcome", Content = "Diamonds to start with.", Attachment = "[{\"100\":20}]", CreateTime = NowMs });
             player.Notices.Add(new Notice { Id = 2, Type = 2, Subject = "Weekend gift", Content = "A drill and some gold.", Attachment = "[{\"5\":1},{\"101\":100}]", CreateTime = NowMs });
             player.Mails.Add(new Mail { Id = nextMailId++, Subject = "Hello", Content = "Thanks for playing.", Attachment = "[{\"100\":10}]" });

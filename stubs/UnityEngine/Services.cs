@@ -59,6 +59,10 @@ namespace UnityEngine
                 return File.ReadAllText(file);
             }
         }
+
+        public static string deviceModel { get { return "Stand-in device"; } }
+
+        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
     }
 
     /// <summary>Keys and values saved as JSON in the data folder on every change.</summary>

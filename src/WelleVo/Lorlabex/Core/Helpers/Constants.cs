@@ -55,6 +55,7 @@ namespace WelleVo.Lorlabex.Core.Helpers
 		public static string NewTask { get { return ServerUrl + "newtask"; } }
 		public static string EntityUrl { get { return ServerUrl + "hotupdate/"; } }
 		public static string DownLoadUrl { get { return ServerUrl + "levels/level"; } }
+		public static string BackendUrl { get { return ServerUrl + "backend"; } }
 
 		/// <summary>
 		/// Clears the saved progress and settings on this device, for testing from the settings

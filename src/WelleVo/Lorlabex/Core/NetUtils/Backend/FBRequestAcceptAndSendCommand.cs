@@ -42,10 +42,10 @@ namespace WelleVo.Lorlabex.Core.NetUtils.Backend
 
         public override void ProcessReply (CommandReply reply)
         {
-            // A life is granted once per key for the process lifetime. The static set is never
-            // cleared here, and this holder is separate from FBRequestAcceptCommand's set. The
-            // reply's success is not checked.
-            if (_incomingMessageType == MessageType.ReceiveLife && !ConsumedMessageHolder.Contains(_messageUniqId))
+            // A life is granted once per key for the process lifetime, and only when the server
+            // took the message: it refuses one already accepted, whether through this command or
+            // FBRequestAcceptCommand (whose holder is separate), or before a restart.
+            if (reply.Success && _incomingMessageType == MessageType.ReceiveLife && !ConsumedMessageHolder.Contains(_messageUniqId))
             {
                 LivesHelper.IncreaseOne(true);
                 ConsumedMessageHolder.Add(_messageUniqId);

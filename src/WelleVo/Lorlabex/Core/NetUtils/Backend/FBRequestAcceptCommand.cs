@@ -31,8 +31,8 @@ namespace WelleVo.Lorlabex.Core.NetUtils.Backend
             if (_messageType == MessageType.ReceiveLife)
             {
                 // The static set stops the same message id from granting more than one life within
-                // this run.
-                if (!ConsumedMessageHolder.Contains(_messageUniqId))
+                // this run; the server's refusal of a message already accepted stops it across runs.
+                if (reply.Success && !ConsumedMessageHolder.Contains(_messageUniqId))
                 {
                     LivesHelper.IncreaseOne(true);
                     ConsumedMessageHolder.Add(_messageUniqId);

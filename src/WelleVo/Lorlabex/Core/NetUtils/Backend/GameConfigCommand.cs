@@ -7,7 +7,6 @@ using WelleVo.Utils;
 using WelleVo.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages;
 using System.Collections;
 using WelleVo.Lorlabex.Core.DataHelpers;
-using UnityEngine.SocialPlatforms.Impl;
 using UnityEngine;
 
 namespace WelleVo.Lorlabex.Core.NetUtils.Backend

@@ -7,7 +7,6 @@ using WelleVo.Utils;
 using WelleVo.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages;
 using System.Collections;
 using WelleVo.Lorlabex.Core.DataHelpers;
-using UnityEngine.SocialPlatforms.Impl;
 using UnityEngine;
 
 namespace WelleVo.Lorlabex.Core.NetUtils.Backend
@@ -62,7 +61,7 @@ namespace WelleVo.Lorlabex.Core.NetUtils.Backend
 						// player's own entry.
 						int lastdayStar =Convert.ToInt32(userht["lastdayStar"]??0);
 						int lastdayGates =Convert.ToInt32(userht["lastdayGates"]??0);
-						GameFriendsHelper.Self=new GameFriend(nickName,imageUrl, UserLevelDataHelper.GetMaxReachedCoreLevel(),null,star,false,DateTime.Now.ToShortTimeString(),lastdayStar, lastdayGates);
+						GameFriendsHelper.Self=new GameFriend(nickName,CalvitecApiHelper.getPlayerID(), UserLevelDataHelper.GetMaxReachedCoreLevel(),imageUrl,star,false,DateTime.Now.ToShortTimeString(),lastdayStar, lastdayGates);
 					}
 					// A missing "gates" list leaves friendListArr null and simply skips the loop.
 					for (int i = 0; friendListArr != null && i < friendListArr.Count; i++) {

@@ -25,6 +25,16 @@ namespace WelleVo.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages
         }
 
         /// <summary>
+        /// Forgets the friends, the level scores and the player's own record, as when the account
+        /// they came from is logged out.
+        /// </summary>
+        public static void ClearCache()
+        {
+            Init();
+            Self = null;
+        }
+
+        /// <summary>
         /// Adds a friend, or replaces the one with the same id.
         /// </summary>
         public static void Add(GameFriend friend)
