@@ -1,6 +1,3 @@
-using Berry.Utils;
-using WelleVo.Achievements;
-using WelleVo.Lorlabex.Core.NetUtils.Backend.ValueObjects.Acts.RechargeAct.Item;
 using UnityEngine;
 
 namespace WelleVo.Lorlabex.Core.Helpers

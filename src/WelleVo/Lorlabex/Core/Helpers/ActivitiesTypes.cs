@@ -1,14 +1,4 @@
-using Berry.Utils;
-using WelleVo.Lorlabex.Core.Manager;
-using WelleVo.Lorlabex.Core.NetUtils.Backend.ValueObjects.Acts.FreePowerAct;
-using WelleVo.Lorlabex.Core.NetUtils.Backend.ValueObjects.Acts.InviteAct;
-using WelleVo.Lorlabex.Core.NetUtils.Backend.ValueObjects.Acts.LoginAct;
-using WelleVo.Lorlabex.Core.NetUtils.Backend.ValueObjects.Acts.PassAct;
-using WelleVo.Lorlabex.Core.NetUtils.Backend.ValueObjects.Acts.RechargeAct;
-using WelleVo.Lorlabex.Core.NetUtils.Backend.ValueObjects.Acts.TaskAct;
-using WelleVo.Lorlabex.Core.NetUtils.Backend.ValueObjects.UserInfo;
 using WelleVo.Lorlabex.CoreUI.Scripts;
-using WelleVo.Lorlabex.CoreUI.Scripts.Dialogs.Activities;
 using UnityEngine;
 
 namespace WelleVo.Lorlabex.Core.Helpers

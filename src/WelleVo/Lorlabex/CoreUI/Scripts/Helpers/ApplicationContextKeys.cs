@@ -1,24 +1,13 @@
 using WelleVo.MatchEngine.Libs;
-using WelleVo.MatchEngine.Libs.ApplicationDataDispatch;
 using WelleVo.MatchEngine.Libs.DataStore;
-using WelleVo.MatchEngine.Libs.SmartLocalizeExtensions;
-using WelleVo.BerrySDK.Ads;
 using WelleVo.Lorlabex.CoreUI.Scripts;
-using WelleVo.Lorlabex.CoreUI.Scripts.DataStoreItems;
 using WelleVo.Lorlabex.CoreUI.Scripts.Touches;
 using WelleVo.Lorlabex.CoreUI.Scripts.Tutorial;
-using SmartLocalization;
 using UnityEngine;
-using UnityEngine.Advertisements;
 using UnityEngine.SceneManagement;
-using Freya;
-using Facebook.MiniJSON;
 using WelleVo.Lorlabex.Core.DataHelpers;
 using WelleVo.Lorlabex.Core;
 using WelleVo.Lorlabex.CoreUI.Scripts.AnimationQueue;
-using WelleVo.Lorlabex.Core.NetUtils.Backend.ValueObjects.PreImage;
-using WelleVo.Lorlabex.CoreUI.Scripts.Dialogs.Shop;
-using WelleVo.Lorlabex.CoreUI.HUD;
 using WelleVo.Lorlabex.CoreUI;
 
 //! namespace
