@@ -4,7 +4,6 @@ using WelleVo.Lorlabex.CoreUI.Scripts;
 using WelleVo.Lorlabex.CoreUI.Scripts.Touches;
 using WelleVo.Lorlabex.CoreUI.Scripts.Tutorial;
 using UnityEngine;
-using UnityEngine.Advertisements;
 using UnityEngine.SceneManagement;
 using WelleVo.Lorlabex.Core.DataHelpers;
 using WelleVo.Lorlabex.Core;
