@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using FendeNor.Lorlabex.Core.BoosterOperations;
 using net.Domain;
 using TMPro;
@@ -42,6 +43,62 @@ namespace Game.Tests
             manager.LoadLevel(1);
             Host.RunUntilIdle(5f);
             return manager;
+        }
+
+        /// <summary>What the device's pay reports to the bridge, as UnitySendMessage calls it.</summary>
+        private static void Native(SdkEditor sdk, string method, params object[] args)
+        {
+            typeof(SdkEditor).GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(sdk, args.Length == 0 ? null : args);
+        }
+
+        [Fact]
+        public void ADevicePurchaseIsGrantedOnlyWhenTheNativeSideReportsItPaid()
+        {
+            OpenLevel();
+            SdkEditor sdk = SdkEditor.Instance;
+            var finished = new List<string>();
+            sdk.onPurchaseFinised = (paid, product) => finished.Add(paid + " " + product);
+            // The products are named under the game's own prefix, the one its diamond packs have.
+            string diamond300 = (string)typeof(SdkEditor).GetMethod("ShopToIdentify", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(sdk, new object[] { 4 });
+            string prefix = diamond300.Substring(0, diamond300.Length - "diamond300".Length);
+            sdk.resetAndroidPayConfig("{\"" + prefix + "diamond62\": 1, \"" + prefix + "diamond127\": 0}");
+            Assert.Equal(new[] { prefix + "diamond62" }, SdkPayConfig._listIdentifity_Android);
+            Func<int> drills = () => BoosterManager.GetBoosterStoreItem(BoosterType.Drill)?.BoosterCount ?? 0;
+            LivesHelper.UpdateLives(new UserLivesData { NumberOfLives = 1, Timer = DateTime.Now }, true);
+            int diamonds = BalanceHelper.GetBalance(), drill = drills();
+
+            // Asked for, nothing is paid: no answer and no goods.
+            sdk.doBuyProdect(prefix + "diamond62", "");
+            Host.RunUntilIdle(5f);
+            Native(sdk, "callBackFunc_PurchaseFailed", prefix + "diamond62");
+            Native(sdk, "callBackFunc_PurchaseCancel");
+            Assert.Equal(new[] { "False " + prefix + "diamond62" }, finished);
+            Assert.Equal(diamonds, BalanceHelper.GetBalance());
+
+            // Reported paid: the product's goods.
+            TalkingDataGA.Sent.Clear();
+            Native(sdk, "callBackFunc_PurchaseSuccess", prefix + "diamond62");
+            Assert.Equal(diamonds + 62, BalanceHelper.GetBalance());
+            Assert.Contains("price=6", TalkingDataGA.Sent.Single());
+            Native(sdk, "callBackFunc_PurchaseSuccess", "4");
+            Assert.Equal(diamonds + 62 + 800, BalanceHelper.GetBalance());
+            Native(sdk, "callBackFunc_PurchaseSuccess", prefix + "middlelifeth");
+            Assert.Equal(5, LivesHelper.GetLives().NumberOfLives);
+            Assert.Equal(1, PlayerPrefs.GetInt(prefix + "middlelifeth"));
+            Native(sdk, "callBackFunc_PurchaseSuccess", prefix + "drill");
+            Host.RunUntilIdle(5f);
+            Assert.Equal(drill + 1, drills());
+            Native(sdk, "callBackFunc_PurchaseSuccess", prefix + "unknown");
+            Assert.Equal(diamonds + 862, BalanceHelper.GetBalance());
+            Assert.Equal(6, finished.Count);
+
+            // The pay's final answer goes to the waiting dialog.
+            finished.Clear();
+            sdk.RecieverPurchaseFinised("1," + prefix + "diamond62");
+            sdk.RecieverPurchaseFinised("0");
+            Assert.Equal(new[] { "True " + prefix + "diamond62", "False " }, finished);
         }
 
         [Fact]
