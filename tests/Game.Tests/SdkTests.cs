@@ -21,8 +21,9 @@ using Object = UnityEngine.Object;
 namespace Game.Tests
 {
     /// <summary>
-    /// The device's services as the game uses them: the Migu billing bridge, rewarded ads and their
-    /// daily caps, analytics, QR codes, language art, and the small scene scripts.
+    /// The device's services as the game uses them: the native pay bridge, the Migu billing bridge,
+    /// rewarded ads and their daily caps, analytics, QR codes, language art, the power bar and the
+    /// small scene scripts.
     /// </summary>
     public class SdkTests
     {
@@ -354,6 +355,21 @@ namespace Game.Tests
             jpeg.SetActive(true);
             Frames(1);
             Assert.Equal(new Rect(0, 0, 64, 32), jpeg.GetComponent<Image>().sprite.rect);
+
+            // A cube's skeleton plays each animation once in turn, then the flat cube is back.
+            var spine = Make<BlockSpineUi>("BlockSpine");
+            spine.CurrentBlockUi = Make<BlockUi>("Block");
+            spine.InitBlueSkeletonAnimation();
+            var names = new List<string> { "blink", "jump" };
+            spine.PlayRandomSkeletonAnimation(names);
+            Frames(3);
+            Assert.False(spine.CurrentBlockUi.BlockSprite.enabled);
+            Assert.Single(names);
+            Host.RunUntilIdle(5f);
+            Assert.Empty(names);
+            Assert.True(spine.RandomSkeletonAnimationComplete);
+            Assert.True(spine.CurrentBlockUi.BlockSprite.enabled);
+            Assert.Null(spine.BlockSkeletonAnimation);
 
             // A pinwheel shows its filled leaves and spins.
             var wind = Make<WindController>("Wind");
