@@ -66,6 +66,7 @@ namespace UnityEngine
             Time.frameCount = 0;
             Input.Clear();
             FrameRealMs = 0;
+            Random.InitState(0);
         }
 
         public static void RunFrame()

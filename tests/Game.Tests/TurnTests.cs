@@ -163,6 +163,11 @@ namespace Game.Tests
             Assert.Equal(1, _manager.CurrentLevel.CurrentKontagentData.CurrentKontagentDataPI12);
             Assert.Equal(0, Count(BlockType.TntBlock));
             Assert.Equal(1, _board.MovesPerformed);
+
+            // Two rotors make a plus: the row's two blue cubes and the column's three go.
+            Play(1, With("gbg", "pbp", "gbg", "bRRb"));
+            Tap(1, 3);
+            Assert.Equal(5, _manager.CurrentLevel.CollectGoals[CollectGoal.BlueCube]);
         }
 
         [Fact]

@@ -642,9 +642,10 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
                         context[TurnSessionContextKeys.SubQueueGenerated] = true;
 
                     // Unlike the horizontal sweep, goal and type are read from the cell being
-                    // visited, which is the selected cell at index 0.
-                    var collectableGoal = blockSpace.CurrentBlock.AsCollectGoal();
-                    var blockType = blockSpace.CurrentBlock.AsBlockType();
+                    // visited, which is the selected cell at index 0; as the vertical arm of a
+                    // plus, the horizontal arm has already emptied it.
+                    var collectableGoal = blockSpace.HasBlock() ? blockSpace.CurrentBlock.AsCollectGoal() : CollectGoal.None;
+                    var blockType = blockSpace.HasBlock() ? blockSpace.CurrentBlock.AsBlockType() : BlockType.Empty;
 
                     if (blockSpace.HasBlock())
                     {
