@@ -1,6 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using SceneManager = UnityEngine.SceneManagement.SceneManager;
 using UnityEngine.UI;
 using net.Domain;
 using WelleVo.Lorlabex.Core.Helpers;
@@ -49,6 +50,31 @@ public class AboutVersionDialogScript : DialogScript
 		_egameContainer.gameObject.SetActive(isEgame);
 	}	
 	
+	/// <summary>
+	/// The prefab wires these buttons in the editor; here they are wired in code when the dialog
+	/// first shows, each on an object of the button's name.
+	/// </summary>
+	protected override void Wire()
+	{
+		base.Wire();
+		AddButton(MuteMusicButton, ToggleMusic);
+		AddButton(MuteSoundButton, ToggleSound);
+		AddButton(new GameObject("Exchange"), ExchangeButtonClicked);
+		AddButton(new GameObject("ResetName"), ResetName);
+		AddButton(new GameObject("About"), AboutClicked);
+		AddButton(new GameObject("Logoff"), Logoff);
+	}
+
+	private void AddButton(GameObject go, UnityEngine.Events.UnityAction onClick)
+	{
+		if (go.transform.parent == null)
+		{
+			go.transform.SetParent(transform, false);
+		}
+		Button button = go.GetComponent<Button>() ?? go.AddComponent<Button>();
+		button.onClick.AddListener(onClick);
+	}
+
 	public void Init()
 	{
 		AboutVersion version = NPlayer.Instance.VersionData;

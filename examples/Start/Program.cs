@@ -7,7 +7,7 @@
 //   wait S       run S seconds of frames
 //   quit
 // After each command it runs frames until nothing is pending. With --level N it opens the level screen on
-// level N, as the editor would play that scene on its own.
+// level N, as the editor would play that scene on its own; with --no-server no server runs, as offline.
 using System;
 using System.Globalization;
 using System.IO;
@@ -22,11 +22,18 @@ public static class Program
     {
         string root = FindRoot();
         int level = Array.IndexOf(args, "--level");
-        string[] rest = args.Where((a, i) => i != level && i != level + 1).ToArray();
+        bool noServer = args.Contains("--no-server");
+        string[] rest = args.Where((a, i) => i != level && i != level + 1 && a != "--no-server").ToArray();
         Host.DataPath = rest.Length > 0 ? Path.GetFullPath(rest[0]) : Path.Combine(root, "examples", "Start", "data");
         Host.ResourcesPath = Path.Combine(root, "src", "Resources");
-        GameServer.Server server = GameServer.Server.Start(0, Path.Combine(root, "src", "Resources", "Levels"));
-        Constants.ServerUrl = server.Url;
+        if (noServer)
+        {
+            Constants.ServerUrl = "http://127.0.0.1:1/";
+        }
+        else
+        {
+            Constants.ServerUrl = GameServer.Server.Start(0, Path.Combine(root, "src", "Resources", "Levels")).Url;
+        }
         Host.FrameRealMs = 2;
         if (level >= 0)
         {

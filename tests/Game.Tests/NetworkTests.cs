@@ -55,7 +55,8 @@ namespace Game.Tests
         private static void LogIn()
         {
             new GameObject("Login").AddComponent<LoginSceneScript>();
-            Until(() => LoginSceneScript.LoggedIn);
+            Until(() => WelleVo.Lorlabex.CoreUI.Scripts.MapUi.MapManager.Instance != null);
+            Host.RunFrame();
         }
 
         private static bool Shown(string name)

@@ -10,6 +10,7 @@ using WelleVo.Lorlabex.CoreUI.Scripts.AnimationQueue;
 using WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts;
 using WelleVo.Lorlabex.CoreUI.Scripts.Dialogs;
 using WelleVo.Lorlabex.CoreUI.Scripts.Goals;
+using WelleVo.Lorlabex.CoreUI.Scripts.Helpers;
 using WelleVo.Lorlabex.Core.GameHandlers.Algorithms;
 using WelleVo.Lorlabex.Core.GameHandlers.Matchers;
 using WelleVo.Lorlabex.Core.GameHandlers.Moves;
@@ -30,6 +31,11 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 	public class LevelManager : MonoBehaviour
 	{
 		public static LevelManager Instance;
+
+		/// <summary>
+		/// The level chosen on the map, which the level screen opened by the scene change plays.
+		/// </summary>
+		public static int ChosenLevel;
 
 		public Level CurrentLevel;
 
@@ -94,8 +100,11 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			ParticlePrefabHandler = Part<ParticlePrefabHandler>("ParticlePrefabHandler");
 			CurrentBoosterManagerUi = Part<BoosterManagerUi>("Boosters");
 			CurrentBoosterManagerUi.CurrentLevelManager = this;
-			CurrentDialogManager = Part<DialogManager>("Dialogs");
+			// The dialogs live through every scene once the login has made them.
+			CurrentDialogManager = DialogManager.Instance != null ? DialogManager.Instance : Part<DialogManager>("Dialogs");
 			CurrentDialogManager.CurrentLevelManager = this;
+			CurrentDialogManager.CurrentMapManager = null;
+			CurrentDialogManager.CurrentAudioManager = CurrentAudioManager;
 			CurrentBubbleThrowItemPool = new ObjectPool(Resources.Load<GameObject>("Prefabs/BubbleThrowItem"), transform);
 			CurrentLeftMovePool = new ObjectPool(Resources.Load<GameObject>("Prefabs/LeftMove"), transform);
 			CurrentGiftAnimationPool = new ObjectPool(Resources.Load<GameObject>("Prefabs/GiftAnimation"), transform);
@@ -109,6 +118,42 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			GameObject part = Instantiate(Resources.Load<GameObject>("Prefabs/" + name), transform);
 			part.name = name;
 			return part.GetComponent<T>();
+		}
+
+		/// <summary>
+		/// Opened from the map, the screen plays the chosen level: a win goes back to the map, a
+		/// loss offers a retry.
+		/// </summary>
+		private void Start()
+		{
+			if (CurrentLevel != null || ChosenLevel <= 0)
+			{
+				return;
+			}
+			LoadLevel(ChosenLevel);
+			LevelWon += () => SceneManager.LoadLevel(SceneName.Map);
+			LevelLost += OfferRetry;
+		}
+
+		/// <summary>
+		/// The level is lost and a life gone: try again (a life is needed, else the no-lives
+		/// dialog) or go back to the map.
+		/// </summary>
+		private void OfferRetry()
+		{
+			Action toMap = () => SceneManager.LoadLevel(SceneName.Map);
+			Action retry = null;
+			retry = () =>
+			{
+				if (LivesHelper.GetLives().NumberOfLives > 0 || LivesHelper.HasUnlimitedLives())
+				{
+					SceneManager.LoadLevel(SceneName.GamePlay);
+					return;
+				}
+				CurrentDialogManager.ShowNoMoreLives(retry, TranslationHelper.Instance.GetTextValue("strNoLives"), toMap);
+			};
+			CurrentDialogManager.ShowMessageDialog(retry, toMap, TranslationHelper.Instance.GetTextValue("strLevelFailed"),
+				TranslationHelper.Instance.GetTextValue("strRetry"));
 		}
 
 		private void OnDestroy()

@@ -3,6 +3,7 @@ using System.Collections;
 using net.pomelo;
 using WelleVo.Lorlabex.Core.Helpers;
 using WelleVo.Lorlabex.CoreUI.Scripts.Dialogs;
+using WelleVo.Lorlabex.CoreUI.Scripts.Helpers;
 using WelleVo.MatchEngine.Libs.DataStore;
 using UnityEngine;
 
@@ -12,7 +13,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
     /// The first scene's script. It sets up the objects that live through every scene (network,
     /// busy mask, application context, main-thread queue, dialogs), then logs in: server list,
     /// identity, connector entry (which registers the pushes), pull of the player's state, version
-    /// check, game entry and sync. Once logged in the map comes next; without a server the
+    /// check, game entry and sync. Once logged in the map scene comes next; without a server the
     /// no-connection dialog shows, and closing it tries again.
     /// </summary>
     public class LoginSceneScript : MonoBehaviour
@@ -39,7 +40,9 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
             LoggedIn = false;
             new GameObject("Loom").AddComponent<Loom>();
             Instantiate(Resources.Load("Prefabs/NetWorkModule") as GameObject).GetComponent<NetWorkModule>();
-            Instantiate(Resources.Load("Prefabs/LoadingMask") as GameObject).GetComponent<LoadingMask>();
+            var mask = Instantiate(Resources.Load("Prefabs/LoadingMask") as GameObject);
+            mask.GetComponent<LoadingMask>();
+            DontDestroy.AddDontDestroyOnLoad(mask);
             new GameObject("SolvonorApplicationContext").AddComponent<SolvonorApplicationContext>();
             if (DialogManager.Instance == null)
             {
@@ -82,6 +85,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
             {
                 OnLoggedIn();
             }
+            SceneManager.LoadLevel(SceneName.Map);
         }
 
         /// <summary>

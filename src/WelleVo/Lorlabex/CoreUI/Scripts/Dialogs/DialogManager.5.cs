@@ -57,7 +57,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
             OutOfTimeDialogPrefab, PrelevelDialogPrefab, PurchaseCompletedDialogPrefab, PurchaseFailedDialogPrefab,
             QuitLevelDialogPrefab, RankGetRewardPopDialogPrefab, RateUsDialogPrefab, RedRankDialogPrefab,
             RedRankResultDialogPrefab, ReloginDailogPrefab, RewardDialogPrefab, MessageDialogPrefab,
-            DisclaimerDialogPrefab, ShopDialogPrefab, TipsPrefab;
+            DisclaimerDialogPrefab, ShopDialogPrefab, TipsPrefab, AboutVersionDialogPrefab, MyMessageDialogPrefab;
 
         public DialogScript ActiveDialog { get; set; }
         public DialogScript ActiveFullDialog { get; set; }
@@ -333,6 +333,65 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
         public void ShowResetName()
         {
             ShowNickName(null);
+        }
+
+        /// <summary>
+        /// The settings: the player's name and id, music and sound, redeem code, nickname, about
+        /// and log off.
+        /// </summary>
+        public void ShowSettingsDialog()
+        {
+            foreach (string container in new[] { "EgameContainer", "WoContainer" })
+            {
+                // The prefab's containers of the channels' contact lines, which the dialog looks up.
+                if (AboutVersionDialogPrefab.transform.Find(container) == null)
+                {
+                    new GameObject(container).transform.SetParent(AboutVersionDialogPrefab.transform, false);
+                }
+            }
+            var dialog = PrepareForShow(AboutVersionDialogPrefab);
+            var settings = dialog.GetComponent<AboutVersionDialogScript>();
+            settings.CurrentDialogManager = this;
+            settings.CurrentAudioManager = CurrentAudioManager;
+            settings.Init();
+            settings.CloseMethod += HideCurrentDialog;
+            ShowPopupAnimation("settings", dialog, null, null, true, settings.ParentGO);
+        }
+
+        /// <summary>
+        /// The mailbox, full screen: life requests and system mail; onClose runs once it is closed.
+        /// </summary>
+        public void ShowMyMessageDialog(Action onClose)
+        {
+            var dialog = PrepareForShow(MyMessageDialogPrefab);
+            var mailbox = dialog.GetComponent<MyMessageDialogScript>();
+            foreach (Toggle tab in new[] { mailbox.LiveTab, mailbox.SystemTab })
+            {
+                AddPrefabChild<TMPro.TextMeshProUGUI>(tab, "Label");
+                AddPrefabChild<Image>(tab, "Background");
+            }
+            AddPrefabChild<TMPro.TextMeshProUGUI>(mailbox.NullLive.transform, "Text");
+            AddPrefabChild<TMPro.TextMeshProUGUI>(mailbox.NullFriend.transform, "Text");
+            AddPrefabChild<TMPro.TextMeshProUGUI>(mailbox.AllAgreeBtn, "Text");
+            mailbox.CurrentDialogManager = this;
+            mailbox.CurrentAudioManager = CurrentAudioManager;
+            mailbox.ArrangePopup(UiCamera, onClose);
+            mailbox.CloseMethod += HideCurrentFullScreenDialog;
+            ShowFullScreenPopupAnimation("mymessage", dialog, null, null, true, mailbox.ParentGO, null, null, null);
+        }
+
+        /// <summary>
+        /// A named child that a dialog's script looks up, with its component, as the dialog's
+        /// prefab has it.
+        /// </summary>
+        private static void AddPrefabChild<T>(Component parent, string name) where T : Component
+        {
+            if (parent.transform.Find(name) == null)
+            {
+                var child = new GameObject(name);
+                child.transform.SetParent(parent.transform, false);
+                child.AddComponent<T>();
+            }
         }
 
         public void ShowDisclaimerDialog(Action onOkClicked, Action onCancelClicked)

@@ -29,6 +29,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
             Camera dialogCamera, List<BoosterType> selectedBoosters)
         {
             Arrange(dialogCamera, onPlayClicked, null);
+            ConfirmButton.name = "Play";
             CurrentLevel = level;
             SelectedBoosters = selectedBoosters ?? new List<BoosterType>();
             LevelNo.text = TranslationHelper.Instance.GetTextValue("strLevel") + " " + levelNo;

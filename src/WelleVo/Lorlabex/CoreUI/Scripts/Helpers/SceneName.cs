@@ -1,13 +1,8 @@
-	using Freya;
 using UnityEngine;
 using WelleVo.Lorlabex.Core.GameHandlers;
 using WelleVo.MatchEngine.Libs.AutoMotion.Scripts;
-using WelleVo.MatchEngine.Libs.AutoMotion.Scripts.Config;
-using WelleVo.MatchEngine.Libs.AutoMotion.Scripts.Specials;
-using WelleVo.MatchEngine.Libs.SmartLocalizeExtensions;
 
 using WelleVo.MatchEngine.Libs.AutoMotion;
-using WelleVo.Lorlabex.CoreUI.Scripts.DataStoreItems;
 using WelleVo.Lorlabex.CoreUI.Scripts.Dialogs;
 
 namespace WelleVo.Lorlabex.CoreUI.Scripts.Helpers
