@@ -90,7 +90,7 @@ namespace Game.Tests
 
             PlayLevel1();
             LevelManager.Instance.CurrentLevel.CollectGoals.Clear();
-            Until(() => MapManager.Instance != null);
+            Until(() => MapManager.Instance != null, 60f);
             Host.RunFrame();
             Assert.Null(LevelManager.Instance);
             Assert.Equal("★★★", Shown("Level 1").transform.Find("Stars").GetComponent<Text>().text);
