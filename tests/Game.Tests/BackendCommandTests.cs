@@ -13,6 +13,7 @@ using WelleVo.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages;
 using WelleVo.Lorlabex.CoreUI.Scripts;
 using WelleVo.MatchEngine.Libs.DataStore;
 using Xunit;
+using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
@@ -27,10 +28,7 @@ namespace Game.Tests
 
         public BackendCommandTests()
         {
-            TestGame.Start();
-            _server = GameServer.Server.Start(0, Path.Combine(TestGame.Root, "src", "Resources", "Levels"));
-            Constants.ServerUrl = _server.Url;
-            Host.FrameRealMs = 2;
+            _server = TestGame.StartWithServer();
             FB.GraphUrl = _server.Url + "graph";
             FB.UserId = "fb-77";
             FBRequestAcceptCommand.ConsumedMessageHolder.Clear();
@@ -42,15 +40,7 @@ namespace Game.Tests
 
         public void Dispose()
         {
-            if (PomeloHelper.PomeloEntry != null) PomeloHelper.PomeloEntry.Disconnect();
-            _server.Stop();
-        }
-
-        private static void Until(Func<bool> condition, float seconds = 20f)
-        {
-            float end = Time.time + seconds;
-            while (!condition() && Time.time < end) Host.RunFrame();
-            Assert.True(condition(), "timed out");
+            TestGame.Stop(_server);
         }
 
         /// <summary>Sends the command and waits for the callback; the reply, already handed to ProcessReply.</summary>

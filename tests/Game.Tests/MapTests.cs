@@ -10,6 +10,7 @@ using WelleVo.Lorlabex.CoreUI.Scripts;
 using WelleVo.Lorlabex.CoreUI.Scripts.MapUi;
 using WelleVo.MatchEngine.Libs.DataStore;
 using Xunit;
+using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
@@ -23,23 +24,12 @@ namespace Game.Tests
 
         public MapTests()
         {
-            TestGame.Start();
-            _server = GameServer.Server.Start(0, Path.Combine(TestGame.Root, "src", "Resources", "Levels"));
-            Constants.ServerUrl = _server.Url;
-            Host.FrameRealMs = 2;
+            _server = TestGame.StartWithServer();
         }
 
         public void Dispose()
         {
-            if (PomeloHelper.PomeloEntry != null) PomeloHelper.PomeloEntry.Disconnect();
-            _server.Stop();
-        }
-
-        private static void Until(Func<bool> condition, float seconds = 20f)
-        {
-            float end = Time.time + seconds;
-            while (!condition() && Time.time < end) Host.RunFrame();
-            Assert.True(condition(), "timed out");
+            TestGame.Stop(_server);
         }
 
         private static GameObject Shown(string name)

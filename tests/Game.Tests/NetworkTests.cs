@@ -19,6 +19,7 @@ using WelleVo.Lorlabex.Core.TiledFactory;
 using WelleVo.Lorlabex.CoreUI.Scripts;
 using WelleVo.MatchEngine.Libs.DataStore;
 using Xunit;
+using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
@@ -32,24 +33,12 @@ namespace Game.Tests
 
         public NetworkTests()
         {
-            TestGame.Start();
-            _server = GameServer.Server.Start(0, Path.Combine(TestGame.Root, "src", "Resources", "Levels"));
-            Constants.ServerUrl = _server.Url;
-            Host.FrameRealMs = 2;
+            _server = TestGame.StartWithServer();
         }
 
         public void Dispose()
         {
-            if (PomeloHelper.PomeloEntry != null) PomeloHelper.PomeloEntry.Disconnect();
-            _server.Stop();
-        }
-
-        /// <summary>Runs frames (each taking a little real time) until the condition holds.</summary>
-        private static void Until(Func<bool> condition, float seconds = 20f)
-        {
-            float end = Time.time + seconds;
-            while (!condition() && Time.time < end) Host.RunFrame();
-            Assert.True(condition(), "timed out");
+            TestGame.Stop(_server);
         }
 
         private static void LogIn()

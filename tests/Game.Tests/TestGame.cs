@@ -31,5 +31,32 @@ namespace Game.Tests
             Debug.Quiet = true;
             WelleVo.MatchEngine.Libs.DataStore.DataService.GetInstance().Load();
         }
+
+        /// <summary>
+        /// Starts fresh with the stand-in server on a free port of this machine as the game's server;
+        /// each frame then takes a little real time, for the network threads.
+        /// </summary>
+        public static GameServer.Server StartWithServer()
+        {
+            Start();
+            GameServer.Server server = GameServer.Server.Start(0, Path.Combine(Root, "src", "Resources", "Levels"));
+            WelleVo.Lorlabex.Core.Helpers.Constants.ServerUrl = server.Url;
+            Host.FrameRealMs = 2;
+            return server;
+        }
+
+        public static void Stop(GameServer.Server server)
+        {
+            if (net.pomelo.PomeloHelper.PomeloEntry != null) net.pomelo.PomeloHelper.PomeloEntry.Disconnect();
+            server.Stop();
+        }
+
+        /// <summary>Runs frames until the condition holds.</summary>
+        public static void Until(Func<bool> condition, float seconds = 20f)
+        {
+            float end = Time.time + seconds;
+            while (!condition() && Time.time < end) Host.RunFrame();
+            Assert.True(condition(), "timed out");
+        }
     }
 }
