@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Globalization;
 using System.Text;
+using Calvitec.MatchEngine.Libs.SimpleJSON;
 
 /// <summary>
 /// JSON decoding to Hashtable/ArrayList/double/string/bool/null, and encoding back.
@@ -15,18 +16,14 @@ public static class MiniJSON
     /// </summary>
     public static object jsonDecode(string json)
     {
-        if (string.IsNullOrWhiteSpace(json))
+        try
+        {
+            return ToObject(JSONNode.Parse(json));
+        }
+        catch (FormatException)
         {
             return null;
         }
-        int pos = 0;
-        object value;
-        if (!ParseValue(json, ref pos, out value))
-        {
-            return null;
-        }
-        SkipSpace(json, ref pos);
-        return pos == json.Length ? value : null;
     }
 
     /// <summary>
@@ -133,261 +130,45 @@ public static class MiniJSON
 
     private static void NewLine(StringBuilder sb, bool pretty, int level)
     {
-        if (pretty)
-        {
-            sb.Append('\n').Append(' ', 2 * level);
-        }
+        JSONNode.NewLine(sb, pretty ? 2 : 0, level);
     }
 
     private static void EncodeString(string s, StringBuilder sb)
     {
-        sb.Append('"');
-        foreach (char c in s)
-        {
-            switch (c)
-            {
-                case '"': sb.Append("\\\""); break;
-                case '\\': sb.Append("\\\\"); break;
-                case '\b': sb.Append("\\b"); break;
-                case '\f': sb.Append("\\f"); break;
-                case '\n': sb.Append("\\n"); break;
-                case '\r': sb.Append("\\r"); break;
-                case '\t': sb.Append("\\t"); break;
-                default:
-                    if (c < ' ')
-                    {
-                        sb.Append("\\u").Append(((int)c).ToString("x4"));
-                    }
-                    else
-                    {
-                        sb.Append(c);
-                    }
-                    break;
-            }
-        }
-        sb.Append('"');
+        JSONNode.WriteString(sb, s);
     }
 
-    private static bool ParseValue(string s, ref int pos, out object value)
+    /// <summary>
+    /// The SimpleJSON stand-in parses the same strict JSON; its tree becomes Hashtable, ArrayList, double,
+    /// string, bool and null.
+    /// </summary>
+    private static object ToObject(JSONNode node)
     {
-        value = null;
-        SkipSpace(s, ref pos);
-        if (pos >= s.Length)
-        {
-            return false;
-        }
-        char c = s[pos];
-        if (c == '{')
+        if (node is JSONClass)
         {
             Hashtable table = new Hashtable();
-            pos++;
-            SkipSpace(s, ref pos);
-            if (pos < s.Length && s[pos] == '}')
+            foreach (var pair in node.KeyValuePairs)
             {
-                pos++;
-                value = table;
-                return true;
+                table[pair.Key] = ToObject(pair.Value);
             }
-            while (true)
-            {
-                SkipSpace(s, ref pos);
-                string key;
-                object member;
-                if (pos >= s.Length || s[pos] != '"' || !ParseString(s, ref pos, out key))
-                {
-                    return false;
-                }
-                SkipSpace(s, ref pos);
-                if (pos >= s.Length || s[pos] != ':')
-                {
-                    return false;
-                }
-                pos++;
-                if (!ParseValue(s, ref pos, out member))
-                {
-                    return false;
-                }
-                table[key] = member;
-                SkipSpace(s, ref pos);
-                if (pos < s.Length && s[pos] == ',')
-                {
-                    pos++;
-                    continue;
-                }
-                if (pos < s.Length && s[pos] == '}')
-                {
-                    pos++;
-                    value = table;
-                    return true;
-                }
-                return false;
-            }
+            return table;
         }
-        if (c == '[')
+        if (node is JSONArray)
         {
             ArrayList list = new ArrayList();
-            pos++;
-            SkipSpace(s, ref pos);
-            if (pos < s.Length && s[pos] == ']')
+            foreach (JSONNode item in node.Children)
             {
-                pos++;
-                value = list;
-                return true;
+                list.Add(ToObject(item));
             }
-            while (true)
-            {
-                object item;
-                if (!ParseValue(s, ref pos, out item))
-                {
-                    return false;
-                }
-                list.Add(item);
-                SkipSpace(s, ref pos);
-                if (pos < s.Length && s[pos] == ',')
-                {
-                    pos++;
-                    continue;
-                }
-                if (pos < s.Length && s[pos] == ']')
-                {
-                    pos++;
-                    value = list;
-                    return true;
-                }
-                return false;
-            }
+            return list;
         }
-        if (c == '"')
+        JSONData data = node as JSONData;
+        switch (data?.ValueKind)
         {
-            string str;
-            bool ok = ParseString(s, ref pos, out str);
-            value = str;
-            return ok;
-        }
-        if (c == '-' || (c >= '0' && c <= '9'))
-        {
-            return ParseNumber(s, ref pos, out value);
-        }
-        foreach (string word in new[] { "true", "false", "null" })
-        {
-            if (string.CompareOrdinal(s, pos, word, 0, word.Length) == 0)
-            {
-                pos += word.Length;
-                value = word == "null" ? null : (object)(word == "true");
-                return true;
-            }
-        }
-        return false;
-    }
-
-    private static bool ParseString(string s, ref int pos, out string value)
-    {
-        value = null;
-        StringBuilder sb = new StringBuilder();
-        pos++;
-        while (pos < s.Length)
-        {
-            char c = s[pos++];
-            if (c == '"')
-            {
-                value = sb.ToString();
-                return true;
-            }
-            if (c < ' ')
-            {
-                return false;
-            }
-            if (c != '\\')
-            {
-                sb.Append(c);
-                continue;
-            }
-            if (pos >= s.Length)
-            {
-                return false;
-            }
-            char e = s[pos++];
-            switch (e)
-            {
-                case '"': sb.Append('"'); break;
-                case '\\': sb.Append('\\'); break;
-                case '/': sb.Append('/'); break;
-                case 'b': sb.Append('\b'); break;
-                case 'f': sb.Append('\f'); break;
-                case 'n': sb.Append('\n'); break;
-                case 'r': sb.Append('\r'); break;
-                case 't': sb.Append('\t'); break;
-                case 'u':
-                    int code;
-                    if (pos + 4 > s.Length || !int.TryParse(s.AsSpan(pos, 4), NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out code))
-                    {
-                        return false;
-                    }
-                    sb.Append((char)code);
-                    pos += 4;
-                    break;
-                default:
-                    return false;
-            }
-        }
-        return false;
-    }
-
-    private static bool ParseNumber(string s, ref int pos, out object value)
-    {
-        value = null;
-        int start = pos;
-        if (s[pos] == '-')
-        {
-            pos++;
-        }
-        if (pos < s.Length && s[pos] == '0')
-        {
-            pos++;
-        }
-        else if (!Digits(s, ref pos))
-        {
-            return false;
-        }
-        if (pos < s.Length && s[pos] == '.')
-        {
-            pos++;
-            if (!Digits(s, ref pos))
-            {
-                return false;
-            }
-        }
-        if (pos < s.Length && (s[pos] == 'e' || s[pos] == 'E'))
-        {
-            pos++;
-            if (pos < s.Length && (s[pos] == '+' || s[pos] == '-'))
-            {
-                pos++;
-            }
-            if (!Digits(s, ref pos))
-            {
-                return false;
-            }
-        }
-        value = double.Parse(s.AsSpan(start, pos - start), NumberStyles.Float, CultureInfo.InvariantCulture);
-        return true;
-    }
-
-    private static bool Digits(string s, ref int pos)
-    {
-        int start = pos;
-        while (pos < s.Length && s[pos] >= '0' && s[pos] <= '9')
-        {
-            pos++;
-        }
-        return pos > start;
-    }
-
-    private static void SkipSpace(string s, ref int pos)
-    {
-        while (pos < s.Length && (s[pos] == ' ' || s[pos] == '\t' || s[pos] == '\n' || s[pos] == '\r'))
-        {
-            pos++;
+            case JSONData.Kind.Number: return double.Parse(data.Value, NumberStyles.Float, CultureInfo.InvariantCulture);
+            case JSONData.Kind.Bool: return data.Value == "true";
+            case JSONData.Kind.String: return data.Value;
+            default: return null;
         }
     }
 }

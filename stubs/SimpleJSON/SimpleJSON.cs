@@ -568,6 +568,8 @@ namespace Calvitec.MatchEngine.Libs.SimpleJSON
 
         public override string Value { get { return text; } }
 
+        internal Kind ValueKind { get { return kind; } }
+
         internal override bool IsNull { get { return kind == Kind.Null; } }
 
         internal override void SetNumber(string number)
