@@ -7,7 +7,7 @@ using WelleVo.Lorlabex.Core.Helpers;
 /// <summary>
 /// The player's stock of one booster type. A timed booster (a Time* type) also keeps its expiry
 /// times in LimitTime, comma-separated, each a DateTime text or milliseconds since 1970 UTC; it
-/// stays usable while one of them is still ahead (a time that cannot be read never passes), and
+/// stays usable while one of them is still ahead (a time that cannot be read has passed), and
 /// FlushStoreItem empties it once all have passed. A plain booster has no LimitTime and never
 /// expires.
 /// </summary>
@@ -75,6 +75,6 @@ public class BoosterStoreItem
 		{
 			return TimeHelper.LongToDateTime(millis);
 		}
-		return DateTime.TryParse(time, out date) ? date : DateTime.MaxValue;
+		return DateTime.TryParse(time, out date) ? date : DateTime.MinValue;
 	}
 }

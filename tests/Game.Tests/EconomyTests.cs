@@ -138,6 +138,8 @@ namespace Game.Tests
             Assert.Equal(0, BoosterTimeManagerStore.GetTimeOutBoosterStatus());
             Assert.Equal(0, BoosterTimeManagerStore.GetBoosterLimitItem(BoosterType.Rotor).BoosterCount);
             Assert.False(BoosterManager.UseBooster(BoosterType.Rotor));
+            BoosterTimeManagerStore.AddTimeBooster(BoosterType.TimeTnt, new BoosterTimeItem { ExpiredTime = "unreadable" }, 1);
+            Assert.Equal(0, BoosterTimeManagerStore.GetBoosterLimitItem(BoosterType.Tnt).BoosterCount);
 
             Assert.Equal(BoosterType.TimeDrill, BoosterManager.GetBoosterLimitItemType(BoosterType.Drill));
             Assert.Equal(3, BoosterManager.GetAllBoosterItem(BoosterType.Drill).Sum(item => item.Value.BoosterCount));
