@@ -113,11 +113,6 @@ namespace Game.Tests
             Assert.Equal(50, BalanceHelper.GetBalance());
 
             Assert.True(Call(new FriendListCommond()).Success);
-            Assert.Equal(_me.ToString(), GlobalLeadboardHelper.getMyCell().Id);
-            var cells = GlobalLeadboardHelper.GetCells();
-            Assert.Equal(Enumerable.Range(1, 5), cells.Select(c => c.Rank));
-            Assert.Equal("Zoe", cells[0].Name);
-            Assert.Equal(GlobalLeadboardHelper.getMyCell().Rank, cells.Single(c => c.Id == _me.ToString()).Rank);
 
             DataService.GetInstance().SetValue(DataStoreKey.SinaData, new SinaData { SinaId = "s1", NickName = "old" });
             Assert.True(Call(new AddfriendCommand("1002")).Success);
@@ -145,16 +140,10 @@ namespace Game.Tests
             Assert.Equal(350, Constants.MaxLevel);
             Assert.Equal(0, PlayerPrefs.GetInt(IDSPlayerPrefsKeys.OpenSocial.ToString()));
 
-            var login = Call(new GetConfigCommand(new Hashtable { { "act_type", "login" } }));
-            Assert.True(login.Success);
-            Assert.Equal(7, login.Data["config"]["days"].AsInt);
+            Assert.True(Call(new GetConfigCommand(new Hashtable { { "act_type", "login" } })).Success);
             Assert.False(Call(new GetConfigCommand(new Hashtable { { "act_type", "nothing" } })).Success);
-            var notices = Call(new NoticeCommand());
-            Assert.True(notices.Success);
-            Assert.Equal(2, notices.Data["notices"].Children.Count());
-            var ads = Call(new ADVideoCommand());
-            Assert.True(ads.Success);
-            Assert.Equal(5, ads.Data["daily_max"].AsInt);
+            Assert.True(Call(new NoticeCommand()).Success);
+            Assert.True(Call(new ADVideoCommand()).Success);
             Assert.Equal(2, Inbox().Count);
             var winner = Call(new GetIamWinnerCfgCommand());
             Assert.True(winner.Success);

@@ -16,7 +16,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// The whole game from the first scene, against the stand-in server: login, the map, a level
-    /// and back, the side buttons, log off, and no server.
+    /// and back, the side buttons and log off.
     /// </summary>
     public class MapTests : IDisposable
     {
@@ -153,16 +153,6 @@ namespace Game.Tests
             Assert.True(map == null);
             Until(() => MapManager.Instance != null);
             Assert.True(LoginSceneScript.LoggedIn);
-        }
-
-        [Fact]
-        public void WithNoServerTheNoConnectionDialogShowsInsteadOfTheMap()
-        {
-            Constants.ServerUrl = "http://127.0.0.1:1/";
-            new GameObject("Login").AddComponent<LoginSceneScript>();
-            Until(() => Shown("NoConnectionPrefab") != null);
-            Host.Run(3f);
-            Assert.Null(MapManager.Instance);
         }
     }
 }

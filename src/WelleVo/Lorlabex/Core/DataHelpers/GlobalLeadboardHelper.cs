@@ -25,19 +25,9 @@ namespace WelleVo.Lorlabex.Core.DataHelpers
 			_myCell = cell;
 		}
 
-		public static GlobalLeaderboardCell getMyCell()
-		{
-			return _myCell;
-		}
-
 		public static void Push(GlobalLeaderboardCell cell)
 		{
 			_cells.Add(cell);
-		}
-
-		public static List<GlobalLeaderboardCell> GetCells()
-		{
-			return new List<GlobalLeaderboardCell>(_cells);
 		}
 	}
 }

@@ -164,11 +164,6 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			}
 		}
 
-		public TurnSessionContext CurrentContext
-		{
-			get { return _context; }
-		}
-
 		/// <summary>
 		/// Loads the level and sets up its handlers and a fresh turn.
 		/// </summary>

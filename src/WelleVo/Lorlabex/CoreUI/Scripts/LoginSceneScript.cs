@@ -28,11 +28,6 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
         /// </summary>
         public static bool LoggedIn { get; private set; }
 
-        /// <summary>
-        /// Raised once the player is logged in and the store holds the pulled state.
-        /// </summary>
-        public static event Action OnLoggedIn;
-
         private bool? _stepDone;
 
         void Awake()
@@ -81,10 +76,6 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
             Services.GetDataService().Save();
             LoggedIn = true;
             Debug.Log("logged in as " + NPlayer.Instance.PlayerName);
-            if (OnLoggedIn != null)
-            {
-                OnLoggedIn();
-            }
             SceneManager.LoadLevel(SceneName.Map);
         }
 

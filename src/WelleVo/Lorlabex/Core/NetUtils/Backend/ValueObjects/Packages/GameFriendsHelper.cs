@@ -86,12 +86,6 @@ namespace WelleVo.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages
             cells.Add(cell);
         }
 
-        public static List<FriendCellData> GetFriendsCellDataByLevel(int level)
-        {
-            List<FriendCellData> cells;
-            return _cellsByLevel.TryGetValue(level, out cells) ? cells : new List<FriendCellData>();
-        }
-
         /// <summary>
         /// How many levels have friends' scores.
         /// </summary>
