@@ -8,7 +8,7 @@ using UnityEngine;
 
 namespace Facebook
 {
-    public enum HttpMethod { GET, POST }
+    public enum HttpMethod { POST }
 }
 
 /// <summary>What a Graph call answered: the reply's text, or the error.</summary>
@@ -35,7 +35,7 @@ public static class FB
     public static string GraphUrl { get; set; }
 
     /// <summary>
-    /// A Graph call: query is the path ("/me/..."), POST sends formData as a form, GET as the query.
+    /// A Graph call: query is the path ("/me/..."), posted with formData as a form.
     /// </summary>
     public static void API(string query, Facebook.HttpMethod method, FacebookDelegate callback, Dictionary<string, string> formData = null)
     {
@@ -52,10 +52,7 @@ public static class FB
             {
                 foreach (var field in formData) form.AddField(field.Key, field.Value);
             }
-            string url = GraphUrl + query;
-            WWW www = method == Facebook.HttpMethod.POST
-                ? new WWW(url, form)
-                : new WWW(url + (url.Contains("?") ? "&" : "?") + System.Text.Encoding.UTF8.GetString(form.data));
+            WWW www = new WWW(GraphUrl + query, form);
             result = new FBResult(www.text, www.error);
         }
         if (callback != null) callback(result);

@@ -5,9 +5,6 @@ namespace Poly2Tri
     public class TriangulationPoint
     {
         public double X;
-        public double Y;
-
-        public TriangulationPoint(double x, double y) { X = x; Y = y; }
     }
 
     public class DelaunayTriangle { }

@@ -114,12 +114,6 @@ namespace Pomelo.DotNetClient
             }
         }
 
-        /// <summary>Sends a message that gets no reply.</summary>
-        public void notify(string route, JsonObject msg)
-        {
-            Send(new JsonObject { { "route", route }, { "body", msg ?? new JsonObject() } });
-        }
-
         /// <summary>Adds a handler for the server's pushes on a route; every handler added runs.</summary>
         public void on(string eventName, Action<JsonObject> action)
         {

@@ -11,7 +11,6 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public bool mute;
-        public float volume = 1f;
 
         /// <summary>Every clip played, in order, as a listener would have heard it.</summary>
         public readonly List<AudioClip> Played = new List<AudioClip>();
@@ -23,8 +22,6 @@ namespace UnityEngine
             isPlaying = clip != null;
             if (clip != null && !mute) Played.Add(clip);
         }
-
-        public void Stop() { isPlaying = false; }
 
         public void PlayOneShot(AudioClip oneShot)
         {

@@ -79,7 +79,7 @@ namespace UnityEngine
             StepRoutines(false);
             foreach (Timed t in timed.Where(t => t.At <= Time.time).ToArray())
             {
-                if (t.Repeat > 0f) t.At += t.Repeat; else timed.Remove(t);
+                timed.Remove(t);
                 t.Action();
             }
             foreach (MonoBehaviour mb in Live()) Messages.Send(mb, "LateUpdate");
@@ -108,12 +108,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Tells every live script the application gained or lost focus, as Unity does.</summary>
-        public static void ApplicationFocus(bool focus)
-        {
-            foreach (MonoBehaviour mb in Live()) Messages.Send(mb, "OnApplicationFocus", focus);
-        }
-
         /// <summary>Tells every live script the application is quitting, as Unity does at its end.</summary>
         public static void ApplicationQuit()
         {
@@ -131,7 +125,7 @@ namespace UnityEngine
         {
             get
             {
-                return endOfFrame.Count > 0 || timed.Any(t => t.Repeat <= 0f) || routines.Any(r => !r.Done)
+                return endOfFrame.Count > 0 || timed.Count > 0 || routines.Any(r => !r.Done)
                     || FrameWorkPending.Any(pending => pending());
             }
         }
@@ -200,7 +194,7 @@ namespace UnityEngine
 
         internal static void Schedule(float at, Action action)
         {
-            timed.Add(new Timed { At = at, Repeat = -1f, Action = action });
+            timed.Add(new Timed { At = at, Action = action });
         }
 
         internal static void EndOfFrame(Action action)
@@ -208,19 +202,9 @@ namespace UnityEngine
             endOfFrame.Add(action);
         }
 
-        internal static void Invoke(MonoBehaviour mb, string method, float delay, float repeat)
+        internal static void Invoke(MonoBehaviour mb, string method, float delay)
         {
-            timed.Add(new Timed { Owner = mb, Name = method, At = Time.time + delay, Repeat = repeat, Action = () => Messages.Send(mb, method) });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour mb, string method)
-        {
-            timed.RemoveAll(t => t.Owner == mb && t.Name != null && (method == null || t.Name == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour mb, string method)
-        {
-            return timed.Any(t => t.Owner == mb && t.Name == method);
+            timed.Add(new Timed { Owner = mb, At = Time.time + delay, Action = () => Messages.Send(mb, method) });
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator body)
@@ -245,10 +229,10 @@ namespace UnityEngine
                 Stop(r);
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, Coroutine handle, IEnumerator body)
+        internal static void StopCoroutine(MonoBehaviour owner, Coroutine handle)
         {
             foreach (Routine r in routines.Where(r => r.Owner == owner && r.Parent == null
-                && (handle != null ? r.Handle == handle : body == null || r.Body == body)).ToArray())
+                && (handle == null || r.Handle == handle)).ToArray())
                 Stop(r);
         }
 
@@ -333,9 +317,7 @@ namespace UnityEngine
         private sealed class Timed
         {
             public MonoBehaviour Owner;
-            public string Name;
             public float At;
-            public float Repeat;
             public Action Action;
         }
     }
@@ -373,8 +355,6 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; } = Host.FrameStep;
         public static int frameCount { get; internal set; }
-        public static float timeScale = 1f;
         public static float realtimeSinceStartup { get { return time; } }
-        public static float unscaledDeltaTime { get { return deltaTime; } }
     }
 }

@@ -102,21 +102,6 @@ namespace UnityEngine
             if (t != null) { t.position = position; t.rotation = rotation; }
             return copy;
         }
-
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Clone(original, null);
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return FindObjectsOfType<T>().FirstOrDefault();
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            return Host.Scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
-        }
     }
 
     public sealed class GameObject : Object
@@ -130,14 +115,7 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, false) { }
-
-        public GameObject(string name, params Type[] componentTypes) : this(name, false)
-        {
-            foreach (Type t in componentTypes) AddComponent(t);
-        }
 
         internal GameObject(string name, bool asset)
         {
@@ -314,13 +292,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return gameObjectRef.GetComponent<T>(); }
 
-        public Component GetComponent(Type type) { return gameObjectRef.GetComponent(type); }
-
-        public T GetComponentInChildren<T>() { return gameObjectRef.GetComponentInChildren<T>(); }
-
         public T[] GetComponentsInChildren<T>() { return gameObjectRef.GetComponentsInChildren<T>(); }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObjectRef.GetComponentsInChildren<T>(includeInactive); }
     }
 
     public class Behaviour : Component
@@ -351,20 +323,9 @@ namespace UnityEngine
             return Host.StartCoroutine(this, routine);
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            MethodInfo m = Messages.Find(GetType(), methodName);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
-        }
-
         public void StopCoroutine(Coroutine routine)
         {
-            Host.StopCoroutine(this, routine, null);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Host.StopCoroutine(this, null, routine);
+            Host.StopCoroutine(this, routine);
         }
 
         /// <summary>Stops the coroutines this script runs from its method of that name.</summary>
@@ -375,33 +336,14 @@ namespace UnityEngine
 
         public void StopAllCoroutines()
         {
-            Host.StopCoroutine(this, null, null);
+            Host.StopCoroutine(this, (Coroutine)null);
         }
 
         public void Invoke(string methodName, float time)
         {
-            Host.Invoke(this, methodName, time, -1f);
+            Host.Invoke(this, methodName, time);
         }
 
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Host.Invoke(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            Host.CancelInvoke(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Host.CancelInvoke(this, methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Host.IsInvoking(this, methodName);
-        }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -409,12 +351,6 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public sealed class HideInInspector : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        public RequireComponent(Type type) { }
-    }
 
     /// <summary>Finds the lifecycle and message methods a script declares, public or not.</summary>
     internal static class Messages

@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { RGB24, RGBA32, ARGB32 }
+    public enum TextureFormat { RGB24 }
 
     public class Texture : Object { }
 
@@ -104,14 +104,9 @@ namespace UnityEngine
         public void SetTrigger(string name) { LastTrigger = name; }
 
         public void SetInteger(string name, int value) { LastTrigger = name + "=" + value; }
-
-        public void Play(string stateName) { LastTrigger = stateName; }
     }
 
-    public class SpriteMask : Renderer
-    {
-        public Sprite sprite;
-    }
+    public class SpriteMask : Renderer { }
 
     public class Collider2D : Behaviour { }
 
@@ -135,7 +130,6 @@ namespace UnityEngine
     public class Canvas : Behaviour
     {
         public Camera worldCamera;
-        public int sortingOrder;
         public string sortingLayerName = "Default";
     }
 
@@ -144,7 +138,6 @@ namespace UnityEngine
     {
         public bool interactable = true;
         public bool blocksRaycasts = true;
-        public float alpha = 1f;
     }
 }
 

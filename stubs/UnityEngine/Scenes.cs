@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
@@ -33,8 +33,7 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
-            if (mode == LoadSceneMode.Single)
-                foreach (GameObject go in Host.Roots.Where(g => !g.keepOnLoad)) Object.DestroyImmediate(go);
+            foreach (GameObject go in Host.Roots.Where(g => !g.keepOnLoad)) Object.DestroyImmediate(go);
             active = new Scene { name = sceneName };
             sceneLoaded?.Invoke(active, mode);
         }
@@ -54,8 +53,6 @@ namespace UnityEngine
     public class AsyncOperation : CustomYieldInstruction
     {
         internal bool done;
-
-        public bool isDone { get { return done; } }
 
         public override bool keepWaiting { get { return !done; } }
     }

@@ -27,7 +27,7 @@ namespace UnityEngine
         public static void LogException(Exception e) { Write("exception", e); }
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -47,7 +47,7 @@ namespace UnityEngine
         public static bool HasUserAuthorization(UserAuthorization mode) { return granted.Contains(mode); }
     }
 
-    public enum UserAuthorization { WebCam = 1, Microphone = 2 }
+    public enum UserAuthorization { WebCam = 1 }
 
     /// <summary>A portrait phone screen of fixed size; the camera maps screen to world one to one.</summary>
     public static class Screen
@@ -218,7 +218,6 @@ namespace UnityEngine
         public byte[] bytes { get; private set; } = new byte[0];
         public string error { get; private set; }
         public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
         /// <summary>The reply as an image: its bytes kept, no pixels decoded.</summary>
@@ -267,23 +266,20 @@ namespace UnityEngine
             fields.Add(Uri.EscapeDataString(name) + "=" + Uri.EscapeDataString(value ?? ""));
         }
 
-        public void AddField(string name, int value) { AddField(name, value.ToString()); }
-
         public byte[] data { get { return Encoding.UTF8.GetBytes(string.Join("&", fields)); } }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Ended }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
     }
 
     /// <summary>
     /// Input from the host: a touch put at a screen position begins on the next frame and ends on the one
-    /// after, as a tap. The mouse's first button mirrors it.
+    /// after, as a tap, read through the mouse's first button.
     /// </summary>
     public static class Input
     {
@@ -315,16 +311,8 @@ namespace UnityEngine
             current = null;
         }
 
-        public static int touchCount { get { return current == null ? 0 : 1; } }
-
-        public static Touch GetTouch(int index) { return current.Value; }
-
         public static Vector3 mousePosition { get { return current == null ? Vector3.zero : (Vector3)current.Value.position; } }
 
         public static bool GetMouseButtonDown(int button) { return button == 0 && current?.phase == TouchPhase.Began; }
-
-        public static bool GetMouseButtonUp(int button) { return button == 0 && current?.phase == TouchPhase.Ended; }
-
-        public static bool GetMouseButton(int button) { return button == 0 && current != null; }
     }
 }

@@ -32,8 +32,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
 
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-
         public void RemoveAllListeners() { listeners.Clear(); }
 
         public void Invoke(T0 arg)
@@ -48,8 +46,6 @@ namespace UnityEngine.UI
     public class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
-
-        public RectTransform rectTransform { get { return gameObject.AddComponent<RectTransform>(); } }
     }
 
     public class RawImage : Graphic
@@ -59,14 +55,11 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-
         public Sprite sprite;
         private float _fillAmount = 1f;
 
         /// <summary>Kept within 0..1, as Unity keeps it.</summary>
         public float fillAmount { get { return _fillAmount; } set { _fillAmount = Mathf.Clamp01(value); } }
-        public FillMethod fillMethod;
 
         public void SetNativeSize() { }
     }
@@ -74,7 +67,6 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Selectable : MonoBehaviour
@@ -112,10 +104,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class ScrollRect : MonoBehaviour
-    {
-        public RectTransform content;
-    }
+    public class ScrollRect : MonoBehaviour { }
 
     /// <summary>Lets a canvas take taps while enabled.</summary>
     public class GraphicRaycaster : Behaviour { }
