@@ -9,13 +9,12 @@
 //       client.connect(user, handshakeReply => ...);      // handshake carrying the user JSON
 //   });
 //   client.request(route, msg, reply => ...);             // a request; the reply comes to the callback
-//   client.notify(route, msg);                            // a message with no reply
 //   client.on(route, push => ...);                        // a server push; several handlers may be added
 //   client.disconnect();
 //
 // It speaks the stand-in server's framing, not Pomelo's binary protocol: over TCP, each message is a
 // 4-byte big-endian length and that many bytes of UTF-8 JSON, the envelope {"id":n,"route":"...","body":{}}.
-// A request has an id above 0, a notify and a push have none, a reply carries its request's id. Every
+// A request has an id above 0, a push has none, a reply carries its request's id. Every
 // callback is invoked on the client's reader thread (the game moves them to its main thread with Loom);
 // a request that gets no reply before the connection ends never calls back, and the state event says why.
 using System;
