@@ -1,4 +1,5 @@
-// The start: Unity's part and no more. It starts the stand-in game server on this machine, sets the
+// The start: Unity's part and no more. It starts the stand-in game server on this machine (its state kept in
+// the data folder, as server.json, and read back at the next start), sets the
 // stand-in's data and Resources folders and the game's server address setting (that server), runs frames,
 // and reads typed commands, each doing what a player's hand would:
 //   tree         print the active objects: names, positions, texts and sprites
@@ -23,7 +24,7 @@ public static class Program
         string root = FindRoot();
         int level = Array.IndexOf(args, "--level");
         bool noServer = args.Contains("--no-server");
-        string[] rest = args.Where((a, i) => i != level && i != level + 1 && a != "--no-server").ToArray();
+        string[] rest = args.Where((a, i) => (level < 0 || (i != level && i != level + 1)) && a != "--no-server").ToArray();
         Host.DataPath = rest.Length > 0 ? Path.GetFullPath(rest[0]) : Path.Combine(root, "examples", "Start", "data");
         Host.ResourcesPath = Path.Combine(root, "src", "Resources");
         if (noServer)
@@ -32,7 +33,7 @@ public static class Program
         }
         else
         {
-            Constants.ServerUrl = GameServer.Server.Start(0, Path.Combine(root, "src", "Resources", "Levels")).Url;
+            Constants.ServerUrl = GameServer.Server.Start(0, Path.Combine(root, "src", "Resources", "Levels"), Path.Combine(Host.DataPath, "server.json")).Url;
         }
         Host.FrameRealMs = 2;
         if (level >= 0)

@@ -45,13 +45,22 @@ namespace GameServer
                     var notice = player.Notices.FirstOrDefault(n => n.Id == msg.Value<int?>("id") && !n.Taken);
                     if (notice == null) return new JObject { ["code"] = 500 };
                     notice.Taken = true;
+                    Grant(player, 0, notice.Attachment);
                     return new JObject { ["code"] = 200, ["id"] = notice.Id };
                 case "game.gameHandler.roulette":
                     return new JObject { ["code"] = 200, ["rouletteId"] = 1 + random.Next(8) };
                 case "game.gameHandler.getWheelData":
                     return new JObject { ["code"] = 200, ["res"] = new JArray(Wheel.Select(w => new JObject { ["id"] = w[0], ["propId"] = w[1], ["number"] = w[2], ["weight"] = w[3] })) };
                 case "game.gameHandler.randWheel": return RandWheel(player);
-                case "game.gameHandler.cdkey": return CdKeyUse(player, msg.Value<string>("id"));
+                case "game.gameHandler.cdkey":
+                    var used = CdKeyUse(player, msg.Value<string>("id"));
+                    if (used.Value<int>("code") == 200)
+                    {
+                        var awards = used.Value<string>("id").Split(',');
+                        var counts = used.Value<string>("number").Split(',');
+                        for (int i = 0; i < awards.Length; i++) Credit(player, int.Parse(awards[i]), int.Parse(counts[i]));
+                    }
+                    return used;
                 case "game.gameHandler.friendList":
                     var list = new JArray(FriendJson(player, player));
                     foreach (var id in player.Friends) list.Add(FriendJson(player, players[id]));
@@ -95,10 +104,12 @@ namespace GameServer
                     var mail = player.Mails.FirstOrDefault(m => m.Id == msg.Value<long?>("mailId") && !m.Received);
                     if (mail == null) return new JObject { ["code"] = 500 };
                     mail.Received = true;
+                    Grant(player, 0, mail.Attachment);
                     return new JObject { ["code"] = 200 };
                 case "game.gameHandler.receiveGlobalMail":
                     long gId = msg.Value<long?>("mailId") ?? 0;
                     if (!globalMails.Any(m => m.Id == gId) || !player.GlobalMailsReceived.Add(gId)) return new JObject { ["code"] = 500 };
+                    Grant(player, 0, globalMails.First(m => m.Id == gId).Attachment);
                     return new JObject { ["code"] = 200 };
                 case "game.gameHandler.attachment":
                     foreach (var a in player.Attachments.Where(a => !a.Received)) PushTo(player, "onAttachment", AttachmentJson(a), outbox);
@@ -172,7 +183,8 @@ namespace GameServer
         /// <summary>
         /// Applies the operations wherever they stand in allOperations (at any depth): an object with "id"
         /// and "star" or "highestScore" is a played level (best star and score kept); "consumPropDatas"
-        /// {propId: n} takes props, "propDatas" {propId: n} sets them, "awardCoin" adds coin, "coin" and
+        /// {propId: n} takes props, "propDatas" {propId: n} sets them, "awardCoin" adds coin, "awardStamina" adds
+        /// lives, "coin" and
         /// "gold" set the balances, "unlimitedLives" sets its end time (ms); "guideStep", "boosterStep",
         /// "starAwards", "buyAwards", "activities", "shopDatas" and "adDatas" replace what the server keeps.
         /// The version goes up by one.
@@ -219,6 +231,7 @@ namespace GameServer
                         foreach (var set in Members(member.Value)) p.Props[set.Key] = set.Value;
                         break;
                     case "awardCoin": p.Coin += member.Value.Value<int>(); break;
+                    case "awardStamina": p.Stamina += member.Value.Value<int>(); break;
                     case "coin": p.Coin = member.Value.Value<int>(); break;
                     case "gold": p.Gold = member.Value.Value<int>(); break;
                     case "unlimitedLives": p.UnlimitedLives = member.Value.Value<long>(); break;

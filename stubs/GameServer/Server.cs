@@ -2,7 +2,8 @@
 // that lets the game's network code (net/pomelo/PomeloHelper, NetWorkModule, NPlayer, HotUpdateHelper) run.
 // One port on 127.0.0.1 only carries both sides: a connection whose first byte is a capital letter is an
 // HTTP/1.1 request (one request a connection), anything else is the stand-in Pomelo client's framing
-// (a 4-byte big-endian length, then UTF-8 JSON {"id","route","body"}). State is kept per player in memory.
+// (a 4-byte big-endian length, then UTF-8 JSON {"id","route","body"}). State is kept per player in memory and,
+// when the server is given a state file, in that file after each request, read back when it starts.
 // Payment stays unpaid: an order is only paid (onShop and onTopup pushed) when ConfirmOrder is called.
 using System;
 using System.Collections.Generic;
@@ -35,24 +36,28 @@ namespace GameServer
         /// <summary>Moves the server's clock, e.g. a day on for the next sign-in.</summary>
         public TimeSpan ClockOffset { get; set; }
 
-        private Server(int port, string levelsFolder)
+        private Server(int port, string levelsFolder, string stateFile)
         {
             LevelsFolder = levelsFolder ?? FindLevels();
+            this.stateFile = stateFile;
             listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
             Port = ((IPEndPoint)listener.LocalEndpoint).Port;
             startedAt = NowMs;
-            Seed();
+            if (stateFile != null && File.Exists(stateFile)) Load();
+            else Seed();
             new Thread(AcceptLoop) { IsBackground = true, Name = "GameServer" }.Start();
         }
 
         /// <summary>
         /// Starts a server on 127.0.0.1 at the port (0: a free one). The levels folder is where level files
         /// are served from; by default the game's src/Resources/Levels, found above the program's folder.
+        /// With a state file the players and what they were given are kept there and read back at the
+        /// next start; without one (tests) the state lives in memory only.
         /// </summary>
-        public static Server Start(int port = 0, string levelsFolder = null)
+        public static Server Start(int port = 0, string levelsFolder = null, string stateFile = null)
         {
-            return new Server(port, levelsFolder);
+            return new Server(port, levelsFolder, stateFile);
         }
 
         public void Stop()
@@ -200,6 +205,7 @@ namespace GameServer
                             // a request the route cannot read (a field of the wrong kind) fails alone
                             reply = new JObject { ["code"] = 500, ["msg"] = e.Message };
                         }
+                        Save();
                     }
                     if (id > 0) session.Send(new JObject { ["id"] = id, ["route"] = route, ["body"] = reply });
                     foreach (var push in outbox) push();
@@ -213,6 +219,7 @@ namespace GameServer
                     {
                         session.Player.Session = null;
                         session.Player.LastOffline = NowMs;
+                        Save();
                     }
                 }
             }
@@ -316,6 +323,10 @@ namespace GameServer
             try
             {
                 reply = at < 0 ? Reply.NotFound() : Endpoint(request);
+                lock (world)
+                {
+                    Save();
+                }
             }
             catch (Exception e)
             {

@@ -1,8 +1,11 @@
 // Stand-in game server: the state it keeps in memory (players, friends, mail, notices, attachments, CD keys,
-// orders; the backend's in Backend.cs) and the calls a test makes on it (ConfirmOrder, RefuseIdentity, AddAttachment, AddMail, AddCdKey).
+// orders; the backend's in Backend.cs), in its state file when it has one, what it credits for what it hands
+// out, and the calls a test makes on it (ConfirmOrder, RefuseIdentity, AddAttachment, AddMail, AddCdKey).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace GameServer
@@ -84,6 +87,7 @@ namespace GameServer
             public string Day = string.Empty;
             public int LivesSent, LivesReceived;
             public readonly HashSet<int> AskedToday = new HashSet<int>();
+            [JsonIgnore]
             public Session Session;
 
             public int LevelProgress { get { return Levels.Values.Where(l => l.Star > 0).Select(l => l.Id).DefaultIfEmpty(0).Max(); } }
@@ -103,8 +107,78 @@ namespace GameServer
         private readonly Dictionary<int, Order> orders = new Dictionary<int, Order>();
         private readonly Random random = new Random(1);
         private readonly long startedAt;
+        private readonly string stateFile;
         private int nextPlayerId = 10001, nextOrderId = 1001, nextMessageId = 1;
         private long nextMailId = 1, nextAttachmentId = 1;
+
+        /// <summary>What the state file holds: the players and all the server gave out and took in.</summary>
+        private class State
+        {
+            public List<Player> Players;
+            public List<Mail> GlobalMails;
+            public Dictionary<string, CdKey> CdKeys;
+            public Dictionary<int, Order> Orders;
+            public Dictionary<string, int> Tokens;
+            public HashSet<string> AnsweredRequests;
+            public Dictionary<string, JObject> PrizeAddresses;
+            public int NextPlayerId, NextOrderId, NextMessageId;
+            public long NextMailId, NextAttachmentId;
+        }
+
+        /// <summary>Writes the state to the state file, if the server has one.</summary>
+        private void Save()
+        {
+            if (stateFile == null) return;
+            var state = new State
+            {
+                Players = players.Values.ToList(), GlobalMails = globalMails, CdKeys = cdKeys, Orders = orders, Tokens = tokens,
+                AnsweredRequests = answeredRequests, PrizeAddresses = prizeAddresses, NextPlayerId = nextPlayerId,
+                NextOrderId = nextOrderId, NextMessageId = nextMessageId, NextMailId = nextMailId, NextAttachmentId = nextAttachmentId
+            };
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(stateFile)));
+            File.WriteAllText(stateFile, JsonConvert.SerializeObject(state, Formatting.Indented));
+        }
+
+        /// <summary>Reads back the state the state file holds, in place of a new server's.</summary>
+        private void Load()
+        {
+            var state = JsonConvert.DeserializeObject<State>(File.ReadAllText(stateFile));
+            foreach (var player in state.Players)
+            {
+                players[player.Id] = player;
+                if (player.Identity != null) byIdentity[player.Identity] = player;
+            }
+            globalMails.AddRange(state.GlobalMails);
+            foreach (var key in state.CdKeys) cdKeys[key.Key] = key.Value;
+            foreach (var order in state.Orders) orders[order.Key] = order.Value;
+            foreach (var token in state.Tokens) tokens[token.Key] = token.Value;
+            answeredRequests.UnionWith(state.AnsweredRequests);
+            foreach (var address in state.PrizeAddresses) prizeAddresses[address.Key] = address.Value;
+            nextPlayerId = state.NextPlayerId;
+            nextOrderId = state.NextOrderId;
+            nextMessageId = state.NextMessageId;
+            nextMailId = state.NextMailId;
+            nextAttachmentId = state.NextAttachmentId;
+        }
+
+        /// <summary>
+        /// Credits what the server hands out: diamonds to the player's gold (the game's balance) and the props
+        /// of an attachment JSON like [{"5":2},{"101":100}]: 100 diamonds, 101 the coin (the game's gold), any
+        /// other id that prop.
+        /// </summary>
+        private static void Grant(Player p, int diamond, string attachment)
+        {
+            p.Gold += diamond;
+            if (string.IsNullOrEmpty(attachment)) return;
+            foreach (var prop in JArray.Parse(attachment).SelectMany(Members)) Credit(p, prop.Key, prop.Value);
+        }
+
+        private static void Credit(Player p, int propId, int number)
+        {
+            if (propId == 100) p.Gold += number;
+            else if (propId == 101) p.Coin += number;
+            else p.Props[propId] = (p.Props.TryGetValue(propId, out var had) ? had : 0) + number;
+        }
 
         private void Seed()
         {
@@ -191,10 +265,16 @@ namespace GameServer
             };
         }
 
+        /// <summary>
+        /// An attachment is credited when it is granted, so that the login's pull, which comes before the
+        /// device acknowledges the attachments pushed at entry, already holds it; acknowledging only stops the
+        /// pushes.
+        /// </summary>
         private Attachment NewAttachment(Player player, int diamond, string attachment, string tradeId, List<Action> outbox)
         {
             var a = new Attachment { Id = nextAttachmentId++, Diamond = diamond, Attachment_ = attachment ?? string.Empty, TradeId = tradeId ?? string.Empty, CreateTime = NowMs };
             player.Attachments.Add(a);
+            Grant(player, diamond, attachment);
             PushTo(player, "onAttachment", AttachmentJson(a), outbox);
             return a;
         }

@@ -89,6 +89,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASecondStartWithTheSameDataFolderLogsInAsTheSamePlayerWithItsProgress()
+        {
+            string data = Host.DataPath, state = Path.Combine(data, "server.json");
+            var first = GameServer.Server.Start(0, null, state);
+            Constants.ServerUrl = first.Url;
+            StartOnTheMap();
+            PlayLevel1();
+            LevelManager.Instance.CurrentLevel.CollectGoals.Clear();
+            Until(() => Equals(Services.GetDataService().GetValue(DataStoreKey.SyncVersion), 1L), 60f);
+            TestGame.Stop(first);
+
+            TestGame.Start(data);
+            using (var second = GameServer.Server.Start(0, null, state))
+            {
+                Constants.ServerUrl = second.Url;
+                Host.FrameRealMs = 2;
+                StartOnTheMap();
+                Assert.Equal("★★★", Shown("Level 1").transform.Find("Stars").GetComponent<Text>().text);
+                Assert.NotNull(Shown("Level 2"));
+                Assert.Equal("10", TextOf("LivesText"));
+                TestGame.Stop(second);
+            }
+        }
+
+        [Fact]
         public void ALostLevelTakesALifeAndOffersARetryWhichWithoutLivesOpensTheNoLivesDialog()
         {
             StartOnTheMap();
@@ -141,6 +166,24 @@ namespace Game.Tests
             Click("BackToMap");
             Assert.Null(Shown("InboxPanel"));
             Assert.NotNull(Shown("Level 1"));
+        }
+
+        [Fact]
+        public void AnInboxGiftTakenIsStillThereAfterTheNextLogin()
+        {
+            StartOnTheMap();
+            Click("Inbox");
+            Click("OkButton");
+            Until(() => Shown("Notice 1") == null);
+            Click("BackToMap");
+            Click("Settings");
+            Shown("Logoff").GetComponent<Button>().onClick.Invoke();
+            Until(() => MapManager.Instance == null);
+            Until(() => MapManager.Instance != null);
+            Host.RunFrame();
+            Assert.Equal("70", TextOf("CoinsText"));
+            Click("Inbox");
+            Assert.Null(Shown("Notice 1"));
         }
 
         [Fact]

@@ -23,10 +23,11 @@ namespace Game.Tests
             }
         }
 
-        public static void Start()
+        /// <summary>A data folder given (a second start of the same device) is kept; else a new one.</summary>
+        public static void Start(string dataPath = null)
         {
             Host.Reset();
-            Host.DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Host.DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Host.ResourcesPath = Path.Combine(Root, "src", "Resources");
             Debug.Quiet = true;
             WelleVo.MatchEngine.Libs.DataStore.DataService.GetInstance().Load();
