@@ -171,6 +171,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ABucketComboMakesItsColourTntThatGoesOffOnePieceAFallApartFromEitherPiece()
+        {
+            foreach (int tapped in new[] { 0, 1 })
+            {
+                Play(1, With("b", "", "", "", "bpgpgpb", "", "BT"));
+                string order = "";
+                _board.ExplodeTntEvents += (tnt, spaces, booster, animate, delay, waitAll, doubleTnt, isLast, subQueue) => order += "T";
+                _board.MoveBlocksDownEvents += (moves, delay, wait) => order += "F";
+                Tap(tapped, 0);
+
+                Assert.Equal(1, _board.MovesPerformed);
+                Assert.Equal(3, order.Count(c => c == 'T'));
+                Assert.DoesNotContain("TT", order);
+            }
+        }
+
+        [Fact]
         public void AVacuumBoosterClearsAColumnWithoutUsingAMove()
         {
             Play(1, With("ppb", "ggb", "ppb", "ggb", "ppb", "ggb", "ppb"));

@@ -155,10 +155,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 
 		public void PlayPuzzleBoxAnimation(int phase, bool fast = false)
 		{
-			if (_puzzleBox != null)
-			{
-				_puzzleBox.GetComponent<Animator>().SetTrigger("Phase" + phase);
-			}
+			_puzzleBox = Extra(_puzzleBox, "PuzzleBox", true);
+			_puzzleBox.GetComponent<Animator>().SetTrigger("Phase" + phase);
 		}
 
 		public void StopPuzzleBoxAnimation()

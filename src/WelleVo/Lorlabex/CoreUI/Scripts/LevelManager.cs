@@ -196,7 +196,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			CurrentLevel.CurrentFallDownAndLeftHandler = new FallDownAndLeftHandler(hasTeleport, wonHandler);
 			CurrentLevel.CurrentAiMoveHandler = new AiMoveHandler();
 			_handlers.Clear();
-			_handlers.Add(new ComboHandler());
+			_handlers.Add(new ComboHandler { CurrentFallDownHandler = CurrentLevel.CurrentFallDownAndLeftHandler });
 			_handlers.Add(new RotorHandler());
 			_handlers.Add(new TntBlockHandler());
 			_handlers.Add(new BucketBlockHandler());
