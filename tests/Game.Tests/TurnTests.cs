@@ -188,6 +188,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACagedCubeBesideAMatchOfItsColourIsFreedAndStays()
+        {
+            Play(1, With("bbb"));
+            Block caged = _grid[2, 6].CurrentBlock;
+            caged.SetCinnamonned();
+            Tap(0, 6);
+
+            Assert.Same(caged, _grid[2, 6].CurrentBlock);
+            Assert.False(caged.IsCinnamonned());
+            Assert.Equal(8, _manager.CurrentLevel.CollectGoals[CollectGoal.BlueCube]);
+        }
+
+        [Fact]
         public void AVacuumBoosterClearsAColumnWithoutUsingAMove()
         {
             Play(1, With("ppb", "ggb", "ppb", "ggb", "ppb", "ggb", "ppb"));

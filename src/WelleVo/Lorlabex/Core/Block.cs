@@ -84,11 +84,12 @@ namespace WelleVo.Lorlabex.Core
 		}
 
 		/// <summary>
-		/// Coloured cubes match by colour; closed and opened gifts match with gifts of their kind.
+		/// Coloured cubes not held by cinnamon match by colour; closed and opened gifts match with
+		/// gifts of their kind.
 		/// </summary>
 		public bool CanBeMatchedWithSameColor()
 		{
-			return IsColoredCube() || BlockType == BlockType.GiftClosedBlock || BlockType == BlockType.GiftOpenedBlock;
+			return (IsColoredCube() && !_cinnamonned) || BlockType == BlockType.GiftClosedBlock || BlockType == BlockType.GiftOpenedBlock;
 		}
 
 		public bool DoesBehaveLikeNormalBlock()
