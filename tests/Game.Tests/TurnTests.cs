@@ -32,7 +32,7 @@ namespace Game.Tests
         private static readonly Dictionary<char, int> Tiles = new Dictionary<char, int>
         {
             { 'y', 1 }, { 'r', 2 }, { 'b', 3 }, { 'g', 4 }, { 'p', 5 }, { 'o', 21 }, { 'R', 36 }, { 'V', 38 }, { 'T', 86 },
-            { 'B', 43 }, { 'I', 56 }, { 'G', 17 }, { 'O', 18 }, { 'Y', 63 }, { '#', 110 }, { '.', 101 }
+            { 'B', 43 }, { 'I', 56 }, { 'G', 17 }, { 'O', 18 }, { 'Y', 63 }, { 'L', 79 }, { '#', 110 }, { '.', 101 }
         };
 
         /// <summary>
@@ -198,6 +198,18 @@ namespace Game.Tests
             Assert.Same(caged, _grid[2, 6].CurrentBlock);
             Assert.False(caged.IsCinnamonned());
             Assert.Equal(8, _manager.CurrentLevel.CollectGoals[CollectGoal.BlueCube]);
+        }
+
+        [Fact]
+        public void ATntBesideABowlingBallClearsItsSquareAndCountsTheBallOnce()
+        {
+            Play(1, With("", "", "", "", "", "LL", "LLT"));
+            _manager.CurrentLevel.CollectGoals[CollectGoal.Bowling] = 2;
+            Tap(2, 0);
+
+            Assert.Equal(1, _manager.CurrentLevel.CollectGoals[CollectGoal.Bowling]);
+            Assert.Equal(0, Count(BlockType.BowlingBlock1));
+            Assert.True(Full());
         }
 
         [Fact]

@@ -88,6 +88,12 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
                 foreach (BlockSpace blockSpace in blockSpacesThatWillBeExplode)
                 {
                     scoreCount++;
+                    // A bowling ball leaves all its cells at its first hit cell, so its other
+                    // cells are found empty here.
+                    if (!blockSpace.HasBlock())
+                    {
+                        continue;
+                    }
                     var collectGoal = blockSpace.CurrentBlock.AsCollectGoal();
                     var blockType = blockSpace.CurrentBlock.AsBlockType();
                     // These flags are read before RemoveBlock, because removal can clear or
