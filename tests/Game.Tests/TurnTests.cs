@@ -272,9 +272,11 @@ namespace Game.Tests
             Assert.Equal(BlockType.GiftOpenedBlock, _grid[1, 6].CurrentBlock.BlockType);
             Assert.Equal(0, Count(BlockType.GiftClosedBlock));
             Tap(1, 5);
-            // The level's own opened gift at (4, 5) stays; the tapped group of three is gone.
-            Assert.Equal(1, Count(BlockType.GiftOpenedBlock));
+            // The level's own opened gifts at (4, 5) and (5, 5) stay; the tapped group of three
+            // is gone and its exposed gift counted.
+            Assert.Equal(2, Count(BlockType.GiftOpenedBlock));
             Assert.Equal(0, Count(BlockType.GiftExposedBlock));
+            Assert.Equal(1, _manager.CurrentLevel.CollectGoals[CollectGoal.GiftItem]);
         }
 
         [Fact]

@@ -259,7 +259,7 @@ namespace WelleVo.Lorlabex.Core
 		/// as hit for the rest of the turn. A block held by cinnamon is only freed (the cinnamon
 		/// goal counts it); a brick with layers left loses one; anything else leaves its cell, a
 		/// bowling ball with all its cells. A block leaving by a match or a blast takes a waffle
-		/// layer from under it; a bucket clears waffles itself.
+		/// layer from under it; a bucket clears waffles itself. An exposed gift leaving is collected.
 		/// </summary>
 		public bool RemoveBlock(TurnSessionContext context, BlockSpaceGrid grid, Board board, ExplodeReason reason, Queue<AnimationItem> subQueue = null, int xDist = 0, int yDist = 0)
 		{
@@ -295,6 +295,10 @@ namespace WelleVo.Lorlabex.Core
 				{
 					context[TurnSessionContextKeys.IceDestroyed] = true;
 				}
+			}
+			if (reason == ExplodeReason.GiftExplode)
+			{
+				board.TriggerCollectGiftEvents(context, blockSpace, subQueue);
 			}
 			CountUsed(board);
 			var bowling = this as BowlingBlock;

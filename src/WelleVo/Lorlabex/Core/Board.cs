@@ -142,6 +142,19 @@ namespace WelleVo.Lorlabex.Core
 			}
 		}
 
+		public event Action<TurnSessionContext, BlockSpace, Queue<AnimationItem>> CollectGiftEvents;
+
+		/// <summary>
+		/// An exposed gift leaves its cell; the gift view collects it for the gift goal.
+		/// </summary>
+		public void TriggerCollectGiftEvents(TurnSessionContext context, BlockSpace blockSpace, Queue<AnimationItem> queue)
+		{
+			if (CollectGiftEvents != null)
+			{
+				CollectGiftEvents(context, blockSpace, queue);
+			}
+		}
+
 		public event Action<TurnSessionContext, BlockSpace, int, int, Queue<AnimationItem>> RemoveWaffle;
 
 		/// <summary>
