@@ -213,6 +213,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void CellsUnderAWallFillWithBlocksSlidingInFromTheRight()
+        {
+            Play(1, With("", "", "gpg#", "pgpb", "gpgb", "pgpb", "gpgb"));
+            Tap(3, 0);
+
+            Assert.True(Full());
+        }
+
+        [Fact]
         public void AVacuumBoosterClearsAColumnWithoutUsingAMove()
         {
             Play(1, With("ppb", "ggb", "ppb", "ggb", "ppb", "ggb", "ppb"));

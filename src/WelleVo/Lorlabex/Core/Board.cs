@@ -544,6 +544,16 @@ namespace WelleVo.Lorlabex.Core
 			}
 		}
 
+		public event Action<List<BlockSpaceMove>> MoveBlocksLeftEvents;
+
+		public void TriggerMoveBlocksLeftEvents(List<BlockSpaceMove> moves)
+		{
+			if (MoveBlocksLeftEvents != null)
+			{
+				MoveBlocksLeftEvents(moves);
+			}
+		}
+
 		public event Action<List<BlockSpaceRouteMove>, float> NewBlocksEvents;
 
 		public void TriggerNewBlocksEvents(List<BlockSpaceRouteMove> moves, float delay)

@@ -246,6 +246,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			board.VacuumExplodeEvents += points => CubeExplodeAnimationController.OnExplodeBlocks(points.Select(p => board.CurrentBlockSpaceGrid[p]).ToList(), true);
 			board.NewBlocksEvents += (moves, delay) => newBlocks.OnNewBlocks(moves, delay);
 			board.MoveBlocksDownEvents += (moves, delay, wait) => CurrentBoardUi.MoveBlocksDown(moves, delay, wait, queue);
+			board.MoveBlocksLeftEvents += new MoveLeftAnimation(this).OnMoveBlocksLeft;
 			board.CreateSpecialItemEvents += specialItems.OnCreateSpecialItemEvents;
 			board.RePaintBlockUiEvents += specialItems.OnCreateBucketComboEvents;
 			board.IceAnimationEvents += specialItems.OnCreateIceEvents;

@@ -106,6 +106,16 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Moves
             // A final refill runs even when the loop ended without removals. BoardEdited is set so
             // the hint step runs again; this line assumes a non-null context.
             bool isNewFall = DoNewFalls(board, context, bucketCombo) || anyFalls;
+            // Blocks resting beside a cell that nothing falls into (under a wall or a hole) slide
+            // left into it once the falls have played, and the board falls and refills again.
+            while (!IsAllSpaceMovedown())
+            {
+                board.TriggerWaitAllFallDown();
+                DoMoveLeft(board);
+                DoFall(board, bucketCombo, true);
+                DoNewFalls(board, context, bucketCombo);
+                isNewFall = true;
+            }
             if (isNewFall)
             {
                 context[TurnSessionContextKeys.BoardEdited] = true;
@@ -137,6 +147,28 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Moves
             }
 
             return blockSpaceRouteMoves.Count > 0;
+        }
+
+        private void DoMoveLeft(Board board)
+        {
+            BlockSpaceGrid grid = board.CurrentBlockSpaceGrid;
+            List<BlockSpaceMove> moves = new List<BlockSpaceMove>();
+            for (int x = 0; x < grid.XLength; x++)
+            {
+                for (int y = 0; y < grid.YLength; y++)
+                {
+                    if (IsWaitingToMoveLeftBlock(x, y, grid))
+                    {
+                        Block block = grid[x, y].CurrentBlock;
+                        grid[x, y].CurrentBlock = null;
+                        grid[x - 1, y].CurrentBlock = block;
+                        block.CurrentBlockSpace = grid[x - 1, y];
+                        moves.Add(new BlockSpaceMove { From = new BlockSpacePoint(x, y, grid), To = new BlockSpacePoint(x - 1, y, grid) });
+                    }
+                }
+            }
+
+            board.TriggerMoveBlocksLeftEvents(moves);
         }
 
         private bool DoNewFalls(Board board, TurnSessionContext context, bool bucketCombo = false)
