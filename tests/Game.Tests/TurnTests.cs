@@ -32,7 +32,7 @@ namespace Game.Tests
         private static readonly Dictionary<char, int> Tiles = new Dictionary<char, int>
         {
             { 'y', 1 }, { 'r', 2 }, { 'b', 3 }, { 'g', 4 }, { 'p', 5 }, { 'o', 21 }, { 'R', 36 }, { 'V', 38 }, { 'T', 86 },
-            { 'B', 43 }, { 'I', 56 }, { 'G', 17 }, { 'O', 18 }, { 'Y', 63 }, { 'L', 79 }, { '#', 110 }, { '.', 101 }
+            { 'B', 43 }, { 'I', 56 }, { 'G', 17 }, { 'O', 18 }, { 'Y', 63 }, { 'L', 79 }, { 'W', 76 }, { '#', 110 }, { '.', 101 }
         };
 
         /// <summary>
@@ -219,6 +219,24 @@ namespace Game.Tests
             Tap(3, 0);
 
             Assert.True(Full());
+        }
+
+        [Fact]
+        public void MatchesBesideAPinwheelFillTheLeavesOfTheirColoursUntilItsGoalCounts()
+        {
+            Play(1, With("", "", "gpgyypg", "prrWbbp", "gpggpgp"));
+            _manager.CurrentLevel.CollectGoals[CollectGoal.PinWheel] = 1;
+            var pinWheel = (PinWheelBlock)_grid[3, 3].CurrentBlock;
+            Tap(3, 4);
+            Tap(2, 3);
+            Tap(4, 3);
+            Assert.Equal(new[] { true, true, true, false }, pinWheel.FilledData);
+            Tap(3, 2);
+
+            Assert.Equal(0, _manager.CurrentLevel.CollectGoals[CollectGoal.PinWheel]);
+            Assert.Equal(4, _manager.CurrentBoardUi.CurrentBlockSpaceUiGrid[3, 3]._currentBlockUi.GetPinWheel().GetComponent<WindController>().Leaves.Count(leaf => leaf.gameObject.activeSelf));
+            Assert.Equal("PinWheel4", WelleVo.Lorlabex.CoreUI.Scripts.Goals.GoalUiHelper.GetGoalSprite(CollectGoal.PinWheel,
+                _manager.CurrentCanvasManager.GoalPanel.GetComponent<WelleVo.Lorlabex.CoreUI.Scripts.Goals.GoalsPanel>()).name);
         }
 
         [Fact]

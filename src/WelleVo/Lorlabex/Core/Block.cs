@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using WelleVo.Lorlabex.Core.GameHandlers;
+using WelleVo.Lorlabex.Core.SimpleTypes;
 using WelleVo.Lorlabex.CoreUI.Scripts.AnimationQueue;
 using WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts;
 
@@ -259,7 +260,8 @@ namespace WelleVo.Lorlabex.Core
 		/// as hit for the rest of the turn. A block held by cinnamon is only freed (the cinnamon
 		/// goal counts it); a brick with layers left loses one; anything else leaves its cell, a
 		/// bowling ball with all its cells. A block leaving by a match or a blast takes a waffle
-		/// layer from under it; a bucket clears waffles itself. An exposed gift leaving is collected.
+		/// layer from under it; a bucket clears waffles itself. A block leaving by a match fills its
+		/// colour's leaf on a pinwheel beside it. An exposed gift leaving is collected.
 		/// </summary>
 		public bool RemoveBlock(TurnSessionContext context, BlockSpaceGrid grid, Board board, ExplodeReason reason, Queue<AnimationItem> subQueue = null, int xDist = 0, int yDist = 0)
 		{
@@ -287,6 +289,16 @@ namespace WelleVo.Lorlabex.Core
 			if (reason != ExplodeReason.Bucket && reason != ExplodeReason.BucketTapped && reason != ExplodeReason.Ice && CanExplodeFreeBubble())
 			{
 				board.TriggerRemoveWaffle(context, blockSpace, xDist, yDist, subQueue);
+			}
+			if (reason == ExplodeReason.Match)
+			{
+				foreach (BlockSpace around in grid.AroundWithoutCorners(new BlockSpacePoint(blockSpace, grid)))
+				{
+					if (around.CurrentBlock is PinWheelBlock)
+					{
+						((PinWheelBlock)around.CurrentBlock).FillLeaf(context, board, BlockType.AsColorNo(), subQueue);
+					}
+				}
 			}
 			if (BlockType == BlockType.Ice)
 			{

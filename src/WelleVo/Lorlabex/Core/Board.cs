@@ -142,6 +142,16 @@ namespace WelleVo.Lorlabex.Core
 			}
 		}
 
+		public event Action<BlockSpace, bool, Queue<AnimationItem>> PinWheelColorChangeEvents;
+
+		public void TriggerPinWheelColorChangeEvents(BlockSpace blockSpace, bool allColored, Queue<AnimationItem> queue)
+		{
+			if (PinWheelColorChangeEvents != null)
+			{
+				PinWheelColorChangeEvents(blockSpace, allColored, queue);
+			}
+		}
+
 		public event Action<TurnSessionContext, BlockSpace, Queue<AnimationItem>> CollectGiftEvents;
 
 		/// <summary>

@@ -64,12 +64,27 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 
 		/// <summary>
 		/// Gives the view the extra piece its kind shows (from its prefab,
-		/// Resources/Prefabs/{name}), or takes it away, as BoardUi paints it.
+		/// Resources/Prefabs/{name}), or takes it away, as BoardUi paints it. A pinwheel's piece
+		/// has a leaf for each colour (Resources/Blocks/PinWheelLeaf{1-6}), shown once filled.
 		/// </summary>
 		internal void SetExtras(BlockType blockType)
 		{
 			_puzzleBox = Extra(_puzzleBox, "PuzzleBox", blockType >= BlockType.Bucket1 && blockType <= BlockType.Bucket6);
 			_pinWheel = Extra(_pinWheel, "PinWheel", blockType >= BlockType.PinWheelBlock4 && blockType <= BlockType.PinWheelBlock6);
+			if (_pinWheel != null && _pinWheel.GetComponent<WindController>().Leaves.Length == 0)
+			{
+				WindController wind = _pinWheel.GetComponent<WindController>();
+				wind.Leaves = new SpriteRenderer[6];
+				wind.ParticleColors = new Color[6];
+				for (int i = 0; i < 6; i++)
+				{
+					wind.Leaves[i] = new GameObject("Leaf " + (i + 1)).AddComponent<SpriteRenderer>();
+					wind.Leaves[i].sprite = Resources.Load<Sprite>("Blocks/PinWheelLeaf" + (i + 1));
+					wind.Leaves[i].transform.SetParent(_pinWheel.transform, false);
+					wind.Leaves[i].gameObject.SetActive(false);
+					wind.ParticleColors[i] = Color.white;
+				}
+			}
 			_bubbleGenerator = Extra(_bubbleGenerator, "BubbleGenerator", blockType == BlockType.BubbleGenerator);
 			_beachBallGenerator = Extra(_beachBallGenerator, "BeachBallGenerator", blockType == BlockType.BeachBallGeneratorLeft || blockType == BlockType.BeachBallGeneratorRight);
 		}

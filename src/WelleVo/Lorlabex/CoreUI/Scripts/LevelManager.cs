@@ -251,6 +251,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			board.RePaintBlockUiEvents += specialItems.OnCreateBucketComboEvents;
 			board.IceAnimationEvents += specialItems.OnCreateIceEvents;
 			board.CollectGiftEvents += new GiftAnimation(this).OnCollectGiftItem;
+			board.PinWheelColorChangeEvents += new PinWheelAnimation(this).OnPinWheelColorChange;
 			board.IceGeneratorAnimation += iceGenerator.OnIceGeneratorAnimationEvents;
 			board.CreateComboStartEvents += (target, blockSpaces, playParticle, forceType) => comboStart.OnCreateComboStartEvents(target, blockSpaces, playParticle, forceType);
 			board.CollectByBucketEvents += (collected, isBooster, score, specials, rainbow, current, next, doubleBucket, perCell) =>

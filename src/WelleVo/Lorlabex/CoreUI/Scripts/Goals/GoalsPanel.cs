@@ -77,6 +77,10 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Goals
         /// </summary>
         public void Build(LevelManager levelManager, Level level)
         {
+            if (PinWheel.Length == 0)
+            {
+                PinWheel = new[] { Resources.Load<Sprite>("Goals/PinWheel4"), Resources.Load<Sprite>("Goals/PinWheel5"), Resources.Load<Sprite>("Goals/PinWheel6") };
+            }
             foreach (KeyValuePair<CollectGoal, int> goal in level.CollectGoals)
             {
                 GoalUi goalUi = Add(levelManager, level, goal.Value, GoalUiHelper.GetGoalSprite(goal.Key, this));
