@@ -6,6 +6,7 @@ using WelleVo.Lorlabex.Core.DataHelpers;
 using WelleVo.Lorlabex.Core.GameHandlers;
 using WelleVo.Lorlabex.Core.GameHandlers.Algorithms;
 using WelleVo.Lorlabex.CoreUI.Scripts;
+using WelleVo.Lorlabex.CoreUI.Scripts.Goals;
 using Xunit;
 
 namespace Game.Tests
@@ -171,7 +172,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ABucketComboMakesItsColourTntThatGoesOffOnePieceAFallApartFromEitherPiece()
+        public void ABucketComboFromEitherPieceSetsOffTheTntItMakesOneAtATimeWithFallsBetween()
         {
             foreach (int tapped in new[] { 0, 1 })
             {
@@ -235,8 +236,7 @@ namespace Game.Tests
 
             Assert.Equal(0, _manager.CurrentLevel.CollectGoals[CollectGoal.PinWheel]);
             Assert.Equal(4, _manager.CurrentBoardUi.CurrentBlockSpaceUiGrid[3, 3]._currentBlockUi.GetPinWheel().GetComponent<WindController>().Leaves.Count(leaf => leaf.gameObject.activeSelf));
-            Assert.Equal("PinWheel4", WelleVo.Lorlabex.CoreUI.Scripts.Goals.GoalUiHelper.GetGoalSprite(CollectGoal.PinWheel,
-                _manager.CurrentCanvasManager.GoalPanel.GetComponent<WelleVo.Lorlabex.CoreUI.Scripts.Goals.GoalsPanel>()).name);
+            Assert.Equal("PinWheel4", GoalUiHelper.GetGoalSprite(CollectGoal.PinWheel, _manager.CurrentCanvasManager.GoalPanel.GetComponent<GoalsPanel>()).name);
         }
 
         [Fact]

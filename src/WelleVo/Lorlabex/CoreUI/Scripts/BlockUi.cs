@@ -71,9 +71,9 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		{
 			_puzzleBox = Extra(_puzzleBox, "PuzzleBox", blockType >= BlockType.Bucket1 && blockType <= BlockType.Bucket6);
 			_pinWheel = Extra(_pinWheel, "PinWheel", blockType >= BlockType.PinWheelBlock4 && blockType <= BlockType.PinWheelBlock6);
-			if (_pinWheel != null && _pinWheel.GetComponent<WindController>().Leaves.Length == 0)
+			WindController wind = _pinWheel == null ? null : _pinWheel.GetComponent<WindController>();
+			if (wind != null && wind.Leaves.Length == 0)
 			{
-				WindController wind = _pinWheel.GetComponent<WindController>();
 				wind.Leaves = new SpriteRenderer[6];
 				wind.ParticleColors = new Color[6];
 				for (int i = 0; i < 6; i++)
