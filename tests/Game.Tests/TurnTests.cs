@@ -6,6 +6,7 @@ using WelleVo.Lorlabex.Core.DataHelpers;
 using WelleVo.Lorlabex.Core.GameHandlers;
 using WelleVo.Lorlabex.Core.GameHandlers.Algorithms;
 using WelleVo.Lorlabex.CoreUI.Scripts;
+using WelleVo.Lorlabex.CoreUI.Scripts.Goals;
 using Xunit;
 
 namespace Game.Tests
@@ -32,7 +33,7 @@ namespace Game.Tests
         private static readonly Dictionary<char, int> Tiles = new Dictionary<char, int>
         {
             { 'y', 1 }, { 'r', 2 }, { 'b', 3 }, { 'g', 4 }, { 'p', 5 }, { 'o', 21 }, { 'R', 36 }, { 'V', 38 }, { 'T', 86 },
-            { 'B', 43 }, { 'I', 56 }, { 'G', 17 }, { 'O', 18 }, { 'Y', 63 }, { '#', 110 }, { '.', 101 }
+            { 'B', 43 }, { 'I', 56 }, { 'G', 17 }, { 'O', 18 }, { 'Y', 63 }, { 'L', 79 }, { 'W', 76 }, { '#', 110 }, { '.', 101 }
         };
 
         /// <summary>
@@ -171,6 +172,74 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ABucketComboFromEitherPieceSetsOffTheTntItMakesOneAtATimeWithFallsBetween()
+        {
+            foreach (int tapped in new[] { 0, 1 })
+            {
+                Play(1, With("b", "", "", "", "bpgpgpb", "", "BT"));
+                string order = "";
+                _board.ExplodeTntEvents += (tnt, spaces, booster, animate, delay, waitAll, doubleTnt, isLast, subQueue) => order += "T";
+                _board.MoveBlocksDownEvents += (moves, delay, wait) => order += "F";
+                Tap(tapped, 0);
+
+                Assert.Equal(1, _board.MovesPerformed);
+                Assert.Equal(3, order.Count(c => c == 'T'));
+                Assert.DoesNotContain("TT", order);
+            }
+        }
+
+        [Fact]
+        public void ACagedCubeBesideAMatchOfItsColourIsFreedAndStays()
+        {
+            Play(1, With("bbb"));
+            Block caged = _grid[2, 6].CurrentBlock;
+            caged.SetCinnamonned();
+            Tap(0, 6);
+
+            Assert.Same(caged, _grid[2, 6].CurrentBlock);
+            Assert.False(caged.IsCinnamonned());
+            Assert.Equal(8, _manager.CurrentLevel.CollectGoals[CollectGoal.BlueCube]);
+        }
+
+        [Fact]
+        public void ATntBesideABowlingBallClearsItsSquareAndCountsTheBallOnce()
+        {
+            Play(1, With("", "", "", "", "", "LL", "LLT"));
+            _manager.CurrentLevel.CollectGoals[CollectGoal.Bowling] = 2;
+            Tap(2, 0);
+
+            Assert.Equal(1, _manager.CurrentLevel.CollectGoals[CollectGoal.Bowling]);
+            Assert.Equal(0, Count(BlockType.BowlingBlock1));
+            Assert.True(Full());
+        }
+
+        [Fact]
+        public void CellsUnderAWallFillWithBlocksSlidingInFromTheRight()
+        {
+            Play(1, With("", "", "gpg#", "pgpb", "gpgb", "pgpb", "gpgb"));
+            Tap(3, 0);
+
+            Assert.True(Full());
+        }
+
+        [Fact]
+        public void MatchesBesideAPinwheelFillTheLeavesOfTheirColoursUntilItsGoalCounts()
+        {
+            Play(1, With("", "", "gpgyypg", "prrWbbp", "gpggpgp"));
+            _manager.CurrentLevel.CollectGoals[CollectGoal.PinWheel] = 1;
+            var pinWheel = (PinWheelBlock)_grid[3, 3].CurrentBlock;
+            Tap(3, 4);
+            Tap(2, 3);
+            Tap(4, 3);
+            Assert.Equal(new[] { true, true, true, false }, pinWheel.FilledData);
+            Tap(3, 2);
+
+            Assert.Equal(0, _manager.CurrentLevel.CollectGoals[CollectGoal.PinWheel]);
+            Assert.Equal(4, _manager.CurrentBoardUi.CurrentBlockSpaceUiGrid[3, 3]._currentBlockUi.GetPinWheel().GetComponent<WindController>().Leaves.Count(leaf => leaf.gameObject.activeSelf));
+            Assert.Equal("PinWheel4", GoalUiHelper.GetGoalSprite(CollectGoal.PinWheel, _manager.CurrentCanvasManager.GoalPanel.GetComponent<GoalsPanel>()).name);
+        }
+
+        [Fact]
         public void AVacuumBoosterClearsAColumnWithoutUsingAMove()
         {
             Play(1, With("ppb", "ggb", "ppb", "ggb", "ppb", "ggb", "ppb"));
@@ -230,9 +299,11 @@ namespace Game.Tests
             Assert.Equal(BlockType.GiftOpenedBlock, _grid[1, 6].CurrentBlock.BlockType);
             Assert.Equal(0, Count(BlockType.GiftClosedBlock));
             Tap(1, 5);
-            // The level's own opened gift at (4, 5) stays; the tapped group of three is gone.
-            Assert.Equal(1, Count(BlockType.GiftOpenedBlock));
+            // The level's own opened gifts at (4, 5) and (5, 5) stay; the tapped group of three
+            // is gone and its exposed gift counted.
+            Assert.Equal(2, Count(BlockType.GiftOpenedBlock));
             Assert.Equal(0, Count(BlockType.GiftExposedBlock));
+            Assert.Equal(1, _manager.CurrentLevel.CollectGoals[CollectGoal.GiftItem]);
         }
 
         [Fact]

@@ -142,6 +142,29 @@ namespace WelleVo.Lorlabex.Core
 			}
 		}
 
+		public event Action<BlockSpace, bool, Queue<AnimationItem>> PinWheelColorChangeEvents;
+
+		public void TriggerPinWheelColorChangeEvents(BlockSpace blockSpace, bool allColored, Queue<AnimationItem> queue)
+		{
+			if (PinWheelColorChangeEvents != null)
+			{
+				PinWheelColorChangeEvents(blockSpace, allColored, queue);
+			}
+		}
+
+		public event Action<TurnSessionContext, BlockSpace, Queue<AnimationItem>> CollectGiftEvents;
+
+		/// <summary>
+		/// An exposed gift leaves its cell; the gift view collects it for the gift goal.
+		/// </summary>
+		public void TriggerCollectGiftEvents(TurnSessionContext context, BlockSpace blockSpace, Queue<AnimationItem> queue)
+		{
+			if (CollectGiftEvents != null)
+			{
+				CollectGiftEvents(context, blockSpace, queue);
+			}
+		}
+
 		public event Action<TurnSessionContext, BlockSpace, int, int, Queue<AnimationItem>> RemoveWaffle;
 
 		/// <summary>
@@ -528,6 +551,16 @@ namespace WelleVo.Lorlabex.Core
 			if (MoveBlocksDownEvents != null)
 			{
 				MoveBlocksDownEvents(moves, delay, wait);
+			}
+		}
+
+		public event Action<List<BlockSpaceMove>> MoveBlocksLeftEvents;
+
+		public void TriggerMoveBlocksLeftEvents(List<BlockSpaceMove> moves)
+		{
+			if (MoveBlocksLeftEvents != null)
+			{
+				MoveBlocksLeftEvents(moves);
 			}
 		}
 

@@ -191,7 +191,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			CurrentLevel.CurrentFallDownAndLeftHandler = new FallDownAndLeftHandler(hasTeleport, wonHandler);
 			CurrentLevel.CurrentAiMoveHandler = new AiMoveHandler();
 			_handlers.Clear();
-			_handlers.Add(new ComboHandler());
+			_handlers.Add(new ComboHandler { CurrentFallDownHandler = CurrentLevel.CurrentFallDownAndLeftHandler });
 			_handlers.Add(new RotorHandler());
 			_handlers.Add(new TntBlockHandler());
 			_handlers.Add(new BucketBlockHandler());
@@ -241,9 +241,12 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			board.VacuumExplodeEvents += points => CubeExplodeAnimationController.OnExplodeBlocks(points.Select(p => board.CurrentBlockSpaceGrid[p]).ToList(), true);
 			board.NewBlocksEvents += (moves, delay) => newBlocks.OnNewBlocks(moves, delay);
 			board.MoveBlocksDownEvents += (moves, delay, wait) => CurrentBoardUi.MoveBlocksDown(moves, delay, wait, queue);
+			board.MoveBlocksLeftEvents += new MoveLeftAnimation(this).OnMoveBlocksLeft;
 			board.CreateSpecialItemEvents += specialItems.OnCreateSpecialItemEvents;
 			board.RePaintBlockUiEvents += specialItems.OnCreateBucketComboEvents;
 			board.IceAnimationEvents += specialItems.OnCreateIceEvents;
+			board.CollectGiftEvents += new GiftAnimation(this).OnCollectGiftItem;
+			board.PinWheelColorChangeEvents += new PinWheelAnimation(this).OnPinWheelColorChange;
 			board.IceGeneratorAnimation += iceGenerator.OnIceGeneratorAnimationEvents;
 			board.CreateComboStartEvents += (target, blockSpaces, playParticle, forceType) => comboStart.OnCreateComboStartEvents(target, blockSpaces, playParticle, forceType);
 			board.CollectByBucketEvents += (collected, isBooster, score, specials, rainbow, current, next, doubleBucket, perCell) =>
