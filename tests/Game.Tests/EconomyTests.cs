@@ -98,7 +98,7 @@ namespace Game.Tests
         public void BoostersAreAddedBoughtAndUsedAndTheirCountsKept()
         {
             Fresh();
-            Assert.Null(BoosterManager.GetAllBoosterItem(BoosterType.Drill));
+            Assert.Equal(0, BoosterManager.GetAllBoosterItem(BoosterType.Drill).Sum(item => item.Value.BoosterCount));
             Assert.False(BoosterManager.UseBooster(BoosterType.Drill));
 
             BoosterManager.AddBooster(BoosterType.Vacuum, 1);

@@ -521,6 +521,16 @@ namespace WelleVo.Lorlabex.Core
 			}
 		}
 
+		public event Action<BlockSpacePoint, bool> ExplodeDrillBlockEvents;
+
+		public void TriggerExplodeDrillBlockEvents(BlockSpacePoint point, bool explode)
+		{
+			if (ExplodeDrillBlockEvents != null)
+			{
+				ExplodeDrillBlockEvents(point, explode);
+			}
+		}
+
 		public event Action<List<BlockSpaceRouteMove>, float, bool> MoveBlocksDownEvents;
 
 		public void TriggerMoveBlocksDownEvents(List<BlockSpaceRouteMove> moves, float delay, bool wait)

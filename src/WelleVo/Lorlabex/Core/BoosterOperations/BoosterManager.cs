@@ -88,23 +88,19 @@ namespace WelleVo.Lorlabex.Core.BoosterOperations
 		}
 
 		/// <summary>
-		/// The stored items of a booster: the plain one and the timed one, whose expired boosters
-		/// are dropped first. Null when there is neither.
+		/// The stored items of a booster: the plain one (empty when never owned) and the timed one,
+		/// whose expired boosters are dropped first.
 		/// </summary>
 		public static List<KeyValuePair<BoosterType, BoosterStoreItem>> GetAllBoosterItem(BoosterType type)
 		{
 			var items = new List<KeyValuePair<BoosterType, BoosterStoreItem>>();
-			BoosterStoreItem item;
-			if (GetBoosters().TryGetValue(type, out item))
-			{
-				items.Add(new KeyValuePair<BoosterType, BoosterStoreItem>(type, item));
-			}
-			item = BoosterTimeManagerStore.GetBoosterLimitItem(type);
+			items.Add(new KeyValuePair<BoosterType, BoosterStoreItem>(type, GetBoosterStoreItem(type)));
+			BoosterStoreItem item = BoosterTimeManagerStore.GetBoosterLimitItem(type);
 			if (item != null)
 			{
 				items.Add(new KeyValuePair<BoosterType, BoosterStoreItem>(item.Type, item));
 			}
-			return items.Count > 0 ? items : null;
+			return items;
 		}
 
 		/// <summary>

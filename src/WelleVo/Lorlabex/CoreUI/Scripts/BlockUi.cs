@@ -215,6 +215,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			WaitReturnToPool = false;
 			IsActive = false;
 			BlockObject = null;
+			StopAllSpecialAnimation();
 			RemoveParticleUi();
 			RemoveSpineUi();
 			gameObject.Recycle();

@@ -696,6 +696,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
             if (CurrentLevelManager.CurrentLevel.CurrentBoard.CurrentBoosterManager.BoosterUsedAt(boosterType, blockSpace))
             {
                 ExitBoosterUseState();
+                UpdateBoosterCounts();
             }
             else
             {

@@ -66,28 +66,37 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			BottomPanel.SetActive(false);
 		}
 
+		private int _raising;
+
 		/// <summary>
-		/// Counts the shown score up by the amount, over a short time.
+		/// Counts the shown score up by the amount, over a short time, when it plays. Until then the
+		/// amount is left out of the score shown at once.
 		/// </summary>
 		public IEnumerator RaiseScoreEnumerator(int increase, BlockSpaceUi from, CharColor color)
 		{
-			int target = _shownScore + increase;
+			_raising += increase;
+			return RaiseScore(increase);
+		}
+
+		private IEnumerator RaiseScore(int increase)
+		{
 			for (int step = 1; step <= 5; step++)
 			{
 				ScoreText.text = (_shownScore + increase * step / 5).ToString();
 				yield return null;
 			}
-			_shownScore = target;
+			_raising -= increase;
+			_shownScore += increase;
 			ScoreText.text = _shownScore.ToString();
 		}
 
 		/// <summary>
-		/// Shows the score at once.
+		/// Shows the score at once, less what is still to be counted up.
 		/// </summary>
 		public void ShowScore(int score)
 		{
-			_shownScore = score;
-			ScoreText.text = score.ToString();
+			_shownScore = score - _raising;
+			ScoreText.text = _shownScore.ToString();
 		}
 	}
 }

@@ -100,6 +100,13 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			ParticlePrefabHandler = Part<ParticlePrefabHandler>("ParticlePrefabHandler");
 			CurrentBoosterManagerUi = Part<BoosterManagerUi>("Boosters");
 			CurrentBoosterManagerUi.CurrentLevelManager = this;
+			// The bar's buttons, as its prefab joins them.
+			BoosterManagerUi boosters = CurrentBoosterManagerUi;
+			boosters.VacuumBoosterButton.onClick.AddListener(boosters.VacuumBoosterButtonTapped);
+			boosters.BucketBoosterButton.onClick.AddListener(boosters.BucketBoosterButtonTapped);
+			boosters.DrillBoosterButton.onClick.AddListener(boosters.DrillBoosterButtonTapped);
+			boosters.PaintbrushBoosterButton.onClick.AddListener(boosters.PaintbrushButtonTapped);
+			boosters.RotorBoosterButton.onClick.AddListener(boosters.RotorBoosterButtonTapped);
 			// The dialogs live through every scene once the login has made them.
 			CurrentDialogManager = DialogManager.Instance != null ? DialogManager.Instance : Part<DialogManager>("Dialogs");
 			CurrentDialogManager.CurrentLevelManager = this;
@@ -201,6 +208,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			_handlers.Add(new TntBlockHandler());
 			_handlers.Add(new BucketBlockHandler());
 			_handlers.Add(new VacuumHandler());
+			_handlers.Add(new DrillHandler());
 			_handlers.Add(new NormalBlockHandler(matcher));
 			_handlers.Add(new IceHandler());
 			_handlers.Add(CurrentLevel.CurrentFallDownAndLeftHandler);
@@ -237,13 +245,58 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			var specialHint = new SpecialItemHintAnimation(this);
 			var bucket = new BucketCollectCubesAnimation(this);
 			var aiItems = new CreateAIItemEventsAnimation(this);
+			var train = new TrainAnimation(this);
+			var drill = new DrillAnimation(this);
 			_feedback = new FeedbackAnimationController(this);
 			_suggestMove = new SuggestMoveBlocksAnimation(this);
 			board.ExplodeEvents += (blockSpaces, queued, subQueue) => CubeExplodeAnimationController.OnExplodeBlocks(blockSpaces, queued, subQueue);
 			board.PlayRotorBlockExplodeEvents += (blockSpace, subQueue) => CubeExplodeAnimationController.OnExplodeBlocks(new List<BlockSpace> { blockSpace }, true, subQueue);
 			board.ExplodeTntEvents += (tnt, blockSpaces, isBooster, animate, delay, waitAll, doubleTnt, isLast, subQueue) =>
+			{
+				// The blast's sub-queue plays once the main queue reaches it.
 				CubeExplodeAnimationController.OnExplodeBlocks(new List<BlockSpace> { tnt }.Concat(blockSpaces).ToList(), true, subQueue);
-			board.VacuumExplodeEvents += points => CubeExplodeAnimationController.OnExplodeBlocks(points.Select(p => board.CurrentBlockSpaceGrid[p]).ToList(), true);
+				queue.Queue(new AnimationItem { Name = "TntBlast", OnAnimationStarted = () => queue.StartConsumingNewQueue(subQueue) });
+			};
+			board.PlayRotorAnimationEvents += (rotor, horizontal, tntCombo, fast, currentQueue, rowQueue, rowOnEnd, instantDestroy, rotorCombo) =>
+			{
+				// The fired rotor's view goes; the row's own queue plays from its start, or after it.
+				AnimationItem fired = instantDestroy ? CurrentBoardUi.CurrentBlockSpaceUiGrid[rotor.X, rotor.Y].DestroyCurrentBlockUi(true, true) : AnimationItemFactory.CreateEmptyAnimation();
+				Action playRow = () => queue.StartConsumingNewQueue(rowQueue);
+				if (rowOnEnd)
+				{
+					fired.OnAnimationEnded += playRow;
+				}
+				else
+				{
+					fired.OnAnimationStarted += playRow;
+				}
+				if (currentQueue != null)
+				{
+					currentQueue.Enqueue(fired);
+				}
+				else
+				{
+					queue.Queue(fired);
+				}
+			};
+			board.RotorBlockingEvents += (count, fast, rowQueue) =>
+			{
+				AnimationItem step = AnimationItemFactory.CreateBlockingAnimation(count * (fast ? 0.02f : 0.05f));
+				if (rowQueue != null)
+				{
+					rowQueue.Enqueue(step);
+				}
+				else
+				{
+					queue.Queue(step);
+				}
+			};
+			board.RotorEmoticonEvents += (blockSpace, onEnd) => comboStart.OnPlayEmoticon(blockSpace, BlockType.Rotor, onEnd);
+			board.TntEmoticonEvents += (blockSpace, onEnd) => comboStart.OnPlayEmoticon(blockSpace, BlockType.TntBlock, onEnd);
+			board.VacuumExplodeEvents += CurrentBoosterManagerUi.VacuumAnimator.OnVacuumExplode;
+			board.PlayTrainAnimationEvents += train.OnPlayTrainAnimation;
+			board.TrainBlockingEvents += train.OnTrainBlocking;
+			board.ExplodeDrillBlockEvents += (point, explode) => drill.OnExplodeDrillBlock(point, explode);
 			board.NewBlocksEvents += (moves, delay) => newBlocks.OnNewBlocks(moves, delay);
 			board.MoveBlocksDownEvents += (moves, delay, wait) => CurrentBoardUi.MoveBlocksDown(moves, delay, wait, queue);
 			board.CreateSpecialItemEvents += specialItems.OnCreateSpecialItemEvents;
@@ -279,6 +332,14 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 					{
 						goalUi.ItemCollected();
 					}
+				}
+			};
+			board.RemoveWaffle += (context, blockSpace, xDist, yDist, subQueue) =>
+			{
+				GoalUi goalUi = goals.GetGoalUi(CollectGoal.Waffle);
+				if (goalUi != null)
+				{
+					goalUi.ItemCollected();
 				}
 			};
 			board.IncreaseCollectGoalEvents += goal =>
@@ -411,6 +472,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			_context[TurnSessionContextKeys.TntBoosterUsedAt] = null;
 			_context[TurnSessionContextKeys.BucketBoosterUsedAt] = null;
 			_context[TurnSessionContextKeys.VacuumBoosterUsedAt] = null;
+			_context[TurnSessionContextKeys.DrillBoosterUsedAt] = null;
 			_context[TurnSessionContextKeys.UserMakedAMove] = false;
 			_context[TurnSessionContextKeys.FakeUserMove] = false;
 			_context[TurnSessionContextKeys.BoardEdited] = false;

@@ -7,7 +7,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 {
 	/// <summary>
 	/// Turns a touch on the board into a move: in the normal state a touch on a cell selects it,
-	/// in a booster's state it is handed to the booster bar as where the booster is used. Touches
+	/// in a booster's state it is handed to the booster bar as where the booster is used (the
+	/// paintbrush's, as the cube it paints). Touches
 	/// wait while the board or its animations are busy.
 	/// </summary>
 	public class TouchManager : MonoBehaviour
@@ -73,7 +74,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 					boosters.BoosterUsedAt(point, BoosterType.Vacuum);
 					break;
 				case TouchState.PaintbrushBooster:
-					boosters.BoosterUsedAt(point, BoosterType.Paintbrush);
+					boosters.PaintbrushBooster.CubeChosen(point);
 					break;
 			}
 		}

@@ -143,6 +143,29 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
         }
 
         /// <summary>
+        /// A tapped rotor or TNT shows its emoticon, as one a combo makes does, before it goes off.
+        /// A piece tapped again while its emoticon plays goes off once.
+        /// </summary>
+        public void OnPlayEmoticon(BlockSpace blockSpace, BlockType type, System.Action onEnd)
+        {
+            var blockUi = CurrentLevelManager.CurrentBoardUi.CurrentBlockSpaceUiGrid[blockSpace.X, blockSpace.Y].CurrentBlockUi;
+            if (blockUi == null || !_emoticons.Add(blockUi))
+            {
+                return;
+            }
+            var emoticon = AnimationItemFactory.CreateStopBasedAnimation(blockUi.gameObject.name + "emoticon",
+                type == BlockType.TntBlock ? PlayTntEmoticonEnumerator(blockUi, 0.3333f) : PlayRotorEmoticonEnumerator(blockUi, 0.3333f));
+            emoticon.OnAnimationEnded += () =>
+            {
+                _emoticons.Remove(blockUi);
+                onEnd();
+            };
+            CurrentLevelManager.CurrentAnimationQueueManager.Queue(emoticon);
+        }
+
+        private readonly HashSet<BlockUi> _emoticons = new HashSet<BlockUi>();
+
+        /// <summary>
         /// Shows the rotor emoticon on the very front layer for the given time, then clears the
         /// sprite and puts it back on the "Blocks" layer.
         /// </summary>

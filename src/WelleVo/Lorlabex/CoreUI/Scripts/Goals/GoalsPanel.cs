@@ -101,6 +101,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Goals
             goalUi._isGamePlays = true;
             goalUi.GoalImage.sprite = icon;
             goalUi.CountLeft = count;
+            goalUi.ResetGoalUi();
             goalUi.UpdateText(count);
             return goalUi;
         }
