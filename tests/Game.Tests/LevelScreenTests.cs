@@ -1,5 +1,8 @@
 using System.Linq;
+using FendeNor.Lorlabex.Core.BoosterOperations;
 using UnityEngine;
+using UnityEngine.UI;
+using WelleVo.Lorlabex.Core.BoosterOperations;
 using WelleVo.Lorlabex.Core;
 using WelleVo.Lorlabex.CoreUI.Scripts;
 using WelleVo.Lorlabex.CoreUI.Scripts.AnimationQueue;
@@ -17,9 +20,10 @@ namespace Game.Tests
     {
         private LevelManager _manager;
 
-        private void Open(int levelNo)
+        private void Open(int levelNo, System.Action before = null)
         {
             TestGame.Start();
+            before?.Invoke();
             _manager = new GameObject("LevelManager").AddComponent<LevelManager>();
             _manager.LoadLevel(levelNo);
             Host.RunUntilIdle(5f);
@@ -101,6 +105,70 @@ namespace Game.Tests
                 AssertViewsMatchTheBoard();
             }
             Assert.Equal(2, _manager.CurrentLevel.CurrentBoard.MovesPerformed);
+        }
+
+        /// <summary>
+        /// Level 5 has no group: a booster from the bar changes the touched cube, spends one (the
+        /// bar shows it), the score shown is the board's, and the next tap on a group plays.
+        /// </summary>
+        [Theory]
+        [InlineData(BoosterType.Rotor)]
+        [InlineData(BoosterType.Vacuum)]
+        [InlineData(BoosterType.Bucket)]
+        [InlineData(BoosterType.Drill)]
+        [InlineData(BoosterType.Paintbrush)]
+        public void ABoosterFromTheBarPlaysItsTurnAndTheNextTapPlays(BoosterType type)
+        {
+            Open(5, () =>
+            {
+                Services.GetDataService().SetValue(DataStoreKey.MaxMapLevel, 40);
+                BoosterManager.AddBooster(type, 2);
+            });
+            Board board = _manager.CurrentLevel.CurrentBoard;
+            Block cube = board.CurrentBlockSpaceGrid[2, 3].CurrentBlock;
+            BlockType colour = cube.BlockType;
+            Transform bar = _manager.CurrentBoosterManagerUi.transform;
+            bar.Find(type + "BoosterButton").GetComponent<Button>().onClick.Invoke();
+            Touch(2, 3);
+            if (type == BoosterType.Paintbrush)
+            {
+                bar.Find("PaintbrushDialog").GetComponentsInChildren<Button>().First().onClick.Invoke();
+                Host.RunUntilIdle(20f);
+            }
+
+            Assert.True(board.CurrentBlockSpaceGrid[2, 3].CurrentBlock != cube || cube.BlockType != colour);
+            Assert.Equal(0, board.MovesPerformed);
+            Assert.Equal(1, BoosterManager.GetBoosterStoreItem(type).BoosterCount);
+            Assert.Equal("1", bar.Find(type + "BoosterText").GetComponent<NumberDisplayer>().Text);
+            Assert.Equal(board.Score.ToString(), _manager.CurrentCanvasManager.ScoreText.text);
+            AssertViewsMatchTheBoard();
+            BlockSpace group = Enumerable.Range(0, 6).SelectMany(x => Enumerable.Range(0, 6).Select(y => board.CurrentBlockSpaceGrid[x, y]))
+                .First(bs => bs.CurrentBlock.BlockType == board.CurrentBlockSpaceGrid[bs.X, bs.Y + 1].CurrentBlock.BlockType
+                    || bs.CurrentBlock.BlockType == board.CurrentBlockSpaceGrid[bs.X + 1, bs.Y].CurrentBlock.BlockType);
+            Touch(group.X, group.Y);
+            Assert.Equal(1, board.MovesPerformed);
+        }
+
+        [Fact]
+        public void ARoleSkillSpendsNoBooster()
+        {
+            Open(5);
+            _manager.CurrentBoosterManagerUi.UseKazamaSkill();
+            Block cube = _manager.CurrentLevel.CurrentBoard.CurrentBlockSpaceGrid[2, 3].CurrentBlock;
+            Touch(2, 3);
+
+            Assert.NotSame(cube, _manager.CurrentLevel.CurrentBoard.CurrentBlockSpaceGrid[2, 3].CurrentBlock);
+            Assert.Equal(0, BoosterManager.GetBoosterStoreItem(BoosterType.Rotor).BoosterCount);
+        }
+
+        [Fact]
+        public void AfterATntTheViewsAreTheBoardAndTheWaffleGoalCounts()
+        {
+            Open(5);
+            Touch(1, 1);
+
+            AssertViewsMatchTheBoard();
+            Assert.Equal("6", Goal(CollectGoal.Waffle).NumberText.text);
         }
 
         [Fact]

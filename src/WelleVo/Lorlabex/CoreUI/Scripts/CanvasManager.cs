@@ -78,14 +78,19 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			return RaiseScore(increase);
 		}
 
+		/// <summary>
+		/// Counts up no further than the board's score, which a raise asked for after the score
+		/// was shown already holds.
+		/// </summary>
 		private IEnumerator RaiseScore(int increase)
 		{
+			_raising -= increase;
+			increase = Mathf.Min(increase, LevelManager.Instance.CurrentLevel.CurrentBoard.Score - _raising - _shownScore);
 			for (int step = 1; step <= 5; step++)
 			{
 				ScoreText.text = (_shownScore + increase * step / 5).ToString();
 				yield return null;
 			}
-			_raising -= increase;
 			_shownScore += increase;
 			ScoreText.text = _shownScore.ToString();
 		}
