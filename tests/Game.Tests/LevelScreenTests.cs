@@ -105,6 +105,7 @@ namespace Game.Tests
                 AssertViewsMatchTheBoard();
             }
             Assert.Equal(2, _manager.CurrentLevel.CurrentBoard.MovesPerformed);
+            Assert.Equal(_manager.CurrentLevel.CurrentBoard.Score.ToString(), _manager.CurrentCanvasManager.ScoreText.text);
         }
 
         /// <summary>
