@@ -20,9 +20,15 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Boosters
         private GameObject _dialog;
         private BlockSpacePoint _cube;
 
+        /// <summary>
+        /// As the other boosters, none in stock opens the buy dialog; a skill needs none.
+        /// </summary>
         public void PaintbrushBoosterButtonTapped(bool isSkill)
         {
-            CurrentLevelManager.CurrentBoosterManagerUi.EnterBoosterUseState(BoosterType.Paintbrush, isSkill);
+            if (isSkill || CurrentLevelManager.CurrentBoosterManagerUi.BoosterCountCheckAndOpenBuyWindow(BoosterType.Paintbrush))
+            {
+                CurrentLevelManager.CurrentBoosterManagerUi.EnterBoosterUseState(BoosterType.Paintbrush, isSkill);
+            }
         }
 
         /// <summary>
