@@ -38,12 +38,14 @@ namespace Game.Tests
 
         /// <summary>
         /// Every cell's block has a view in its cell showing its kind (or, in a big group, the
-        /// special piece it would make), and no empty cell has one.
+        /// special piece it would make), no empty cell has one, and no other view shows.
         /// </summary>
         private void AssertViewsMatchTheBoard()
         {
             BlockSpaceGrid grid = _manager.CurrentLevel.CurrentBoard.CurrentBlockSpaceGrid;
             BlockSpaceUiGrid views = _manager.CurrentBoardUi.CurrentBlockSpaceUiGrid;
+            Assert.Equal(Enumerable.Range(0, grid.XLength).Sum(x => Enumerable.Range(0, grid.YLength).Count(y => grid[x, y].HasBlock())),
+                _manager.CurrentBoardUi.GetComponentsInChildren<BlockUi>().Count(view => view.BlockSprite.enabled));
             for (int x = 0; x < grid.XLength; x++)
             {
                 for (int y = 0; y < grid.YLength; y++)
