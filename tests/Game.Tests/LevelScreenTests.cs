@@ -1,5 +1,8 @@
 using System.Linq;
+using FendeNor.Lorlabex.Core.BoosterOperations;
 using UnityEngine;
+using UnityEngine.UI;
+using WelleVo.Lorlabex.Core.BoosterOperations;
 using WelleVo.Lorlabex.Core;
 using WelleVo.Lorlabex.CoreUI.Scripts;
 using WelleVo.Lorlabex.CoreUI.Scripts.AnimationQueue;
@@ -17,9 +20,10 @@ namespace Game.Tests
     {
         private LevelManager _manager;
 
-        private void Open(int levelNo)
+        private void Open(int levelNo, System.Action before = null)
         {
             TestGame.Start();
+            before?.Invoke();
             _manager = new GameObject("LevelManager").AddComponent<LevelManager>();
             _manager.LoadLevel(levelNo);
             Host.RunUntilIdle(5f);
@@ -34,12 +38,14 @@ namespace Game.Tests
 
         /// <summary>
         /// Every cell's block has a view in its cell showing its kind (or, in a big group, the
-        /// special piece it would make), and no empty cell has one.
+        /// special piece it would make), no empty cell has one, and no other view shows.
         /// </summary>
         private void AssertViewsMatchTheBoard()
         {
             BlockSpaceGrid grid = _manager.CurrentLevel.CurrentBoard.CurrentBlockSpaceGrid;
             BlockSpaceUiGrid views = _manager.CurrentBoardUi.CurrentBlockSpaceUiGrid;
+            Assert.Equal(Enumerable.Range(0, grid.XLength).Sum(x => Enumerable.Range(0, grid.YLength).Count(y => grid[x, y].HasBlock())),
+                _manager.CurrentBoardUi.GetComponentsInChildren<BlockUi>().Count(view => view.BlockSprite.enabled));
             for (int x = 0; x < grid.XLength; x++)
             {
                 for (int y = 0; y < grid.YLength; y++)
@@ -101,6 +107,71 @@ namespace Game.Tests
                 AssertViewsMatchTheBoard();
             }
             Assert.Equal(2, _manager.CurrentLevel.CurrentBoard.MovesPerformed);
+            Assert.Equal(_manager.CurrentLevel.CurrentBoard.Score.ToString(), _manager.CurrentCanvasManager.ScoreText.text);
+        }
+
+        /// <summary>
+        /// Level 5 has no group: a booster from the bar changes the touched cube, spends one (the
+        /// bar shows it), the score shown is the board's, and the next tap on a group plays.
+        /// </summary>
+        [Theory]
+        [InlineData(BoosterType.Rotor)]
+        [InlineData(BoosterType.Vacuum)]
+        [InlineData(BoosterType.Bucket)]
+        [InlineData(BoosterType.Drill)]
+        [InlineData(BoosterType.Paintbrush)]
+        public void ABoosterFromTheBarPlaysItsTurnAndTheNextTapPlays(BoosterType type)
+        {
+            Open(5, () =>
+            {
+                Services.GetDataService().SetValue(DataStoreKey.MaxMapLevel, 40);
+                BoosterManager.AddBooster(type, 2);
+            });
+            Board board = _manager.CurrentLevel.CurrentBoard;
+            Block cube = board.CurrentBlockSpaceGrid[2, 3].CurrentBlock;
+            BlockType colour = cube.BlockType;
+            Transform bar = _manager.CurrentBoosterManagerUi.transform;
+            bar.Find(type + "BoosterButton").GetComponent<Button>().onClick.Invoke();
+            Touch(2, 3);
+            if (type == BoosterType.Paintbrush)
+            {
+                bar.Find("PaintbrushDialog").GetComponentsInChildren<Button>().First().onClick.Invoke();
+                Host.RunUntilIdle(20f);
+            }
+
+            Assert.True(board.CurrentBlockSpaceGrid[2, 3].CurrentBlock != cube || cube.BlockType != colour);
+            Assert.Equal(0, board.MovesPerformed);
+            Assert.Equal(1, BoosterManager.GetBoosterStoreItem(type).BoosterCount);
+            Assert.Equal("1", bar.Find(type + "BoosterText").GetComponent<NumberDisplayer>().Text);
+            Assert.Equal(board.Score.ToString(), _manager.CurrentCanvasManager.ScoreText.text);
+            AssertViewsMatchTheBoard();
+            BlockSpace group = Enumerable.Range(0, 6).SelectMany(x => Enumerable.Range(0, 6).Select(y => board.CurrentBlockSpaceGrid[x, y]))
+                .First(bs => bs.CurrentBlock.BlockType == board.CurrentBlockSpaceGrid[bs.X, bs.Y + 1].CurrentBlock.BlockType
+                    || bs.CurrentBlock.BlockType == board.CurrentBlockSpaceGrid[bs.X + 1, bs.Y].CurrentBlock.BlockType);
+            Touch(group.X, group.Y);
+            Assert.Equal(1, board.MovesPerformed);
+        }
+
+        [Fact]
+        public void ARoleSkillSpendsNoBooster()
+        {
+            Open(5);
+            _manager.CurrentBoosterManagerUi.UseKazamaSkill();
+            Block cube = _manager.CurrentLevel.CurrentBoard.CurrentBlockSpaceGrid[2, 3].CurrentBlock;
+            Touch(2, 3);
+
+            Assert.NotSame(cube, _manager.CurrentLevel.CurrentBoard.CurrentBlockSpaceGrid[2, 3].CurrentBlock);
+            Assert.Equal(0, BoosterManager.GetBoosterStoreItem(BoosterType.Rotor).BoosterCount);
+        }
+
+        [Fact]
+        public void AfterATntTheViewsAreTheBoardAndTheWaffleGoalCounts()
+        {
+            Open(5);
+            Touch(1, 1);
+
+            AssertViewsMatchTheBoard();
+            Assert.Equal("6", Goal(CollectGoal.Waffle).NumberText.text);
         }
 
         [Fact]
