@@ -156,6 +156,40 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheShopOrdersAChosenPackWhoseGoodsComeOnceOnlyWhenTheServerConfirmsIt()
+        {
+            StartOnTheMap();
+            Click("Shop");
+            Click("Offer 2");
+            Click("ConfirmButton");
+            Until(() => _server.OrderStatus(1001) == "notified");
+            Host.Run(2f);
+            Assert.Equal(50, CoinService.GetCurrencyBalance());
+
+            Assert.True(_server.ConfirmOrder(1001));
+            Until(() => CoinService.GetCurrencyBalance() == 50 + 120 + 7);
+            Assert.False(_server.ConfirmOrder(1001));
+            Host.Run(2f);
+            Assert.Equal(177, CoinService.GetCurrencyBalance());
+        }
+
+        [Fact]
+        public void ANoticesDiamondsAndGoldArriveAndTheGoldTabShowsTheGold()
+        {
+            StartOnTheMap();
+            Click("Inbox");
+            Click("OkButton");
+            Until(() => Shown("Notice 1") == null);
+            Click("OkButton");
+            Until(() => Shown("Notice 2") == null);
+            Until(() => CoinService.GetCurrencyBalance() == 70);
+            WelleVo.Lorlabex.CoreUI.Scripts.Dialogs.DialogManager.Instance.MoreGoldButtonTapped(null, null);
+            Host.Run(1f);
+            Assert.Equal("Gold", TextOf("Title"));
+            Assert.Equal("600", TextOf("Balance"));
+        }
+
+        [Fact]
         public void WithNoServerTheNoConnectionDialogShowsInsteadOfTheMap()
         {
             Constants.ServerUrl = "http://127.0.0.1:1/";

@@ -43,7 +43,7 @@ namespace net.pomelo
         /// <summary>
         /// 防止重复注册商店推送的监听，导致重复回调
         /// </summary>
-        private static bool _hasShopListener;
+        private bool _hasShopListener;
 
         public NetWorkModule() { }
 
@@ -206,9 +206,21 @@ namespace net.pomelo
                 {
                     foreach (var award in notice.Awards)
                     {
-                        WelleVo.Lorlabex.Core.BoosterOperations.BoosterManager.BoosterBought(
-                            CommonUtils.SaleTypeToBoosterType((SaleItemType)award.PropId),
-                            award.PropNum);
+                        SaleItemType type = (SaleItemType)award.PropId;
+                        if (type == SaleItemType.Diamond)
+                        {
+                            WelleVo.Lorlabex.Core.DataHelpers.BalanceHelper.EditBalance(award.PropNum);
+                        }
+                        else if (type == SaleItemType.Gold)
+                        {
+                            WelleVo.Lorlabex.Core.DataHelpers.GoldHelper.EditGold(award.PropNum);
+                        }
+                        else
+                        {
+                            WelleVo.Lorlabex.Core.BoosterOperations.BoosterManager.BoosterBought(
+                                CommonUtils.SaleTypeToBoosterType(type),
+                                award.PropNum);
+                        }
                     }
                 }
                 _noticeOver = true;
@@ -301,29 +313,7 @@ namespace net.pomelo
                     string[] ids = tradeId.Split('@');
                     if (ids.Length > 1)
                     {
-                        string shopId = ids[1];
-                        ShopOfferData data = ShopDataHelper.GetInstance().GetShopOfferData(shopId);
-                        WelleVo.Lorlabex.Core.DataHelpers.BalanceHelper.EditBalance(data.Count + data.Free);
-                        if (data.Props != null)
-                        {
-                            foreach (var prop in data.Props)
-                            {
-                                SaleItemType type = (SaleItemType)prop.PropId;
-                                if (type == SaleItemType.Diamond)
-                                {
-                                    WelleVo.Lorlabex.Core.DataHelpers.BalanceHelper.EditBalance(prop.PropNumber);
-                                }
-                                else if (type == SaleItemType.Gold)
-                                {
-                                    WelleVo.Lorlabex.Core.DataHelpers.GoldHelper.EditGold(prop.PropNumber);
-                                }
-                                else
-                                {
-                                    WelleVo.Lorlabex.Core.BoosterOperations.BoosterManager.AddBooster(
-                                        CommonUtils.SaleTypeToBoosterType((SaleItemType)prop.PropId), prop.PropNumber);
-                                }
-                            }
-                        }
+                        AddShopOffer(ids[1]);
                     }
                 }
                 else
@@ -340,6 +330,35 @@ namespace net.pomelo
             }
 
             StartCoroutine(ShowAttachement());
+        }
+
+        /// <summary>
+        /// The goods of a paid shop order: the offer's diamonds with its free part, and its props.
+        /// </summary>
+        public void AddShopOffer(string shopId)
+        {
+            ShopOfferData data = ShopDataHelper.GetInstance().GetShopOfferData(shopId);
+            WelleVo.Lorlabex.Core.DataHelpers.BalanceHelper.EditBalance(data.Count + data.Free);
+            if (data.Props != null)
+            {
+                foreach (var prop in data.Props)
+                {
+                    SaleItemType type = (SaleItemType)prop.PropId;
+                    if (type == SaleItemType.Diamond)
+                    {
+                        WelleVo.Lorlabex.Core.DataHelpers.BalanceHelper.EditBalance(prop.PropNumber);
+                    }
+                    else if (type == SaleItemType.Gold)
+                    {
+                        WelleVo.Lorlabex.Core.DataHelpers.GoldHelper.EditGold(prop.PropNumber);
+                    }
+                    else
+                    {
+                        WelleVo.Lorlabex.Core.BoosterOperations.BoosterManager.AddBooster(
+                            CommonUtils.SaleTypeToBoosterType((SaleItemType)prop.PropId), prop.PropNumber);
+                    }
+                }
+            }
         }
 
         public void AddProp(string attachment)

@@ -56,6 +56,14 @@ namespace FendeNor.Lorlabex.CoreUI.Scripts
 		}
 
 		/// <summary>
+		/// The offers of that kind, in the table's order.
+		/// </summary>
+		public List<ShopOfferData> GetShopOffers(ShopOfferData.ShopDataType type)
+		{
+			return _offers.FindAll(offer => offer.Type == type);
+		}
+
+		/// <summary>
 		/// The offer of that id, or null.
 		/// </summary>
 		public ShopOfferData GetShopOfferData(string id)

@@ -19,6 +19,11 @@ namespace WelleVo.Lorlabex.Core.DataHelpers
 			Add(DataStoreKey.NewBalance, amount);
 		}
 
+		public static int GetGold()
+		{
+			return Get(DataStoreKey.NewGold);
+		}
+
 		public static int GetCurrencyBalance()
 		{
 			return Get(DataStoreKey.NewBalance);
