@@ -3,8 +3,8 @@ using UnityEngine.UI;
 using WelleVo.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages;
 
 /// <summary>
-/// One mailbox row for a friend's message: a life to take or an ask for one. OK marks it accepted;
-/// the mailbox sends the accepted ones when it closes.
+/// One mailbox row for a friend's message: a life to take or an ask for one. OK marks it accepted
+/// and sends the accepted ones to the server.
 /// </summary>
 public class mymLivesItem : MonoBehaviour
 {
@@ -32,6 +32,7 @@ public class mymLivesItem : MonoBehaviour
     {
         okBtn.onClick.RemoveListener(Accept);
         _message.MessageType = _message.MessageType == MessageType.AskForLife ? MessageType.AskForLifeOk : MessageType.ReceiveLifeOk;
+        MyMessageDataHelper.BulkOpt();
         okBtn.gameObject.SetActive(false);
         _Successed.SetActive(true);
     }

@@ -2,7 +2,7 @@
 // stand-in's data and Resources folders and the game's server address setting (that server), runs frames,
 // and reads typed commands, each doing what a player's hand would:
 //   tree         print the active objects: names, positions, texts and sprites
-//   click NAME   click the active button or object of that name
+//   click NAME   click the active button, toggle or object of that name
 //   touch X Y    a touch at a screen position
 //   wait S       run S seconds of frames
 //   quit
@@ -23,7 +23,7 @@ public static class Program
         string root = FindRoot();
         int level = Array.IndexOf(args, "--level");
         bool noServer = args.Contains("--no-server");
-        string[] rest = args.Where((a, i) => i != level && i != level + 1 && a != "--no-server").ToArray();
+        string[] rest = args.Where((a, i) => (level < 0 || (i != level && i != level + 1)) && a != "--no-server").ToArray();
         Host.DataPath = rest.Length > 0 ? Path.GetFullPath(rest[0]) : Path.Combine(root, "examples", "Start", "data");
         Host.ResourcesPath = Path.Combine(root, "src", "Resources");
         if (noServer)
@@ -134,6 +134,12 @@ public static class Program
         if (button != null)
         {
             if (button.interactable && button.enabled) button.onClick.Invoke();
+            return;
+        }
+        Toggle toggle = target.GetComponents<Toggle>().FirstOrDefault();
+        if (toggle != null)
+        {
+            if (toggle.interactable && toggle.enabled) toggle.isOn = !toggle.isOn;
             return;
         }
         Vector3 p = target.transform.position;

@@ -110,8 +110,8 @@ namespace UnityEngine
         /// Fills an added script's null serialized fields of object types (GameObject, components,
         /// sprites, ...) with blank objects, as a prefab would have them wired; arrays and lists are
         /// empty rather than null, as Unity serializes them; a script field takes the script of that type
-        /// on the object or above it when there is one. Fields hidden from the inspector or named
-        /// with a leading underscore are left to the script, and the filling stops a few levels down so
+        /// on the object or above it when there is one. Fields hidden from the inspector, and those but
+        /// plain GameObjects named with a leading underscore, are left to the script, and the filling stops a few levels down so
         /// that scripts pointing at each other do not go on for ever.
         /// </summary>
         public static void FillFields(Component comp)
@@ -126,8 +126,8 @@ namespace UnityEngine
                     {
                         if (f.IsStatic || f.IsInitOnly || f.GetValue(comp) != null) continue;
                         if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                        if (f.GetCustomAttribute<HideInInspector>() != null || f.Name.StartsWith("_")) continue;
                         Type ft = f.FieldType;
+                        if (f.GetCustomAttribute<HideInInspector>() != null || (f.Name.StartsWith("_") && ft != typeof(GameObject))) continue;
                         if (ft.IsArray) f.SetValue(comp, Array.CreateInstance(ft.GetElementType(), 0));
                         else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(comp, Activator.CreateInstance(ft));
                         else if (!typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract) continue;

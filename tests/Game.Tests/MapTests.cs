@@ -190,6 +190,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheMailboxFetchesTheLifeRequestsAndMailAndEachRowIsTakenWithItsGoods()
+        {
+            StartOnTheMap();
+            LivesHelper.DecreaseOne();
+            Click("Mailbox");
+            Assert.Equal("Lily", Shown("1").transform.Find("titleText").GetComponent<Text>().text);
+            Click("okBtn");
+            Until(() => LivesHelper.GetLives().NumberOfLives == Constants.MaximumLives);
+            Assert.False(Shown("1").transform.Find("okBtn").gameObject.activeSelf);
+            Click("okBtn");
+            Click("okBtn");
+            Until(() => CoinService.GetCurrencyBalance() == 60);
+            Assert.Equal("[{\"100\":10}]", TextOf("Message"));
+        }
+
+        [Fact]
         public void WithNoServerTheNoConnectionDialogShowsInsteadOfTheMap()
         {
             Constants.ServerUrl = "http://127.0.0.1:1/";

@@ -69,13 +69,22 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.MapUi
                 .transform.localPosition = new Vector3(40, 1000, 0);
             MapCanvasManager.AddButton(side, "Inbox", "Inbox", () => SidePanelButtonTapped(SidePanelButtonType.InboxButton))
                 .transform.localPosition = new Vector3(40, 900, 0);
-            MapCanvasManager.AddButton(side, "Mailbox", "Mail", () => CloseSidePanel(() => CurrentDialogManager.ShowMyMessageDialog(null)))
+            MapCanvasManager.AddButton(side, "Mailbox", "Mail", () => CloseSidePanel(OpenMailbox))
                 .transform.localPosition = new Vector3(40, 800, 0);
             if (LoginSceneScript.LoggedIn && NetWorkModule.Instance != null)
             {
                 NetWorkModule.Instance.Sync();
                 StartCoroutine(NetWorkModule.Instance.ShowAttachement());
             }
+        }
+
+        /// <summary>
+        /// Fetches the friends' messages and the mail, then opens the mailbox on them.
+        /// </summary>
+        private void OpenMailbox()
+        {
+            MyMessageDataHelper.GetData(() => NetWorkModule.Instance.GetMailList(
+                () => CurrentDialogManager.ShowMyMessageDialog(null), () => CurrentDialogManager.ShowMyMessageDialog(null)), code => { });
         }
 
         private void OnDestroy()
