@@ -206,6 +206,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WithNoLivesTheFetchedFriendsAreAskedAndTheirLifeComesToTheMailbox()
+        {
+            StartOnTheMap();
+            LivesHelper.UpdateLives(new UserLivesData { NumberOfLives = 0, Timer = DateTime.Now }, true);
+            PlayLevel1Refused();
+            Click("AskFriendButton");
+            Assert.Equal("Lily", TextOf("Friends"));
+            Click("ConfirmButton");
+            Until(() => Shown("NoMoreLivesPrefab") != null);
+            Click("CloseButton");
+            Click("Mailbox");
+            Assert.Equal(2, MyMessageDataHelper.GetMessageList(WelleVo.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages.MessageType.ReceiveLife).Count);
+        }
+
+        [Fact]
         public void WithNoServerTheNoConnectionDialogShowsInsteadOfTheMap()
         {
             Constants.ServerUrl = "http://127.0.0.1:1/";

@@ -433,20 +433,33 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
         }
 
         /// <summary>
-        /// Records the friends asked for a life today, so they are not offered again, tells the
-        /// player, and goes on with onDone.
+        /// Asks the friends for a life through the server's mail, records them as asked today, so
+        /// they are not offered again, tells the player, and goes on with onDone; a refused ask
+        /// tells the player and goes on with onFailed, or else onDone.
         /// </summary>
         public void FriendsAskedForlive(FriendData[] friends, HelpType helpType, Action onDone, Action onFailed = null)
         {
+            var toIds = new ArrayList();
             foreach (var friend in friends)
             {
-                FriendOffLineDataHelper.AskforHeart(friend.Id);
+                toIds.Add(Convert.ToInt32(friend.Id));
             }
-            ShowTips(TranslationHelper.Instance.GetTextValue("strAskSent"));
-            if (onDone != null)
+            net.pomelo.PomeloHelper.SendMail(toIds, "0", string.Empty, string.Empty, askedBefore =>
             {
-                onDone();
-            }
+                foreach (var friend in friends)
+                {
+                    FriendOffLineDataHelper.AskforHeart(friend.Id);
+                }
+                ShowTips(TranslationHelper.Instance.GetTextValue("strAskSent"));
+                if (onDone != null)
+                {
+                    onDone();
+                }
+            }, code =>
+            {
+                ShowTips(TranslationHelper.Instance.GetTextValue("strConnectFailed"));
+                (onFailed ?? onDone)?.Invoke();
+            });
         }
 
         /// <summary>

@@ -15,9 +15,9 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.MapUi
     /// The map of levels: a button for each level up to the highest reached, with its stars; the
     /// top panel with the lives and coins; the side panel (settings, inbox, mailbox). Choosing a
     /// level opens the pre-level dialog, whose play button opens the level screen on that level
-    /// when a life is left, else the no-lives dialog. On arriving the map syncs what was played
-    /// and shows the gifts the server has sent. The back button is locked while a dialog comes in
-    /// or goes out.
+    /// when a life is left, else the no-lives dialog. On arriving the map syncs what was played,
+    /// fetches the friends to ask for lives and shows the gifts the server has sent. The back
+    /// button is locked while a dialog comes in or goes out.
     /// </summary>
     public class MapManager : MonoBehaviour, ISidePanelDelegate
     {
@@ -74,6 +74,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.MapUi
             if (LoginSceneScript.LoggedIn && NetWorkModule.Instance != null)
             {
                 NetWorkModule.Instance.Sync();
+                PomeloHelper.GetFriend(() => { }, () => { }, true);
                 StartCoroutine(NetWorkModule.Instance.ShowAttachement());
             }
         }
