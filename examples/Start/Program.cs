@@ -4,6 +4,7 @@
 //   tree         print the active objects: names, positions, texts and sprites
 //   click NAME   click the active button, toggle or object of that name
 //   touch X Y    a touch at a screen position
+//   type NAME TEXT  type TEXT into the active text field of that name (NAME without spaces)
 //   wait S       run S seconds of frames
 //   quit
 // After each command it runs frames until nothing is pending. With --level N it opens the level screen on
@@ -61,6 +62,9 @@ public static class Program
                 case "click":
                     Click(string.Join(" ", words.Skip(1)));
                     break;
+                case "type":
+                    Type(words[1], string.Join(" ", words.Skip(2)));
+                    break;
                 case "touch":
                     Input.PutTouch(Number(words[1]), Number(words[2]));
                     break;
@@ -68,7 +72,7 @@ public static class Program
                     Host.Run(Number(words[1]));
                     break;
                 default:
-                    Console.WriteLine("commands: tree, click NAME, touch X Y, wait S, quit");
+                    Console.WriteLine("commands: tree, click NAME, touch X Y, type NAME TEXT, wait S, quit");
                     continue;
             }
             Host.RunUntilIdle(10f);
@@ -117,7 +121,16 @@ public static class Program
             .Concat(go.GetComponents<SpriteRenderer>().Where(x => x.enabled).Select(x => x.sprite)).FirstOrDefault(x => x != null);
         if (sprite != null) shown += " [" + sprite.name + "]";
         if (go.GetComponents<Button>().Length > 0) shown += " (button)";
+        foreach (InputField field in go.GetComponents<InputField>()) shown += " (field \"" + field.text + "\")";
         return shown;
+    }
+
+    private static void Type(string name, string text)
+    {
+        InputField field = Host.Roots.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponentsInChildren<InputField>())
+            .FirstOrDefault(f => f.name == name && f.gameObject.activeInHierarchy);
+        if (field == null) Console.WriteLine("no active text field named " + name);
+        else field.text = text;
     }
 
     private static void Click(string name)

@@ -1,5 +1,6 @@
 // Stand-in for Unity's UI (UnityEngine.UI) and UnityEngine.Events: the widgets keep what the game sets
-// (text, sprite, colour, fill), and a Button's onClick runs its listeners when the host clicks it.
+// (text, sprite, colour, fill), a Button's onClick runs its listeners when the host clicks it, and an
+// InputField keeps what the host types into it.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -90,6 +91,12 @@ namespace UnityEngine.UI
 
         /// <summary>The button's own image.</summary>
         public Image image { get { return GetComponent<Image>() ?? gameObject.AddComponent<Image>(); } }
+    }
+
+    /// <summary>A text field; the host types into its text.</summary>
+    public class InputField : Selectable
+    {
+        public string text = "";
     }
 
     /// <summary>A switch whose isOn change runs onValueChanged.</summary>

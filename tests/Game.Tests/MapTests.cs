@@ -221,6 +221,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARedeemCodeTypedInTheSettingsBringsItsAwardsOnceAndElseTheServersAnswer()
+        {
+            StartOnTheMap();
+            Redeem("GIFT-0001");
+            Until(() => Shown("MessageDialogPrefab") != null);
+            Assert.Equal("[{\"100\":30},{\"5\":1}]", Shown("MessageDialogPrefab").transform.Find("Message").GetComponent<Text>().text);
+            Click("CloseButton");
+            Redeem("GIFT-0001");
+            Until(() => TextOf("Message") == "该CDKey已经被使用");
+            Shown("Code").GetComponent<InputField>().text = "";
+            Click("ConfirmButton");
+            Until(() => TextOf("Message") == "兑换码不存在");
+            Assert.Equal(80, CoinService.GetCurrencyBalance());
+        }
+
+        private static void Redeem(string code)
+        {
+            Click("Settings");
+            Click("Exchange");
+            Shown("Code").GetComponent<InputField>().text = code;
+            Click("ConfirmButton");
+        }
+
+        [Fact]
         public void WithNoServerTheNoConnectionDialogShowsInsteadOfTheMap()
         {
             Constants.ServerUrl = "http://127.0.0.1:1/";

@@ -57,7 +57,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
             OutOfTimeDialogPrefab, PrelevelDialogPrefab, PurchaseCompletedDialogPrefab, PurchaseFailedDialogPrefab,
             QuitLevelDialogPrefab, RankGetRewardPopDialogPrefab, RateUsDialogPrefab, RedRankDialogPrefab,
             RedRankResultDialogPrefab, ReloginDailogPrefab, RewardDialogPrefab, MessageDialogPrefab,
-            DisclaimerDialogPrefab, ShopDialogPrefab, TipsPrefab, AboutVersionDialogPrefab, MyMessageDialogPrefab;
+            DisclaimerDialogPrefab, ShopDialogPrefab, TipsPrefab, AboutVersionDialogPrefab, MyMessageDialogPrefab,
+            ExchangeDialogPrefab;
 
         public DialogScript ActiveDialog { get; set; }
         public DialogScript ActiveFullDialog { get; set; }
@@ -322,12 +323,17 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
         }
 
         /// <summary>
-        /// The exchange-code dialog of the settings. Codes are redeemed by the server.
+        /// The exchange-code dialog of the settings: a field for the code, redeemed by the server.
         /// </summary>
         public void ShowExchangeDialog()
         {
-            ShowMessageDialog(null, null, TranslationHelper.Instance.GetTextValue("VersionExchage"),
-                TranslationHelper.Instance.GetTextValue("strExchangeTips"));
+            var dialog = PrepareForShow(ExchangeDialogPrefab);
+            var exchange = dialog.GetComponent<ExchangeDialogScript>();
+            exchange.Title.text = TranslationHelper.Instance.GetTextValue("VersionExchage");
+            exchange.CurrentDialogManager = this;
+            exchange.CurrentAudioManager = CurrentAudioManager;
+            exchange.CloseMethod += HideCurrentDialog;
+            ShowPopupAnimation("exchange", dialog, null, null, true, exchange.ParentGO);
         }
 
         public void ShowResetName()
