@@ -8,7 +8,8 @@
 //   wait S       run S seconds of frames
 //   quit
 // After each command it runs frames until nothing is pending. With --level N it opens the level screen on
-// level N, as the editor would play that scene on its own; with --no-server no server runs, as offline.
+// level N, as the editor would play that scene on its own; with --no-server no server runs, as offline;
+// --levels DIR gives the server that folder of levels to offer (default: the shipped ones).
 using System;
 using System.Globalization;
 using System.IO;
@@ -23,8 +24,10 @@ public static class Program
     {
         string root = FindRoot();
         int level = Array.IndexOf(args, "--level");
+        int levels = Array.IndexOf(args, "--levels");
         bool noServer = args.Contains("--no-server");
-        string[] rest = args.Where((a, i) => (level < 0 || (i != level && i != level + 1)) && a != "--no-server").ToArray();
+        string[] rest = args.Where((a, i) => (level < 0 || (i != level && i != level + 1))
+            && (levels < 0 || (i != levels && i != levels + 1)) && a != "--no-server").ToArray();
         Host.DataPath = rest.Length > 0 ? Path.GetFullPath(rest[0]) : Path.Combine(root, "examples", "Start", "data");
         Host.ResourcesPath = Path.Combine(root, "src", "Resources");
         if (noServer)
@@ -33,7 +36,8 @@ public static class Program
         }
         else
         {
-            Constants.ServerUrl = GameServer.Server.Start(0, Path.Combine(root, "src", "Resources", "Levels")).Url;
+            string serverLevels = levels >= 0 ? Path.GetFullPath(args[levels + 1]) : Path.Combine(root, "src", "Resources", "Levels");
+            Constants.ServerUrl = GameServer.Server.Start(0, serverLevels).Url;
         }
         Host.FrameRealMs = 2;
         if (level >= 0)

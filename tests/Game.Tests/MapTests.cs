@@ -20,7 +20,7 @@ namespace Game.Tests
     /// </summary>
     public class MapTests : IDisposable
     {
-        private readonly GameServer.Server _server;
+        private GameServer.Server _server;
 
         public MapTests()
         {
@@ -226,8 +226,10 @@ namespace Game.Tests
             StartOnTheMap();
             Redeem("GIFT-0001");
             Until(() => Shown("MessageDialogPrefab") != null);
-            Assert.Equal("[{\"100\":30},{\"5\":1}]", Shown("MessageDialogPrefab").transform.Find("Message").GetComponent<Text>().text);
-            Click("CloseButton");
+            Transform gift = Shown("MessageDialogPrefab").transform;
+            Assert.Equal("[{\"100\":30},{\"5\":1}]", gift.Find("Message").GetComponent<Text>().text);
+            gift.Find("CloseButton").GetComponent<Button>().onClick.Invoke();
+            Until(() => Shown("MessageDialogPrefab") == null);
             Redeem("GIFT-0001");
             Until(() => TextOf("Message") == "该CDKey已经被使用");
             Shown("Code").GetComponent<InputField>().text = "";
@@ -242,6 +244,29 @@ namespace Game.Tests
             Click("Exchange");
             Shown("Code").GetComponent<InputField>().text = code;
             Click("ConfirmButton");
+        }
+
+        [Fact]
+        public void ALevelNewerOnTheServerIsDownloadedBeforeItIsPlayedAndOneGoneThereLeavesTheShippedOne()
+        {
+            TestGame.Stop(_server);
+            string newer = Path.Combine(Application.persistentDataPath, "levels", "level_1.json");
+            Directory.CreateDirectory(Path.GetDirectoryName(newer));
+            string text = File.ReadAllText(Path.Combine(Root, "src", "Resources", "Levels", "level_1.json"));
+            File.WriteAllText(newer, text.Replace("\"maxMoves\": \"20\"", "\"maxMoves\": \"1\""));
+            _server = GameServer.Server.Start(0, Path.GetDirectoryName(newer));
+            Constants.ServerUrl = _server.Url;
+            StartOnTheMap();
+
+            File.Move(newer, newer + ".gone");
+            Click("Level 1");
+            Assert.NotNull(Shown("PrelevelDialogPrefab"));
+            Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "level_1.dat")));
+            Click("CloseButton");
+            File.Move(newer + ".gone", newer);
+            Until(() => Shown("PrelevelDialogPrefab") == null);
+            PlayLevel1();
+            Assert.Equal(1, (int)LevelManager.Instance.CurrentLevel.MoveGoal);
         }
 
         [Fact]

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Security.Cryptography;
 using Assets.Scripts.net;
 using FendeNor.Lorlabex.Core.BoosterOperations;
 using net;
@@ -241,7 +240,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void HotUpdateManifestLevelDownloadAndResumedApk()
+        public void HotUpdateManifestLevelDownloadAndANewerClientResumedAfterLogin()
         {
             HotUpdateHelper.instance.Syn();
             Assert.Equal("level_002.txt", HotUpdateHelper.instance.GetFileEntity(2).Id);
@@ -251,15 +250,14 @@ namespace Game.Tests
             Assert.Equal(HotUpdateHelper.instance.GetFileEntity(2).FileSize, new FileInfo(path).Length);
             Assert.Equal(2, new TiledExportLevelFactory().LoadLevel(2).LevelNo);
 
-            var release = new WWW(_server.Url + "apk/latest").text;
-            string apk = Path.Combine(Application.persistentDataPath, "game_1.0.0.apk");
-            byte[] whole = new WWW(_server.Url + "apk/game_1.0.0.apk").bytes;
+            _server.ClientVersion = "1.1.0";
+            string apk = Path.Combine(Application.persistentDataPath, "game_1.1.0.apk");
+            byte[] whole = new WWW(_server.Url + "apk/game_1.1.0.apk").bytes;
             File.WriteAllBytes(apk, whole.Take(1000).ToArray());
-            HotUpdateHelper.instance.APKDownLoad(release);
-            for (int i = 0; i < 2000 && HotUpdateHelper.instance.progress < 100f; i++) System.Threading.Thread.Sleep(5);
+            LogIn();
+            for (int i = 0; i < 2000 && new FileInfo(apk).Length < whole.Length; i++) System.Threading.Thread.Sleep(5);
             System.Threading.Thread.Sleep(50);
             Assert.Equal(whole, File.ReadAllBytes(apk));
-            Assert.Contains("MD5:" + Convert.ToHexString(MD5.HashData(whole)).ToLowerInvariant(), release);
         }
 
         [Fact]

@@ -23,7 +23,7 @@ namespace Assets.Scripts.net
         public float progress { get; private set; }
         public NetState NetWorkState = NetState.UnStart;
 
-        private string _path = Application.persistentDataPath;
+        private string _path { get { return Application.persistentDataPath; } }
         private string _assetName = string.Empty;
         private readonly FileEntities m_fileEntities = new FileEntities();
 
@@ -135,6 +135,7 @@ namespace Assets.Scripts.net
         private void SetFileEntities()
         {
 
+            m_fileEntities.Entities.Clear();
             string versionUTC = GetLocalVersion();
 
             string url = Constants.EntityUrl + versionUTC;
@@ -242,11 +243,22 @@ namespace Assets.Scripts.net
 
             if (request.HaveResponse)
             {
-                var response = request.EndGetResponse(ar) as HttpWebResponse;
-                if (response.StatusCode != HttpStatusCode.OK)
+                HttpWebResponse response;
+                try
+                {
+                    response = request.EndGetResponse(ar) as HttpWebResponse;
+                }
+                catch (WebException e)
+                {
+                    response = e.Response as HttpWebResponse;
+                }
+                if (response == null || response.StatusCode != HttpStatusCode.OK)
                 {
                     NetWorkState = NetState.Break;
-                    response.Close();
+                    if (response != null)
+                    {
+                        response.Close();
+                    }
                     return;
                 }
 

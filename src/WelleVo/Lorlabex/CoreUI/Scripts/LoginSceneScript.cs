@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using Assets.Scripts.net;
 using net.pomelo;
 using WelleVo.Lorlabex.Core.Helpers;
 using WelleVo.Lorlabex.CoreUI.Scripts.Dialogs;
@@ -13,8 +14,10 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
     /// The first scene's script. It sets up the objects that live through every scene (network,
     /// busy mask, application context, main-thread queue, dialogs), then logs in: server list,
     /// identity, connector entry (which registers the pushes), pull of the player's state, version
-    /// check, game entry and sync. Once logged in the map scene comes next; without a server the
-    /// no-connection dialog shows, and closing it tries again.
+    /// check, game entry and sync. Once logged in it reads the hot update's manifest of levels and,
+    /// when the server names a newer client than this one, fetches it (resuming a broken download);
+    /// the map scene comes next. Without a server the no-connection dialog shows, and closing it
+    /// tries again.
     /// </summary>
     public class LoginSceneScript : MonoBehaviour
     {
@@ -81,6 +84,15 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
             Services.GetDataService().Save();
             LoggedIn = true;
             Debug.Log("logged in as " + NPlayer.Instance.PlayerName);
+            HotUpdateHelper.instance.Syn();
+            if (new Version(NPlayer.Instance.ClientVersoin.currentVersion) > new Version(Constants.ClientVersion))
+            {
+                string release = HotUpdateHelper.instance.GetServerInfo(NPlayer.Instance.ClientVersoin.downloadUrl);
+                if (release != null)
+                {
+                    HotUpdateHelper.instance.APKDownLoad(release);
+                }
+            }
             if (OnLoggedIn != null)
             {
                 OnLoggedIn();

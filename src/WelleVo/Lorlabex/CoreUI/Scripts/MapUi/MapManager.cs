@@ -1,4 +1,7 @@
 using System;
+using System.Collections;
+using System.IO;
+using Assets.Scripts.net;
 using net.pomelo;
 using UnityEngine;
 using WelleVo.Lorlabex.Core;
@@ -123,6 +126,27 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.MapUi
                 return;
             }
             PlaySoundEffect(ShortAudioEffectType.ButtonClickClip);
+            StartCoroutine(OpenLevel(levelNo));
+        }
+
+        /// <summary>
+        /// A level that the hot update's manifest lists in another version than the one kept (the
+        /// downloaded file, else the shipped one) is downloaded first; if that fails the kept one
+        /// is opened.
+        /// </summary>
+        private IEnumerator OpenLevel(int levelNo)
+        {
+            FileEntity entity = HotUpdateHelper.instance.GetFileEntity(levelNo);
+            if (entity != null && entity.FileMd5 != KeptLevelMd5(levelNo))
+            {
+                CurrentTouchManager.DisableLevelSelection();
+                HotUpdateHelper.instance.AsyDownLoadLevel(levelNo);
+                while (HotUpdateHelper.instance.NetWorkState == NetState.DownLoading)
+                {
+                    yield return null;
+                }
+                EnableAllTouches();
+            }
             Level level;
             try
             {
@@ -132,9 +156,20 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.MapUi
             {
                 CurrentTouchManager.DisableLevelSelection();
                 CurrentDialogManager.ShowNewLevelsComingSoonDialog(EnableAllTouches);
-                return;
+                yield break;
             }
             CurrentDialogManager.ShowPrelevelDialog(level, () => PlayLevel(levelNo), EnableAllTouches);
+        }
+
+        private static string KeptLevelMd5(int levelNo)
+        {
+            string downloaded = Path.Combine(Application.persistentDataPath, "level_" + levelNo + ".dat");
+            if (File.Exists(downloaded))
+            {
+                return MD5Helper.HashString(File.ReadAllBytes(downloaded));
+            }
+            TextAsset shipped = Resources.Load<TextAsset>("Levels/level_" + levelNo);
+            return shipped == null ? null : MD5Helper.HashString(shipped.text);
         }
 
         /// <summary>
