@@ -110,9 +110,9 @@ namespace UnityEngine
         /// Fills an added script's null serialized fields of object types (GameObject, components,
         /// sprites, ...) with blank objects, as a prefab would have them wired; arrays and lists are
         /// empty rather than null, as Unity serializes them; a script field takes the script of that type
-        /// on the object or above it when there is one. Fields hidden from the inspector, and those but
-        /// plain GameObjects named with a leading underscore, are left to the script, and the filling stops a few levels down so
-        /// that scripts pointing at each other do not go on for ever.
+        /// on the object or above it when there is one. Fields hidden from the inspector, and those named
+        /// with a leading underscore unless they hold a plain GameObject, are left to the script, and the
+        /// filling stops a few levels down so that scripts pointing at each other do not go on for ever.
         /// </summary>
         public static void FillFields(Component comp)
         {

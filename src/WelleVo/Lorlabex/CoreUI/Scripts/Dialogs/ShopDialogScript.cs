@@ -55,8 +55,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
             Cost.text = cost > 0 ? cost.ToString() : string.Empty;
             foreach (ShopOfferData offer in ShopDataHelper.GetInstance().GetShopOffers(ShopOfferData.ShopDataType.Shop))
             {
-                ShopOfferData chosen = offer;
-                MapCanvasManager.AddButton(Offers, "Offer " + offer.Id, offer.Count + "+" + offer.Free, () => _offer = chosen);
+                MapCanvasManager.AddButton(Offers, "Offer " + offer.Id, offer.Count + "+" + offer.Free, () => _offer = offer);
             }
         }
 
