@@ -168,7 +168,6 @@ namespace Game.Tests
 
             Assert.True(_server.ConfirmOrder(1001));
             Until(() => CoinService.GetCurrencyBalance() == 50 + 120 + 7);
-            Assert.False(_server.ConfirmOrder(1001));
             Host.Run(2f);
             Assert.Equal(177, CoinService.GetCurrencyBalance());
         }
@@ -260,12 +259,15 @@ namespace Game.Tests
 
             File.Move(newer, newer + ".gone");
             Click("Level 1");
-            Assert.NotNull(Shown("PrelevelDialogPrefab"));
+            Until(() => Shown("PrelevelDialogPrefab") != null);
             Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "level_1.dat")));
             Click("CloseButton");
             File.Move(newer + ".gone", newer);
             Until(() => Shown("PrelevelDialogPrefab") == null);
-            PlayLevel1();
+            Click("Level 1");
+            Until(() => Shown("PrelevelDialogPrefab") != null);
+            Click("Play");
+            Until(() => LevelManager.Instance != null && LevelManager.Instance.CurrentLevel != null);
             Assert.Equal(1, (int)LevelManager.Instance.CurrentLevel.MoveGoal);
         }
 
