@@ -3,12 +3,14 @@
 // stand-in's data and Resources folders and the game's server address setting (that server), runs frames,
 // and reads typed commands, each doing what a player's hand would:
 //   tree         print the active objects: names, positions, texts and sprites
-//   click NAME   click the active button or object of that name
+//   click NAME   click the active button, toggle or object of that name
 //   touch X Y    a touch at a screen position
+//   type NAME TEXT  type TEXT into the active text field of that name (NAME without spaces)
 //   wait S       run S seconds of frames
 //   quit
 // After each command it runs frames until nothing is pending. With --level N it opens the level screen on
-// level N, as the editor would play that scene on its own; with --no-server no server runs, as offline.
+// level N, as the editor would play that scene on its own; with --no-server no server runs, as offline;
+// --levels DIR gives the server that folder of levels to offer (default: the shipped ones).
 using System;
 using System.Globalization;
 using System.IO;
@@ -23,8 +25,10 @@ public static class Program
     {
         string root = FindRoot();
         int level = Array.IndexOf(args, "--level");
+        int levels = Array.IndexOf(args, "--levels");
         bool noServer = args.Contains("--no-server");
-        string[] rest = args.Where((a, i) => (level < 0 || (i != level && i != level + 1)) && a != "--no-server").ToArray();
+        string[] rest = args.Where((a, i) => (level < 0 || (i != level && i != level + 1))
+            && (levels < 0 || (i != levels && i != levels + 1)) && a != "--no-server").ToArray();
         Host.DataPath = rest.Length > 0 ? Path.GetFullPath(rest[0]) : Path.Combine(root, "examples", "Start", "data");
         Host.ResourcesPath = Path.Combine(root, "src", "Resources");
         if (noServer)
@@ -33,7 +37,8 @@ public static class Program
         }
         else
         {
-            Constants.ServerUrl = GameServer.Server.Start(0, Path.Combine(root, "src", "Resources", "Levels"), Path.Combine(Host.DataPath, "server.json")).Url;
+            string serverLevels = levels >= 0 ? Path.GetFullPath(args[levels + 1]) : Path.Combine(root, "src", "Resources", "Levels");
+            Constants.ServerUrl = GameServer.Server.Start(0, serverLevels, Path.Combine(Host.DataPath, "server.json")).Url;
         }
         Host.FrameRealMs = 2;
         if (level >= 0)
@@ -62,6 +67,9 @@ public static class Program
                 case "click":
                     Click(string.Join(" ", words.Skip(1)));
                     break;
+                case "type":
+                    Type(words[1], string.Join(" ", words.Skip(2)));
+                    break;
                 case "touch":
                     Input.PutTouch(Number(words[1]), Number(words[2]));
                     break;
@@ -69,7 +77,7 @@ public static class Program
                     Host.Run(Number(words[1]));
                     break;
                 default:
-                    Console.WriteLine("commands: tree, click NAME, touch X Y, wait S, quit");
+                    Console.WriteLine("commands: tree, click NAME, touch X Y, type NAME TEXT, wait S, quit");
                     continue;
             }
             Host.RunUntilIdle(10f);
@@ -118,7 +126,16 @@ public static class Program
             .Concat(go.GetComponents<SpriteRenderer>().Where(x => x.enabled).Select(x => x.sprite)).FirstOrDefault(x => x != null);
         if (sprite != null) shown += " [" + sprite.name + "]";
         if (go.GetComponents<Button>().Length > 0) shown += " (button)";
+        foreach (InputField field in go.GetComponents<InputField>()) shown += " (field \"" + field.text + "\")";
         return shown;
+    }
+
+    private static void Type(string name, string text)
+    {
+        InputField field = Host.Roots.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponentsInChildren<InputField>())
+            .FirstOrDefault(f => f.name == name && f.gameObject.activeInHierarchy);
+        if (field == null) Console.WriteLine("no active text field named " + name);
+        else field.text = text;
     }
 
     private static void Click(string name)
@@ -135,6 +152,12 @@ public static class Program
         if (button != null)
         {
             if (button.interactable && button.enabled) button.onClick.Invoke();
+            return;
+        }
+        Toggle toggle = target.GetComponents<Toggle>().FirstOrDefault();
+        if (toggle != null)
+        {
+            if (toggle.interactable && toggle.enabled) toggle.isOn = !toggle.isOn;
             return;
         }
         Vector3 p = target.transform.position;

@@ -20,7 +20,7 @@ namespace Game.Tests
     /// </summary>
     public class MapTests : IDisposable
     {
-        private readonly GameServer.Server _server;
+        private GameServer.Server _server;
 
         public MapTests()
         {
@@ -197,5 +197,122 @@ namespace Game.Tests
             Until(() => MapManager.Instance != null);
             Assert.True(LoginSceneScript.LoggedIn);
         }
+
+        [Fact]
+        public void TheShopOrdersAChosenPackWhoseGoodsComeOnceOnlyWhenTheServerConfirmsIt()
+        {
+            StartOnTheMap();
+            Click("Shop");
+            Click("Offer 2");
+            Click("ConfirmButton");
+            Until(() => _server.OrderStatus(1001) == "notified");
+            Host.Run(2f);
+            Assert.Equal(50, CoinService.GetCurrencyBalance());
+
+            Assert.True(_server.ConfirmOrder(1001));
+            Until(() => CoinService.GetCurrencyBalance() == 50 + 120 + 7);
+            Host.Run(2f);
+            Assert.Equal(177, CoinService.GetCurrencyBalance());
+        }
+
+        [Fact]
+        public void ANoticesDiamondsAndGoldArriveAndTheGoldTabShowsTheGold()
+        {
+            StartOnTheMap();
+            Click("Inbox");
+            Click("OkButton");
+            Until(() => Shown("Notice 1") == null);
+            Click("OkButton");
+            Until(() => Shown("Notice 2") == null);
+            Until(() => CoinService.GetCurrencyBalance() == 70);
+            WelleVo.Lorlabex.CoreUI.Scripts.Dialogs.DialogManager.Instance.MoreGoldButtonTapped(null, null);
+            Host.Run(1f);
+            Assert.Equal("Gold", TextOf("Title"));
+            Assert.Equal("600", TextOf("Balance"));
+        }
+
+        [Fact]
+        public void TheMailboxFetchesTheLifeRequestsAndMailAndEachRowIsTakenWithItsGoods()
+        {
+            StartOnTheMap();
+            LivesHelper.DecreaseOne();
+            Click("Mailbox");
+            Assert.Equal("Lily", Shown("1").transform.Find("titleText").GetComponent<Text>().text);
+            Click("okBtn");
+            Until(() => LivesHelper.GetLives().NumberOfLives == Constants.MaximumLives);
+            Assert.False(Shown("1").transform.Find("okBtn").gameObject.activeSelf);
+            Click("okBtn");
+            Click("okBtn");
+            Until(() => CoinService.GetCurrencyBalance() == 60);
+            Assert.Equal("[{\"100\":10}]", TextOf("Message"));
+        }
+
+        [Fact]
+        public void WithNoLivesTheFetchedFriendsAreAskedAndTheirLifeComesToTheMailbox()
+        {
+            StartOnTheMap();
+            LivesHelper.UpdateLives(new UserLivesData { NumberOfLives = 0, Timer = DateTime.Now }, true);
+            PlayLevel1Refused();
+            Click("AskFriendButton");
+            Assert.Equal("Lily", TextOf("Friends"));
+            Click("ConfirmButton");
+            Until(() => Shown("NoMoreLivesPrefab") != null);
+            Click("CloseButton");
+            Click("Mailbox");
+            Assert.Equal(2, MyMessageDataHelper.GetMessageList(WelleVo.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages.MessageType.ReceiveLife).Count);
+        }
+
+        [Fact]
+        public void ARedeemCodeTypedInTheSettingsBringsItsAwardsOnceAndElseTheServersAnswer()
+        {
+            StartOnTheMap();
+            Redeem("GIFT-0001");
+            Until(() => Shown("MessageDialogPrefab") != null);
+            Transform gift = Shown("MessageDialogPrefab").transform;
+            Assert.Equal("[{\"100\":30},{\"5\":1}]", gift.Find("Message").GetComponent<Text>().text);
+            gift.Find("CloseButton").GetComponent<Button>().onClick.Invoke();
+            Until(() => Shown("MessageDialogPrefab") == null);
+            Redeem("GIFT-0001");
+            Until(() => TextOf("Message") == "该CDKey已经被使用");
+            Shown("Code").GetComponent<InputField>().text = "";
+            Click("ConfirmButton");
+            Until(() => TextOf("Message") == "兑换码不存在");
+            Assert.Equal(80, CoinService.GetCurrencyBalance());
+        }
+
+        private static void Redeem(string code)
+        {
+            Click("Settings");
+            Click("Exchange");
+            Shown("Code").GetComponent<InputField>().text = code;
+            Click("ConfirmButton");
+        }
+
+        [Fact]
+        public void ALevelNewerOnTheServerIsDownloadedBeforeItIsPlayedAndOneGoneThereLeavesTheShippedOne()
+        {
+            TestGame.Stop(_server);
+            string newer = Path.Combine(Application.persistentDataPath, "levels", "level_1.json");
+            Directory.CreateDirectory(Path.GetDirectoryName(newer));
+            string text = File.ReadAllText(Path.Combine(Root, "src", "Resources", "Levels", "level_1.json"));
+            File.WriteAllText(newer, text.Replace("\"maxMoves\": \"20\"", "\"maxMoves\": \"1\""));
+            _server = GameServer.Server.Start(0, Path.GetDirectoryName(newer));
+            Constants.ServerUrl = _server.Url;
+            StartOnTheMap();
+
+            File.Move(newer, newer + ".gone");
+            Click("Level 1");
+            Until(() => Shown("PrelevelDialogPrefab") != null);
+            Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "level_1.dat")));
+            Click("CloseButton");
+            File.Move(newer + ".gone", newer);
+            Until(() => Shown("PrelevelDialogPrefab") == null);
+            Click("Level 1");
+            Until(() => Shown("PrelevelDialogPrefab") != null);
+            Click("Play");
+            Until(() => LevelManager.Instance != null && LevelManager.Instance.CurrentLevel != null);
+            Assert.Equal(1, (int)LevelManager.Instance.CurrentLevel.MoveGoal);
+        }
+
     }
 }

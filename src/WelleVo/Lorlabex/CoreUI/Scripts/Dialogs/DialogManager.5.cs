@@ -57,7 +57,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
             OutOfTimeDialogPrefab, PrelevelDialogPrefab, PurchaseCompletedDialogPrefab, PurchaseFailedDialogPrefab,
             QuitLevelDialogPrefab, RankGetRewardPopDialogPrefab, RateUsDialogPrefab, RedRankDialogPrefab,
             RedRankResultDialogPrefab, ReloginDailogPrefab, RewardDialogPrefab, MessageDialogPrefab,
-            DisclaimerDialogPrefab, ShopDialogPrefab, TipsPrefab, AboutVersionDialogPrefab, MyMessageDialogPrefab;
+            DisclaimerDialogPrefab, ShopDialogPrefab, TipsPrefab, AboutVersionDialogPrefab, MyMessageDialogPrefab,
+            ExchangeDialogPrefab;
 
         public DialogScript ActiveDialog { get; set; }
         public DialogScript ActiveFullDialog { get; set; }
@@ -322,12 +323,17 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
         }
 
         /// <summary>
-        /// The exchange-code dialog of the settings. Codes are redeemed by the server.
+        /// The exchange-code dialog of the settings: a field for the code, redeemed by the server.
         /// </summary>
         public void ShowExchangeDialog()
         {
-            ShowMessageDialog(null, null, TranslationHelper.Instance.GetTextValue("VersionExchage"),
-                TranslationHelper.Instance.GetTextValue("strExchangeTips"));
+            var dialog = PrepareForShow(ExchangeDialogPrefab);
+            var exchange = dialog.GetComponent<ExchangeDialogScript>();
+            exchange.Title.text = TranslationHelper.Instance.GetTextValue("VersionExchage");
+            exchange.CurrentDialogManager = this;
+            exchange.CurrentAudioManager = CurrentAudioManager;
+            exchange.CloseMethod += HideCurrentDialog;
+            ShowPopupAnimation("exchange", dialog, null, null, true, exchange.ParentGO);
         }
 
         public void ShowResetName()
@@ -433,20 +439,33 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
         }
 
         /// <summary>
-        /// Records the friends asked for a life today, so they are not offered again, tells the
-        /// player, and goes on with onDone.
+        /// Asks the friends for a life through the server's mail, records them as asked today, so
+        /// they are not offered again, tells the player, and goes on with onDone; a refused ask
+        /// tells the player and goes on with onFailed, or else onDone.
         /// </summary>
         public void FriendsAskedForlive(FriendData[] friends, HelpType helpType, Action onDone, Action onFailed = null)
         {
+            var toIds = new ArrayList();
             foreach (var friend in friends)
             {
-                FriendOffLineDataHelper.AskforHeart(friend.Id);
+                toIds.Add(Convert.ToInt32(friend.Id));
             }
-            ShowTips(TranslationHelper.Instance.GetTextValue("strAskSent"));
-            if (onDone != null)
+            net.pomelo.PomeloHelper.SendMail(toIds, "0", string.Empty, string.Empty, askedBefore =>
             {
-                onDone();
-            }
+                foreach (var friend in friends)
+                {
+                    FriendOffLineDataHelper.AskforHeart(friend.Id);
+                }
+                ShowTips(TranslationHelper.Instance.GetTextValue("strAskSent"));
+                if (onDone != null)
+                {
+                    onDone();
+                }
+            }, code =>
+            {
+                ShowTips(TranslationHelper.Instance.GetTextValue("strConnectFailed"));
+                (onFailed ?? onDone)?.Invoke();
+            });
         }
 
         /// <summary>

@@ -1,4 +1,7 @@
 using System;
+using System.Collections;
+using System.IO;
+using Assets.Scripts.net;
 using net.pomelo;
 using UnityEngine;
 using WelleVo.Lorlabex.Core;
@@ -15,9 +18,9 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.MapUi
     /// The map of levels: a button for each level up to the highest reached, with its stars; the
     /// top panel with the lives and coins; the side panel (settings, inbox, mailbox). Choosing a
     /// level opens the pre-level dialog, whose play button opens the level screen on that level
-    /// when a life is left, else the no-lives dialog. On arriving the map syncs what was played
-    /// and shows the gifts the server has sent. The back button is locked while a dialog comes in
-    /// or goes out.
+    /// when a life is left, else the no-lives dialog. On arriving the map syncs what was played,
+    /// fetches the friends to ask for lives and shows the gifts the server has sent. The back
+    /// button is locked while a dialog comes in or goes out.
     /// </summary>
     public class MapManager : MonoBehaviour, ISidePanelDelegate
     {
@@ -69,13 +72,23 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.MapUi
                 .transform.localPosition = new Vector3(40, 1000, 0);
             MapCanvasManager.AddButton(side, "Inbox", "Inbox", () => SidePanelButtonTapped(SidePanelButtonType.InboxButton))
                 .transform.localPosition = new Vector3(40, 900, 0);
-            MapCanvasManager.AddButton(side, "Mailbox", "Mail", () => CloseSidePanel(() => CurrentDialogManager.ShowMyMessageDialog(null)))
+            MapCanvasManager.AddButton(side, "Mailbox", "Mail", () => CloseSidePanel(OpenMailbox))
                 .transform.localPosition = new Vector3(40, 800, 0);
             if (LoginSceneScript.LoggedIn && NetWorkModule.Instance != null)
             {
                 NetWorkModule.Instance.Sync();
+                PomeloHelper.GetFriend(() => { }, () => { }, true);
                 StartCoroutine(NetWorkModule.Instance.ShowAttachement());
             }
+        }
+
+        /// <summary>
+        /// Fetches the friends' messages and the mail, then opens the mailbox on them.
+        /// </summary>
+        private void OpenMailbox()
+        {
+            MyMessageDataHelper.GetData(() => NetWorkModule.Instance.GetMailList(
+                () => CurrentDialogManager.ShowMyMessageDialog(null), () => CurrentDialogManager.ShowMyMessageDialog(null)), code => { });
         }
 
         private void OnDestroy()
@@ -113,6 +126,27 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.MapUi
                 return;
             }
             PlaySoundEffect(ShortAudioEffectType.ButtonClickClip);
+            StartCoroutine(OpenLevel(levelNo));
+        }
+
+        /// <summary>
+        /// A level that the hot update's manifest lists in another version than the one kept (the
+        /// downloaded file, else the shipped one) is downloaded first; if that fails the kept one
+        /// is opened.
+        /// </summary>
+        private IEnumerator OpenLevel(int levelNo)
+        {
+            FileEntity entity = HotUpdateHelper.instance.GetFileEntity(levelNo);
+            if (entity != null && entity.FileMd5 != KeptLevelMd5(levelNo))
+            {
+                CurrentTouchManager.DisableLevelSelection();
+                HotUpdateHelper.instance.AsyDownLoadLevel(levelNo);
+                while (HotUpdateHelper.instance.NetWorkState == NetState.DownLoading)
+                {
+                    yield return null;
+                }
+                EnableAllTouches();
+            }
             Level level;
             try
             {
@@ -122,9 +156,20 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.MapUi
             {
                 CurrentTouchManager.DisableLevelSelection();
                 CurrentDialogManager.ShowNewLevelsComingSoonDialog(EnableAllTouches);
-                return;
+                yield break;
             }
             CurrentDialogManager.ShowPrelevelDialog(level, () => PlayLevel(levelNo), EnableAllTouches);
+        }
+
+        private static string KeptLevelMd5(int levelNo)
+        {
+            string downloaded = Path.Combine(Application.persistentDataPath, "level_" + levelNo + ".dat");
+            if (File.Exists(downloaded))
+            {
+                return MD5Helper.HashString(File.ReadAllBytes(downloaded));
+            }
+            TextAsset shipped = Resources.Load<TextAsset>("Levels/level_" + levelNo);
+            return shipped == null ? null : MD5Helper.HashString(shipped.text);
         }
 
         /// <summary>
