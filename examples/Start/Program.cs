@@ -23,7 +23,7 @@ public static class Program
         string root = FindRoot();
         int level = Array.IndexOf(args, "--level");
         bool noServer = args.Contains("--no-server");
-        string[] rest = args.Where((a, i) => i != level && i != level + 1 && a != "--no-server").ToArray();
+        string[] rest = args.Where((a, i) => (level < 0 || (i != level && i != level + 1)) && a != "--no-server").ToArray();
         Host.DataPath = rest.Length > 0 ? Path.GetFullPath(rest[0]) : Path.Combine(root, "examples", "Start", "data");
         Host.ResourcesPath = Path.Combine(root, "src", "Resources");
         if (noServer)

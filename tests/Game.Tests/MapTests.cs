@@ -95,6 +95,8 @@ namespace Game.Tests
             PlayLevel1();
             var level = LevelManager.Instance.CurrentLevel;
             level.CurrentBoard.MovesPerformed = level.MoveGoal;
+            Until(() => Shown("OutOfMovesDialogPrefab") != null);
+            Click("CloseButton");
             Until(() => Shown("MessageDialogPrefab") != null);
             Assert.Equal(Constants.MaximumLives - 1, LivesHelper.GetLives().NumberOfLives);
 
@@ -103,6 +105,8 @@ namespace Game.Tests
             level = LevelManager.Instance.CurrentLevel;
             LivesHelper.UpdateLives(new UserLivesData { NumberOfLives = 1, Timer = DateTime.Now }, true);
             level.CurrentBoard.MovesPerformed = level.MoveGoal;
+            Until(() => Shown("OutOfMovesDialogPrefab") != null);
+            Click("CloseButton");
             Until(() => Shown("MessageDialogPrefab") != null);
             Click("ConfirmButton");
             Until(() => Shown("NoMoreLivesPrefab") != null);

@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
+using net.Domain;
 using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.UI;
 using WelleVo.Lorlabex.Core;
 using WelleVo.Lorlabex.Core.DataHelpers;
 using WelleVo.Lorlabex.Core.GameHandlers;
@@ -255,18 +258,46 @@ namespace Game.Tests
             Assert.Equal(score, _board.Score);
         }
 
-        [Fact]
-        public void RunningOutOfMovesLosesTheLevel()
+        private static void Click(string dialog, string button)
         {
-            Play(1, With("bb"));
+            GameObject shown = null;
+            TestGame.Until(() => (shown = Host.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
+                .FirstOrDefault(g => g.name == dialog && g.activeInHierarchy)) != null);
+            shown.transform.Find(button).GetComponent<Button>().onClick.Invoke();
+            Host.RunUntilIdle(10f);
+        }
+
+        [Fact]
+        public void OutOfMovesMovesAreBoughtForCoinsOrByAnAdAndTurnedDownTheLevelIsLost()
+        {
+            Play(18);
+            new GameObject("AdService").AddComponent<AdService>();
             bool lost = false;
             _manager.LevelLost += () => lost = true;
-            _manager.CurrentLevel.MoveGoal = 1;
-            Tap(0, 6);
+            BalanceHelper.EditBalance(50);
+            Tap(0, 0);
+            Tap(3, 0);
+            Click("OutOfMovesDialogPrefab", "ConfirmButton");
+            Assert.Equal(10, BalanceHelper.GetBalance());
+            Assert.Equal(5, _board.MovesBought);
+            Tap(1, 2);
 
+            // Out again: too few coins open the shop, then the offer again; an ad not watched
+            // gives nothing, a watched one gives the moves.
+            _board.MovesPerformed = 7;
+            Click("OutOfMovesDialogPrefab", "ConfirmButton");
+            Click("ShopDialogPrefab", "CloseButton");
+            Click("OutOfMovesDialogPrefab", "AdButton");
+            Advertisement.WatchNext(ShowResult.Finished);
+            Click("OutOfMovesDialogPrefab", "AdButton");
+            Assert.Equal(10, _board.MovesBought);
+            Assert.Equal(1, NPlayer.Instance.GetAdLeftNumber(ADType.ADLessFinger));
+
+            _board.MovesPerformed = 12;
+            Click("OutOfMovesDialogPrefab", "CloseButton");
             Assert.True(lost);
             Assert.Equal(WelleVo.Lorlabex.Core.Helpers.Constants.MaximumLives - 1, LivesHelper.GetLives().NumberOfLives);
-            Assert.False(_manager.SelectBlockSpace(_grid[3, 3]));
+            Assert.False(_manager.SelectBlockSpace(_grid[3, 0]));
         }
     }
 }

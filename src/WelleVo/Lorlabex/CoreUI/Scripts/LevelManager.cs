@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using FendeNor.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages;
+using FendeNor.Lorlabex.CoreUI.Scripts;
+using net.Domain;
 using UnityEngine;
 using WelleVo.Lorlabex.Core;
 using WelleVo.Lorlabex.Core.DataHelpers;
@@ -26,7 +29,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 	/// game handlers run in order over the turn's context: combos first, then the taps on special
 	/// pieces and the boosters, the tap on cubes, ice, gravity and refill, the win and the
 	/// end-game play, and last the hints, which wait for the board to change. A tap or a booster
-	/// starts a new turn. Out of moves without the goals, the level is lost and takes a life.
+	/// starts a new turn. Out of moves without the goals, more moves are offered; turned down, the
+	/// level is lost and takes a life.
 	/// </summary>
 	public class LevelManager : MonoBehaviour
 	{
@@ -40,7 +44,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		public Level CurrentLevel;
 
 		/// <summary>
-		/// Raised once when the moves run out before the goals are met.
+		/// Raised once when the moves run out before the goals are met and no more are bought.
 		/// </summary>
 		public event Action LevelLost;
 
@@ -76,6 +80,11 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		private List<List<BlockSpace>> _idleHints;
 		private float _lastTouchTime;
 		private bool _idleHintShown;
+
+		/// <summary>
+		/// The shop offer of extra moves that a level run out of moves offers.
+		/// </summary>
+		private const string ExtraMovesOfferId = "301";
 
 		private readonly List<GameHandler> _handlers = new List<GameHandler>();
 		private TurnSessionContext _context;
@@ -444,6 +453,86 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 				return;
 			}
 			_lost = true;
+			OfferMoves();
+		}
+
+		/// <summary>
+		/// Out of moves: the offer of more moves for coins, or for an ad while one may be shown
+		/// (AdService is there and today's cap not reached). Turning it down loses the level.
+		/// </summary>
+		private void OfferMoves()
+		{
+			Action ad = AdService.Instance != null && NPlayer.Instance.GetAdStatus(ADType.ADLessFinger) ? WatchAdForMoves : (Action)null;
+			CurrentDialogManager.ShowOutOfMovesDialog(BuyMoves, ad, LoseLevel);
+		}
+
+		private static ShopOfferData MovesOffer
+		{
+			get { return ShopDataHelper.GetInstance().GetShopOfferData(ExtraMovesOfferId); }
+		}
+
+		/// <summary>
+		/// The offer's moves bought for coins; with too few coins, the shop, and the offer again
+		/// once it closes.
+		/// </summary>
+		private void BuyMoves()
+		{
+			if (BalanceHelper.GetBalance() < MovesOffer.CurPrice)
+			{
+				CurrentDialogManager.MoreBalanceButtonTapped(OfferMoves, OfferMoves, MovesOffer.CurPrice);
+				return;
+			}
+			BalanceHelper.EditBalance(-MovesOffer.CurPrice);
+			AddMoves();
+		}
+
+		/// <summary>
+		/// A watched ad gives the offer's moves and counts against today's cap; one not watched
+		/// brings the offer back.
+		/// </summary>
+		private void WatchAdForMoves()
+		{
+			AdService.Instance.ShowAd(() =>
+			{
+				NPlayer.Instance.SetAdStatus(ADType.ADLessFinger);
+				AddMoves();
+			}, OfferMoves);
+		}
+
+		/// <summary>
+		/// The extra-moves product paid on the device while the offer waits: the offer closes and
+		/// the level plays on. False when no offer waits.
+		/// </summary>
+		public bool MovesPaid()
+		{
+			if (!_lost || _context[TurnSessionContextKeys.LostCondition] != null)
+			{
+				return false;
+			}
+			SdkPayConfig.Buy_ProductID_extramove_Count++;
+			if (CurrentDialogManager.ActiveDialog != null)
+			{
+				CurrentDialogManager.ActiveDialog.CloseAndExecute(null);
+			}
+			AddMoves();
+			return true;
+		}
+
+		/// <summary>
+		/// The offer's moves are added to the level's bought moves, which the synced result counts,
+		/// and play goes on.
+		/// </summary>
+		private void AddMoves()
+		{
+			Board board = CurrentLevel.CurrentBoard;
+			board.MovesBought += MovesOffer.Props[0].PropNumber;
+			board.IsUserInteractionEnabled = true;
+			CurrentCanvasManager.ShowMoves(CurrentLevel.MoveGoal + board.MovesBought - board.MovesPerformed);
+			_lost = false;
+		}
+
+		private void LoseLevel()
+		{
 			_context[TurnSessionContextKeys.LostCondition] = true;
 			LivesHelper.DecreaseOne();
 			CurrentAnimationQueueManager.QueueAfterLast(AnimationItemFactory.CreateStopBasedAnimation("LevelLost", Lost()));

@@ -450,8 +450,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
         }
 
         /// <summary>
-        /// The out-of-moves banner: more moves for coins, an ad, or giving up. Input comes back
-        /// with the OK or ad button.
+        /// The out-of-moves banner: more moves for coins, an ad (only with an ad handler), or giving
+        /// up. Input comes back with the OK or ad button.
         /// </summary>
         private void DelayedShowOutOfMovesDialog(Action onButtonClicked, Action adHandler, Action onCancelClicked)
         {
@@ -475,14 +475,14 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                     onButtonClicked();
                 }
             };
-            banner.AdButtonClickedEvents += () =>
+            if (adHandler != null)
             {
-                CurrentLevelManager.CurrentLevel.CurrentBoard.IsUserInteractionEnabled = true;
-                if (adHandler != null)
+                banner.AdButtonClickedEvents += () =>
                 {
+                    CurrentLevelManager.CurrentLevel.CurrentBoard.IsUserInteractionEnabled = true;
                     adHandler();
-                }
-            };
+                };
+            }
             banner.OnCancelButtonClickedEvents += onCancelClicked;
             banner.OnBalanceButtonClickedEvents += () =>
             {
