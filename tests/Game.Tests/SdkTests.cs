@@ -53,6 +53,14 @@ namespace Game.Tests
                 .Invoke(sdk, args.Length == 0 ? null : args);
         }
 
+        /// <summary>The products are named under the game's own prefix, the one its diamond packs have.</summary>
+        private static string Prefix(SdkEditor sdk)
+        {
+            string diamond300 = (string)typeof(SdkEditor).GetMethod("ShopToIdentify", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(sdk, new object[] { 4 });
+            return diamond300.Substring(0, diamond300.Length - "diamond300".Length);
+        }
+
         [Fact]
         public void ADevicePurchaseIsGrantedOnlyWhenTheNativeSideReportsItPaid()
         {
@@ -60,10 +68,7 @@ namespace Game.Tests
             SdkEditor sdk = SdkEditor.Instance;
             var finished = new List<string>();
             sdk.onPurchaseFinised = (paid, product) => finished.Add(paid + " " + product);
-            // The products are named under the game's own prefix, the one its diamond packs have.
-            string diamond300 = (string)typeof(SdkEditor).GetMethod("ShopToIdentify", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(sdk, new object[] { 4 });
-            string prefix = diamond300.Substring(0, diamond300.Length - "diamond300".Length);
+            string prefix = Prefix(sdk);
             sdk.resetAndroidPayConfig("{\"" + prefix + "diamond62\": 1, \"" + prefix + "diamond127\": 0}");
             Assert.Equal(new[] { prefix + "diamond62" }, SdkPayConfig._listIdentifity_Android);
             Func<int> drills = () => BoosterManager.GetBoosterStoreItem(BoosterType.Drill)?.BoosterCount ?? 0;
@@ -100,6 +105,34 @@ namespace Game.Tests
             sdk.RecieverPurchaseFinised("1," + prefix + "diamond62");
             sdk.RecieverPurchaseFinised("0");
             Assert.Equal(new[] { "True " + prefix + "diamond62", "False " }, finished);
+        }
+
+        [Fact]
+        public void ExtraMovesPaidOnTheDeviceWhileTheOutOfMovesOfferWaitsAreGiven()
+        {
+            TestGame.Start();
+            var manager = new GameObject("LevelManager").AddComponent<LevelManager>();
+            manager.LoadLevel(18);
+            Host.RunUntilIdle(5f);
+            SdkEditor sdk = SdkEditor.Instance;
+            Board board = manager.CurrentLevel.CurrentBoard;
+            Native(sdk, "callBackFunc_PurchaseSuccess", Prefix(sdk) + "extramove");
+            Assert.Equal(0, board.MovesBought);
+            int paid = SdkPayConfig.Buy_ProductID_extramove_Count;
+
+            board.MovesPerformed = board.CurrentLevel.MoveGoal;
+            TestGame.Until(() => manager.CurrentDialogManager.ActiveDialog != null);
+            Native(sdk, "callBackFunc_PurchaseFailed", Prefix(sdk) + "extramove");
+            Host.RunUntilIdle(5f);
+            Assert.Equal(0, board.MovesBought);
+            Assert.NotNull(manager.CurrentDialogManager.ActiveDialog);
+
+            Native(sdk, "callBackFunc_PurchaseSuccess", Prefix(sdk) + "extramove");
+            Host.RunUntilIdle(5f);
+            Assert.Equal(5, board.MovesBought);
+            Assert.Equal(paid + 1, SdkPayConfig.Buy_ProductID_extramove_Count);
+            Assert.Null(manager.CurrentDialogManager.ActiveDialog);
+            Assert.True(manager.SelectBlockSpace(board.CurrentBlockSpaceGrid[0, 0]));
         }
 
         [Fact]

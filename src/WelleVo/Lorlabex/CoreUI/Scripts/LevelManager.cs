@@ -505,7 +505,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		/// </summary>
 		public bool MovesPaid()
 		{
-			if (!_lost || _context[TurnSessionContextKeys.LostCondition] != null)
+			if (!MovesOffered)
 			{
 				return false;
 			}
@@ -516,6 +516,25 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			}
 			AddMoves();
 			return true;
+		}
+
+		/// <summary>
+		/// The device's pay for the moves failed: the offer again, while it waits.
+		/// </summary>
+		public void MovesNotPaid()
+		{
+			if (MovesOffered)
+			{
+				OfferMoves();
+			}
+		}
+
+		/// <summary>
+		/// Out of moves, and the offer of more not yet turned down.
+		/// </summary>
+		private bool MovesOffered
+		{
+			get { return _lost && _context[TurnSessionContextKeys.LostCondition] == null; }
 		}
 
 		/// <summary>
