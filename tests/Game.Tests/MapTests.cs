@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using net.pomelo;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using WelleVo.Lorlabex.Core.DataHelpers;
 using WelleVo.Lorlabex.Core.Helpers;
@@ -89,7 +90,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ALostLevelTakesALifeAndOffersARetryWhichWithoutLivesOpensTheNoLivesDialog()
+        public void ALostLevelTakesALifeAndOffersARetryWhichWithoutLivesOpensTheNoLivesDialogWithItsAd()
         {
             StartOnTheMap();
             PlayLevel1();
@@ -114,6 +115,14 @@ namespace Game.Tests
             Click("CloseButton");
             Until(() => MapManager.Instance != null);
             PlayLevel1Refused();
+
+            // Its ad: not watched, no life; watched, a life, and the dialog closes.
+            Click("WatchAdButton");
+            Assert.Equal(0, LivesHelper.GetLives().NumberOfLives);
+            Advertisement.WatchNext(ShowResult.Finished);
+            Click("WatchAdButton");
+            Until(() => Shown("NoMoreLivesPrefab") == null);
+            Assert.Equal(1, LivesHelper.GetLives().NumberOfLives);
         }
 
         private static void PlayLevel1Refused()

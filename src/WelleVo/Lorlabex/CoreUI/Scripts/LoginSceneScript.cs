@@ -11,7 +11,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 {
     /// <summary>
     /// The first scene's script. It sets up the objects that live through every scene (network,
-    /// busy mask, application context, main-thread queue, dialogs), then logs in: server list,
+    /// busy mask, application context, main-thread queue, dialogs, ads), then logs in: server list,
     /// identity, connector entry (which registers the pushes), pull of the player's state, version
     /// check, game entry and sync. Once logged in the map scene comes next; without a server the
     /// no-connection dialog shows, and closing it tries again.
@@ -49,6 +49,10 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
                 var dialogs = Instantiate(Resources.Load("Prefabs/DialogManager") as GameObject);
                 dialogs.GetComponent<DialogManager>();
                 DontDestroy.AddDontDestroyOnLoad(dialogs);
+            }
+            if (AdService.Instance == null)
+            {
+                DontDestroy.AddDontDestroyOnLoad(new GameObject("AdService").AddComponent<AdService>().gameObject);
             }
         }
 

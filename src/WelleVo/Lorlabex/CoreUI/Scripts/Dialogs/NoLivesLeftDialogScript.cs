@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using FendeNor.Lorlabex.Core.BoosterOperations;
 using FendeNor.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages;
+using net.Domain;
 using WelleVo.Lorlabex.Core;
 using WelleVo.Lorlabex.Core.DataHelpers;
 using WelleVo.Lorlabex.CoreUI.Scripts.MapUi;
@@ -13,7 +14,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
 {
     /// <summary>
     /// No lives left: shows the time to the next life and closes by itself when one is back
-    /// (running onLivesEarned); ask friends, or cancel.
+    /// (running onLivesEarned); ask friends, watch an ad for a life, or cancel.
     /// </summary>
     public class NoLivesLeftDialogScript : DialogScript
     {
@@ -41,6 +42,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
         {
             base.Wire();
             AskFriendButton.onClick.AddListener(() => CloseAndExecute(OnAskFriendClicked));
+            WatchAdButton.onClick.AddListener(WatchAd);
         }
 
         private void Update()
@@ -70,11 +72,27 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
         }
 
         /// <summary>
-        /// Offers an ad for a life when one is loaded; the ad service is not in this build, so none is.
+        /// Offers an ad for a life while one may be shown: the ad service is there and today's cap
+        /// is not reached.
         /// </summary>
         public void ShowWatchAdVideo(MapManager mapManager)
         {
+            WatchAdButton.gameObject.SetActive(AdService.Instance != null && NPlayer.Instance.GetAdStatus(ADType.AdRescue));
+        }
+
+        /// <summary>
+        /// A watched ad gives a life, which closes the dialog, and counts against the cap; one not
+        /// watched gives nothing and the offer stays.
+        /// </summary>
+        private void WatchAd()
+        {
+            PlayClick();
             HideWatchAdVideo();
+            AdService.Instance.ShowAd(() =>
+            {
+                NPlayer.Instance.SetAdStatus(ADType.AdRescue);
+                LivesHelper.IncreaseOne(true);
+            }, () => ShowWatchAdVideo(null));
         }
     }
 }
