@@ -131,7 +131,7 @@ namespace GameServer
 
         /// <summary>
         /// The player behind an identity, made on first sight with a friend (Lily) who has sent a life and
-        /// an ask for one, two notices with rewards and a personal mail.
+        /// an ask for one, three notices with rewards and a personal mail.
         /// </summary>
         private Player PlayerOf(string identity)
         {
@@ -145,6 +145,7 @@ namespace GameServer
             player.Inbox.Add(new FriendMessage { Id = nextMessageId, FromId = 1001, ToId = id, Subject = "0", Content = string.Empty, Attachment = string.Empty, RequestId = "npc-" + nextMessageId++ });
             player.Notices.Add(new Notice { Id = 1, Type = 1, Subject = "Welcome", Content = "Diamonds to start with.", Attachment = "[{\"100\":20}]", CreateTime = NowMs });
             player.Notices.Add(new Notice { Id = 2, Type = 2, Subject = "Weekend gift", Content = "A drill and some gold.", Attachment = "[{\"5\":1},{\"101\":100}]", CreateTime = NowMs });
+            player.Notices.Add(new Notice { Id = 3, Type = 2, Subject = "Lives gift", Content = "Unlimited lives for two hours.", Attachment = "[{\"13\":1}]", CreateTime = NowMs });
             player.Mails.Add(new Mail { Id = nextMailId++, Subject = "Hello", Content = "Thanks for playing.", Attachment = "[{\"100\":10}]" });
             players[id] = player;
             byIdentity[identity] = player;

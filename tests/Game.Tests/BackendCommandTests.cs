@@ -151,7 +151,7 @@ namespace Game.Tests
             Assert.False(Call(new GetConfigCommand(new Hashtable { { "act_type", "nothing" } })).Success);
             var notices = Call(new NoticeCommand());
             Assert.True(notices.Success);
-            Assert.Equal(2, notices.Data["notices"].Children.Count());
+            Assert.Equal(3, notices.Data["notices"].Children.Count());
             var ads = Call(new ADVideoCommand());
             Assert.True(ads.Success);
             Assert.Equal(5, ads.Data["daily_max"].AsInt);

@@ -128,12 +128,15 @@ namespace Game.Tests
             Until(() => signed == 11);
 
             NetWorkModule.Instance.FetchNotice();
-            Until(() => NPlayer.Instance.MailNotices.Count == 2);
+            Until(() => NPlayer.Instance.MailNotices.Count == 3);
             bool taken = false;
             NetWorkModule.Instance.NoticeGet(2, () => taken = true);
             Until(() => taken);
             Assert.Equal(2, Count(BoosterType.Drill));
             Assert.False(NPlayer.Instance.MailNotices.ContainsKey(2));
+            NetWorkModule.Instance.NoticeGet(3, () => taken = false);
+            Until(() => !taken);
+            Assert.True(LivesHelper.HasUnlimitedLives());
 
             SimpleJson.JsonArray cells = null;
             int wheel = 0;

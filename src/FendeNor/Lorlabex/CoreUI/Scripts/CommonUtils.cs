@@ -10,12 +10,13 @@ namespace FendeNor.Lorlabex.CoreUI.Scripts
 	public static class CommonUtils
 	{
 		/// <summary>
-		/// The booster a prop gives: the one of the same number, since a booster's prop id is its
-		/// number. Null for the currencies and extras, which are no boosters.
+		/// The booster a prop gives: the one of the same name, as the numbers differ from Swap on.
+		/// Null for the currencies and extras, which are no boosters.
 		/// </summary>
 		public static BoosterType SaleTypeToBoosterType(SaleItemType saleItemType)
 		{
-			return Enum.IsDefined(typeof(BoosterType), (int)saleItemType) ? (BoosterType)(int)saleItemType : BoosterType.Null;
+			BoosterType boosterType;
+			return Enum.TryParse(Enum.GetName(typeof(SaleItemType), saleItemType), out boosterType) ? boosterType : BoosterType.Null;
 		}
 
 		/// <summary>
