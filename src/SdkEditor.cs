@@ -734,7 +734,16 @@ public class SdkEditor : MonoBehaviour
 		
 		if (boosterOfflineType == 1)
 		{
-			SdkUIHelper.Instance.getDialogManager().CurrentLevelManager.CurrentBoosterManagerUi.offlineAddBooster(boosterType);
+			// In a level the booster bar takes it; with no level open it goes to the store.
+			LevelManager levelManager = SdkUIHelper.Instance.getDialogManager().CurrentLevelManager;
+			if (levelManager != null)
+			{
+				levelManager.CurrentBoosterManagerUi.offlineAddBooster(boosterType);
+			}
+			else
+			{
+				BoosterManager.AddBooster(boosterType, 1, long.MinValue);
+			}
 			return true;
 		}
 		else if (boosterOfflineType == 2)

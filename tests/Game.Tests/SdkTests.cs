@@ -14,6 +14,7 @@ using WelleVo.Lorlabex.Core.BoosterOperations;
 using WelleVo.Lorlabex.Core.DataHelpers;
 using WelleVo.Lorlabex.CoreUI.Scripts;
 using WelleVo.Lorlabex.CoreUI.Scripts.AnimationQueue;
+using WelleVo.Lorlabex.CoreUI.Scripts.Dialogs;
 using WelleVo.MatchEngine.Libs.DataStore;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -133,6 +134,16 @@ namespace Game.Tests
             Assert.Equal(paid + 1, SdkPayConfig.Buy_ProductID_extramove_Count);
             Assert.Null(manager.CurrentDialogManager.ActiveDialog);
             Assert.True(manager.SelectBlockSpace(board.CurrentBlockSpaceGrid[0, 0]));
+        }
+
+        [Fact]
+        public void ABoosterPaidOnTheDeviceWithNoLevelOpenGoesToTheStore()
+        {
+            TestGame.Start();
+            Make<DialogManager>("Prefabs/DialogManager");
+            SdkEditor sdk = SdkEditor.Instance;
+            Native(sdk, "callBackFunc_PurchaseSuccess", Prefix(sdk) + "drill");
+            Assert.Equal(1, BoosterManager.GetBoosterStoreItem(BoosterType.Drill).BoosterCount);
         }
 
         [Fact]
