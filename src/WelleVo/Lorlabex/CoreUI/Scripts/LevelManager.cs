@@ -81,11 +81,6 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		private float _lastTouchTime;
 		private bool _idleHintShown;
 
-		/// <summary>
-		/// The shop offer of extra moves that a level run out of moves offers.
-		/// </summary>
-		private const string ExtraMovesOfferId = "301";
-
 		private readonly List<GameHandler> _handlers = new List<GameHandler>();
 		private TurnSessionContext _context;
 		private bool _lost;
@@ -465,6 +460,11 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			Action ad = AdService.Instance != null && NPlayer.Instance.GetAdStatus(ADType.ADLessFinger) ? WatchAdForMoves : (Action)null;
 			CurrentDialogManager.ShowOutOfMovesDialog(BuyMoves, ad, LoseLevel);
 		}
+
+		/// <summary>
+		/// The shop offer of extra moves that a level run out of moves offers.
+		/// </summary>
+		private const string ExtraMovesOfferId = "301";
 
 		private static ShopOfferData MovesOffer
 		{
