@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using net.pomelo;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using WelleVo.Lorlabex.Core.DataHelpers;
 using WelleVo.Lorlabex.Core.Helpers;
@@ -114,12 +115,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ALostLevelTakesALifeAndOffersARetryWhichWithoutLivesOpensTheNoLivesDialog()
+        public void ALostLevelTakesALifeAndOffersARetryWhichWithoutLivesOpensTheNoLivesDialogWithItsAd()
         {
             StartOnTheMap();
             PlayLevel1();
             var level = LevelManager.Instance.CurrentLevel;
             level.CurrentBoard.MovesPerformed = level.MoveGoal;
+            Until(() => Shown("OutOfMovesDialogPrefab") != null);
+            Click("CloseButton");
             Until(() => Shown("MessageDialogPrefab") != null);
             Assert.Equal(Constants.MaximumLives - 1, LivesHelper.GetLives().NumberOfLives);
 
@@ -128,6 +131,8 @@ namespace Game.Tests
             level = LevelManager.Instance.CurrentLevel;
             LivesHelper.UpdateLives(new UserLivesData { NumberOfLives = 1, Timer = DateTime.Now }, true);
             level.CurrentBoard.MovesPerformed = level.MoveGoal;
+            Until(() => Shown("OutOfMovesDialogPrefab") != null);
+            Click("CloseButton");
             Until(() => Shown("MessageDialogPrefab") != null);
             Click("ConfirmButton");
             Until(() => Shown("NoMoreLivesPrefab") != null);
@@ -135,6 +140,14 @@ namespace Game.Tests
             Click("CloseButton");
             Until(() => MapManager.Instance != null);
             PlayLevel1Refused();
+
+            // Its ad: not watched, no life; watched, a life, and the dialog closes.
+            Click("WatchAdButton");
+            Assert.Equal(0, LivesHelper.GetLives().NumberOfLives);
+            Advertisement.WatchNext(ShowResult.Finished);
+            Click("WatchAdButton");
+            Until(() => Shown("NoMoreLivesPrefab") == null);
+            Assert.Equal(1, LivesHelper.GetLives().NumberOfLives);
         }
 
         private static void PlayLevel1Refused()
