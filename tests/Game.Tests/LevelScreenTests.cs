@@ -224,6 +224,7 @@ namespace Game.Tests
             _manager.CurrentLevel.CollectGoals.Clear();
             Host.Run(30f);
             Assert.True(won);
+            Assert.Equal("0", _manager.CurrentCanvasManager.MovesText.text);
             Assert.Contains(_manager.CurrentAudioManager.EffectsSource.Played, clip => clip.name == "FireworkLaunchClips");
 
             Services.GetDataService().SetValue(DataStoreKey.MuteSound, true);

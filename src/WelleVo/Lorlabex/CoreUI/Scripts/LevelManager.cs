@@ -324,7 +324,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			board.AddDynamicBlockingAnimationEvents += () => queue.Queue(AnimationItemFactory.CreateDynamicBlockingAnimation("waitSubQueue"));
 			board.WaitAllFallDown += () => queue.Queue(AnimationItemFactory.CreateWaitAllAnimation("WaitAllFallDown", null));
 			board.AddScore += (score, point, show, big) => CurrentCanvasManager.ShowScore(board.Score);
-			board.MoveIncrease += () => CurrentCanvasManager.ShowMoves(CurrentLevel.MoveGoal + board.MovesBought - board.MovesPerformed);
+			board.MoveIncrease += () => CurrentCanvasManager.ShowMoves(Mathf.Max(0, CurrentLevel.MoveGoal + board.MovesBought - board.MovesPerformed));
 			board.CollectEvents += (context, items, exploded, subQueue, shuffle, gifted, noParticle, emitter, animationItems) =>
 			{
 				foreach (CollectItem item in items)
