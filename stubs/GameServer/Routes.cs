@@ -24,6 +24,7 @@ namespace GameServer
             var player = session.Player;
             if (player == null) return new JObject { ["code"] = 500, ["msg"] = "no connector entry yet" };
             Roll(player);
+            Refill(player);
             switch (route)
             {
                 case "game.gameHandler.pull": return Pull(player);
@@ -169,7 +170,7 @@ namespace GameServer
                 ["playerA"] = new JObject
                 {
                     ["id"] = p.Id, ["gameDay"] = p.OnlineDays, ["onlineDay"] = p.OnlineDays, ["onlineTime"] = 0,
-                    ["lastOffline"] = p.LastOffline, ["lastRecoveryAt"] = 0, ["lastDayStar"] = 0, ["lastDayGates"] = 0, ["signAt"] = p.SignAt
+                    ["lastOffline"] = p.LastOffline, ["lastRecoveryAt"] = p.Stamina < MaxLives ? p.RecoveryStart + LifeMs : 0, ["lastDayStar"] = 0, ["lastDayGates"] = 0, ["signAt"] = p.SignAt
                 },
                 ["allDatas"] = new JObject
                 {
@@ -182,9 +183,9 @@ namespace GameServer
 
         /// <summary>
         /// Applies the operations wherever they stand in allOperations (at any depth): an object with "id"
-        /// and "star" or "highestScore" is a played level (best star and score kept); "consumPropDatas"
+        /// and a "star" or "highestScore" above 0 is a played level (best star and score kept); "consumPropDatas"
         /// {propId: n} takes props, "propDatas" {propId: n} sets them, "awardCoin" adds coin, "awardStamina" adds
-        /// lives, "coin" and
+        /// lives (or takes them, a lost level's -1, starting the refill from the most lives), "coin" and
         /// "gold" set the balances, "unlimitedLives" sets its end time (ms); "guideStep", "boosterStep",
         /// "starAwards", "buyAwards", "activities", "shopDatas" and "adDatas" replace what the server keeps.
         /// The version goes up by one.
@@ -207,7 +208,7 @@ namespace GameServer
             }
             var op = token as JObject;
             if (op == null) return;
-            if (op["id"] != null && (op["star"] != null || op["highestScore"] != null))
+            if (op["id"] != null && (op.Value<int?>("star") > 0 || op.Value<int?>("highestScore") > 0))
             {
                 int id = op.Value<int>("id");
                 LevelRecord level;
@@ -231,7 +232,10 @@ namespace GameServer
                         foreach (var set in Members(member.Value)) p.Props[set.Key] = set.Value;
                         break;
                     case "awardCoin": p.Coin += member.Value.Value<int>(); break;
-                    case "awardStamina": p.Stamina += member.Value.Value<int>(); break;
+                    case "awardStamina":
+                        if (p.Stamina >= MaxLives) p.RecoveryStart = NowMs;
+                        p.Stamina += member.Value.Value<int>();
+                        break;
                     case "coin": p.Coin = member.Value.Value<int>(); break;
                     case "gold": p.Gold = member.Value.Value<int>(); break;
                     case "unlimitedLives": p.UnlimitedLives = member.Value.Value<long>(); break;

@@ -68,6 +68,8 @@ namespace GameServer
             public string Uid, Identity, Name, Nickname = string.Empty, AvatarUrl = string.Empty, FacebookId;
             public bool Npc;
             public long CreateTime, LastOffline, UnlimitedLives, WheelSpinTime;
+            /// <summary>Below the most lives, when the refill under way started (ms).</summary>
+            public long RecoveryStart;
             public int Coin = 500, Gold = 50, Stamina = 5, BoosterStep, WheelSpinCount, OnlineDays = 1;
             public JObject GuideStep = new JObject();
             public readonly Dictionary<int, LevelRecord> Levels = new Dictionary<int, LevelRecord>();
@@ -97,6 +99,9 @@ namespace GameServer
 
         /// <summary>Lives a player may give, and take, a day.</summary>
         private const int LivesADay = 5;
+
+        /// <summary>The most lives the refill brings back, one each LifeMs.</summary>
+        private const int MaxLives = 5, LifeMs = 1800 * 1000;
 
         private readonly Dictionary<int, Player> players = new Dictionary<int, Player>();
         private readonly Dictionary<string, Player> byIdentity = new Dictionary<string, Player>();
@@ -244,6 +249,15 @@ namespace GameServer
             {
                 player.WheelSpinCount = 0;
             }
+        }
+
+        /// <summary>Below the most lives, gives back one life for each LifeMs since the refill started.</summary>
+        private void Refill(Player player)
+        {
+            if (player.Stamina >= MaxLives) return;
+            long refilled = (NowMs - player.RecoveryStart) / LifeMs;
+            player.Stamina = (int)Math.Min(MaxLives, player.Stamina + refilled);
+            player.RecoveryStart += refilled * LifeMs;
         }
 
         private bool SignedToday(Player player)

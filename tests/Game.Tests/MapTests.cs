@@ -115,6 +115,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALifeALostLevelTookIsStillSpentAtTheNextStart()
+        {
+            string data = Host.DataPath, state = Path.Combine(data, "server.json");
+            var first = GameServer.Server.Start(0, null, state);
+            Constants.ServerUrl = first.Url;
+            StartOnTheMap();
+            PlayLevel1();
+            var level = LevelManager.Instance.CurrentLevel;
+            level.CurrentBoard.MovesPerformed = level.MoveGoal;
+            Until(() => Shown("OutOfMovesDialogPrefab") != null);
+            Click("CloseButton");
+            Until(() => Shown("MessageDialogPrefab") != null);
+            Click("CloseButton");
+            Until(() => Equals(Services.GetDataService().GetValue(DataStoreKey.SyncVersion), 1L), 60f);
+            TestGame.Stop(first);
+
+            TestGame.Start(data);
+            using (var second = GameServer.Server.Start(0, null, state))
+            {
+                Constants.ServerUrl = second.Url;
+                Host.FrameRealMs = 2;
+                StartOnTheMap();
+                Assert.Matches(@"^4 \d\d:\d\d$", TextOf("LivesText"));
+                TestGame.Stop(second);
+            }
+        }
+
+        [Fact]
         public void ALostLevelTakesALifeAndOffersARetryWhichWithoutLivesOpensTheNoLivesDialogWithItsAd()
         {
             StartOnTheMap();

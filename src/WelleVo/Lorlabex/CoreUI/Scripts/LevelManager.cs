@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using FendeNor.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages;
 using FendeNor.Lorlabex.CoreUI.Scripts;
+using net;
 using net.Domain;
 using UnityEngine;
 using WelleVo.Lorlabex.Core;
@@ -610,10 +611,17 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			_lost = false;
 		}
 
+		/// <summary>
+		/// The level is lost: it takes a life, and a life really spent (none with unlimited lives)
+		/// is logged for the server's sync.
+		/// </summary>
 		private void LoseLevel()
 		{
 			_context[TurnSessionContextKeys.LostCondition] = true;
-			LivesHelper.DecreaseOne();
+			if (!LivesHelper.HasUnlimitedLives() && LivesHelper.DecreaseOne())
+			{
+				SyncHelper.SaveOperation(new LevelOperation { id = CurrentLevel.LevelNo, awardStamina = -1 });
+			}
 			CurrentAnimationQueueManager.QueueAfterLast(AnimationItemFactory.CreateStopBasedAnimation("LevelLost", Lost()));
 		}
 
