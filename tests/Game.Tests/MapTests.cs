@@ -5,6 +5,8 @@ using net.pomelo;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
+using FendeNor.Lorlabex.Core.BoosterOperations;
+using WelleVo.Lorlabex.Core.BoosterOperations;
 using WelleVo.Lorlabex.Core.DataHelpers;
 using WelleVo.Lorlabex.Core.Helpers;
 using WelleVo.Lorlabex.CoreUI.Scripts;
@@ -115,7 +117,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ALifeALostLevelTookIsStillSpentAtTheNextStart()
+        public void TheLifeAndBoosterALostLevelTookAreStillSpentAtTheNextStart()
         {
             string data = Host.DataPath, state = Path.Combine(data, "server.json");
             var first = GameServer.Server.Start(0, null, state);
@@ -123,6 +125,8 @@ namespace Game.Tests
             StartOnTheMap();
             PlayLevel1();
             var level = LevelManager.Instance.CurrentLevel;
+            Assert.True(BoosterManager.UseBooster(BoosterType.Rotor));
+            level.CurrentBoard.UesBootserInGame[BoosterType.Rotor] = 1;
             level.CurrentBoard.MovesPerformed = level.MoveGoal;
             Until(() => Shown("OutOfMovesDialogPrefab") != null);
             Click("CloseButton");
@@ -138,6 +142,7 @@ namespace Game.Tests
                 Host.FrameRealMs = 2;
                 StartOnTheMap();
                 Assert.Matches(@"^4 \d\d:\d\d$", TextOf("LivesText"));
+                Assert.Equal(0, BoosterManager.GetBoosterStoreItem(BoosterType.Rotor).BoosterCount);
                 TestGame.Stop(second);
             }
         }
@@ -148,6 +153,8 @@ namespace Game.Tests
             StartOnTheMap();
             PlayLevel1();
             var level = LevelManager.Instance.CurrentLevel;
+            Assert.True(BoosterManager.UseBooster(BoosterType.Rotor));
+            level.CurrentBoard.UesBootserInGame[BoosterType.Rotor] = 1;
             level.CurrentBoard.MovesPerformed = level.MoveGoal;
             Until(() => Shown("OutOfMovesDialogPrefab") != null);
             Click("CloseButton");

@@ -612,16 +612,14 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		}
 
 		/// <summary>
-		/// The level is lost: it takes a life, and a life really spent (none with unlimited lives)
-		/// is logged for the server's sync.
+		/// The level is lost: it takes a life, and the life really spent (none with unlimited lives)
+		/// and the boosters used are logged for the server's sync.
 		/// </summary>
 		private void LoseLevel()
 		{
 			_context[TurnSessionContextKeys.LostCondition] = true;
-			if (!LivesHelper.HasUnlimitedLives() && LivesHelper.DecreaseOne())
-			{
-				SyncHelper.SaveOperation(new LevelOperation { id = CurrentLevel.LevelNo, awardStamina = -1 });
-			}
+			bool spent = !LivesHelper.HasUnlimitedLives() && LivesHelper.DecreaseOne();
+			SyncHelper.SaveOperation(new LevelOperation { id = CurrentLevel.LevelNo, awardStamina = spent ? -1 : 0, consumPropDatas = GetPropDatas() });
 			CurrentAnimationQueueManager.QueueAfterLast(AnimationItemFactory.CreateStopBasedAnimation("LevelLost", Lost()));
 		}
 
