@@ -306,6 +306,7 @@ namespace GameServer
 
         /// <summary>
         /// Accepts a message of the inbox (4004 when there is none, as for one already accepted): a life is
+        /// added to the lives up to full and
         /// taken while the day's lives last (4002 past them, and it stays), an ask is answered with a life to the
         /// asker, an invite makes both friends. The request counts as answered.
         /// </summary>
@@ -318,6 +319,7 @@ namespace GameServer
             {
                 if (p.LivesReceived >= LivesADay) return Answer(4002, "no more lives to take today");
                 p.LivesReceived++;
+                if (p.Stamina < MaxLives) p.Stamina++;
             }
             else if (m.Subject == "0" && !from.Npc)
             {

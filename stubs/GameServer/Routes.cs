@@ -457,7 +457,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Handles the messages named in the request ({messageId: 1, ...}): a life is taken (counted in
+        /// Handles the messages named in the request ({messageId: 1, ...}): a life is taken (added to the
+        /// lives up to full, counted in
         /// number, up to the day's limit; past it the message stays), an ask is answered with a life to
         /// the asker, a friend request makes both friends. Handled messages leave the inbox.
         /// </summary>
@@ -475,6 +476,7 @@ namespace GameServer
                 {
                     if (p.LivesReceived >= LivesADay) continue;
                     p.LivesReceived++;
+                    if (p.Stamina < MaxLives) p.Stamina++;
                     number++;
                 }
                 else if (m.Subject == "0" && !from.Npc)
