@@ -94,44 +94,46 @@ namespace Game.Tests
         [Fact]
         public void ASecondStartWithTheSameDataFolderLogsInAsTheSamePlayerWithItsProgress()
         {
-            string data = Host.DataPath, state = Path.Combine(data, "server.json");
-            var first = GameServer.Server.Start(0, null, state);
-            Constants.ServerUrl = first.Url;
-            StartOnTheMap();
-            PlayLevel1();
-            LevelManager.Instance.CurrentLevel.CollectGoals.Clear();
-            Until(() => Equals(Services.GetDataService().GetValue(DataStoreKey.SyncVersion), 1L), 60f);
-            TestGame.Stop(first);
-
-            TestGame.Start(data);
-            using (var second = GameServer.Server.Start(0, null, state))
+            PlayLevel1AndStartAgain(() => LevelManager.Instance.CurrentLevel.CollectGoals.Clear(), () =>
             {
-                Constants.ServerUrl = second.Url;
-                Host.FrameRealMs = 2;
-                StartOnTheMap();
                 Assert.Equal("★★★", Shown("Level 1").transform.Find("Stars").GetComponent<Text>().text);
                 Assert.NotNull(Shown("Level 2"));
                 Assert.Equal("10", TextOf("LivesText"));
-                TestGame.Stop(second);
-            }
+            });
         }
 
         [Fact]
         public void TheLifeAndBoosterALostLevelTookAreStillSpentAtTheNextStart()
+        {
+            PlayLevel1AndStartAgain(() =>
+            {
+                var level = LevelManager.Instance.CurrentLevel;
+                Assert.True(BoosterManager.UseBooster(BoosterType.Rotor));
+                level.CurrentBoard.UesBootserInGame[BoosterType.Rotor] = 1;
+                level.CurrentBoard.MovesPerformed = level.MoveGoal;
+                Until(() => Shown("OutOfMovesDialogPrefab") != null);
+                Click("CloseButton");
+                Until(() => Shown("MessageDialogPrefab") != null);
+                Click("CloseButton");
+            }, () =>
+            {
+                Assert.Matches(@"^4 \d\d:\d\d$", TextOf("LivesText"));
+                Assert.Equal(0, BoosterManager.GetBoosterStoreItem(BoosterType.Rotor).BoosterCount);
+            });
+        }
+
+        /// <summary>
+        /// Plays level 1 on a server that keeps its state in the data folder until the result is
+        /// synced, then starts the game again on that folder with a new server reading it back.
+        /// </summary>
+        private static void PlayLevel1AndStartAgain(Action play, Action checkTheMap)
         {
             string data = Host.DataPath, state = Path.Combine(data, "server.json");
             var first = GameServer.Server.Start(0, null, state);
             Constants.ServerUrl = first.Url;
             StartOnTheMap();
             PlayLevel1();
-            var level = LevelManager.Instance.CurrentLevel;
-            Assert.True(BoosterManager.UseBooster(BoosterType.Rotor));
-            level.CurrentBoard.UesBootserInGame[BoosterType.Rotor] = 1;
-            level.CurrentBoard.MovesPerformed = level.MoveGoal;
-            Until(() => Shown("OutOfMovesDialogPrefab") != null);
-            Click("CloseButton");
-            Until(() => Shown("MessageDialogPrefab") != null);
-            Click("CloseButton");
+            play();
             Until(() => Equals(Services.GetDataService().GetValue(DataStoreKey.SyncVersion), 1L), 60f);
             TestGame.Stop(first);
 
@@ -141,8 +143,7 @@ namespace Game.Tests
                 Constants.ServerUrl = second.Url;
                 Host.FrameRealMs = 2;
                 StartOnTheMap();
-                Assert.Matches(@"^4 \d\d:\d\d$", TextOf("LivesText"));
-                Assert.Equal(0, BoosterManager.GetBoosterStoreItem(BoosterType.Rotor).BoosterCount);
+                checkTheMap();
                 TestGame.Stop(second);
             }
         }
