@@ -112,7 +112,8 @@ namespace Game.Tests
 
         /// <summary>
         /// Level 5 has no group: a booster from the bar changes the touched cube, spends one (the
-        /// bar shows it), the score shown is the board's, and the next tap on a group plays.
+        /// bar shows it), its description closes, the score shown is the board's, and the next tap
+        /// on a group plays.
         /// </summary>
         [Theory]
         [InlineData(BoosterType.Rotor)]
@@ -143,6 +144,7 @@ namespace Game.Tests
             Assert.Equal(0, board.MovesPerformed);
             Assert.Equal(1, BoosterManager.GetBoosterStoreItem(type).BoosterCount);
             Assert.Equal("1", bar.Find(type + "BoosterText").GetComponent<NumberDisplayer>().Text);
+            Assert.False(_manager.CurrentBoosterManagerUi.CurrentBoosterDescriptor.gameObject.activeSelf);
             Assert.Equal(board.Score.ToString(), _manager.CurrentCanvasManager.ScoreText.text);
             AssertViewsMatchTheBoard();
             BlockSpace group = Enumerable.Range(0, 6).SelectMany(x => Enumerable.Range(0, 6).Select(y => board.CurrentBlockSpaceGrid[x, y]))

@@ -54,10 +54,12 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		}
 
 		/// <summary>
-		/// A booster's use has ended: its button goes back to the bar and the step ends.
+		/// A booster's use has ended: its description closes, its button goes back to the bar and
+		/// the step ends.
 		/// </summary>
 		public void TriggerTutorialEndEvents()
 		{
+			LevelManager.Instance.CurrentBoosterManagerUi.CurrentBoosterDescriptor.Disable();
 			if (_highlightedBooster != null)
 			{
 				LevelManager.Instance.CurrentBoosterManagerUi.HighlightBoosterButton(_highlightedBooster.Value, false, _highlightedIsSkill);
