@@ -206,21 +206,7 @@ namespace net.pomelo
                 {
                     foreach (var award in notice.Awards)
                     {
-                        SaleItemType type = (SaleItemType)award.PropId;
-                        if (type == SaleItemType.Diamond)
-                        {
-                            WelleVo.Lorlabex.Core.DataHelpers.BalanceHelper.EditBalance(award.PropNum);
-                        }
-                        else if (type == SaleItemType.Gold)
-                        {
-                            WelleVo.Lorlabex.Core.DataHelpers.GoldHelper.EditGold(award.PropNum);
-                        }
-                        else
-                        {
-                            WelleVo.Lorlabex.Core.BoosterOperations.BoosterManager.BoosterBought(
-                                CommonUtils.SaleTypeToBoosterType(type),
-                                award.PropNum);
-                        }
+                        AddProp((SaleItemType)award.PropId, award.PropNum);
                     }
                 }
                 _noticeOver = true;
@@ -343,20 +329,7 @@ namespace net.pomelo
             {
                 foreach (var prop in data.Props)
                 {
-                    SaleItemType type = (SaleItemType)prop.PropId;
-                    if (type == SaleItemType.Diamond)
-                    {
-                        WelleVo.Lorlabex.Core.DataHelpers.BalanceHelper.EditBalance(prop.PropNumber);
-                    }
-                    else if (type == SaleItemType.Gold)
-                    {
-                        WelleVo.Lorlabex.Core.DataHelpers.GoldHelper.EditGold(prop.PropNumber);
-                    }
-                    else
-                    {
-                        WelleVo.Lorlabex.Core.BoosterOperations.BoosterManager.AddBooster(
-                            CommonUtils.SaleTypeToBoosterType((SaleItemType)prop.PropId), prop.PropNumber);
-                    }
+                    AddProp((SaleItemType)prop.PropId, prop.PropNumber);
                 }
             }
         }
@@ -371,20 +344,27 @@ namespace net.pomelo
             var atts = Prop.AttachmentProps(0, attachment);
             foreach (var prop in atts)
             {
-                SaleItemType type = (SaleItemType)prop.PropId;
-                if (type == SaleItemType.Diamond)
-                {
-                    WelleVo.Lorlabex.Core.DataHelpers.BalanceHelper.EditBalance(prop.PropNumber);
-                }
-                else if (type == SaleItemType.Gold)
-                {
-                    WelleVo.Lorlabex.Core.DataHelpers.GoldHelper.EditGold(prop.PropNumber);
-                }
-                else
-                {
-                    WelleVo.Lorlabex.Core.BoosterOperations.BoosterManager.AddBooster(
-                        CommonUtils.SaleTypeToBoosterType((SaleItemType)prop.PropId), prop.PropNumber);
-                }
+                AddProp((SaleItemType)prop.PropId, prop.PropNumber);
+            }
+        }
+
+        /// <summary>
+        /// Credits one prop: diamonds to the balance, gold to the gold, any other to its booster.
+        /// </summary>
+        private static void AddProp(SaleItemType type, int number)
+        {
+            if (type == SaleItemType.Diamond)
+            {
+                WelleVo.Lorlabex.Core.DataHelpers.BalanceHelper.EditBalance(number);
+            }
+            else if (type == SaleItemType.Gold)
+            {
+                WelleVo.Lorlabex.Core.DataHelpers.GoldHelper.EditGold(number);
+            }
+            else
+            {
+                WelleVo.Lorlabex.Core.BoosterOperations.BoosterManager.AddBooster(
+                    CommonUtils.SaleTypeToBoosterType(type), number);
             }
         }
 
