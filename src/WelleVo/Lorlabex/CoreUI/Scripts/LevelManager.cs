@@ -326,25 +326,22 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			board.WaitAllFallDown += () => queue.Queue(AnimationItemFactory.CreateWaitAllAnimation("WaitAllFallDown", null));
 			board.AddScore += (score, point, show, big) => CurrentCanvasManager.ShowScore(board.Score);
 			board.MoveIncrease += () => CurrentCanvasManager.ShowMoves(Mathf.Max(0, CurrentLevel.MoveGoal + board.MovesBought - board.MovesPerformed));
-			board.CollectEvents += (context, items, exploded, subQueue, shuffle, gifted, noParticle, emitter, animationItems) =>
+			// A goal the level has counts down on screen.
+			Action<GoalUi> itemCollected = goalUi =>
 			{
-				foreach (CollectItem item in items)
-				{
-					GoalUi goalUi = goals.GetGoalUi(item.Goal);
-					if (goalUi != null)
-					{
-						goalUi.ItemCollected();
-					}
-				}
-			};
-			board.RemoveWaffle += (context, blockSpace, xDist, yDist, subQueue) =>
-			{
-				GoalUi goalUi = goals.GetGoalUi(CollectGoal.Waffle);
 				if (goalUi != null)
 				{
 					goalUi.ItemCollected();
 				}
 			};
+			board.CollectEvents += (context, items, exploded, subQueue, shuffle, gifted, noParticle, emitter, animationItems) =>
+			{
+				foreach (CollectItem item in items)
+				{
+					itemCollected(goals.GetGoalUi(item.Goal));
+				}
+			};
+			board.RemoveWaffle += (context, blockSpace, xDist, yDist, subQueue) => itemCollected(goals.GetGoalUi(CollectGoal.Waffle));
 			board.IncreaseCollectGoalEvents += goal =>
 			{
 				GoalUi goalUi = goals.GetGoalUi(goal);
@@ -356,11 +353,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			};
 			board.ToyRescued += (point, toyGoal) =>
 			{
-				GoalUi goalUi = goals.GetGoalUi(toyGoal);
-				if (goalUi != null)
-				{
-					goalUi.ItemCollected();
-				}
+				itemCollected(goals.GetGoalUi(toyGoal));
 				CubeExplodeAnimationController.OnExplodeBlocks(new List<BlockSpace> { board.CurrentBlockSpaceGrid[point] }, true);
 			};
 			board.ShowFireworksHandlerEvents += show => CurrentAudioManager.PlayShortAudioEffect(ShortAudioEffectType.FireworkLaunchClips);
