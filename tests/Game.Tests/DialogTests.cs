@@ -24,17 +24,13 @@ namespace Game.Tests
 
         private void Open()
         {
-            TestGame.Start();
-            _manager = new GameObject("LevelManager").AddComponent<LevelManager>();
-            _manager.LoadLevel(1);
+            _manager = TestGame.OpenLevel();
             _dialogs = _manager.CurrentDialogManager;
-            Host.RunUntilIdle(5f);
         }
 
         private static GameObject[] Shown(string name)
         {
-            return Host.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
-                .Where(g => g.name == name && g.activeInHierarchy).ToArray();
+            return TestGame.AllShown(name).ToArray();
         }
 
         private static void Click(GameObject dialog, string button)

@@ -26,7 +26,6 @@ namespace Game.Tests
         private static IDataService Fresh()
         {
             TestGame.Start();
-            DataService.GetInstance().Load();
             return Services.GetDataService();
         }
 

@@ -22,11 +22,7 @@ namespace Game.Tests
 
         private void Open(int levelNo, System.Action before = null)
         {
-            TestGame.Start();
-            before?.Invoke();
-            _manager = new GameObject("LevelManager").AddComponent<LevelManager>();
-            _manager.LoadLevel(levelNo);
-            Host.RunUntilIdle(5f);
+            _manager = TestGame.OpenLevel(levelNo, before);
         }
 
         private void Touch(int x, int y)

@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using FendeNor.Lorlabex.Core.BoosterOperations;
+using WelleVo.Lorlabex.Core;
 using WelleVo.Lorlabex.Core.BoosterOperations;
 using WelleVo.Lorlabex.Core.DataHelpers;
 using WelleVo.Lorlabex.Core.Helpers;
@@ -37,8 +38,7 @@ namespace Game.Tests
 
         private static GameObject Shown(string name)
         {
-            return Host.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
-                .FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+            return AllShown(name).FirstOrDefault();
         }
 
         private static string TextOf(string name)
@@ -52,14 +52,6 @@ namespace Game.Tests
             Until(() => Shown(name) != null);
             Shown(name).GetComponent<Button>().onClick.Invoke();
             Host.Run(2f);
-        }
-
-        private static MapManager StartOnTheMap()
-        {
-            new GameObject("Login").AddComponent<LoginSceneScript>();
-            Until(() => MapManager.Instance != null);
-            Host.RunFrame();
-            return MapManager.Instance;
         }
 
         private static void PlayLevel1()
@@ -110,16 +102,22 @@ namespace Game.Tests
                 var level = LevelManager.Instance.CurrentLevel;
                 Assert.True(BoosterManager.UseBooster(BoosterType.Rotor));
                 level.CurrentBoard.UesBootserInGame[BoosterType.Rotor] = 1;
-                level.CurrentBoard.MovesPerformed = level.MoveGoal;
-                Until(() => Shown("OutOfMovesDialogPrefab") != null);
-                Click("CloseButton");
-                Until(() => Shown("MessageDialogPrefab") != null);
+                RunOutOfMoves(level);
                 Click("CloseButton");
             }, () =>
             {
                 Assert.Matches(@"^4 \d\d:\d\d$", TextOf("LivesText"));
                 Assert.Equal(0, BoosterManager.GetBoosterStoreItem(BoosterType.Rotor).BoosterCount);
             });
+        }
+
+        /// <summary>Runs out of the level's moves and turns down the offer of more.</summary>
+        private static void RunOutOfMoves(Level level)
+        {
+            level.CurrentBoard.MovesPerformed = level.MoveGoal;
+            Until(() => Shown("OutOfMovesDialogPrefab") != null);
+            Click("CloseButton");
+            Until(() => Shown("MessageDialogPrefab") != null);
         }
 
         /// <summary>
@@ -156,20 +154,14 @@ namespace Game.Tests
             var level = LevelManager.Instance.CurrentLevel;
             Assert.True(BoosterManager.UseBooster(BoosterType.Rotor));
             level.CurrentBoard.UesBootserInGame[BoosterType.Rotor] = 1;
-            level.CurrentBoard.MovesPerformed = level.MoveGoal;
-            Until(() => Shown("OutOfMovesDialogPrefab") != null);
-            Click("CloseButton");
-            Until(() => Shown("MessageDialogPrefab") != null);
+            RunOutOfMoves(level);
             Assert.Equal(Constants.MaximumLives - 1, LivesHelper.GetLives().NumberOfLives);
 
             Click("ConfirmButton");
             Until(() => LevelManager.Instance != null && LevelManager.Instance.CurrentLevel != null && LevelManager.Instance.CurrentLevel != level);
             level = LevelManager.Instance.CurrentLevel;
             LivesHelper.UpdateLives(new UserLivesData { NumberOfLives = 1, Timer = DateTime.Now }, true);
-            level.CurrentBoard.MovesPerformed = level.MoveGoal;
-            Until(() => Shown("OutOfMovesDialogPrefab") != null);
-            Click("CloseButton");
-            Until(() => Shown("MessageDialogPrefab") != null);
+            RunOutOfMoves(level);
             Click("ConfirmButton");
             Until(() => Shown("NoMoreLivesPrefab") != null);
 

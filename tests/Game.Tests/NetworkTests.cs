@@ -40,16 +40,9 @@ namespace Game.Tests
             TestGame.Stop(_server);
         }
 
-        private static void LogIn()
-        {
-            new GameObject("Login").AddComponent<LoginSceneScript>();
-            Until(() => WelleVo.Lorlabex.CoreUI.Scripts.MapUi.MapManager.Instance != null);
-            Host.RunFrame();
-        }
-
         private static bool Shown(string name)
         {
-            return Host.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Any(t => t.name == name && t.gameObject.activeInHierarchy);
+            return AllShown(name).Any();
         }
 
         private static int Count(BoosterType type)
@@ -61,7 +54,7 @@ namespace Game.Tests
         [Fact]
         public void LoginKeepsTheTokenFillsTheStoreAndTakesPushedAttachmentsOnce()
         {
-            LogIn();
+            StartOnTheMap();
             Assert.False(string.IsNullOrEmpty(GamePrefs.Token));
             Assert.True(NPlayer.Instance.PlayerId > 10000);
             Assert.Equal("1", CalviTecConfig.Instance.ServerId);
@@ -99,7 +92,7 @@ namespace Game.Tests
         [Fact]
         public void AWonLevelIsSyncedPulledBackAndVersionsAreChecked()
         {
-            LogIn();
+            StartOnTheMap();
             SyncHelper.SaveOperation(new LevelOperation { id = 1, star = 3, highestScore = 4321, consumPropDatas = new Dictionary<int, int>() });
             NetWorkModule.Instance.Sync();
             Until(() => Equals(Services.GetDataService().GetValue(DataStoreKey.SyncVersion), 1L));
@@ -119,7 +112,7 @@ namespace Game.Tests
         [Fact]
         public void SignInNoticesWheelRankingAndCdKeys()
         {
-            LogIn();
+            StartOnTheMap();
             int signed = 0;
             PomeloHelper.Sign(() => signed++, () => signed += 10);
             Until(() => signed == 1);
@@ -164,7 +157,7 @@ namespace Game.Tests
         [Fact]
         public void MailFriendsMessagesAndLevelScores()
         {
-            LogIn();
+            StartOnTheMap();
             bool listed = false;
             NetWorkModule.Instance.GetMailList(() => listed = true);
             Until(() => listed);
@@ -212,7 +205,7 @@ namespace Game.Tests
         [Fact]
         public void TheMailboxAcceptsAllWithinTheDailyAllowance()
         {
-            LogIn();
+            StartOnTheMap();
             bool got = false;
             MyMessageDataHelper.GetData(() => got = true, code => { });
             Until(() => got);
@@ -232,7 +225,7 @@ namespace Game.Tests
         [Fact]
         public void AShopOrderIsCreatedAndNotifiedButNothingArrivesUnpaid()
         {
-            LogIn();
+            StartOnTheMap();
             int balance = CoinService.GetCurrencyBalance();
             bool arrived = false, failed = false;
             NetWorkModule.Instance.Pay(3, shop => arrived = true, shop => failed = true);
@@ -257,7 +250,7 @@ namespace Game.Tests
             string apk = Path.Combine(Application.persistentDataPath, "game_1.1.0.apk");
             byte[] whole = new WWW(_server.Url + "apk/game_1.1.0.apk").bytes;
             File.WriteAllBytes(apk, whole.Take(1000).ToArray());
-            LogIn();
+            StartOnTheMap();
             for (int i = 0; i < 2000 && new FileInfo(apk).Length < whole.Length; i++) System.Threading.Thread.Sleep(5);
             System.Threading.Thread.Sleep(50);
             Assert.Equal(whole, File.ReadAllBytes(apk));
@@ -266,7 +259,7 @@ namespace Game.Tests
         [Fact]
         public void TheBusyMaskShowsWhileARequestIsPending()
         {
-            LogIn();
+            StartOnTheMap();
             Assert.False(LoadingMask.Instance.Mark.activeSelf);
             bool done = false;
             PomeloHelper.GetFriend(() => done = true, () => { });

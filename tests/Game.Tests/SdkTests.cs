@@ -38,15 +38,6 @@ namespace Game.Tests
             for (int i = 0; i < count; i++) Host.RunFrame();
         }
 
-        private static LevelManager OpenLevel()
-        {
-            TestGame.Start();
-            var manager = new GameObject("LevelManager").AddComponent<LevelManager>();
-            manager.LoadLevel(1);
-            Host.RunUntilIdle(5f);
-            return manager;
-        }
-
         /// <summary>What the device's pay reports to the bridge, as UnitySendMessage calls it.</summary>
         private static void Native(SdkEditor sdk, string method, params object[] args)
         {
@@ -65,7 +56,7 @@ namespace Game.Tests
         [Fact]
         public void ADevicePurchaseIsGrantedOnlyWhenTheNativeSideReportsItPaid()
         {
-            OpenLevel();
+            TestGame.OpenLevel();
             SdkEditor sdk = SdkEditor.Instance;
             var finished = new List<string>();
             sdk.onPurchaseFinised = (paid, product) => finished.Add(paid + " " + product);
@@ -111,10 +102,7 @@ namespace Game.Tests
         [Fact]
         public void ExtraMovesPaidOnTheDeviceWhileTheOutOfMovesOfferWaitsAreGiven()
         {
-            TestGame.Start();
-            var manager = new GameObject("LevelManager").AddComponent<LevelManager>();
-            manager.LoadLevel(18);
-            Host.RunUntilIdle(5f);
+            LevelManager manager = TestGame.OpenLevel(18);
             SdkEditor sdk = SdkEditor.Instance;
             Board board = manager.CurrentLevel.CurrentBoard;
             Native(sdk, "callBackFunc_PurchaseSuccess", Prefix(sdk) + "extramove");
@@ -206,7 +194,7 @@ namespace Game.Tests
         [Fact]
         public void AnalyticsGetsEachEventWithItsParameters()
         {
-            LevelManager manager = OpenLevel();
+            LevelManager manager = TestGame.OpenLevel();
             TalkingDataGA.Sent.Clear();
 
             manager.CurrentBoosterManagerUi.EnterBoosterUseState(BoosterType.Rotor);
@@ -319,7 +307,7 @@ namespace Game.Tests
         [Fact]
         public void ThePowerBarFillsOnlyForABoughtRoleAndItsTapFiresTheRolesSkill()
         {
-            LevelManager manager = OpenLevel();
+            LevelManager manager = TestGame.OpenLevel();
             var bar = new GameObject("PowerBar");
             bar.SetActive(false);
             bar.AddComponent<Button>();
@@ -359,7 +347,7 @@ namespace Game.Tests
         [Fact]
         public void TheSceneHelpersShowWhatTheyAreGiven()
         {
-            LevelManager manager = OpenLevel();
+            LevelManager manager = TestGame.OpenLevel();
 
             // The frame rate of the fixed frames.
             new GameObject("Fps").AddComponent<YoFps>();

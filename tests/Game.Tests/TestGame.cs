@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using WelleVo.Lorlabex.CoreUI.Scripts;
+using WelleVo.Lorlabex.CoreUI.Scripts.MapUi;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -50,6 +54,33 @@ namespace Game.Tests
         {
             if (net.pomelo.PomeloHelper.PomeloEntry != null) net.pomelo.PomeloHelper.PomeloEntry.Disconnect();
             server.Stop();
+        }
+
+        /// <summary>Opens the level screen on that level alone, as the editor plays that scene.</summary>
+        public static LevelManager OpenLevel(int levelNo = 1, Action before = null)
+        {
+            Start();
+            before?.Invoke();
+            var manager = new GameObject("LevelManager").AddComponent<LevelManager>();
+            manager.LoadLevel(levelNo);
+            Host.RunUntilIdle(5f);
+            return manager;
+        }
+
+        /// <summary>Starts the game from its first scene, which logs in and loads the map.</summary>
+        public static MapManager StartOnTheMap()
+        {
+            new GameObject("Login").AddComponent<LoginSceneScript>();
+            Until(() => MapManager.Instance != null);
+            Host.RunFrame();
+            return MapManager.Instance;
+        }
+
+        /// <summary>The active objects of that name, in every root.</summary>
+        public static IEnumerable<GameObject> AllShown(string name)
+        {
+            return Host.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
+                .Where(g => g.name == name && g.activeInHierarchy);
         }
 
         /// <summary>Runs frames until the condition holds.</summary>

@@ -332,8 +332,7 @@ namespace Game.Tests
         private static void Click(string dialog, string button)
         {
             GameObject shown = null;
-            TestGame.Until(() => (shown = Host.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
-                .FirstOrDefault(g => g.name == dialog && g.activeInHierarchy)) != null);
+            TestGame.Until(() => (shown = TestGame.AllShown(dialog).FirstOrDefault()) != null);
             shown.transform.Find(button).GetComponent<Button>().onClick.Invoke();
             Host.RunUntilIdle(10f);
         }
