@@ -157,7 +157,7 @@ namespace GameServer
         /// <summary>data {myrank, rank: the first 50}, each {nickname, playerid, rank, star, avatar}, by stars then score.</summary>
         private JObject Leaderboard(Player p)
         {
-            var ordered = players.Values.OrderByDescending(x => x.AllStar).ThenByDescending(x => x.AllScore).ThenBy(x => x.Id).ToList();
+            var ordered = Ranked();
             Func<Player, JObject> row = x => new JObject
             {
                 ["nickname"] = DisplayName(x), ["playerid"] = x.Id.ToString(), ["rank"] = ordered.IndexOf(x) + 1, ["star"] = x.AllStar, ["avatar"] = x.AvatarUrl
@@ -292,8 +292,7 @@ namespace GameServer
                 if (subject == "2")
                 {
                     answeredRequests.Add(requestId);
-                    p.Friends.Add(id);
-                    to.Friends.Add(p.Id);
+                    MakeFriends(p, to);
                 }
             }
             return Answer(0, result: string.Join(",", went));
@@ -314,24 +313,8 @@ namespace GameServer
         {
             var m = InboxMessage(p, messageId);
             if (m == null) return Answer(4004, "no such message");
-            var from = players[m.FromId];
-            if (m.Subject == "1")
-            {
-                if (p.LivesReceived >= LivesADay) return Answer(4002, "no more lives to take today");
-                p.LivesReceived++;
-                if (p.Stamina < MaxLives) p.Stamina++;
-            }
-            else if (m.Subject == "0" && !from.Npc)
-            {
-                from.Inbox.Add(new FriendMessage { Id = nextMessageId++, FromId = p.Id, ToId = from.Id, Subject = "1", Content = string.Empty, Attachment = string.Empty, RequestId = m.RequestId });
-            }
-            else if (m.Subject == "2")
-            {
-                p.Friends.Add(from.Id);
-                from.Friends.Add(p.Id);
-            }
+            if (!Accept(p, m, m.RequestId)) return Answer(4002, "no more lives to take today");
             answeredRequests.Add(m.RequestId);
-            p.Inbox.Remove(m);
             return Answer(0, result: new JObject { ["subject"] = m.Subject });
         }
 

@@ -38,11 +38,11 @@ namespace GameServer
             {
                 case "servers_list": return ServersList(r);
                 case "servers":
-                    return Reply.Json(new JArray(new JObject
-                    {
-                        ["server_id"] = "1", ["server_name"] = "Stand-in", ["server_ip"] = "127.0.0.1", ["server_port"] = Port,
-                        ["status"] = 1, ["version"] = r.Segment(1), ["platform"] = r.Segment(2)
-                    }));
+                    var server = ServerInfo();
+                    server["status"] = 1;
+                    server["version"] = r.Segment(1);
+                    server["platform"] = r.Segment(2);
+                    return Reply.Json(new JArray(server));
                 case "identity":
                     // identity/{platform}/{channel}/{content}
                     return Identity(r.Segments.Count >= 4 ? string.Join("/", r.Segments.Skip(3)) : string.Empty);
@@ -104,16 +104,19 @@ namespace GameServer
             r.Query.TryGetValue("version", out version);
             r.Query.TryGetValue("timestamp", out timestamp);
             byte[] hash = MD5.HashData(Encoding.UTF8.GetBytes(partner + version + timestamp + SignKey));
-            string expected = string.Concat(hash.Select(b => b.ToString("x2"))).Substring(3, 24);
+            string expected = Convert.ToHexStringLower(hash).Substring(3, 24);
             if (sign != expected) return Reply.Json(new JObject { ["return_code"] = 0, ["msg"] = "bad sign" });
             return Reply.Json(new JObject
             {
                 ["return_code"] = 1,
-                ["server_info"] = new JArray(new JObject
-                {
-                    ["server_id"] = "1", ["server_name"] = "Stand-in", ["server_ip"] = "127.0.0.1", ["server_port"] = Port
-                })
+                ["server_info"] = new JArray(ServerInfo())
             });
+        }
+
+        /// <summary>This server, as the server lists name it.</summary>
+        private JObject ServerInfo()
+        {
+            return new JObject { ["server_id"] = "1", ["server_name"] = "Stand-in", ["server_ip"] = "127.0.0.1", ["server_port"] = Port };
         }
 
         /// <summary>
@@ -237,7 +240,7 @@ namespace GameServer
                 {
                     ["id"] = "level_" + LevelNumber(Path.GetFileName(file)).ToString("d3") + ".txt",
                     ["fileSize"] = bytes.Length,
-                    ["fileMd5"] = string.Concat(MD5.HashData(bytes).Select(b => b.ToString("x2")))
+                    ["fileMd5"] = Convert.ToHexStringLower(MD5.HashData(bytes))
                 });
             }
             return Reply.Json(new JObject { ["updateTime"] = ResourcesUtc, ["entities"] = entities });
@@ -278,7 +281,7 @@ namespace GameServer
         {
             if (r.Segment(1) == "latest")
             {
-                string md5 = string.Concat(MD5.HashData(ApkBytes).Select(b => b.ToString("x2")));
+                string md5 = Convert.ToHexStringLower(MD5.HashData(ApkBytes));
                 return Reply.Json(new JObject
                 {
                     ["name"] = "game", ["versionShort"] = ClientVersion,

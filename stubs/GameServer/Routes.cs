@@ -137,7 +137,7 @@ namespace GameServer
             if (player.Session != null && player.Session != session) player.Session.Close();
             player.Session = session;
             session.Player = player;
-            if (player.LastOffline > 0 && DateTimeOffset.FromUnixTimeMilliseconds(player.LastOffline).ToString("yyyy-MM-dd") != Today) player.OnlineDays++;
+            if (player.LastOffline > 0 && !IsToday(player.LastOffline)) player.OnlineDays++;
             return new JObject { ["code"] = 200, ["playerId"] = player.Id, ["secretKey"] = token.Substring(0, 16) };
         }
 
@@ -368,8 +368,7 @@ namespace GameServer
             if (ids.All(id => p.Friends.Contains(id))) return new JObject { ["code"] = 3003 };
             foreach (var id in ids)
             {
-                p.Friends.Add(id);
-                players[id].Friends.Add(p.Id);
+                MakeFriends(p, players[id]);
             }
             return new JObject { ["code"] = 200, ["res"] = new JArray(ids) };
         }
@@ -442,8 +441,7 @@ namespace GameServer
                     if (subject == "0") p.Inbox.Add(new FriendMessage { Id = nextMessageId++, FromId = to.Id, ToId = p.Id, Subject = "1", Content = string.Empty, Attachment = string.Empty });
                     if (subject == "2")
                     {
-                        p.Friends.Add(to.Id);
-                        to.Friends.Add(p.Id);
+                        MakeFriends(p, to);
                     }
                     continue;
                 }
@@ -470,25 +468,8 @@ namespace GameServer
                 int id;
                 if (!int.TryParse(member.Name, out id)) continue;
                 var m = p.Inbox.FirstOrDefault(x => x.Id == id);
-                if (m == null) continue;
-                var from = players[m.FromId];
-                if (m.Subject == "1")
-                {
-                    if (p.LivesReceived >= LivesADay) continue;
-                    p.LivesReceived++;
-                    if (p.Stamina < MaxLives) p.Stamina++;
-                    number++;
-                }
-                else if (m.Subject == "0" && !from.Npc)
-                {
-                    from.Inbox.Add(new FriendMessage { Id = nextMessageId++, FromId = p.Id, ToId = from.Id, Subject = "1", Content = string.Empty, Attachment = string.Empty });
-                }
-                else if (m.Subject == "2")
-                {
-                    p.Friends.Add(from.Id);
-                    from.Friends.Add(p.Id);
-                }
-                p.Inbox.Remove(m);
+                if (m == null || !Accept(p, m, null)) continue;
+                if (m.Subject == "1") number++;
             }
             return new JObject { ["code"] = 200, ["number"] = number };
         }
@@ -510,7 +491,7 @@ namespace GameServer
 
         private JObject Ranking(Player p)
         {
-            var ordered = players.Values.OrderByDescending(x => x.AllStar).ThenByDescending(x => x.AllScore).ThenBy(x => x.Id).ToList();
+            var ordered = Ranked();
             Func<Player, JObject> rank = x => new JObject
             {
                 ["playerId"] = x.Id, ["uid"] = long.Parse(x.Uid), ["allScore"] = x.AllScore, ["allStar"] = x.AllStar,

@@ -218,8 +218,7 @@ namespace GameServer
             if (byIdentity.TryGetValue(identity, out player)) return player;
             int id = nextPlayerId++;
             player = new Player { Id = id, Uid = (100000 + id).ToString(), Identity = identity, Name = "player" + id, CreateTime = NowMs };
-            player.Friends.Add(1001);
-            players[1001].Friends.Add(id);
+            MakeFriends(player, players[1001]);
             player.Inbox.Add(new FriendMessage { Id = nextMessageId, FromId = 1001, ToId = id, Subject = "1", Content = string.Empty, Attachment = string.Empty, RequestId = "npc-" + nextMessageId++ });
             player.Inbox.Add(new FriendMessage { Id = nextMessageId, FromId = 1001, ToId = id, Subject = "0", Content = string.Empty, Attachment = string.Empty, RequestId = "npc-" + nextMessageId++ });
             player.Notices.Add(new Notice { Id = 1, Type = 1, Subject = "Welcome", Content = "Diamonds to start with.", Attachment = "[{\"100\":20}]", CreateTime = NowMs });
@@ -245,7 +244,7 @@ namespace GameServer
             player.Day = Today;
             player.LivesSent = player.LivesReceived = 0;
             player.AskedToday.Clear();
-            if (player.WheelSpinTime > 0 && DateTimeOffset.FromUnixTimeMilliseconds(player.WheelSpinTime).ToString("yyyy-MM-dd") != Today)
+            if (player.WheelSpinTime > 0 && !IsToday(player.WheelSpinTime))
             {
                 player.WheelSpinCount = 0;
             }
@@ -260,9 +259,52 @@ namespace GameServer
             player.RecoveryStart += refilled * LifeMs;
         }
 
+        /// <summary>
+        /// Takes a message of the player's inbox: a life is added up to full while the day's lives last (false
+        /// past them, and it stays), an ask is answered with a life (the reply's request id given), an invite
+        /// makes both friends.
+        /// </summary>
+        private bool Accept(Player p, FriendMessage m, string replyRequestId)
+        {
+            var from = players[m.FromId];
+            if (m.Subject == "1")
+            {
+                if (p.LivesReceived >= LivesADay) return false;
+                p.LivesReceived++;
+                if (p.Stamina < MaxLives) p.Stamina++;
+            }
+            else if (m.Subject == "0" && !from.Npc)
+            {
+                from.Inbox.Add(new FriendMessage { Id = nextMessageId++, FromId = p.Id, ToId = from.Id, Subject = "1", Content = string.Empty, Attachment = string.Empty, RequestId = replyRequestId });
+            }
+            else if (m.Subject == "2")
+            {
+                MakeFriends(p, from);
+            }
+            p.Inbox.Remove(m);
+            return true;
+        }
+
+        private static void MakeFriends(Player a, Player b)
+        {
+            a.Friends.Add(b.Id);
+            b.Friends.Add(a.Id);
+        }
+
+        /// <summary>The players by stars, then score, then id: the order of every ranking.</summary>
+        private List<Player> Ranked()
+        {
+            return players.Values.OrderByDescending(x => x.AllStar).ThenByDescending(x => x.AllScore).ThenBy(x => x.Id).ToList();
+        }
+
+        private bool IsToday(long ms)
+        {
+            return DateTimeOffset.FromUnixTimeMilliseconds(ms).ToString("yyyy-MM-dd") == Today;
+        }
+
         private bool SignedToday(Player player)
         {
-            return player.SignAt > 0 && DateTimeOffset.FromUnixTimeMilliseconds(player.SignAt).ToString("yyyy-MM-dd") == Today;
+            return player.SignAt > 0 && IsToday(player.SignAt);
         }
 
         private void PushTo(Player player, string route, JObject body, List<Action> outbox)
