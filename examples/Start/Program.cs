@@ -12,6 +12,7 @@
 // level N, as the editor would play that scene on its own; with --no-server no server runs, as offline;
 // --levels DIR gives the server that folder of levels to offer (default: the shipped ones).
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -62,7 +63,7 @@ public static class Program
                     Host.ApplicationQuit();
                     return;
                 case "tree":
-                    foreach (GameObject go in Host.Roots) Print(go.transform, 0);
+                    foreach (GameObject go in Host.Roots) Lines(go.transform, 0).ForEach(Console.WriteLine);
                     break;
                 case "click":
                     Click(string.Join(" ", words.Skip(1)));
@@ -98,22 +99,17 @@ public static class Program
     }
 
     /// <summary>
-    /// Prints the active objects that show something (a text, a sprite or a button), under the
+    /// The lines of the active objects that show something (a text, a sprite or a button), under the
     /// names of the objects that hold them.
     /// </summary>
-    private static void Print(Transform t, int depth)
+    private static List<string> Lines(Transform t, int depth)
     {
-        if (!t.gameObject.activeSelf || !Shows(t)) return;
-        Console.WriteLine(new string(' ', depth * 2) + t.name + " " + t.position + Shown(t.gameObject));
-        for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1);
-    }
-
-    private static bool Shows(Transform t)
-    {
-        if (Shown(t.gameObject) != "") return true;
-        for (int i = 0; i < t.childCount; i++)
-            if (t.GetChild(i).gameObject.activeSelf && Shows(t.GetChild(i))) return true;
-        return false;
+        var lines = new List<string>();
+        if (!t.gameObject.activeSelf) return lines;
+        for (int i = 0; i < t.childCount; i++) lines.AddRange(Lines(t.GetChild(i), depth + 1));
+        string shown = Shown(t.gameObject);
+        if (shown != "" || lines.Count > 0) lines.Insert(0, new string(' ', depth * 2) + t.name + " " + t.position + shown);
+        return lines;
     }
 
     private static string Shown(GameObject go)
