@@ -1,7 +1,6 @@
 using System.Collections;
-using FendeNor.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages;
 using FendeNor.Lorlabex.CoreUI.Scripts;
-using WelleVo.Lorlabex.Core.BoosterOperations;
+using net.pomelo;
 using WelleVo.Lorlabex.Core.DataHelpers;
 using WelleVo.Lorlabex.CoreUI.Scripts.Dialogs;
 
@@ -43,27 +42,9 @@ public static class sdkDalnoRexHelper
     /// </summary>
     public static void purchaseSuccess(string identifity)
     {
-        ShopOfferData offer = ShopDataHelper.GetInstance().GetShopOfferData(identifity);
-        if (offer == null)
+        if (ShopDataHelper.GetInstance().GetShopOfferData(identifity) != null)
         {
-            return;
-        }
-        BalanceHelper.EditBalance(offer.Count + offer.Free);
-        foreach (Prop prop in offer.Props)
-        {
-            SaleItemType type = (SaleItemType)prop.PropId;
-            if (type == SaleItemType.Diamond)
-            {
-                BalanceHelper.EditBalance(prop.PropNumber);
-            }
-            else if (type == SaleItemType.Gold)
-            {
-                GoldHelper.EditGold(prop.PropNumber);
-            }
-            else
-            {
-                BoosterManager.AddBooster(CommonUtils.SaleTypeToBoosterType(type), prop.PropNumber);
-            }
+            NetWorkModule.AddShopOffer(identifity);
         }
     }
 

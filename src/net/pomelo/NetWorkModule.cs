@@ -321,7 +321,7 @@ namespace net.pomelo
         /// <summary>
         /// The goods of a paid shop order: the offer's diamonds with its free part, and its props.
         /// </summary>
-        public void AddShopOffer(string shopId)
+        public static void AddShopOffer(string shopId)
         {
             ShopOfferData data = ShopDataHelper.GetInstance().GetShopOfferData(shopId);
             WelleVo.Lorlabex.Core.DataHelpers.BalanceHelper.EditBalance(data.Count + data.Free);

@@ -108,8 +108,7 @@ namespace WelleVo.Lorlabex.Core.BoosterOperations
 		/// </summary>
 		public static BoosterStoreItem GetBoosterStoreItem(BoosterType type)
 		{
-			BoosterStoreItem item;
-			return GetBoosters().TryGetValue(type, out item) ? item : new BoosterStoreItem(type, 0, null);
+			return BoosterTimeManagerStore.GetBoosterTimeItemAndDontCheckExprired(type);
 		}
 
 		/// <summary>

@@ -72,7 +72,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
             }
             NetWorkModule.Instance.Pay(int.Parse(_offer.Id), shopId =>
             {
-                NetWorkModule.Instance.AddShopOffer(shopId.ToString());
+                NetWorkModule.AddShopOffer(shopId.ToString());
                 DialogManager.Instance.ShowTips(TranslationHelper.Instance.GetTextValue("strBuyComplate"));
             }, shopId => DialogManager.Instance.ShowTips(TranslationHelper.Instance.GetTextValue("str118")));
         }
