@@ -79,7 +79,6 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
             {
                 yield break;
             }
-            NetWorkModule.Instance.Sync();
             Services.GetDataService().Save();
             LoggedIn = true;
             Debug.Log("logged in as " + NPlayer.Instance.PlayerName);
