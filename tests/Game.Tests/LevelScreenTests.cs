@@ -107,6 +107,22 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A bucket's collect gives each view it takes back to the pool once, so the views made
+        /// for the next move are each a cell's own: the group tapped at (2, 4) makes a bucket
+        /// there, whose tap collects, then the level's bucket at (5, 3) is tapped.
+        /// </summary>
+        [Fact]
+        public void ABucketsCollectLeavesOneViewPerBlock()
+        {
+            Open(2);
+            Touch(2, 4);
+            Touch(2, 4);
+            Touch(5, 3);
+
+            AssertViewsMatchTheBoard();
+        }
+
+        /// <summary>
         /// Level 5 has no group: a booster from the bar changes the touched cube, spends one (the
         /// bar shows it), its description closes, the score shown is the board's, and the next tap
         /// on a group plays.

@@ -14,27 +14,15 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		public RandomStateAnimator CurrentRandomStateAnimator;
 
 		/// <summary>
-		/// Flies every collected block view into the box, the cages and ties after them, then
-		/// gives them back to the pool.
+		/// Plays the box's colour effect, the trails between the box and the block views it
+		/// collects or turns (the cages and ties too), for the trails' time. The views stay on their
+		/// cells, where their bursts or new pieces follow in the queue; a burst gives its view back
+		/// to the pool.
 		/// </summary>
 		public IEnumerator PlayTrails(List<BlockUi> blockUis, LevelManager levelManager, bool doubleBucket, CharColor color, List<BlockUi> extras)
 		{
-			var all = new List<BlockUi>(blockUis);
-			all.AddRange(extras);
-			var starts = all.ConvertAll(blockUi => blockUi.transform.position);
-			const float duration = 0.3f;
-			for (float t = 0f; t < duration; t += Time.deltaTime)
-			{
-				for (int i = 0; i < all.Count; i++)
-				{
-					all[i].transform.position = Vector3.Lerp(starts[i], transform.position, t / duration);
-				}
-				yield return null;
-			}
-			foreach (BlockUi blockUi in all)
-			{
-				blockUi.ReturnToPoolNow();
-			}
+			colorEffect.Play();
+			yield return new WaitForSeconds(0.3f);
 		}
 	}
 }
