@@ -228,6 +228,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			WaitReturnToPool = false;
 			IsActive = false;
 			BlockObject = null;
+			GlowBlockSprite.enabled = false;
 			StopAllSpecialAnimation();
 			RemoveParticleUi();
 			RemoveSpineUi();
