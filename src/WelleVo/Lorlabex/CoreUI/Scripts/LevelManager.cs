@@ -253,9 +253,14 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			board.PlayRotorBlockExplodeEvents += (blockSpace, subQueue) => CubeExplodeAnimationController.OnExplodeBlocks(new List<BlockSpace> { blockSpace }, true, subQueue);
 			board.ExplodeTntEvents += (tnt, blockSpaces, isBooster, animate, delay, waitAll, doubleTnt, isLast, subQueue) =>
 			{
-				// The blast's sub-queue plays once the main queue reaches it.
+				// The blast's sub-queue plays once the main queue reaches it; with waitAll (the last
+				// blast of a set) what is queued after it waits until the blast has played.
 				CubeExplodeAnimationController.OnExplodeBlocks(new List<BlockSpace> { tnt }.Concat(blockSpaces).ToList(), true, subQueue);
 				queue.Queue(new AnimationItem { Name = "TntBlast", OnAnimationStarted = () => queue.StartConsumingNewQueue(subQueue) });
+				if (waitAll)
+				{
+					queue.Queue(AnimationItemFactory.CreateDynamicBlockingAnimation("waitSubQueue"));
+				}
 			};
 			board.PlayRotorAnimationEvents += (rotor, horizontal, tntCombo, fast, currentQueue, rowQueue, rowOnEnd, instantDestroy, rotorCombo) =>
 			{
