@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using net;
+using net.Domain;
 using net.pomelo;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -217,14 +219,29 @@ namespace Game.Tests
             Click("OkButton");
             Until(() => Shown("Notice 1") == null);
             Click("BackToMap");
+            LogOffAndIn();
+            Assert.Equal("70", TextOf("CoinsText"));
+            Click("Inbox");
+            Assert.Null(Shown("Notice 1"));
+        }
+
+        /// <summary>Logs off from the settings and waits for the map the login loads again.</summary>
+        private static void LogOffAndIn()
+        {
             Click("Settings");
             Shown("Logoff").GetComponent<Button>().onClick.Invoke();
             Until(() => MapManager.Instance == null);
             Until(() => MapManager.Instance != null);
             Host.RunFrame();
-            Assert.Equal("70", TextOf("CoinsText"));
-            Click("Inbox");
-            Assert.Null(Shown("Notice 1"));
+        }
+
+        [Fact]
+        public void ALevelLoggedButNotYetSyncedIsSentBeforeTheNextLoginsPull()
+        {
+            StartOnTheMap();
+            SyncHelper.SaveOperation(new LevelOperation { id = 1, star = 2, highestScore = 100 });
+            LogOffAndIn();
+            Assert.Equal("★★☆", Shown("Level 1").transform.Find("Stars").GetComponent<Text>().text);
         }
 
         [Fact]

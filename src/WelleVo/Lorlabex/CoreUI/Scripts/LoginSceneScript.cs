@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using Assets.Scripts.net;
+using net;
 using net.pomelo;
 using WelleVo.Lorlabex.Core.Helpers;
 using WelleVo.Lorlabex.CoreUI.Scripts.Dialogs;
@@ -13,8 +14,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
     /// <summary>
     /// The first scene's script. It sets up the objects that live through every scene (network,
     /// busy mask, application context, main-thread queue, dialogs, ads), then logs in: server list,
-    /// identity, connector entry (which registers the pushes), pull of the player's state, version
-    /// check, game entry and sync. Once logged in it reads the hot update's manifest of levels and,
+    /// identity, connector entry (which registers the pushes), sync of what the device logged and
+    /// has not yet synced, pull of the player's state, version check and game entry. Once logged in it reads the hot update's manifest of levels and,
     /// when the server names a newer client than this one, fetches it (resuming a broken download);
     /// the map scene comes next. Without a server the no-connection dialog shows, and closing it
     /// tries again.
@@ -63,6 +64,10 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
         {
             yield return Step(() => PomeloHelper.ServerList(Done, Failed));
             yield return Step(() => PomeloHelper.Identity(Constants.Platform, Constants.Channel, Constants.UUID, reconnected => Done(), code => Failed()));
+            if (_stepDone == true)
+            {
+                yield return SyncHelper.Sync();
+            }
             yield return Step(() => PomeloHelper.Pull(result =>
             {
                 Services.GetDataService().SetValue(DataStoreKey.SyncVersion, result.Get<long>("version"));
