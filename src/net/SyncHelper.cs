@@ -1,7 +1,11 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using FendeNor.Lorlabex.Core.BoosterOperations;
+using FendeNor.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages;
 using net.Domain;
 using net.pomelo;
+using WelleVo.Lorlabex.Core.DataHelpers;
 using WelleVo.MatchEngine.Libs.DataStore;
 
 namespace net
@@ -30,18 +34,36 @@ namespace net
 		}
 
 		/// <summary>
-		/// Sends the logged levels; once the server has taken them they leave the log and its sync
-		/// version is kept. A failed sync keeps them for the next one.
+		/// Once the store holds a pulled state, sends the logged levels with what the device holds
+		/// (the game's gold is the server's coin and its balance the server's gold); once the server
+		/// has taken them the levels leave the log and its sync version is kept. A failed sync keeps
+		/// them for the next one.
 		/// </summary>
 		public static IEnumerator Sync()
 		{
-			var sent = new List<LevelOperation>(GetOperations());
-			if (sent.Count == 0)
+			if (Services.GetDataService().GetValue(DataStoreKey.SyncVersion) == null)
 			{
 				yield break;
 			}
+			var sent = new List<LevelOperation>(GetOperations());
+			var props = new Dictionary<int, int>();
+			var boosters = Services.GetDataService().GetValue(DataStoreKey.Boosters) as Dictionary<BoosterType, BoosterStoreItem>;
+			SaleItemType prop;
+			foreach (var booster in boosters ?? new Dictionary<BoosterType, BoosterStoreItem>())
+			{
+				if (Enum.TryParse(booster.Key.ToString(), out prop))
+				{
+					props[(int)prop] = booster.Value.BoosterCount;
+				}
+			}
+			object unlimited = Services.GetDataService().GetValue(DataStoreKey.UnlimitedLives);
+			var all = new AllOperation
+			{
+				levelOperations = sent, coin = CoinService.GetGold(), gold = CoinService.GetCurrencyBalance(), propDatas = props,
+				unlimitedLives = LivesHelper.HasUnlimitedLives() ? new DateTimeOffset(((UserUnlimitedLivesData)unlimited).EndTime).ToUnixTimeMilliseconds() : 0
+			};
 			bool done = false;
-			PomeloHelper.Sync(new List<AllOperation> { new AllOperation { levelOperations = sent } }, result =>
+			PomeloHelper.Sync(new List<AllOperation> { all }, result =>
 			{
 				done = true;
 				if (result == null || result.Get<int>("code") != 200)

@@ -188,13 +188,15 @@ namespace GameServer
         /// lives (or takes them, a lost level's -1, starting the refill from the most lives), "coin" and
         /// "gold" set the balances, "unlimitedLives" sets its end time (ms); "guideStep", "boosterStep",
         /// "starAwards", "buyAwards", "activities", "shopDatas" and "adDatas" replace what the server keeps.
-        /// The version goes up by one.
+        /// The balances the device sends do not hold yet the attachments it has not acknowledged, so those are
+        /// credited again. The version goes up by one.
         /// </summary>
         private JObject Sync(Player p, JObject msg)
         {
             var ops = msg["allOperations"] as JArray;
             if (ops == null) return new JObject { ["code"] = 500, ["msg"] = "no allOperations" };
             foreach (var op in ops) Apply(p, op);
+            if (ops.Any(op => op["gold"] != null)) foreach (var a in p.Attachments.Where(a => !a.Received)) Grant(p, a.Diamond, a.Attachment_);
             p.SyncVersion++;
             return new JObject { ["code"] = 200, ["version"] = p.SyncVersion };
         }

@@ -168,20 +168,22 @@ namespace GameServer
 
         /// <summary>
         /// Credits what the server hands out: diamonds to the player's gold (the game's balance) and the props
-        /// of an attachment JSON like [{"5":2},{"101":100}]: 100 diamonds, 101 the coin (the game's gold), any
-        /// other id that prop.
+        /// of an attachment JSON like [{"5":2},{"101":100}]: 100 diamonds, 101 the coin (the game's gold), 13 (a
+        /// big lives pack) two hours of unlimited lives after those running, as the game gives them, any other
+        /// id that prop.
         /// </summary>
-        private static void Grant(Player p, int diamond, string attachment)
+        private void Grant(Player p, int diamond, string attachment)
         {
             p.Gold += diamond;
             if (string.IsNullOrEmpty(attachment)) return;
             foreach (var prop in JArray.Parse(attachment).SelectMany(Members)) Credit(p, prop.Key, prop.Value);
         }
 
-        private static void Credit(Player p, int propId, int number)
+        private void Credit(Player p, int propId, int number)
         {
             if (propId == 100) p.Gold += number;
             else if (propId == 101) p.Coin += number;
+            else if (propId == 13) p.UnlimitedLives = Math.Max(p.UnlimitedLives, NowMs) + number * 7200 * 1000L;
             else p.Props[propId] = (p.Props.TryGetValue(propId, out var had) ? had : 0) + number;
         }
 

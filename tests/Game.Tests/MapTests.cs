@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using FendeNor.Lorlabex.Core.BoosterOperations;
+using FendeNor.Lorlabex.CoreUI.Scripts;
 using WelleVo.Lorlabex.Core;
 using WelleVo.Lorlabex.Core.BoosterOperations;
 using WelleVo.Lorlabex.Core.DataHelpers;
@@ -82,7 +83,7 @@ namespace Game.Tests
             Assert.Null(LevelManager.Instance);
             Assert.Equal("★★★", Shown("Level 1").transform.Find("Stars").GetComponent<Text>().text);
             Assert.Equal("☆☆☆", Shown("Level 2").transform.Find("Stars").GetComponent<Text>().text);
-            Until(() => Equals(Services.GetDataService().GetValue(DataStoreKey.SyncVersion), 1L));
+            Until(() => Equals(Services.GetDataService().GetValue(DataStoreKey.SyncVersion), 2L));
         }
 
         [Fact]
@@ -97,11 +98,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheLifeAndBoosterALostLevelTookAreStillSpentAtTheNextStart()
+        public void TheLifeBoosterAndCoinsALostLevelTookAreStillSpentAtTheNextStart()
         {
             PlayLevel1AndStartAgain(() =>
             {
                 var level = LevelManager.Instance.CurrentLevel;
+                LevelManager.Instance.CurrentBoosterManagerUi.BoosterDialogBuyButton(ShopDataHelper.GetInstance().GetShopOfferData("201"), 1);
                 Assert.True(BoosterManager.UseBooster(BoosterType.Rotor));
                 level.CurrentBoard.UesBootserInGame[BoosterType.Rotor] = 1;
                 RunOutOfMoves(level);
@@ -110,6 +112,8 @@ namespace Game.Tests
             {
                 Assert.Matches(@"^4 \d\d:\d\d$", TextOf("LivesText"));
                 Assert.Equal(0, BoosterManager.GetBoosterStoreItem(BoosterType.Rotor).BoosterCount);
+                Assert.Equal(4, BoosterManager.GetBoosterStoreItem(BoosterType.Drill).BoosterCount);
+                Assert.Equal("20", TextOf("CoinsText"));
             });
         }
 
@@ -134,7 +138,7 @@ namespace Game.Tests
             StartOnTheMap();
             PlayLevel1();
             play();
-            Until(() => Equals(Services.GetDataService().GetValue(DataStoreKey.SyncVersion), 1L), 60f);
+            Until(() => Equals(Services.GetDataService().GetValue(DataStoreKey.SyncVersion), 2L), 60f);
             TestGame.Stop(first);
 
             TestGame.Start(data);
@@ -149,7 +153,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ALostLevelTakesALifeAndOffersARetryWhichWithoutLivesOpensTheNoLivesDialogWithItsAd()
+        public void ALostLevelTakesALifeAndOffersARetryWhichWithoutLivesOpensTheNoLivesDialogWithItsAdWhoseLifeStays()
         {
             StartOnTheMap();
             PlayLevel1();
@@ -163,6 +167,7 @@ namespace Game.Tests
             Until(() => LevelManager.Instance != null && LevelManager.Instance.CurrentLevel != null && LevelManager.Instance.CurrentLevel != level);
             level = LevelManager.Instance.CurrentLevel;
             LivesHelper.UpdateLives(new UserLivesData { NumberOfLives = 1, Timer = DateTime.Now }, true);
+            SyncHelper.SaveOperation(new LevelOperation { awardStamina = 1 - (Constants.MaximumLives - 1) }); // the server's lives too
             RunOutOfMoves(level);
             Click("ConfirmButton");
             Until(() => Shown("NoMoreLivesPrefab") != null);
@@ -177,6 +182,13 @@ namespace Game.Tests
             Advertisement.WatchNext(ShowResult.Finished);
             Click("WatchAdButton");
             Until(() => Shown("NoMoreLivesPrefab") == null);
+            Assert.Equal(1, LivesHelper.GetLives().NumberOfLives);
+
+            // Its life is logged for the sync, so that the next login's pull keeps it.
+            SimpleJson.JsonObject pulled = null;
+            NetWorkModule.Instance.Sync();
+            PomeloHelper.Pull(r => pulled = r, () => { });
+            Until(() => pulled != null);
             Assert.Equal(1, LivesHelper.GetLives().NumberOfLives);
         }
 

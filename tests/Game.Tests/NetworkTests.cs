@@ -95,7 +95,7 @@ namespace Game.Tests
             StartOnTheMap();
             SyncHelper.SaveOperation(new LevelOperation { id = 1, star = 3, highestScore = 4321, consumPropDatas = new Dictionary<int, int>() });
             NetWorkModule.Instance.Sync();
-            Until(() => Equals(Services.GetDataService().GetValue(DataStoreKey.SyncVersion), 1L));
+            Until(() => Equals(Services.GetDataService().GetValue(DataStoreKey.SyncVersion), 2L));
 
             SimpleJson.JsonObject pulled = null;
             PomeloHelper.Pull(r => pulled = r, () => { });
@@ -104,7 +104,7 @@ namespace Game.Tests
             Assert.Equal(4321, NPlayer.Instance.AllData.levelDatas[1].highestScore);
             long version = -1;
             PomeloHelper.CheckSyncVersion((v, context, attachment, mail) => version = v, code => { });
-            Until(() => version == 1);
+            Until(() => version == 2);
             Assert.Equal(7, NPlayer.Instance.SignDataLists.Count);
             Assert.Equal("1.0.0", NPlayer.Instance.ClientVersoin.currentVersion);
         }

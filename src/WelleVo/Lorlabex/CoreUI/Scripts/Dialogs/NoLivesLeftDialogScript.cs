@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using FendeNor.Lorlabex.Core.BoosterOperations;
 using FendeNor.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages;
+using net;
 using net.Domain;
 using WelleVo.Lorlabex.Core;
 using WelleVo.Lorlabex.Core.DataHelpers;
@@ -81,8 +82,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
         }
 
         /// <summary>
-        /// A watched ad gives a life, which closes the dialog, and counts against the cap; one not
-        /// watched gives nothing and the offer stays.
+        /// A watched ad gives a life, logged for the server's sync, which closes the dialog, and
+        /// counts against the cap; one not watched gives nothing and the offer stays.
         /// </summary>
         private void WatchAd()
         {
@@ -92,6 +93,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
             {
                 NPlayer.Instance.SetAdStatus(ADType.AdRescue);
                 LivesHelper.IncreaseOne(true);
+                SyncHelper.SaveOperation(new LevelOperation { awardStamina = 1 });
             }, () => ShowWatchAdVideo(null));
         }
     }
