@@ -341,8 +341,10 @@ namespace GameServer
         // ---- calls for tests ----------------------------------------------------------------------
 
         /// <summary>
-        /// Pays an order, as the payment provider would: the server pushes onShop {shopId, orderId} and
-        /// onTopup {shopId, orderId} to the player if connected. False for an unknown or paid order.
+        /// Pays an order, as the payment provider would: the player is credited the goods of its offer in the
+        /// game's shop table (src/Resources/Shop/ShopOffers.json: the diamonds with the free ones, and the
+        /// props), and the server pushes onShop {shopId, orderId} and onTopup {shopId, orderId} to the player if
+        /// connected. False for an unknown or paid order.
         /// </summary>
         public bool ConfirmOrder(int orderId)
         {
@@ -352,6 +354,14 @@ namespace GameServer
                 Order order;
                 if (!orders.TryGetValue(orderId, out order) || order.Paid) return false;
                 order.Paid = true;
+                var p = players[order.PlayerId];
+                var offer = JArray.Parse(File.ReadAllText(Path.Combine(FindLevels(), "..", "Shop", "ShopOffers.json")))
+                    .FirstOrDefault(o => o.Value<string>("Id") == order.ShopId.ToString());
+                if (offer != null)
+                {
+                    p.Gold += offer.Value<int>("Count") + offer.Value<int>("Free");
+                    foreach (var prop in offer["Props"]) Credit(p, prop.Value<int>("PropId"), prop.Value<int>("PropNumber"));
+                }
                 var body = new JObject { ["shopId"] = order.ShopId, ["orderId"] = order.Id };
                 PushTo(players[order.PlayerId], "onShop", body, outbox);
                 PushTo(players[order.PlayerId], "onTopup", (JObject)body.DeepClone(), outbox);

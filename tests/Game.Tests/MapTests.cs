@@ -283,6 +283,10 @@ namespace Game.Tests
             Until(() => CoinService.GetCurrencyBalance() == 50 + 120 + 7);
             Host.Run(2f);
             Assert.Equal(177, CoinService.GetCurrencyBalance());
+            SimpleJson.JsonObject pulled = null;
+            PomeloHelper.Pull(r => pulled = r, () => { });
+            Until(() => pulled != null);
+            Assert.Equal(177, CoinService.GetCurrencyBalance());
         }
 
         [Fact]
