@@ -238,5 +238,18 @@ namespace Game.Tests
             UserLevelDataHelper.ResetMaxReached();
             Assert.Equal(1, UserLevelDataHelper.GetMaxReachedCoreLevel());
         }
+
+        [Fact]
+        public void TimedPropsOfAPullBecomeTheTimedBoostersOfTheirNames()
+        {
+            Fresh();
+            long end = Millis(DateTime.Now.AddHours(1));
+            NPlayer.Instance.DeserializeAllData(SimpleJson.SimpleJson.DeserializeObject<SimpleJson.JsonObject>(
+                "{\"propDatas\": {\"5\": {\"id\": 5, \"number\": 2}, \"15\": {\"id\": 15, \"number\": 1}, \"19\": {\"id\": 19, \"number\": 1}}, " +
+                "\"propTimeLimits\": {\"15\": [" + end + "], \"19\": [" + end + "]}, \"levelDatas\": {}, \"starAwards\": {}}"));
+            Assert.Equal(2, BoosterManager.GetBoosterStoreItem(BoosterType.Drill).BoosterCount);
+            Assert.Equal(1, BoosterManager.GetBoosterStoreItem(BoosterType.TimeDrill).BoosterCount);
+            Assert.Equal(BoosterType.TimeVacuum, BoosterManager.GetBoosterLimitItemType(BoosterType.Vacuum));
+        }
     }
 }

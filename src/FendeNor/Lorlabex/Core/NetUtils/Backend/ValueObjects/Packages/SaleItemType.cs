@@ -2,8 +2,8 @@ namespace FendeNor.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages
 {
 	/// <summary>
 	/// What a shop item, an award or an attachment gives, by the server's prop id. A booster's prop
-	/// id is its BoosterType number, so the boosters here carry those numbers; the currencies and
-	/// the in-level extras, which are no boosters, are numbered from 100.
+	/// id is its BoosterType number, so the boosters here, the timed ones too, carry those numbers;
+	/// the currencies and the in-level extras, which are no boosters, are numbered from 100.
 	/// </summary>
 	public enum SaleItemType
 	{
@@ -18,6 +18,14 @@ namespace FendeNor.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages
 		PuzzleCube = 10,
 		MidLives = 12,
 		BigLives = 13,
+		TimeVacuum = 15,
+		TimeRotor = 16,
+		TimeTnt = 17,
+		TimeBucket = 18,
+		TimeDrill = 19,
+		TimePaintbrush = 20,
+		TimeRotorItem = 21,
+		TimePuzzleCube = 22,
 		Diamond = 100,
 		Gold = 101,
 		ExtraMove = 102,
