@@ -318,7 +318,7 @@ namespace Game.Tests
             Click("okBtn");
             Click("okBtn");
             Until(() => CoinService.GetCurrencyBalance() == 60);
-            Assert.Equal("[{\"100\":10}]", TextOf("Message"));
+            Assert.Equal("Diamond X10", TextOf("Message"));
         }
 
         [Fact]
@@ -343,7 +343,7 @@ namespace Game.Tests
             Redeem("GIFT-0001");
             Until(() => Shown("MessageDialogPrefab") != null);
             Transform gift = Shown("MessageDialogPrefab").transform;
-            Assert.Equal("[{\"100\":30},{\"5\":1}]", gift.Find("Message").GetComponent<Text>().text);
+            Assert.Equal("Diamond X30 Drill X1", gift.Find("Message").GetComponent<Text>().text);
             gift.Find("CloseButton").GetComponent<Button>().onClick.Invoke();
             Until(() => Shown("MessageDialogPrefab") == null);
             Redeem("GIFT-0001");

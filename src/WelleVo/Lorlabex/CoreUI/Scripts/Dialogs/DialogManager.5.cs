@@ -1,8 +1,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using DG.Tweening;
+using FendeNor.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages;
 using WelleVo.Lorlabex.Core.DataHelpers;
 using WelleVo.Lorlabex.CoreUI.Scripts.AnimationQueue;
 using WelleVo.Lorlabex.CoreUI.Scripts.MapUi;
@@ -306,14 +308,16 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
         }
 
         /// <summary>
-        /// Tells what an exchange code or a server grant has brought: the diamonds and the
-        /// attachment text.
+        /// Tells what an exchange code or a server grant has brought: the diamonds and each prop of
+        /// the attachment by its name and count, as the inbox's award rows name them.
         /// </summary>
         public void ShowAttachmentCdkeyDialog(string tradeId, int diamond, string attachment, Action onClose = null)
         {
+            string props = string.IsNullOrEmpty(attachment) ? string.Empty
+                : string.Join(" ", Prop.AttachmentProps(0, attachment).Select(p => (SaleItemType)p.PropId + " X" + p.PropNumber));
             string message = diamond > 0
-                ? TranslationHelper.Instance.GetTextValue("strDiamond") + " x" + diamond + " " + attachment
-                : attachment;
+                ? TranslationHelper.Instance.GetTextValue("strDiamond") + " x" + diamond + " " + props
+                : props;
             ShowMessageDialog(onClose, onClose, TranslationHelper.Instance.GetTextValue("strGetGift"), message);
         }
 
