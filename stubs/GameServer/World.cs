@@ -168,20 +168,22 @@ namespace GameServer
 
         /// <summary>
         /// Credits what the server hands out: diamonds to the player's gold (the game's balance) and the props
-        /// of an attachment JSON like [{"5":2},{"101":100}]: 100 diamonds, 101 the coin (the game's gold), any
-        /// other id that prop.
+        /// of an attachment JSON like [{"5":2},{"101":100}]: 100 diamonds, 101 the coin (the game's gold), 13 (a
+        /// big lives pack) two hours of unlimited lives after those running, as the game gives them, any other
+        /// id that prop.
         /// </summary>
-        private static void Grant(Player p, int diamond, string attachment)
+        private void Grant(Player p, int diamond, string attachment)
         {
             p.Gold += diamond;
             if (string.IsNullOrEmpty(attachment)) return;
             foreach (var prop in JArray.Parse(attachment).SelectMany(Members)) Credit(p, prop.Key, prop.Value);
         }
 
-        private static void Credit(Player p, int propId, int number)
+        private void Credit(Player p, int propId, int number)
         {
             if (propId == 100) p.Gold += number;
             else if (propId == 101) p.Coin += number;
+            else if (propId == 13) p.UnlimitedLives = Math.Max(p.UnlimitedLives, NowMs) + number * 7200 * 1000L;
             else p.Props[propId] = (p.Props.TryGetValue(propId, out var had) ? had : 0) + number;
         }
 
@@ -339,8 +341,10 @@ namespace GameServer
         // ---- calls for tests ----------------------------------------------------------------------
 
         /// <summary>
-        /// Pays an order, as the payment provider would: the server pushes onShop {shopId, orderId} and
-        /// onTopup {shopId, orderId} to the player if connected. False for an unknown or paid order.
+        /// Pays an order, as the payment provider would: the player is credited the goods of its offer in the
+        /// game's shop table (src/Resources/Shop/ShopOffers.json: the diamonds with the free ones, and the
+        /// props), and the server pushes onShop {shopId, orderId} and onTopup {shopId, orderId} to the player if
+        /// connected. False for an unknown or paid order.
         /// </summary>
         public bool ConfirmOrder(int orderId)
         {
@@ -350,6 +354,14 @@ namespace GameServer
                 Order order;
                 if (!orders.TryGetValue(orderId, out order) || order.Paid) return false;
                 order.Paid = true;
+                var p = players[order.PlayerId];
+                var offer = JArray.Parse(File.ReadAllText(Path.Combine(FindLevels(), "..", "Shop", "ShopOffers.json")))
+                    .FirstOrDefault(o => o.Value<string>("Id") == order.ShopId.ToString());
+                if (offer != null)
+                {
+                    p.Gold += offer.Value<int>("Count") + offer.Value<int>("Free");
+                    foreach (var prop in offer["Props"]) Credit(p, prop.Value<int>("PropId"), prop.Value<int>("PropNumber"));
+                }
                 var body = new JObject { ["shopId"] = order.ShopId, ["orderId"] = order.Id };
                 PushTo(players[order.PlayerId], "onShop", body, outbox);
                 PushTo(players[order.PlayerId], "onTopup", (JObject)body.DeepClone(), outbox);

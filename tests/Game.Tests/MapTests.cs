@@ -1,11 +1,14 @@
 using System;
 using System.IO;
 using System.Linq;
+using net;
+using net.Domain;
 using net.pomelo;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using FendeNor.Lorlabex.Core.BoosterOperations;
+using FendeNor.Lorlabex.CoreUI.Scripts;
 using WelleVo.Lorlabex.Core;
 using WelleVo.Lorlabex.Core.BoosterOperations;
 using WelleVo.Lorlabex.Core.DataHelpers;
@@ -80,7 +83,7 @@ namespace Game.Tests
             Assert.Null(LevelManager.Instance);
             Assert.Equal("★★★", Shown("Level 1").transform.Find("Stars").GetComponent<Text>().text);
             Assert.Equal("☆☆☆", Shown("Level 2").transform.Find("Stars").GetComponent<Text>().text);
-            Until(() => Equals(Services.GetDataService().GetValue(DataStoreKey.SyncVersion), 1L));
+            Until(() => Equals(Services.GetDataService().GetValue(DataStoreKey.SyncVersion), 2L));
         }
 
         [Fact]
@@ -95,11 +98,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheLifeAndBoosterALostLevelTookAreStillSpentAtTheNextStart()
+        public void TheLifeBoosterAndCoinsALostLevelTookAreStillSpentAtTheNextStart()
         {
             PlayLevel1AndStartAgain(() =>
             {
                 var level = LevelManager.Instance.CurrentLevel;
+                LevelManager.Instance.CurrentBoosterManagerUi.BoosterDialogBuyButton(ShopDataHelper.GetInstance().GetShopOfferData("201"), 1);
                 Assert.True(BoosterManager.UseBooster(BoosterType.Rotor));
                 level.CurrentBoard.UesBootserInGame[BoosterType.Rotor] = 1;
                 RunOutOfMoves(level);
@@ -108,6 +112,8 @@ namespace Game.Tests
             {
                 Assert.Matches(@"^4 \d\d:\d\d$", TextOf("LivesText"));
                 Assert.Equal(0, BoosterManager.GetBoosterStoreItem(BoosterType.Rotor).BoosterCount);
+                Assert.Equal(4, BoosterManager.GetBoosterStoreItem(BoosterType.Drill).BoosterCount);
+                Assert.Equal("20", TextOf("CoinsText"));
             });
         }
 
@@ -132,7 +138,7 @@ namespace Game.Tests
             StartOnTheMap();
             PlayLevel1();
             play();
-            Until(() => Equals(Services.GetDataService().GetValue(DataStoreKey.SyncVersion), 1L), 60f);
+            Until(() => Equals(Services.GetDataService().GetValue(DataStoreKey.SyncVersion), 2L), 60f);
             TestGame.Stop(first);
 
             TestGame.Start(data);
@@ -147,7 +153,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ALostLevelTakesALifeAndOffersARetryWhichWithoutLivesOpensTheNoLivesDialogWithItsAd()
+        public void ALostLevelTakesALifeAndOffersARetryWhichWithoutLivesOpensTheNoLivesDialogWithItsAdWhoseLifeStays()
         {
             StartOnTheMap();
             PlayLevel1();
@@ -161,6 +167,7 @@ namespace Game.Tests
             Until(() => LevelManager.Instance != null && LevelManager.Instance.CurrentLevel != null && LevelManager.Instance.CurrentLevel != level);
             level = LevelManager.Instance.CurrentLevel;
             LivesHelper.UpdateLives(new UserLivesData { NumberOfLives = 1, Timer = DateTime.Now }, true);
+            SyncHelper.SaveOperation(new LevelOperation { awardStamina = 1 - (Constants.MaximumLives - 1) }); // the server's lives too
             RunOutOfMoves(level);
             Click("ConfirmButton");
             Until(() => Shown("NoMoreLivesPrefab") != null);
@@ -175,6 +182,13 @@ namespace Game.Tests
             Advertisement.WatchNext(ShowResult.Finished);
             Click("WatchAdButton");
             Until(() => Shown("NoMoreLivesPrefab") == null);
+            Assert.Equal(1, LivesHelper.GetLives().NumberOfLives);
+
+            // Its life is logged for the sync, so that the next login's pull keeps it.
+            SimpleJson.JsonObject pulled = null;
+            NetWorkModule.Instance.Sync();
+            PomeloHelper.Pull(r => pulled = r, () => { });
+            Until(() => pulled != null);
             Assert.Equal(1, LivesHelper.GetLives().NumberOfLives);
         }
 
@@ -217,14 +231,29 @@ namespace Game.Tests
             Click("OkButton");
             Until(() => Shown("Notice 1") == null);
             Click("BackToMap");
+            LogOffAndIn();
+            Assert.Equal("70", TextOf("CoinsText"));
+            Click("Inbox");
+            Assert.Null(Shown("Notice 1"));
+        }
+
+        /// <summary>Logs off from the settings and waits for the map the login loads again.</summary>
+        private static void LogOffAndIn()
+        {
             Click("Settings");
             Shown("Logoff").GetComponent<Button>().onClick.Invoke();
             Until(() => MapManager.Instance == null);
             Until(() => MapManager.Instance != null);
             Host.RunFrame();
-            Assert.Equal("70", TextOf("CoinsText"));
-            Click("Inbox");
-            Assert.Null(Shown("Notice 1"));
+        }
+
+        [Fact]
+        public void ALevelLoggedButNotYetSyncedIsSentBeforeTheNextLoginsPull()
+        {
+            StartOnTheMap();
+            SyncHelper.SaveOperation(new LevelOperation { id = 1, star = 2, highestScore = 100 });
+            LogOffAndIn();
+            Assert.Equal("★★☆", Shown("Level 1").transform.Find("Stars").GetComponent<Text>().text);
         }
 
         [Fact]
@@ -253,6 +282,10 @@ namespace Game.Tests
             Assert.True(_server.ConfirmOrder(1001));
             Until(() => CoinService.GetCurrencyBalance() == 50 + 120 + 7);
             Host.Run(2f);
+            Assert.Equal(177, CoinService.GetCurrencyBalance());
+            SimpleJson.JsonObject pulled = null;
+            PomeloHelper.Pull(r => pulled = r, () => { });
+            Until(() => pulled != null);
             Assert.Equal(177, CoinService.GetCurrencyBalance());
         }
 
@@ -285,7 +318,7 @@ namespace Game.Tests
             Click("okBtn");
             Click("okBtn");
             Until(() => CoinService.GetCurrencyBalance() == 60);
-            Assert.Equal("[{\"100\":10}]", TextOf("Message"));
+            Assert.Equal("Diamond X10", TextOf("Message"));
         }
 
         [Fact]
@@ -310,7 +343,7 @@ namespace Game.Tests
             Redeem("GIFT-0001");
             Until(() => Shown("MessageDialogPrefab") != null);
             Transform gift = Shown("MessageDialogPrefab").transform;
-            Assert.Equal("[{\"100\":30},{\"5\":1}]", gift.Find("Message").GetComponent<Text>().text);
+            Assert.Equal("Diamond X30 Drill X1", gift.Find("Message").GetComponent<Text>().text);
             gift.Find("CloseButton").GetComponent<Button>().onClick.Invoke();
             Until(() => Shown("MessageDialogPrefab") == null);
             Redeem("GIFT-0001");
