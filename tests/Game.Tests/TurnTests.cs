@@ -217,12 +217,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CellsUnderAWallFillWithBlocksSlidingInFromTheRight()
+        public void CellsUnderAWallFillWithBlocksSlidingInFromTheRightOneCellAPass()
         {
             Play(1, With("", "", "gpg#", "pgpb", "gpgb", "pgpb", "gpgb"));
+            Block twoRight = _grid[5, 0].CurrentBlock;
             Tap(3, 0);
 
             Assert.True(Full());
+            // The column beside the emptied cells fills by falling, so the next one stays.
+            Assert.Same(twoRight, _grid[5, 0].CurrentBlock);
         }
 
         [Fact]

@@ -159,13 +159,19 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Moves
                 {
                     if (IsWaitingToMoveLeftBlock(x, y, grid))
                     {
-                        Block block = grid[x, y].CurrentBlock;
-                        grid[x, y].CurrentBlock = null;
-                        grid[x - 1, y].CurrentBlock = block;
-                        block.CurrentBlockSpace = grid[x - 1, y];
                         moves.Add(new BlockSpaceMove { From = new BlockSpacePoint(x, y, grid), To = new BlockSpacePoint(x - 1, y, grid) });
                     }
                 }
+            }
+
+            // Only the blocks found on the board as it stood slide, one cell each, so a cell one
+            // of them empties waits for the next fall.
+            foreach (BlockSpaceMove move in moves)
+            {
+                Block block = grid[move.From].CurrentBlock;
+                grid[move.From].CurrentBlock = null;
+                grid[move.To].CurrentBlock = block;
+                block.CurrentBlockSpace = grid[move.To];
             }
 
             board.TriggerMoveBlocksLeftEvents(moves);
