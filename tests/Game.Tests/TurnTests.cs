@@ -313,6 +313,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ABlastOpensAClosedGiftInItsCellAndCollectsAnOpenedOne()
+        {
+            Play(1, With("", "", "", "pgRGOgp"));
+            _manager.CurrentLevel.CollectGoals[CollectGoal.GiftItem] = 2;
+            Tap(2, 3);
+
+            Assert.Equal(BlockType.GiftOpenedBlock, _grid[3, 3].CurrentBlock.BlockType);
+            Assert.Equal(1, Count(BlockType.GiftOpenedBlock));
+            Assert.Equal(1, _manager.CurrentLevel.CollectGoals[CollectGoal.GiftItem]);
+        }
+
+        [Fact]
         public void AWonLevelSavesItsStarsAndOpensTheNext()
         {
             Play(1, With("bb"));

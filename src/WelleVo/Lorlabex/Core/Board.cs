@@ -165,6 +165,19 @@ namespace WelleVo.Lorlabex.Core
 			}
 		}
 
+		public event Action<BlockSpace, BlockType, Queue<AnimationItem>> GiftAnimationEvents;
+
+		/// <summary>
+		/// A gift steps to its next kind; the gift view repaints it.
+		/// </summary>
+		public void TriggerGiftAnimationEvents(BlockSpace blockSpace, BlockType newType, Queue<AnimationItem> queue)
+		{
+			if (GiftAnimationEvents != null)
+			{
+				GiftAnimationEvents(blockSpace, newType, queue);
+			}
+		}
+
 		public event Action<TurnSessionContext, BlockSpace, int, int, Queue<AnimationItem>> RemoveWaffle;
 
 		/// <summary>

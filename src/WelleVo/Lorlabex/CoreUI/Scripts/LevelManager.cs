@@ -304,6 +304,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			board.RePaintBlockUiEvents += specialItems.OnCreateBucketComboEvents;
 			board.IceAnimationEvents += specialItems.OnCreateIceEvents;
 			board.CollectGiftEvents += new GiftAnimation(this).OnCollectGiftItem;
+			board.GiftAnimationEvents += new GiftAnimation(this).OnGiftAnimation;
 			board.PinWheelColorChangeEvents += new PinWheelAnimation(this).OnPinWheelColorChange;
 			board.IceGeneratorAnimation += iceGenerator.OnIceGeneratorAnimationEvents;
 			board.CreateComboStartEvents += (target, blockSpaces, playParticle, forceType) => comboStart.OnCreateComboStartEvents(target, blockSpaces, playParticle, forceType);
