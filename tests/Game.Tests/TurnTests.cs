@@ -36,7 +36,7 @@ namespace Game.Tests
         private static readonly Dictionary<char, int> Tiles = new Dictionary<char, int>
         {
             { 'y', 1 }, { 'r', 2 }, { 'b', 3 }, { 'g', 4 }, { 'p', 5 }, { 'o', 21 }, { 'R', 36 }, { 'V', 38 }, { 'T', 86 },
-            { 'B', 43 }, { 'I', 56 }, { 'G', 17 }, { 'O', 18 }, { 'Y', 63 }, { 'L', 79 }, { 'W', 76 }, { '#', 110 }, { '.', 101 }
+            { 'B', 43 }, { 'I', 56 }, { 'G', 17 }, { 'O', 18 }, { 'Y', 63 }, { 'L', 79 }, { 'W', 76 }, { 'H', 102 }, { '#', 110 }, { '.', 101 }
         };
 
         /// <summary>
@@ -322,6 +322,20 @@ namespace Game.Tests
             Assert.Equal(BlockType.GiftOpenedBlock, _grid[3, 3].CurrentBlock.BlockType);
             Assert.Equal(1, Count(BlockType.GiftOpenedBlock));
             Assert.Equal(1, _manager.CurrentLevel.CollectGoals[CollectGoal.GiftItem]);
+        }
+
+        [Fact]
+        public void AMagicHatCountsForEachBlastThatHitsItAndStays()
+        {
+            Play(1, With("", "pgpV", "", "pgRH"));
+            _manager.CurrentLevel.CollectGoals[CollectGoal.MagicHat] = 3;
+            Block hat = _grid[3, 3].CurrentBlock;
+            Tap(2, 3);
+            Assert.Same(hat, _grid[3, 3].CurrentBlock);
+            Tap(3, 5);
+
+            Assert.Same(hat, _grid[3, 0].CurrentBlock);
+            Assert.Equal(1, _manager.CurrentLevel.CollectGoals[CollectGoal.MagicHat]);
         }
 
         [Fact]

@@ -259,11 +259,11 @@ namespace WelleVo.Lorlabex.Core
 		/// Hits the block for the given reason and tells whether it left its cell. The cell counts
 		/// as hit for the rest of the turn. A block held by cinnamon is only freed (the cinnamon
 		/// goal counts it); a brick with layers left loses one; anything else leaves its cell, a
-		/// bowling ball with all its cells. A blast (any reason but a match) steps a gift as a tap
-		/// on it does: a closed one opens and stays, an opened one is exposed. A block leaving by a
-		/// match or a blast takes a waffle layer from under it; a bucket clears waffles itself. A
-		/// block leaving by a match fills its colour's leaf on a pinwheel beside it. An exposed gift
-		/// leaving is collected.
+		/// bowling ball with all its cells. A magic hat stays (its handler counts it for the hat
+		/// goal). A blast (any reason but a match) steps a gift as a tap on it does: a closed one
+		/// opens and stays, an opened one is exposed. A block leaving by a match or a blast takes a
+		/// waffle layer from under it; a bucket clears waffles itself. A block leaving by a match
+		/// fills its colour's leaf on a pinwheel beside it. An exposed gift leaving is collected.
 		/// </summary>
 		public bool RemoveBlock(TurnSessionContext context, BlockSpaceGrid grid, Board board, ExplodeReason reason, Queue<AnimationItem> subQueue = null, int xDist = 0, int yDist = 0)
 		{
@@ -286,6 +286,10 @@ namespace WelleVo.Lorlabex.Core
 				|| (BlockType >= BlockType.YellowLegoBlock && BlockType <= BlockType.OrangeLegoBlock5 && (BlockType - BlockType.YellowLegoBlock) % 5 != 0))
 			{
 				BlockType--;
+				return false;
+			}
+			if (this is MagicHatBlock)
+			{
 				return false;
 			}
 			if ((BlockType == BlockType.GiftClosedBlock || BlockType == BlockType.GiftOpenedBlock) && reason != ExplodeReason.Match && reason != ExplodeReason.GiftExplode)

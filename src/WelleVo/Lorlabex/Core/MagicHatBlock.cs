@@ -1,7 +1,7 @@
 namespace WelleVo.Lorlabex.Core
 {
 	/// <summary>
-	/// A magic hat, collected when a blast reaches it.
+	/// A magic hat: each blast that reaches it counts for the hat goal, and it stays in its cell.
 	/// </summary>
 	public class MagicHatBlock : Block
 	{

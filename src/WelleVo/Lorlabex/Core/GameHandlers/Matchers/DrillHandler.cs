@@ -42,7 +42,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
             BlockType blockType = block.AsBlockType();
             bool removed = block.RemoveBlock(context, grid, board, ExplodeReason.Drill);
             board.TriggerExplodeDrillBlockEvents(point, removed);
-            if (removed && collectGoal != CollectGoal.None)
+            if ((removed || block is MagicHatBlock) && collectGoal != CollectGoal.None)
             {
                 board.TriggerCollectEvents(context, new List<CollectItem> { new CollectItem(collectGoal, blockSpace, 0, 0, blockType) }, true);
             }
