@@ -123,6 +123,22 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// On level 3 the eighth touch lets column 0 fall, the block on the portal's entry (0, 1)
+        /// pass to its exit (6, 6) and the blocks above fall on into the entry: each view follows
+        /// its block to its cell.
+        /// </summary>
+        [Fact]
+        public void BlocksThroughAPortalKeepOneViewEach()
+        {
+            Open(3);
+            foreach (var (x, y) in new[] { (1, 2), (1, 0), (0, 0), (4, 5), (2, 5), (4, 3), (1, 3), (1, 3) })
+            {
+                Touch(x, y);
+                AssertViewsMatchTheBoard();
+            }
+        }
+
+        /// <summary>
         /// Level 5 has no group: a booster from the bar changes the touched cube, spends one (the
         /// bar shows it), its description closes, the score shown is the board's, and the next tap
         /// on a group plays.

@@ -12,7 +12,8 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Moves
 	{
 		/// <summary>
 		/// Lets every block that can fall come to rest, in the given columns (all when null), and
-		/// returns the moves made.
+		/// returns the moves made, one a block: from where it stood to where it rests, as the
+		/// views move all at once.
 		/// </summary>
 		public List<BlockSpaceRouteMove> DoFallDowns(BlockSpaceGrid grid, IList<int> columns = null)
 		{
@@ -36,7 +37,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Moves
 						BlockSpace to = LowestFreeBelow(grid, from);
 						if (to != from)
 						{
-							moves.Add(Move(grid, from, to));
+							Fall(moves, grid, from, to);
 							moved = true;
 						}
 					}
@@ -46,7 +47,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Moves
 						BlockSpace exit = entry.TeleportData.HasIn ? entry.TeleportData.Port : null;
 						if (exit != null && entry.HasBlock() && entry.CurrentBlock.IsMoveable() && exit.IsEmpty())
 						{
-							moves.Add(Move(grid, entry, exit));
+							Fall(moves, grid, entry, exit);
 							moved = true;
 						}
 					}
@@ -95,6 +96,24 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Moves
 				y--;
 			}
 			return grid[from.X, y];
+		}
+
+		/// <summary>
+		/// Moves the block and adds its move, or carries on the move that brought it to its cell
+		/// (a fall, then the portal, then a fall beyond), so that a block has one move.
+		/// </summary>
+		private static void Fall(List<BlockSpaceRouteMove> moves, BlockSpaceGrid grid, BlockSpace from, BlockSpace to)
+		{
+			BlockSpaceRouteMove earlier = moves.Find(m => m.To.X == from.X && m.To.Y == from.Y);
+			BlockSpaceRouteMove move = Move(grid, from, to);
+			if (earlier == null)
+			{
+				moves.Add(move);
+			}
+			else
+			{
+				earlier.To = move.To;
+			}
 		}
 
 		private static BlockSpaceRouteMove Move(BlockSpaceGrid grid, BlockSpace from, BlockSpace to)
