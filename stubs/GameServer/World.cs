@@ -363,8 +363,8 @@ namespace GameServer
                     foreach (var prop in offer["Props"]) Credit(p, prop.Value<int>("PropId"), prop.Value<int>("PropNumber"));
                 }
                 var body = new JObject { ["shopId"] = order.ShopId, ["orderId"] = order.Id };
-                PushTo(players[order.PlayerId], "onShop", body, outbox);
-                PushTo(players[order.PlayerId], "onTopup", (JObject)body.DeepClone(), outbox);
+                PushTo(p, "onShop", body, outbox);
+                PushTo(p, "onTopup", (JObject)body.DeepClone(), outbox);
             }
             foreach (var push in outbox) push();
             return true;
