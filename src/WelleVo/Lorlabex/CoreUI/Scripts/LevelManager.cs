@@ -308,8 +308,9 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 			board.CreateSpecialItemEvents += specialItems.OnCreateSpecialItemEvents;
 			board.RePaintBlockUiEvents += specialItems.OnCreateBucketComboEvents;
 			board.IceAnimationEvents += specialItems.OnCreateIceEvents;
-			board.CollectGiftEvents += new GiftAnimation(this).OnCollectGiftItem;
-			board.GiftAnimationEvents += new GiftAnimation(this).OnGiftAnimation;
+			var gifts = new GiftAnimation(this);
+			board.CollectGiftEvents += gifts.OnCollectGiftItem;
+			board.GiftAnimationEvents += gifts.OnGiftAnimation;
 			board.PinWheelColorChangeEvents += new PinWheelAnimation(this).OnPinWheelColorChange;
 			board.IceGeneratorAnimation += iceGenerator.OnIceGeneratorAnimationEvents;
 			board.CreateComboStartEvents += (target, blockSpaces, playParticle, forceType) => comboStart.OnCreateComboStartEvents(target, blockSpaces, playParticle, forceType);
