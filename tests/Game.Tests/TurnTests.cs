@@ -344,10 +344,13 @@ namespace Game.Tests
             Play(1, With("bb"));
             _manager.CurrentLevel.CollectGoals.Remove(CollectGoal.RedCube);
             _manager.CurrentLevel.CollectGoals[CollectGoal.BlueCube] = 2;
+            _board.DiamondWon = 3;
             Tap(0, 6);
             Host.Run(30f);
 
             Assert.True(_board.CurrentGameState.IsGameEnded);
+            // The level's diamonds go to the balance.
+            Assert.Equal(3, CoinService.GetCurrencyBalance());
             UserLevelData saved = UserLevelDataHelper.GetDataOfLevel(1);
             Assert.Equal(_board.StarsWon, saved.StarsWon);
             Assert.Equal(_board.Score, saved.Score);

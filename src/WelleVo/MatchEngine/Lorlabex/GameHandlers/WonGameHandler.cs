@@ -159,8 +159,6 @@ namespace WelleVo.MatchEngine.Lorlabex.GameHandlers
                     };
                     if (addStaminaNumber > 0)
                         syncData.props["power"] = addStaminaNumber.ToString();
-                    // Diamonds are reset here so WonGame and the sync data start from zero.
-                    board.DiamondWon = 0;
 
                     //ghi log nguoi choi
                     var operation = new LevelOperation();
@@ -180,7 +178,7 @@ namespace WelleVo.MatchEngine.Lorlabex.GameHandlers
                     {
                         // Both branches save the result locally, and only the online branch fills
                         // the sync data with rewards and boosters.
-                        WonGame(board, context, lorlabexLevel, true);
+                        WonGame(board, context, lorlabexLevel, false);
                         syncData.props["Diamond"] = board.DiamondWon;
                         syncData.props["Gold"] = board.GetGold(levelData.StarsWon);
                         SubBooster(syncData, board);
@@ -191,6 +189,8 @@ namespace WelleVo.MatchEngine.Lorlabex.GameHandlers
                         // Offline wins mark the store as changed so it can be synced later.
                         DataService.GetInstance().SetValue(DataStoreKey.IsDataDirty, 1);
                     }
+                    // Diamonds are reset once WonGame and the sync data have them.
+                    board.DiamondWon = 0;
                 }
             }
             return true;
@@ -282,8 +282,7 @@ namespace WelleVo.MatchEngine.Lorlabex.GameHandlers
             {
                 // Bought moves add to the goal. A count of zero returns before anything changes.
                 int numberOfItems = (int)board.CurrentLevel.MoveGoal + board.MovesBought - board.MovesPerformed;
-                // On timed levels with no move goal this stays 0, so the loop converts one space
-                // before the check stops it.
+                // On timed levels with no move goal this stays 0, and the loop converts no space.
                 itemsToCreate = numberOfItems;
                 if (numberOfItems == 0)
                     return 0;
@@ -316,6 +315,8 @@ namespace WelleVo.MatchEngine.Lorlabex.GameHandlers
             var isXAxisPositive = Statistics.Next(2) == 1;
             foreach (BlockSpace blockSpace in firstArray)
             {
+                if (totalIndex >= itemsToCreate)
+                    break;
                 BlockType rType = BlockType.TntBlock;
                 if (isXAxisPositive)
                 {
@@ -333,8 +334,6 @@ namespace WelleVo.MatchEngine.Lorlabex.GameHandlers
                 blockSpace.CurrentBlock.IsAIItem = true;
                 totalIndex++;
                 spacesOperated.Add(blockSpace);
-                if (totalIndex >= itemsToCreate)
-                    break;
             }
             board.TriggerShowSpecialItemEvents(null);
             // Listeners are told about the new AI pieces so they are shown before the end-game AI
