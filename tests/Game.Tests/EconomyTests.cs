@@ -150,6 +150,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TimedBoostersAreTakenByTheCountAsked()
+        {
+            Fresh();
+            BoosterTimeManagerStore.AddTimeBooster(BoosterType.TimeDrill, DateTime.Now.AddHours(1), 5);
+            BoosterTimeManagerStore.SubTimeBooster(BoosterType.TimeDrill, 2);
+            Assert.Equal(3, BoosterManager.GetBoosterStoreItem(BoosterType.TimeDrill).BoosterCount);
+            BoosterTimeManagerStore.SubTimeBooster(BoosterManager.GetBoosterStoreItem(BoosterType.TimeDrill), 2);
+            Assert.Equal(1, BoosterManager.GetBoosterStoreItem(BoosterType.TimeDrill).BoosterCount);
+        }
+
+        [Fact]
         public void CoinsAndDiamondsChangeAndPersist()
         {
             IDataService store = Fresh();

@@ -167,16 +167,15 @@ namespace FendeNor.Lorlabex.Core.BoosterOperations
                     return;
                 }
 
-                // The count is capped by the number of entries in the dictionary, not by the
-                // booster's own count. For example, with 3 stored types and count 5, the booster
-                // is decreased by 3.
-                if (boosters.Count <= count)
-                {
-                    count = boosters.Count;
-                }
-
+                // The count is capped by the booster's own count. For example, with 3 of the
+                // booster stored and count 5, the booster is decreased by 3.
                 // This throws KeyNotFoundException when the type has no entry. The catch below
                 // then logs it, and nothing is saved.
+                if (boosters[type].BoosterCount <= count)
+                {
+                    count = boosters[type].BoosterCount;
+                }
+
                 boosters[type].DecreaseBoosterCount(count);
 
                 DataService.GetInstance().SetValue(DataStoreKey.Boosters, boosters);
@@ -204,7 +203,7 @@ namespace FendeNor.Lorlabex.Core.BoosterOperations
                 // and its count is above zero. Otherwise the dictionary is saved unchanged.
                 if (boosters.ContainsValue(boos) && boos.BoosterCount > 0)
                 {
-                    boos.DecreaseBoosterCount();
+                    boos.DecreaseBoosterCount(count);
                 }
 
                 DataService.GetInstance().SetValue(DataStoreKey.Boosters, boosters);
@@ -318,7 +317,11 @@ namespace FendeNor.Lorlabex.Core.BoosterOperations
                             timeItems.RemoveAt(i);
                         }
                     }
+
+                    DataService.GetInstance().SetValue(GetBoosterTimeKey(boosterType), timeItems);
                 }
+
+                DataService.GetInstance().Save();
             }
             catch (Exception e)
             {
