@@ -83,6 +83,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AChargeKeyIsAcceptedAndLeavesTheFourthStarAsItIs()
+        {
+            TestGame.Start();
+            string text = File.ReadAllText(Path.Combine(TestGame.Root, "src", "Resources", "Levels", "level_1.json"))
+                .Replace("\"star3\": \"1500\",", "\"star3\": \"1500\", \"star4\": \"2000\", \"chargeColumnBlaster\": \"3\",");
+            File.WriteAllText(Path.Combine(UnityEngine.Application.persistentDataPath, "level_1.dat"), text);
+
+            Assert.Equal(2000, new TiledExportLevelFactory().LoadLevel(1).StarFour);
+        }
+
+        [Fact]
         public void DropConditionsAnswerFromTheirOwnRule()
         {
             Level level = Load(2);

@@ -57,8 +57,8 @@ namespace WelleVo.Lorlabex.Core.TiledFactory
             IDictionary groups = null;
             PopulateGroupLayers(layers, level, out groups);
 
-            int? gridX = ReadInt(gridLayer["width"]);
-            int? gridY = ReadInt(gridLayer["height"]);
+            int? gridX = gridLayer["width"] == null ? (int?)null : ReadInt(gridLayer["width"]);
+            int? gridY = gridLayer["height"] == null ? (int?)null : ReadInt(gridLayer["height"]);
 
             if (!gridX.HasValue || !gridY.HasValue)
             {
@@ -198,9 +198,7 @@ namespace WelleVo.Lorlabex.Core.TiledFactory
                         dictionary.Add("star1", 53);
                         dictionary.Add("star2", 54);
                         dictionary.Add("star3", 55);
-                        dictionary.Add("chargeColumnBlaster", 56);
-                        // "chargeColumnBlaster" shares index 56 with "star4", so it sets StarFour
-                        // too.
+                        dictionary.Add("chargeColumnBlaster", 2);
                         dictionary.Add("star4", 56);
                         dictionary.Add("scrollDown", 57);
                         dictionary.Add("levelName", 58);
