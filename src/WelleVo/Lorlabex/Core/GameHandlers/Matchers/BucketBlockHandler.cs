@@ -203,9 +203,15 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
                 for (int i = 0; i < freeBubbleBlockSpaces.Count; i++)
                 {
                     BlockSpace waffedBs = freeBubbleBlockSpaces[i];
-                    Queue<AnimationItem> currentQueueWaffleBlockSpace = new Queue<AnimationItem>();
+                    Queue<AnimationItem> currentQueueWaffleBlockSpace;
+                    // A space whose block's removal already queued animations gets the waffle's
+                    // after them in that queue.
+                    if (!blockSpaceAnimationItems.TryGetValue(waffedBs, out currentQueueWaffleBlockSpace))
+                    {
+                        currentQueueWaffleBlockSpace = new Queue<AnimationItem>();
+                        blockSpaceAnimationItems.Add(waffedBs, currentQueueWaffleBlockSpace);
+                    }
                     board.TriggerRemoveWaffle(context, waffedBs, 0, 0, currentQueueWaffleBlockSpace);
-                    blockSpaceAnimationItems.Add(waffedBs, currentQueueWaffleBlockSpace);
                 }
 
                 List<CollectItem> bucketSpecialToastCollectList = new List<CollectItem>();
