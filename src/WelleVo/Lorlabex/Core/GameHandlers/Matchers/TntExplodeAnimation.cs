@@ -7,13 +7,14 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
 		#region Public Properties
 
 		/// <summary>
-		/// These fields are private, so only code inside this struct can read or set them.
+		/// What a TNT explosion's animation needs: the TNT's space, the spaces it explodes, whether a
+		/// booster set it off, whether it is animated and its time scale.
 		/// </summary>
-		private BlockSpace TntBlockSpace;
-		private List<BlockSpace> ExplodedBlocks;
-		private bool isBooster;
-		private bool animate;
-		private float timeScale;
+		public BlockSpace TntBlockSpace;
+		public List<BlockSpace> ExplodedBlocks;
+		public bool isBooster;
+		public bool animate;
+		public float timeScale;
 		#endregion
 	}
 }
