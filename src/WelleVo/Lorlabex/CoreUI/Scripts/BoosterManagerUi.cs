@@ -223,8 +223,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 
         /// <summary>
         /// Maps a level number to the booster first offered at that level, or null when the level
-        /// unlocks nothing. Vacuum is listed at 19 here while IsBoosterLocked keeps it locked until
-        /// 20, so the two tables are not in step for that booster.
+        /// unlocks nothing, in step with the thresholds of IsBoosterLocked.
         /// </summary>
         public static BoosterType? UnlockedBoosterTypeAtLevel(int level)
         {
@@ -234,7 +233,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
                     return BoosterType.Drill;
                 case 12:
                     return BoosterType.Rotor;
-                case 19:
+                case 20:
                     return BoosterType.Vacuum;
                 case 25:
                     return BoosterType.Bucket;
