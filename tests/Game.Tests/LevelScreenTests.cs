@@ -227,6 +227,45 @@ namespace Game.Tests
             Assert.Contains(_manager.CurrentTutorialManager.GetComponentsInChildren<Transform>(), t => t.tag == "canttouchthis");
         }
 
+        /// <summary>
+        /// The borders of cell (3, 3) follow the open cells (Ghost) around it, drawn again after
+        /// each change: a bottom edge between an outer corner and a curve into the filled
+        /// diagonal is placed and sized between them, and the curves that take a corner's slot are
+        /// drawn unturned.
+        /// </summary>
+        [Fact]
+        public void BordersAreDrawnAgainFromTheOpenCellsAround()
+        {
+            Open(1);
+            BlockSpaceGrid grid = _manager.CurrentLevel.CurrentBoard.CurrentBlockSpaceGrid;
+            BlockSpaceUiGrid views = _manager.CurrentBoardUi.CurrentBlockSpaceUiGrid;
+            for (int x = 0; x < 7; x++)
+                for (int y = 0; y < 7; y++)
+                    views[x, y].Borders = Enumerable.Range(0, 9).Select(k => new GameObject("Border").AddComponent<SpriteRenderer>()).ToArray();
+            Sprite[] sprites = Enumerable.Range(0, 9).Select(k => new Sprite()).ToArray();
+            SpriteRenderer[] borders = views[3, 3].Borders;
+            void Draw(params (int, int)[] open)
+            {
+                for (int x = 2; x <= 4; x++)
+                    for (int y = 2; y <= 4; y++)
+                        grid[x, y].Type = open.Contains((x - 3, y - 3)) ? BlockSpaceType.Ghost : BlockSpaceType.Normal;
+                BorderCalculator.DrawBordersForBlockSpace(views, sprites, grid);
+            }
+
+            Draw((-1, 0), (0, -1), (-1, -1), (1, 0));
+            Assert.Equal(new Vector3(-0.0567f, -0.6f), borders[2].transform.localPosition);
+            Assert.Equal(new Vector3(1.73f, 1, 1), borders[2].transform.localScale);
+            Draw((1, 0), (0, -1), (1, -1), (-1, 0));
+            Assert.Equal(new Vector3(0.0567f, -0.6f), borders[2].transform.localPosition);
+
+            Draw((-1, 1), (0, 1), (1, 1), (-1, 0), (1, 0), (-1, -1), (0, -1), (1, -1));
+            Draw((-1, 0), (-1, -1), (0, -1), (1, 1));
+            Assert.Same(sprites[5], borders[3].sprite);
+            Assert.Equal(Vector3.zero, borders[3].transform.localRotation.eulerAngles);
+            Assert.Same(sprites[6], borders[6].sprite);
+            Assert.Equal(Vector3.zero, borders[6].transform.localRotation.eulerAngles);
+        }
+
         [Fact]
         public void TheQueueHoldsForStopBasedItemsAndHandsOnAtTheirEnd()
         {

@@ -229,6 +229,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
                             isLeftHalfUp = true;
                             ui.Borders[6].sprite = borderSprites[6];
                             ui.Borders[6].transform.localPosition = new Vector3(-0.5573f, 0.28f);
+                            ui.Borders[6].transform.localRotation = Quaternion.Euler(0, 0, 0);
                         }
                         else if (isLeftAvailable)
                         {
@@ -276,11 +277,12 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
                     {
                         if (!isRightAvailable && isBottomAvailable)
                         {
-                            // This branch sets no rotation, so the corner slot keeps whatever
-                            // rotation an earlier call or the prefab gave it.
+                            // The curve is drawn unturned, so a corner's turn from an earlier call
+                            // does not stay on the slot.
                             isBottomHalfRight = true;
                             ui.Borders[3].sprite = borderSprites[5];
                             ui.Borders[3].transform.localPosition = new Vector3(0.357f, -0.615f);
+                            ui.Borders[3].transform.localRotation = Quaternion.Euler(0, 0, 0);
                         }
                         else if (isRightAvailable && !isBottomAvailable)
                         {
@@ -354,12 +356,12 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
                                 ui.Borders[2].transform.localPosition = new Vector3(0, -0.6f);
                                 ui.Borders[2].transform.localScale = new Vector3(1.36f, 1, 1);
                             }
-                            else if (isCornerLeftDown && isBottomHalfRight)
+                            else if (isCornerLeftDown && (isBottomHalfRight || isBottomHalfRightDown))
                             {
                                 ui.Borders[2].transform.localPosition = new Vector3(-0.0567f, -0.6f);
                                 ui.Borders[2].transform.localScale = new Vector3(1.73f, 1, 1);
                             }
-                            else if (isCornerRightDown && isBottomHalfLeft)
+                            else if (isCornerRightDown && (isBottomHalfLeft || isBottomHalfLeftDown))
                             {
                                 ui.Borders[2].transform.localPosition = new Vector3(0.0567f, -0.6f);
                                 ui.Borders[2].transform.localScale = new Vector3(1.73f, 1, 1);
