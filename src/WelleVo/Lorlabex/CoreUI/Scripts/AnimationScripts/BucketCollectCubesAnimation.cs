@@ -175,7 +175,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
 
                         // At ring 0, the bucket's own sub-queue, if it has one, is started as an
                         // Explode item.
-                        if (radius == 0 && bucketCollectAnimations.Keys.Contains(firstBlockSpace))
+                        if (radius == 0 && bucketCollectAnimations != null && bucketCollectAnimations.Keys.Contains(firstBlockSpace))
                         {
                             Queue<AnimationItem> animQueue = null;
 
