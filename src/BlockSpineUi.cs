@@ -248,7 +248,7 @@ public class BlockSpineUi : MonoBehaviour
             return;
         }
         SpineAnimationLibrary.DisableSpine(BlockSkeletonAnimation.gameObject);
-        Destroy(BlockSkeletonAnimation);
+        BlockSkeletonAnimation.gameObject.Recycle();
         BlockSkeletonAnimation = null;
         if (!CurrentBlockUi)
         {

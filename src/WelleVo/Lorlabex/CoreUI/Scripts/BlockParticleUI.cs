@@ -359,12 +359,14 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
         }
 
         /// <summary>
-        /// Spawns a new instance on every call, even when one is already stored. The field then
-        /// points to the latest one. Colour mapping: SolidColor1 is yellow, 2 red, 3 blue, 4 green,
+        /// Spawns a new instance on every call; one already stored goes back to the pool first. The
+        /// field then points to the latest one. Colour mapping: SolidColor1 is yellow, 2 red, 3 blue, 4 green,
         /// 5 purple and 6 orange. Any other block type falls back to the red template.
         /// </summary>
         public CandyJarParticle InitCandyJarParticle(BlockType solidColor)
         {
+            if (_candyJarParticle != null)
+                _candyJarParticle.gameObject.Recycle();
             switch (solidColor)
             {
                 case BlockType.SolidColor1:
@@ -614,6 +616,21 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
             {
                 _candyJarParticle.gameObject.Recycle();
                 _candyJarParticle = null;
+            }
+            if (_iceGeneratorParticles != null)
+            {
+                _iceGeneratorParticles.gameObject.Recycle();
+                _iceGeneratorParticles = null;
+            }
+            if (_superParticle != null)
+            {
+                _superParticle.gameObject.Recycle();
+                _superParticle = null;
+            }
+            if (_rotorFlashBooParticles != null)
+            {
+                _rotorFlashBooParticles.gameObject.Recycle();
+                _rotorFlashBooParticles = null;
             }
         }
     }
