@@ -141,8 +141,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
                     ui.Borders[0].sprite = randomBgSprite ? borderSprites[0] : borderSprites[8];
 
                     var oldColor = ui.Borders[0].color;
-                    // Unity Color channels run from 0 to 1, so 130f is above the opaque value.
-                    ui.Borders[0].color = new Color(oldColor.r, oldColor.g, oldColor.b, 130f);
+                    // Unity Color channels run from 0 to 1, so 130 of 255 is given as a fraction.
+                    ui.Borders[0].color = new Color(oldColor.r, oldColor.g, oldColor.b, 130f / 255f);
 
                     /* First, drawing the edges for all 45 degrees rotations (corners) */
 

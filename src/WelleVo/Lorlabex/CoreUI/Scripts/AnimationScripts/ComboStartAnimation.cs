@@ -201,9 +201,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
             currentBlockUi.GlowBlockSprite.sprite = currentBlockUi.BlockSprite.sprite;
             currentBlockUi.GlowBlockSprite.sortingOrder += 800;
             var glowBlockSpriteColor = currentBlockUi.GlowBlockSprite.color;
-            // Color alpha is a 0 to 1 value, so 200 is stored as given and renders as fully
-            // opaque.
-            glowBlockSpriteColor.a = 200f;
+            // Color alpha is a 0 to 1 value, so 200 of 255 is given as a fraction.
+            glowBlockSpriteColor.a = 200f / 255f;
             currentBlockUi.GlowBlockSprite.color = glowBlockSpriteColor;
             currentBlockUi.GlowBlockSprite.enabled = true;
         }

@@ -148,8 +148,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
             var glowingSprite = currentBlockUi.GlowBlockSprite;
             glowingSprite.sortingOrder = glowingSprite.sortingOrder + 800;
             var glowingSpriteColor = currentBlockUi.GlowBlockSprite.color;
-            // Color alpha is a float in 0..1, so any value at or above 1 gives full opacity.
-            glowingSpriteColor.a = 200;
+            // Color alpha is a float in 0..1, so 200 of 255 is given as a fraction.
+            glowingSpriteColor.a = 200f / 255f;
             currentBlockUi.GlowBlockSprite.color = glowingSpriteColor;
             currentBlockUi.GlowBlockSprite.enabled = true;
         }
