@@ -80,7 +80,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
         public IEnumerator DeactivateDelayer(BlockUi currentBlockUi)
         {
             yield return new UnityEngine.WaitForSeconds((float)(1 + Statistics.NextFloat() * 2f));
-            if (currentBlockUi.gameObject != null)
+            if (currentBlockUi != null)
             {
                 currentBlockUi.FrontBlockDecor.color = UnityEngine.Color.white;
                 currentBlockUi.FrontBlockDecor.gameObject.SetActive(false);

@@ -69,8 +69,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
                     
 				toBlockUi.GlowBlockSprite.sortingOrder = move.From.Y * 10;
 				toBlockUi.BlockSprite.sortingOrder = move.From.Y * 10;
-				toBlockUi.FrontBlockDecor.sortingOrder = move.From.Y * 10 + 1;
-				toBlockUi.HintDecor.sortingOrder = move.From.Y * 10 + 2;
+				toBlockUi.FrontBlockDecor.sortingOrder = move.From.Y * 10 + 3;
+				toBlockUi.HintDecor.sortingOrder = move.From.Y * 10 + 1;
 				fromBlockUi.SyncExtras();
 				toBlockUi.SyncExtras();
 			};
