@@ -54,16 +54,14 @@ public class LoadingMask : MonoBehaviour {
     {
         if (!Enable)
             return;
-		StartPlay();   
+		StartCoroutine(DelayPlay(duration, isDelay));
     }
 
     public void PlayLoad(Action callBack, float duration = 2f)
     {
         if (!Enable)
             return;
-		StartPlay();
-        if (callBack != null)
-            callBack();
+		StartCoroutine(DelayPlay(duration, true, callBack));
     }
 
 	/// <summary>

@@ -270,5 +270,27 @@ namespace Game.Tests
             Host.RunFrame();
             Assert.False(LoadingMask.Instance.Mark.activeSelf);
         }
+
+        [Fact]
+        public void TheBusyMaskPlayedForADurationStaysThatLongAndThenRunsItsCallback()
+        {
+            StartOnTheMap();
+            Until(() => PomeloHelper.InRequestCount == 0);
+            LoadingMask mask = LoadingMask.Instance;
+            bool called = false;
+            mask.PlayLoad(() => called = true, 1f);
+            Host.Run(0.5f);
+            Assert.False(called);
+            Assert.True(mask.Mark.activeSelf);
+            Host.Run(1f);
+            Assert.True(called);
+            Assert.False(mask.Mark.activeSelf);
+
+            mask.PlayLoad(1f, true);
+            Host.Run(0.5f);
+            Assert.True(mask.Mark.activeSelf);
+            Host.Run(1f);
+            Assert.False(mask.Mark.activeSelf);
+        }
     }
 }
