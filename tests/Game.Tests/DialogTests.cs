@@ -85,6 +85,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APopDialogHiddenRunsTheStartAndTheNextAction()
+        {
+            Open();
+            string ran = "";
+            GameObject dialog = Object.Instantiate(_dialogs.MessageDialogPrefab);
+            _dialogs.HidePopDialog(dialog, () => ran += "next", () => ran += "start");
+            Assert.Equal("start", ran);
+            Host.RunUntilIdle(3f);
+            Assert.Equal("startnext", ran);
+            Assert.True(dialog == null);
+        }
+
+        [Fact]
         public void MusicAndSoundTogglesAreStoredAndApplied()
         {
             Open();

@@ -448,7 +448,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                 CurrentLevelManager.CurrentLevel.CurrentBoard.TimeGoalPaused = true;
             }
 
-            bool isPortrait = OrientationManager.IsPortrait(CurrentLevelManager.CurrentOrientationManager.UiCamera);
+            bool isPortrait = OrientationManager.IsPortrait(UiCamera);
 
             // The banner slides in from x = -1000 to its placed position over the given duration,
             // 0.5 s by default. The item is wrapped as a wait-all animation so the queue waits for

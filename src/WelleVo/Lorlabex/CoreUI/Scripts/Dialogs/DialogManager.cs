@@ -339,8 +339,9 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                        if (dialog.GetComponent<DialogScript>() != null)
                            dialog.GetComponent<DialogScript>().ExecuteBeforeDestory();
                    }
-                   catch (Exception)
+                   catch (Exception e)
                    {
+                       LogManager.Error(LogTags.DIALOG, "DialogManager > Execution Error, is gameobject destroyed? Message:{0}", e);
                    }
                    ActiveDialog = null;
                    if (CurrentMapManager == null || dialog != CurrentMapManager.PrelevelPopup)
@@ -611,9 +612,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                         }
                     }
                 };
-                // Unlike HideCurrentDialog, this tween has no OnStart, so preAction is wrapped but
-                // never called on this path.
-                dialogScript.transform.DOScale(0, FadeOutDuration).SetDelay(FadeDelay).SetEase(FadeOutCurve).OnComplete(tweenCallback);
+                // As in HideCurrentDialog, preAction runs when the scale tween starts.
+                dialogScript.transform.DOScale(0, FadeOutDuration).SetDelay(FadeDelay).SetEase(FadeOutCurve).OnStart(openingComplete).OnComplete(tweenCallback);
                 return;
             }
             var item = AnimationQueue.AnimationItemFactory.CreateWaitAllAnimation
@@ -676,8 +676,9 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
 
 
         /// <summary>
-        /// Only restores input and destroys the dialog after a 1 s delay. It changes neither the
-        /// dialog counter nor ActiveDialog, and it does not raise OnDialogHidden.
+        /// Runs onStart at once, then after a 1 s delay restores input, runs nextAction and destroys
+        /// the dialog. It changes neither the dialog counter nor ActiveDialog, and it does not raise
+        /// OnDialogHidden.
         /// </summary>
         public void HidePopDialog(GameObject dialog, Action nextAction, Action onStart)
         {
@@ -689,6 +690,10 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
             MapCanvasManager.UpdateBalancePeriodically = true;
             MapCanvasManager.UpdateGoldPeriodically = true;
 
+            if (onStart != null)
+            {
+                onStart();
+            }
             var action = new Action(() =>
             {
                 _currentTutorialManager.EnableButtons();
@@ -697,6 +702,10 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                     // Map touches come back only when a map is loaded. During a level only the
                     // booster canvas raycaster is turned back on, above.
                     CurrentMapManager.EnableAllTouches();
+                }
+                if (nextAction != null)
+                {
+                    nextAction();
                 }
                 Destroy(dialog, 0.1f);
             });
