@@ -101,7 +101,8 @@ public class mymSystemItem : MonoBehaviour
         okBtn.gameObject.SetActive((!isDelete));
         _Successed.SetActive(isDelete);
         // ShowMailMessage removes this listener after the server confirms, so a handled mail
-        // cannot be sent again from this row.
+        // cannot be sent again from this row. A row updated again keeps one listener.
+        okBtn.onClick.RemoveListener(ReadMessage);
         okBtn.onClick.AddListener(ReadMessage);
     }
 
