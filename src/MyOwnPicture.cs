@@ -102,6 +102,7 @@ public class MyOwnPicture : MonoBehaviour
                 if (!WebCamTexture.devices[cameraIndex].isFrontFacing)
                 {
                     //实例化摄像头
+                    if (_webCameraTexture != null) _webCameraTexture.Stop();
                     _webCameraTexture = new WebCamTexture(WebCamTexture.devices[cameraIndex].name, 200, 200);
                     CameraTexture.transform.localScale = new Vector3(1, 1, 1);
                     //开启摄像头显示
@@ -126,6 +127,8 @@ public class MyOwnPicture : MonoBehaviour
                 var resultEnd = DecodeQR(_webCameraTexture.GetPixels32(), _webCameraTexture.width, _webCameraTexture.height);
                 if (resultStart.Equals(resultEnd))
                 {
+                    Content = resultEnd;
+                    Generateimages();
                     HideCamera();
                     break;
                 }

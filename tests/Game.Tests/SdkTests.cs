@@ -247,6 +247,13 @@ namespace Game.Tests
             Assert.False(picture.CameraTexture.gameObject.activeSelf);
             Assert.True(picture.ContentTransform.gameObject.activeSelf);
             Assert.False(((WebCamTexture)picture.CameraTexture.texture).isPlaying);
+
+            // Another code read is kept as the content, and drawn.
+            WebCamTexture.Show(new ZXing.BarcodeWriter { Format = ZXing.BarcodeFormat.QR_CODE, Options = new ZXing.Common.EncodingOptions { Width = 256, Height = 256 } }.Write("hello"), 256, 256);
+            picture.Scan();
+            Host.RunUntilIdle(5f);
+            Assert.Equal("hello", picture.Content);
+            Assert.Equal("hello", new ZXing.BarcodeReader().Decode(picture.DrawImage.sprite.texture.GetPixels32(), 256, 256).Text);
         }
 
         [Fact]
