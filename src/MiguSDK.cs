@@ -96,7 +96,7 @@ public class MiguSDK : I_SDK
     public string GetLoginUsername(string loginInfo)
     {
         string _info = Adapter.Call<string>("getLoginUsername", loginInfo);
-        return null;
+        return _info;
     }
     #endregion
 
