@@ -222,6 +222,7 @@ public class AboutVersionDialogScript : DialogScript
 		// fails.
 		AndroidJavaObject activity = new AndroidJavaObject("com.calvitec.solvonor.qa.sdk.Adapter");
 		activity.Call("moreGame");
+		activity.Dispose();
 	}
 
 	public void Logoff()

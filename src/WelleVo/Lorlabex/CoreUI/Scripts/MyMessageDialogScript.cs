@@ -229,19 +229,18 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
                 AllAgreeBtnText = AllAgreeBtn.gameObject.GetChild("Text").GetComponent<TextMeshProUGUI>();
                 AllAgreeBtnText.text = TranslationHelper.Instance.GetTextValue("AllAgreeBtnText");
 
-                // Each of the three branches below returns early, so the label colour update at
-                // the end of this method only runs when isOn is false.
+                // Each of the three branches below falls through to the label colour update at
+                // the end of this method.
                 if (MyMessageDataHelper.HasLiveMsg())
                 {
                     LiveNullText.gameObject.SetActive(false);
                     LiveNullImage.gameObject.SetActive(false);
                     NullFriend.gameObject.SetActive(false);
                     NullLive.gameObject.SetActive(false);
-                    // The backgrounds are refreshed here by hand because the early return skips
-                    // the shared styling code below.
+                    // The backgrounds are refreshed here by hand, and again by the shared styling
+                    // code below.
                     LiveTab.transform.Find("Background").GetComponent<Image>().enabled = !LiveTab.isOn;
                     SystemTab.transform.Find("Background").GetComponent<Image>().enabled = !SystemTab.isOn;
-                    return;
                 }
                 else
                 {
@@ -252,7 +251,6 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
                         LiveNullImage.gameObject.SetActive(true);
                         NullFriend.gameObject.SetActive(false);
                         NullLive.gameObject.SetActive(true);
-                        return;
                     }
                     else
                     {
@@ -261,7 +259,6 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
                         FriendNullImage.gameObject.SetActive(true);
                         NullLive.gameObject.SetActive(false);
                         NullFriend.gameObject.SetActive(true);
-                        return;
                     }
                 }
             }
@@ -296,9 +293,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 
             var tsf = LiveContent.GetComponent<RectTransform>();
             var messageDateList = MyMessageDataHelper.MessagesList;
-            // Height is 150 per entry in MessagesList, including entries that are not life
-            // messages, so three messages give 450 even if only one row is shown.
-            tsf.sizeDelta = new Vector2(0, messageDateList.Count * 150);
+            // Height is 150 per life message, the entries that get a row below.
+            tsf.sizeDelta = new Vector2(0, (MyMessageDataHelper.GetMessageList(MessageType.AskForLife).Count + MyMessageDataHelper.GetMessageList(MessageType.ReceiveLife).Count) * 150);
             foreach (Message message in messageDateList)
             {
                 if (message.MessageType == MessageType.AskForLife ||
