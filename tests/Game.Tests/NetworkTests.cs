@@ -257,6 +257,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnApkDownloadThatFailsIsLeftToResumeAndABadOneIsNotKept()
+        {
+            _server.ClientVersion = "1.1.0";
+            string apk = Path.Combine(Application.persistentDataPath, "game_1.1.0.apk");
+            var thread = typeof(HotUpdateHelper).GetField("thread", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            HotUpdateHelper.instance.Resume2BreakDownLoad("game_1.1.0.apk", Application.persistentDataPath, _server.Url + "apk/gone", 4096, string.Empty);
+            ((System.Threading.Thread)thread.GetValue(HotUpdateHelper.instance)).Join(5000);
+            File.WriteAllBytes(apk, new byte[1000]);
+            StartOnTheMap();
+            ((System.Threading.Thread)thread.GetValue(HotUpdateHelper.instance)).Join(10000);
+            Assert.False(File.Exists(apk));
+        }
+
+        [Fact]
         public void TheBusyMaskShowsWhileARequestIsPending()
         {
             StartOnTheMap();

@@ -99,12 +99,13 @@ namespace Assets.Scripts.net
                 {
                     NetWorkState = NetState.Break;
                     response.Close();
+                    return;
                 }
 
                 var stream = response.GetResponseStream();
                 if (stream != null)
                 {
-                    FileStream fs = new FileStream(path, FileMode.Create);
+                    using FileStream fs = new FileStream(path, FileMode.Create);
                     byte[] bArr = new byte[1024];
                     int size = stream.Read(bArr, 0, bArr.Length);
                     while (size > 0)//If size is greater than 0, write the bArr array to the file.
@@ -324,45 +325,57 @@ namespace Assets.Scripts.net
                 float fsLength = fileSize;
 
 
-                if (fileLength < fsLength)
+                try
                 {
-                    var uri = new Uri(url);
-                    var request = (HttpWebRequest)HttpRequreUtils.createHttpWebReqest(uri);
-                    request.AddRange((int)fileLength);
-                    HttpWebResponse rsp = (HttpWebResponse)request.GetResponse();
-                    fs.Seek(fileLength, SeekOrigin.Begin);
-                    Stream stream = rsp.GetResponseStream();
-                    int maxSize = 32 * 1024;
-                    byte[] bArr = new byte[maxSize];
-                    if (stream != null)
+                    if (fileLength < fsLength)
                     {
-                        int readSize = stream.Read(bArr, 0, bArr.Length);
-                        while (readSize > 0)
+                        var uri = new Uri(url);
+                        var request = (HttpWebRequest)HttpRequreUtils.createHttpWebReqest(uri);
+                        request.AddRange((int)fileLength);
+                        HttpWebResponse rsp = (HttpWebResponse)request.GetResponse();
+                        fs.Seek(fileLength, SeekOrigin.Begin);
+                        Stream stream = rsp.GetResponseStream();
+                        int maxSize = 32 * 1024;
+                        byte[] bArr = new byte[maxSize];
+                        if (stream != null)
                         {
-                            if (isStop)
+                            int readSize = stream.Read(bArr, 0, bArr.Length);
+                            while (readSize > 0)
                             {
-                                break;
+                                if (isStop)
+                                {
+                                    break;
+                                }
+                                fs.Write(bArr, 0, readSize);
+                                fileLength += readSize;
+                                progress = fileLength / fsLength * 100;
+                                Debug.Log("下载进度" + progress);
+
+
+                                fs.Flush();
+                                readSize = stream.Read(bArr, 0, bArr.Length);
                             }
-                            fs.Write(bArr, 0, readSize);
-                            fileLength += readSize;
-                            progress = fileLength / fsLength * 100;
-                            Debug.Log("下载进度" + progress);
-
-
-                            fs.Flush();
-                            readSize = stream.Read(bArr, 0, bArr.Length);
+                            stream.Close();
+                            stream.Dispose();
                         }
-                        stream.Close();
-                        stream.Dispose();
+                        rsp.Close();
+                    }
+                    else
+                    {
+                        progress = fileLength / fsLength * 100;
                     }
                 }
-                else
+                catch (Exception e)
                 {
-                    progress = fileLength / fsLength * 100;
+                    Debug.Log("Resume2BreakDownLoad" + e);
                 }
 
                 fs.Close();
                 fs.Dispose();
+                if (fileLength >= fsLength && !string.IsNullOrEmpty(MD5) && !MD5.Equals(BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(File.ReadAllBytes(filePath))).Replace("-", string.Empty), StringComparison.OrdinalIgnoreCase))
+                {
+                    File.Delete(filePath);
+                }
 
 
             });
