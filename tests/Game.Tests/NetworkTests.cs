@@ -90,6 +90,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARequestThatFailsTellsItsCaller()
+        {
+            var failed = new List<string>();
+            new GameObject("Loom").AddComponent<Loom>();
+            UnityEngine.Object.Instantiate(Resources.Load("Prefabs/NetWorkModule") as GameObject).GetComponent<NetWorkModule>();
+            // the connection is lost once the handshake's reply waits for the main thread, before the entry goes
+            PomeloHelper.Identity(Constants.Platform, Constants.Channel, Constants.UUID, reconnected => failed.Add("entered"), code => failed.Add("identity"));
+            var queued = (ICollection)typeof(Loom).GetField("_queued", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+            for (int i = 0; i < 1000 && queued.Count == 0; i++) System.Threading.Thread.Sleep(5);
+            PomeloHelper.PomeloEntry.Disconnect();
+            Until(() => failed.Count == 1);
+
+            StartOnTheMap();
+            PomeloHelper.GetActivities_upgradeFile(_server.Url + "no-such.png", Constants.Channel, image => { }, () => failed.Add("image"));
+            Until(() => failed.Count == 2);
+            _server.Stop();
+            PomeloHelper.Pull(result => failed.Add("pulled"), () => failed.Add("pull"));
+            Until(() => failed.Count == 3);
+            Assert.Equal(new[] { "identity", "image", "pull" }, failed);
+        }
+
+        [Fact]
         public void AWonLevelIsSyncedPulledBackAndVersionsAreChecked()
         {
             StartOnTheMap();

@@ -103,7 +103,7 @@ public class PomeloHelper
 
         InitEntry(GamePrefs.Host, GamePrefs.Port, () => { Loom.QueueOnMainThread((() => { successAction(isReConnected); })); }, errorCode =>
         {
-          if (errorCode == 1004)
+          if (errorCode == 1004 || errorCode == 0)
           {
             failAction.Invoke(errorCode);
           }
@@ -304,6 +304,7 @@ public class PomeloHelper
         successAction();
       }, failCode =>
       {
+        failAction(failCode);
         _pomeloEntry.Disconnect();
       }, true);
     }, 60);
@@ -360,7 +361,7 @@ public class PomeloHelper
             successAction(result);
           });
         }
-        , null);
+        , failCode => failAction());
   }
 
   public static void CheckSyncVersion(Action<long, long, long , int> successAction, Action<int> failAction)
@@ -1286,6 +1287,8 @@ public class PomeloHelper
       }
     }, () =>
     {
+      LoadingMask.Instance.PausePlay();
+      failAction();
     }));
   }
 
@@ -1337,6 +1340,7 @@ public class PomeloHelper
       if (Time.time > timeout)
       {
         Debug.LogError("Time out ");
+        www.Dispose();
         failAction();
         LoadingMask.Instance.PausePlay();
         yield break;
@@ -1348,6 +1352,9 @@ public class PomeloHelper
     if (!String.IsNullOrEmpty(www_error))
     {
       Debug.Log("DOWNLOAD IMG ERROR : " + www_error);
+      www.Dispose();
+      failAction();
+      LoadingMask.Instance.PausePlay();
     }
     else
     {
@@ -1378,6 +1385,7 @@ public class PomeloHelper
       if (Time.time > timeout)
       {
         Debug.LogError("Time out => " + url);
+        www.Dispose();
         failAction(601);
         yield break;
       }
@@ -1411,6 +1419,7 @@ public class PomeloHelper
       if (Time.time > timeout)
       {
         Debug.LogError("Time out => " + url);
+        www.Dispose();
         failAction();
         yield break;
       }
@@ -1443,6 +1452,7 @@ public class PomeloHelper
       if (Time.time > timeout)
       {
         Debug.LogError("Time out ");
+        www.Dispose();
         failAction();
         yield break;
       }
@@ -1482,7 +1492,7 @@ public class PomeloHelper
       }
       yield return null;
     } while (!www.isDone);
-    string text = www.text;
+    string text = timeout == 0 ? null : www.text;
     if (cacheKey != DataStoreKey.NO_STORE)
     {
       if (timeout == 0 || text == null || text.Length == 0)
