@@ -563,9 +563,8 @@ public class NPlayer
 
     /// <summary>
     /// Turns the server's JSON array of timestamps into a comma list of client times, keeping
-    /// roughly the last propNum entries. Example: five stamps with propNum 2 gives start 3, and the
-    /// pre-incremented counter keeps elements 3, 4 and 5, so one more than propNum survives once
-    /// the array is longer. Empty input or a parse failure gives an empty string.
+    /// the last propNum entries. Example: five stamps with propNum 2 gives start 3, and the
+    /// elements at index 3 and 4 are kept. Empty input or a parse failure gives an empty string.
     /// </summary>
     private string ConvertServerLimitsToLocal(string limits, int propNum)
     {
@@ -584,7 +583,7 @@ public class NPlayer
             int i = 0;
             foreach (long l in ss)
             {
-                if (++i >= start)
+                if (i++ >= start)
                 {
                     builder.AppendFormat("{0},", TimeHelper.ServerTimeToClientTime(l));
                 }
@@ -635,9 +634,8 @@ public class NPlayer
                             string limitTime = "-1";
                             if (pts.ContainsKey(id.ToString()))
                             {
-                                // The presence check uses the prop id but the lookup uses the loop
-                                // key, so the two only line up when the id equals its key.
-                                limitTime = pts[i.ToString()].ToString();
+                                // The time limits are keyed by the prop id.
+                                limitTime = pts[id.ToString()].ToString();
                             }
                             PropData pd = new PropData
                             {
@@ -677,9 +675,8 @@ public class NPlayer
                     }
                 }
             }
-            // starAwards is read without a presence check; if it is absent the cast throws and the
-            // outer catch skips every later section and all local saves below.
-            JsonObject stars = (JsonObject)jo["starAwards"];
+            // starAwards may be absent (a player who has won none yet); no star awards are kept then.
+            JsonObject stars = jo.ContainsKey("starAwards") ? (JsonObject)jo["starAwards"] : new JsonObject();
 
             _allData.starAwards = new Dictionary<int, int>();
             // Only star award sections 1 to 26 are kept.

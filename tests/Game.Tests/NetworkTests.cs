@@ -132,6 +132,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PulledDataWithoutStarAwardsStillLoadsTheRest()
+        {
+            StartOnTheMap();
+            NPlayer.Instance.DeserializeAllData(new SimpleJson.JsonObject
+            {
+                { "propDatas", new SimpleJson.JsonObject { { "5", new SimpleJson.JsonObject { { "id", 5 }, { "number", 4 } } } } },
+                { "buyAwards", new SimpleJson.JsonObject { { "3", 1 } } }
+            });
+            Assert.Equal(1, NPlayer.Instance.AllData.buyAwards[3]);
+            Assert.Equal(4, Count(BoosterType.Drill));
+        }
+
+        [Fact]
         public void SignInNoticesWheelRankingAndCdKeys()
         {
             StartOnTheMap();
