@@ -221,11 +221,9 @@ public class MyMessageDataHelper
             var fromId = JsonExtend.Get<string>((JsonObject)msglist[i], "fromId");
             var toId = JsonExtend.Get<string>((JsonObject)msglist[i], "toId");
             var jplayer = (JsonObject)((JsonObject)msglist[i])["JPlayer"];
-            // The keys read here ("nickName", "avater") differ from the ones SerializeMessages
-            // writes ("nickname", "avatarUrl"), so reading a saved list can give empty names and
-            // avatars.
-            var nickName = JsonExtend.Get<string>(jplayer, "nickName") ?? string.Empty;
-            var avatar = JsonExtend.Get<string>(jplayer, "avater") ?? string.Empty;
+            // The keys read here ("nickname", "avatarUrl") are the ones SerializeMessages writes.
+            var nickName = JsonExtend.Get<string>(jplayer, "nickname") ?? string.Empty;
+            var avatar = JsonExtend.Get<string>(jplayer, "avatarUrl") ?? string.Empty;
             var id = JsonExtend.Get<int>((JsonObject)msglist[i], "id");
             bool isNew = JsonExtend.Get<bool>((JsonObject)msglist[i], "isNew");
             string p1 = JsonExtend.Get<string>((JsonObject)msglist[i], "subject");
@@ -304,6 +302,10 @@ public class MyMessageDataHelper
                 MyMessageDataHelper.SndLeft = SndMax + SndLeft;
                 MyMessageDataHelper.RcvLeft = RcvMax + RcvLeft;
                 Debug.Log("mymessDataHelper.GetData.ReceiveMail.error");
+                if (fail != null)
+                {
+                    fail.Invoke(500);
+                }
             });
 	}
 

@@ -67,9 +67,9 @@ namespace WelleVo.Lorlabex.Core.NetUtils.Backend
             while (text.Length < len)
             {
                 float value = UnityEngine.Random.Range(0f, 1f);
-                // Random.Range with floats can return 1.0, which yields 62. That value becomes '{'
-                // through the num+61 branch.
-                int num = (int)Math.Floor((double)value * 62.0);
+                // Random.Range with floats can return 1.0, which yields 62; the remainder turns it
+                // into 0, so every draw stays one of the 62 symbols.
+                int num = (int)Math.Floor((double)value * 62.0) % 62;
                 if (num < 10)
                 {
                     text += num;
