@@ -90,6 +90,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARequestThatFailsTellsItsCaller()
+        {
+            var failed = new List<string>();
+            new GameObject("Loom").AddComponent<Loom>();
+            UnityEngine.Object.Instantiate(Resources.Load("Prefabs/NetWorkModule") as GameObject).GetComponent<NetWorkModule>();
+            // the connection is lost once the handshake's reply waits for the main thread, before the entry goes
+            PomeloHelper.Identity(Constants.Platform, Constants.Channel, Constants.UUID, reconnected => failed.Add("entered"), code => failed.Add("identity"));
+            var queued = (ICollection)typeof(Loom).GetField("_queued", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+            for (int i = 0; i < 1000 && queued.Count == 0; i++) System.Threading.Thread.Sleep(5);
+            PomeloHelper.PomeloEntry.Disconnect();
+            Until(() => failed.Count == 1);
+
+            StartOnTheMap();
+            PomeloHelper.GetActivities_upgradeFile(_server.Url + "no-such.png", Constants.Channel, image => { }, () => failed.Add("image"));
+            Until(() => failed.Count == 2);
+            _server.Stop();
+            PomeloHelper.Pull(result => failed.Add("pulled"), () => failed.Add("pull"));
+            Until(() => failed.Count == 3);
+            Assert.Equal(new[] { "identity", "image", "pull" }, failed);
+        }
+
+        [Fact]
         public void AWonLevelIsSyncedPulledBackAndVersionsAreChecked()
         {
             StartOnTheMap();
@@ -107,6 +129,19 @@ namespace Game.Tests
             Until(() => version == 2);
             Assert.Equal(7, NPlayer.Instance.SignDataLists.Count);
             Assert.Equal("1.0.0", NPlayer.Instance.ClientVersoin.currentVersion);
+        }
+
+        [Fact]
+        public void PulledDataWithoutStarAwardsStillLoadsTheRest()
+        {
+            StartOnTheMap();
+            NPlayer.Instance.DeserializeAllData(new SimpleJson.JsonObject
+            {
+                { "propDatas", new SimpleJson.JsonObject { { "5", new SimpleJson.JsonObject { { "id", 5 }, { "number", 4 } } } } },
+                { "buyAwards", new SimpleJson.JsonObject { { "3", 1 } } }
+            });
+            Assert.Equal(1, NPlayer.Instance.AllData.buyAwards[3]);
+            Assert.Equal(4, Count(BoosterType.Drill));
         }
 
         [Fact]
@@ -254,6 +289,20 @@ namespace Game.Tests
             for (int i = 0; i < 2000 && new FileInfo(apk).Length < whole.Length; i++) System.Threading.Thread.Sleep(5);
             System.Threading.Thread.Sleep(50);
             Assert.Equal(whole, File.ReadAllBytes(apk));
+        }
+
+        [Fact]
+        public void AnApkDownloadThatFailsIsLeftToResumeAndABadOneIsNotKept()
+        {
+            _server.ClientVersion = "1.1.0";
+            string apk = Path.Combine(Application.persistentDataPath, "game_1.1.0.apk");
+            var thread = typeof(HotUpdateHelper).GetField("thread", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            HotUpdateHelper.instance.Resume2BreakDownLoad("game_1.1.0.apk", Application.persistentDataPath, _server.Url + "apk/gone", 4096, string.Empty);
+            ((System.Threading.Thread)thread.GetValue(HotUpdateHelper.instance)).Join(5000);
+            File.WriteAllBytes(apk, new byte[1000]);
+            StartOnTheMap();
+            ((System.Threading.Thread)thread.GetValue(HotUpdateHelper.instance)).Join(10000);
+            Assert.False(File.Exists(apk));
         }
 
         [Fact]
