@@ -73,10 +73,7 @@ namespace Game.Tests
         [Fact]
         public void AnUnknownPropertyStopsTheLoad()
         {
-            TestGame.Start();
-            string text = File.ReadAllText(Path.Combine(TestGame.Root, "src", "Resources", "Levels", "level_1.json"))
-                .Replace("\"maxMoves\"", "\"noSuchSetting\"");
-            File.WriteAllText(Path.Combine(UnityEngine.Application.persistentDataPath, "level_1.dat"), text);
+            StoreLevel1With("\"maxMoves\"", "\"noSuchSetting\"");
 
             var error = Assert.Throws<GameException>(() => new TiledExportLevelFactory().LoadLevel(1));
             Assert.Contains("noSuchSetting", error.Message);
@@ -85,12 +82,18 @@ namespace Game.Tests
         [Fact]
         public void AChargeKeyIsAcceptedAndLeavesTheFourthStarAsItIs()
         {
-            TestGame.Start();
-            string text = File.ReadAllText(Path.Combine(TestGame.Root, "src", "Resources", "Levels", "level_1.json"))
-                .Replace("\"star3\": \"1500\",", "\"star3\": \"1500\", \"star4\": \"2000\", \"chargeColumnBlaster\": \"3\",");
-            File.WriteAllText(Path.Combine(UnityEngine.Application.persistentDataPath, "level_1.dat"), text);
+            StoreLevel1With("\"star3\": \"1500\",", "\"star3\": \"1500\", \"star4\": \"2000\", \"chargeColumnBlaster\": \"3\",");
 
             Assert.Equal(2000, new TiledExportLevelFactory().LoadLevel(1).StarFour);
+        }
+
+        /// <summary>Stores level 1 with one piece of its text replaced, where a downloaded level is read first.</summary>
+        private static void StoreLevel1With(string oldText, string newText)
+        {
+            TestGame.Start();
+            string text = File.ReadAllText(Path.Combine(TestGame.Root, "src", "Resources", "Levels", "level_1.json"))
+                .Replace(oldText, newText);
+            File.WriteAllText(Path.Combine(UnityEngine.Application.persistentDataPath, "level_1.dat"), text);
         }
 
         [Fact]
