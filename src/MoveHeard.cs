@@ -9,14 +9,13 @@ public class MoveHeard : MonoBehaviour
     public Action MoveFinished;
     public ParticleSystem liveParticle;
 
-    private float ds;
+    private float distance;
     private bool isMove = true;
 
     public void Reset()
     {
         gameObject.SetActive(false);
-        Vector3 tempVec = startTrans.position;
-        gameObject.transform.position = tempVec;
+        gameObject.transform.position = startTrans.position;
         liveParticle.gameObject.SetActive(false);
     }
 
@@ -36,10 +35,10 @@ public class MoveHeard : MonoBehaviour
         // Moves at 40 units a second no matter how far the target is, so longer distances take
         // longer.
         gameObject.transform.position = Vector3.MoveTowards(gameObject.transform.position, target.transform.position, Time.deltaTime * 40.0f);
-        ds = Vector3.Distance(gameObject.transform.position, target.transform.position);
+        distance = Vector3.Distance(gameObject.transform.position, target.transform.position);
         // Finishes once within 0.1 units; isMove turns false first so the particles, sound and
         // callback fire only once for each Play.
-        if (ds < 0.1)
+        if (distance < 0.1)
         {
             isMove = false;
             // Parenting to the target makes the heart follow it afterwards, so the next Reset has

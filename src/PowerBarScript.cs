@@ -46,9 +46,9 @@ public class PowerBarScript : MonoBehaviour {
 	}
 
 	void Start () {
-		Bingding();
+		Binding();
 	}
-    void Bingding()
+    void Binding()
     {
         m_BoosterButton.onClick.RemoveAllListeners();
         m_BoosterButton.onClick.AddListener( BoosterButtonTapped );
