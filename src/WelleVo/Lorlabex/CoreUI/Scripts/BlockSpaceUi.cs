@@ -60,25 +60,25 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		/// (+3) between rows. Example: row 2 gives 70 normally, or 20 when drawing up to down. Does
 		/// nothing if either argument is null.
 		/// </summary>
-		public static void ArrangeSortingOrders(BlockSpace bs, BlockUi blockUi)
+		public static void ArrangeSortingOrders(BlockSpace blockSpace, BlockUi blockUi)
 		{
-			if (blockUi != null && bs != null)
+			if (blockUi != null && blockSpace != null)
 			{
-				int tempSortingOrder;
+				int sortingOrder;
 				if(!LoadingScreen.Instance.ShowUpToDown){
-					tempSortingOrder = (9 - bs.Y) * 10;
+					sortingOrder = (9 - blockSpace.Y) * 10;
 				}else{
-					tempSortingOrder = bs.Y * 10;
+					sortingOrder = blockSpace.Y * 10;
 				}
-				blockUi.GlowBlockSprite.sortingOrder = tempSortingOrder-1;
+				blockUi.GlowBlockSprite.sortingOrder = sortingOrder-1;
 				blockUi.BlockSprite.sortingLayerName = "Blocks";
-				blockUi.BlockSprite.sortingOrder = tempSortingOrder;
+				blockUi.BlockSprite.sortingOrder = sortingOrder;
 				if (blockUi.CurrentParticleUi != null)
 				{
 					AnimationScripts.ComboHintAnimation.ArrangeParticleSystem(blockUi);
 				}
-				blockUi.FrontBlockDecor.sortingOrder = tempSortingOrder+3;
-				blockUi.HintDecor.sortingOrder = tempSortingOrder + 1;
+				blockUi.FrontBlockDecor.sortingOrder = sortingOrder+3;
+				blockUi.HintDecor.sortingOrder = sortingOrder + 1;
 				blockUi.SyncExtras();
 			}
 		}
@@ -128,38 +128,38 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		/// </summary>
 		public BlockUi DestoryCurrentWithoutAnimation()
 		{
-			var temp1 = CurrentBlockUi;
+			var blockUi = CurrentBlockUi;
 			CurrentBlockUi = null;
-			if (temp1 != null && temp1.gameObject.GetComponent<Collider2D>() != null)
+			if (blockUi != null && blockUi.gameObject.GetComponent<Collider2D>() != null)
 			{
-				temp1.gameObject.GetComponent<Collider2D>().enabled = false;
+				blockUi.gameObject.GetComponent<Collider2D>().enabled = false;
 			}
-			return temp1;
+			return blockUi;
 		}
 
 		/// <summary>
 		/// Returns an empty animation when the cell had no block, so callers can always queue the
 		/// result. The block goes back to the pool 5 seconds after the burst ends.
 		/// </summary>
-		public AnimationItem DestroyCurrentBlockUi(bool shouldPlayStar= true, bool shoutHideEmoticon = true)
+		public AnimationItem DestroyCurrentBlockUi(bool shouldPlayStar= true, bool shouldHideEmoticon = true)
 		{
 
-			var temp = DestoryCurrentWithoutAnimation();
+			var blockUi = DestoryCurrentWithoutAnimation();
 			var animation = AnimationItemFactory.CreateEmptyAnimation();
-			if (temp != null)
+			if (blockUi != null)
 			{
-				animation = new BlockExplodeAnimationItem(temp, shouldPlayStar);
-				animation.OnAnimationStarted += () => temp.StopAllSpecialAnimation();
-				animation.OnAnimationEnded += () => temp.ReturnToPool(5f);
-				if (shoutHideEmoticon)
+				animation = new BlockExplodeAnimationItem(blockUi, shouldPlayStar);
+				animation.OnAnimationStarted += () => blockUi.StopAllSpecialAnimation();
+				animation.OnAnimationEnded += () => blockUi.ReturnToPool(5f);
+				if (shouldHideEmoticon)
 				{
 					animation.OnAnimationStarted += () =>
 					{
-						temp.EmoticonSprite.sprite = null;
-						temp.EmoticonSprite.enabled = false;
+						blockUi.EmoticonSprite.sprite = null;
+						blockUi.EmoticonSprite.enabled = false;
 					};
 				}
-				var puzzleBox = temp.GetPuzzleBoxObject();
+				var puzzleBox = blockUi.GetPuzzleBoxObject();
 				if (puzzleBox != null)
 				{
 					// Puzzle box effects are stopped when the animation starts, not when it is
@@ -179,18 +179,18 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		/// <summary>
 		/// Unlike DestroyCurrentBlockUi, this removes the block at once with no burst animation.
 		/// </summary>
-		public void DestroyCurrentBlockUiRotor(bool shouldPlayStar= true, bool shoutHideEmoticon = true)
+		public void DestroyCurrentBlockUiRotor(bool shouldPlayStar= true, bool shouldHideEmoticon = true)
 		{
 			
-			var temp = DestoryCurrentWithoutAnimation();
-			if (temp != null)
+			var blockUi = DestoryCurrentWithoutAnimation();
+			if (blockUi != null)
 			{
-				temp.StopAllSpecialAnimation();
-				temp.ReturnToPoolNow();
-				if (shoutHideEmoticon)
+				blockUi.StopAllSpecialAnimation();
+				blockUi.ReturnToPoolNow();
+				if (shouldHideEmoticon)
 				{
-					temp.EmoticonSprite.sprite = null;
-					temp.EmoticonSprite.enabled = false;
+					blockUi.EmoticonSprite.sprite = null;
+					blockUi.EmoticonSprite.enabled = false;
 
 				}
 			}
@@ -206,9 +206,9 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 
 		public BlockUi RemoveCurrentBlockUi()
 		{
-			var temp1 = CurrentBlockUi;
+			var blockUi = CurrentBlockUi;
 			CurrentBlockUi = null;
-			return temp1;
+			return blockUi;
 		}
 
 		public void PlayTeleportParticles()
