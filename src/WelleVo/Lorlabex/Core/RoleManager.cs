@@ -35,7 +35,7 @@ namespace WelleVo.Lorlabex.Core
 			switch (GamePrefs.GetRole())
 			{
 				case 1:
-					boosters.UseShinKill();
+					boosters.UseShinSkill();
 					break;
 				case 2:
 					boosters.UseNeneSkill();

@@ -126,7 +126,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		/// Unlinks the block and turns off its collider so it takes no more input, but leaves it
 		/// visible for any animation that follows.
 		/// </summary>
-		public BlockUi DestoryCurrentWithoutAnimation()
+		public BlockUi DestroyCurrentWithoutAnimation()
 		{
 			var blockUi = CurrentBlockUi;
 			CurrentBlockUi = null;
@@ -144,7 +144,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		public AnimationItem DestroyCurrentBlockUi(bool shouldPlayStar= true, bool shouldHideEmoticon = true)
 		{
 
-			var blockUi = DestoryCurrentWithoutAnimation();
+			var blockUi = DestroyCurrentWithoutAnimation();
 			var animation = AnimationItemFactory.CreateEmptyAnimation();
 			if (blockUi != null)
 			{
@@ -182,7 +182,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 		public void DestroyCurrentBlockUiRotor(bool shouldPlayStar= true, bool shouldHideEmoticon = true)
 		{
 			
-			var blockUi = DestoryCurrentWithoutAnimation();
+			var blockUi = DestroyCurrentWithoutAnimation();
 			if (blockUi != null)
 			{
 				blockUi.StopAllSpecialAnimation();

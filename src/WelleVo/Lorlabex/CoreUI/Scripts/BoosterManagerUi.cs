@@ -765,7 +765,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
         /// <summary>
         /// Skill version of the paintbrush flow; it skips the lock check.
         /// </summary>
-        public void UseShinKill()
+        public void UseShinSkill()
         {
             CurrentLevelManager.CurrentLevel.ResetTurnDataForBlockGroups();
             _paintbrushBooster.PaintbrushBoosterButtonTapped(true);

@@ -386,7 +386,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
             // The cells are cleared at once without animation. The BlockUi objects are kept and
             // flown into the bucket.
             List<BlockUi> blockUisInRow =
-                collectedBlockSpaces.Select(bs => boardUi.CurrentBlockSpaceUiGrid[bs.X, bs.Y].DestoryCurrentWithoutAnimation()).ToList();
+                collectedBlockSpaces.Select(bs => boardUi.CurrentBlockSpaceUiGrid[bs.X, bs.Y].DestroyCurrentWithoutAnimation()).ToList();
 
             SpriteRenderer bucketRenderer = bucketImage.GetComponent<BucketImageHolderScript>().BackGo.GetComponent<SpriteRenderer>();
 

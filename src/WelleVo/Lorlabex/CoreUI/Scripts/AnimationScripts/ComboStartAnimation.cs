@@ -63,7 +63,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
                 var blockSpaceUi = boardUi.CurrentBlockSpaceUiGrid[bs.X, bs.Y];
                 // The tile is taken off its space without the destroy animation because the slide
                 // below stands in for it; the returned object stays alive until the slide ends.
-                var currentMovingBlockUi = blockSpaceUi.DestoryCurrentWithoutAnimation();
+                var currentMovingBlockUi = blockSpaceUi.DestroyCurrentWithoutAnimation();
                 var curveAnimation =
                     AnimationItemFactory.CreateStopBasedAnimationWithType(currentMovingBlockUi.gameObject.name + "combostart",
                         Auto.MoveToGlobal(currentMovingBlockUi.transform, point, 0.25f, EaseType.Linear),

@@ -49,7 +49,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
 
             // The old tile leaves the grid at once so the new special item can take its slot while
             // the old visual still shows.
-            var oldBlockUi = CurrentLevelManager.CurrentBoardUi.CurrentBlockSpaceUiGrid[bs.X, bs.Y].DestoryCurrentWithoutAnimation();
+            var oldBlockUi = CurrentLevelManager.CurrentBoardUi.CurrentBlockSpaceUiGrid[bs.X, bs.Y].DestroyCurrentWithoutAnimation();
 
             this.HighlightBlockUi(oldBlockUi);
 
@@ -73,7 +73,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
 				{
 					var effectedBlockSpace = effectedBlockSpaces[i];
 					var element = CurrentLevelManager.CurrentBoardUi.CurrentBlockSpaceUiGrid[effectedBlockSpace.X,effectedBlockSpace.Y];
-                    var currentBlockUi      = element.DestoryCurrentWithoutAnimation();
+                    var currentBlockUi      = element.DestroyCurrentWithoutAnimation();
 
                     // Each neighbour is queued as its own 0.25 s BackIn move toward the target,
                     // tagged as special item creation.
@@ -125,7 +125,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
         public void OnCreatePrelevelBoosterEvents(BlockSpace bs)
         {
             // Pre-level boosters replace the tile directly with no animation and a default colour.
-            var oldBlockUi = CurrentLevelManager.CurrentBoardUi.CurrentBlockSpaceUiGrid[bs.X, bs.Y].DestoryCurrentWithoutAnimation();
+            var oldBlockUi = CurrentLevelManager.CurrentBoardUi.CurrentBlockSpaceUiGrid[bs.X, bs.Y].DestroyCurrentWithoutAnimation();
             CurrentLevelManager.CurrentBoardUi.CreateSpecialItem(bs, CharColor.defaultColor);
             oldBlockUi.ReturnToPoolNow();
         }

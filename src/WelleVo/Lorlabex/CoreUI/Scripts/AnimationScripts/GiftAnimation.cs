@@ -22,7 +22,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts {
     /// </summary>
     public void OnCollectGiftItem(TurnSessionContext context, BlockSpace bs, Queue<AnimationItem> queue = null) {
       var blockSpaceUi = CurrentLevelManager.CurrentBoardUi.CurrentBlockSpaceUiGrid[bs.X, bs.Y];
-      var oldBlockUi = blockSpaceUi.DestoryCurrentWithoutAnimation();
+      var oldBlockUi = blockSpaceUi.DestroyCurrentWithoutAnimation();
       var animationStopBasedItem = AnimationItemFactory.CreateStopBasedAnimation(blockSpaceUi.name, CollectAnimation(bs, oldBlockUi));
       animationStopBasedItem.Priority = AnimationItem.AnimationItemPriority.Wait;
       if (queue == null) {
