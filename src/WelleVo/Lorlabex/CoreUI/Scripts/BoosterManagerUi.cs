@@ -301,12 +301,12 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
         /// Stops emission after one second, then hides the renderer one second later so the
         /// particles already emitted can finish before they vanish.
         /// </summary>
-        private static IEnumerator DisableParticle(ParticleSystem partic)
+        private static IEnumerator DisableParticle(ParticleSystem particle)
         {
             yield return new WaitForSeconds(1);
-            partic.Stop();
+            particle.Stop();
             yield return new WaitForSeconds(1);
-            partic.GetComponent<Renderer>().enabled = false;
+            particle.GetComponent<Renderer>().enabled = false;
         }
 
 
@@ -323,14 +323,14 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
                 return;
             }
 
-            var selectedTypes = BoosterManager.GetAllBoosterItem(type);
-            if (selectedTypes == null)
+            var boosterItems = BoosterManager.GetAllBoosterItem(type);
+            if (boosterItems == null)
             {
                 return;
             }
 
             var totalItemSize = 0;
-            foreach (var item in selectedTypes)
+            foreach (var item in boosterItems)
             {
                 totalItemSize += item.Value.BoosterCount;
             }
@@ -343,15 +343,15 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
                     button.enabled = true;
                 }
 
-                int num = 0;
+                int shownCount = 0;
                 // For Drill, the old displayed text is parsed before it is overwritten, so the
                 // particle flashes only when the new total is higher than the number shown. If the
                 // text was "+" the parse fails and no flash happens unless forceLight is set.
                 if (type == BoosterType.Drill)
                 {
-                    if (forceLight || Int32.TryParse(countText.Text, out num))
+                    if (forceLight || Int32.TryParse(countText.Text, out shownCount))
                     {
-                        if (forceLight || totalItemSize > num)
+                        if (forceLight || totalItemSize > shownCount)
                         {
                             DrillBoosterButtonParticle.GetComponent<Renderer>().enabled = true;
                             DrillBoosterButtonParticle.Play();
@@ -529,7 +529,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
             if (!isSkill)
             {
                 StatisticalDataInterface.SDData data = new StatisticalDataInterface.SDData();
-                data.dataID = 100;//道具使用
+                data.dataID = StatisticalDataInterface.USE_PROPS;//道具使用
                 data.va = new Dictionary<string, object>()
                 {
                     {"type",boosterType.ToString()},
@@ -699,12 +699,12 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
             }
             else
             {
-                var cm = CurrentLevelManager.CurrentCanvasManager;
-                var wasEnabled = cm.IsBoosterButtonEnabled(boosterType);
+                var canvasManager = CurrentLevelManager.CurrentCanvasManager;
+                var wasEnabled = canvasManager.IsBoosterButtonEnabled(boosterType);
                 EnterBoosterUseState(boosterType);
                 if (!wasEnabled)
                 {
-                    cm.OnUseBoosterEvents(boosterType);
+                    canvasManager.OnUseBoosterEvents(boosterType);
                 }
             }
         }
@@ -934,9 +934,9 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
         {
             boosterBtn.transform.SetParent(HighlightBoostersCanvas.transform, true);
             var rt = boosterBtn.GetComponent<RectTransform>();
-            var v = rt.anchoredPosition;
-            v.y = _boosterBgPosY;
-            rt.anchoredPosition = v;
+            var anchoredPosition = rt.anchoredPosition;
+            anchoredPosition.y = _boosterBgPosY;
+            rt.anchoredPosition = anchoredPosition;
         }
 
         /// <summary>
