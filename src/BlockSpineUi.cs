@@ -115,31 +115,31 @@ public class BlockSpineUi : MonoBehaviour
     {
         // Spawns the prefab under this transform only on first call; later calls return the cached
         // skeleton.
-        return _blueSkeletonAnimation ?? (_blueSkeletonAnimation = CurrentSpinePrefabs.BlueSpinePrefab.Spawn(transform.transform).GetComponent<SkeletonAnimation>());
+        return _blueSkeletonAnimation ?? (_blueSkeletonAnimation = CurrentSpinePrefabs.BlueSpinePrefab.Spawn(transform).GetComponent<SkeletonAnimation>());
     }
 
     public SkeletonAnimation InitGreenSkeletonAnimation()
     {
-        return _greenSkeletonAnimation ?? (_greenSkeletonAnimation = CurrentSpinePrefabs.GreenSpinePrefab.Spawn(transform.transform).GetComponent<SkeletonAnimation>());
+        return _greenSkeletonAnimation ?? (_greenSkeletonAnimation = CurrentSpinePrefabs.GreenSpinePrefab.Spawn(transform).GetComponent<SkeletonAnimation>());
     }
 
     public SkeletonAnimation InitRedSkeletonAnimation()
     {
-        return _redSkeletonAnimation ?? (_redSkeletonAnimation = CurrentSpinePrefabs.RedSpinePrefab.Spawn(transform.transform).GetComponent<SkeletonAnimation>());
+        return _redSkeletonAnimation ?? (_redSkeletonAnimation = CurrentSpinePrefabs.RedSpinePrefab.Spawn(transform).GetComponent<SkeletonAnimation>());
     }
 
     public SkeletonAnimation InitOrangeSkeletonAnimation()
     {
-        return _orangeSkeletonAnimation ?? (_orangeSkeletonAnimation = CurrentSpinePrefabs.OrangeSpinePrefab.Spawn(transform.transform).GetComponent<SkeletonAnimation>());
+        return _orangeSkeletonAnimation ?? (_orangeSkeletonAnimation = CurrentSpinePrefabs.OrangeSpinePrefab.Spawn(transform).GetComponent<SkeletonAnimation>());
     }
 
     public SkeletonAnimation InitPurpleSkeletonAnimation()
     {
-        return _purpleSkeletonAnimation ?? (_purpleSkeletonAnimation = CurrentSpinePrefabs.PurpleSpinePrefab.Spawn(transform.transform).GetComponent<SkeletonAnimation>());
+        return _purpleSkeletonAnimation ?? (_purpleSkeletonAnimation = CurrentSpinePrefabs.PurpleSpinePrefab.Spawn(transform).GetComponent<SkeletonAnimation>());
     }
     public SkeletonAnimation InitYellowSkeletonAnimation()
     {
-        return _yellowSkeletonAnimation ?? (_yellowSkeletonAnimation = CurrentSpinePrefabs.YellowSpinePrefab.Spawn(transform.transform).GetComponent<SkeletonAnimation>());
+        return _yellowSkeletonAnimation ?? (_yellowSkeletonAnimation = CurrentSpinePrefabs.YellowSpinePrefab.Spawn(transform).GetComponent<SkeletonAnimation>());
     }
 
     

@@ -1,7 +1,6 @@
 using FendeNor.Lorlabex.CoreUI.Scripts;
 using WelleVo.Lorlabex.Core;
 using WelleVo.Lorlabex.CoreUI.Scripts.Helpers;
-using WelleVo.Lorlabex.Core;
 using UnityEngine;
 
 namespace WelleVo.Lorlabex.CoreUI.Scripts
@@ -405,9 +404,9 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 
             if (particle == null)
             {
-                var go = CurrentParticlePrefabs.SuperParticlesPrefab.Spawn(transform).GetComponent<SuperTouchParticle>();
-                particle = go;
-                _superParticle = go;
+                var spawnedParticle = CurrentParticlePrefabs.SuperParticlesPrefab.Spawn(transform).GetComponent<SuperTouchParticle>();
+                particle = spawnedParticle;
+                _superParticle = spawnedParticle;
             }
 
             return particle;
