@@ -56,7 +56,7 @@ public class WindController : MonoBehaviour{
     /// <summary>
     /// 根据数据绘制表盘，每手操作都会进行绘制
     /// </summary>
-    public void PaintPinWheel(PinWheelBlock p, bool allColored)
+    public void PaintPinWheel(PinWheelBlock pinWheel, bool allColored)
     {
         if (allColored)
             GetComponent<Animator>().SetInteger("STATE", 2);
@@ -65,11 +65,11 @@ public class WindController : MonoBehaviour{
 		{
 	        // Leaves and ParticleColors need at least as many entries as FilledData; a shorter
 	        // array throws, which is logged below and skips PlayRotate.
-	        for (int i = 0; i < p.FilledData.Length; ++i)
+	        for (int i = 0; i < pinWheel.FilledData.Length; ++i)
 	        {
-		        if (Leaves[i].gameObject.activeSelf != p.FilledData[i])
+		        if (Leaves[i].gameObject.activeSelf != pinWheel.FilledData[i])
 		        {
-	        		Leaves[i].gameObject.SetActive(p.FilledData[i]);
+	        		Leaves[i].gameObject.SetActive(pinWheel.FilledData[i]);
 					// Only leaves whose state changed retint the stars; when several change, the
 					// last one's color wins.
 					StarParticles.startColor = ParticleColors[i];

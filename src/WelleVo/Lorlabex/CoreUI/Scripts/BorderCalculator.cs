@@ -136,9 +136,9 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 
                     // Neighbouring cells alternate between sprites 0 and 8, giving a checkerboard.
                     // For example, (0,0) gets sprite 0 and (1,0) gets sprite 8.
-                    var randomBgSprite = (i + j) % 2 == 0;
+                    var isEvenCell = (i + j) % 2 == 0;
 
-                    ui.Borders[0].sprite = randomBgSprite ? borderSprites[0] : borderSprites[8];
+                    ui.Borders[0].sprite = isEvenCell ? borderSprites[0] : borderSprites[8];
 
                     var oldColor = ui.Borders[0].color;
                     // Unity Color channels run from 0 to 1, so 130 of 255 is given as a fraction.

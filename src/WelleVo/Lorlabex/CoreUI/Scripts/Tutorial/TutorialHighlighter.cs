@@ -18,7 +18,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Tutorial
             int touchIndex = 0;
             for (int i = 0; i < blockUIs.Length; i++)
             {
-                BlockUi go = blockUIs[i];
+                BlockUi blockUi = blockUIs[i];
                 // A mask is blocked when a valid index is given and this is not it, or when this
                 // is the invalid index. With neither given, every mask accepts taps.
                 bool disabled = validTouchIndex != null && touchIndex != validTouchIndex || (invalidTouchIndex != null && touchIndex == invalidTouchIndex && invalidTouchIndex != null);
@@ -26,7 +26,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Tutorial
                 // The 0.02 upward nudge is applied in world space before converting to UI camera
                 // space. HighlightInGameObjects subtracts a negative offset, so it nudges upward
                 // the same way.
-                Vector3 position = levelManager.CurrentOrientationManager.PositionInUiCamera(go.transform.position + new Vector3(0f, 0.02f, 0f));
+                Vector3 position = levelManager.CurrentOrientationManager.PositionInUiCamera(blockUi.transform.position + new Vector3(0f, 0.02f, 0f));
                 GameObject depthMask = CreateDepthMaskForGameObject(levelManager, parentObject, disabled, position);
 
                 // The mask stays invisible but its collider still decides whether the piece can be
@@ -37,8 +37,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Tutorial
                 // Detects a neighbour up to one unit to the right in the same integer row, and the
                 // next line a neighbour up to one unit below in the same integer column. The gap
                 // between two adjacent highlighted pieces then gets an extra blocking mask.
-                bool xSideBlock = blockUIs.Any(p => p.transform.position.x - go.transform.position.x <= 1 && (p.transform.position.x - go.transform.position.x) > 0 && (int)p.transform.position.y == (int)go.transform.position.y);
-                bool ySideBlock = blockUIs.Any(p => go.transform.position.y - p.transform.position.y <= 1 && (go.transform.position.y - p.transform.position.y) > 0 && (int)p.transform.position.x == (int)go.transform.position.x);
+                bool xSideBlock = blockUIs.Any(p => p.transform.position.x - blockUi.transform.position.x <= 1 && (p.transform.position.x - blockUi.transform.position.x) > 0 && (int)p.transform.position.y == (int)blockUi.transform.position.y);
+                bool ySideBlock = blockUIs.Any(p => blockUi.transform.position.y - p.transform.position.y <= 1 && (blockUi.transform.position.y - p.transform.position.y) > 0 && (int)p.transform.position.x == (int)blockUi.transform.position.x);
 
                 if (xSideBlock)
                 {
@@ -65,8 +65,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Tutorial
 
                 // The mask is placed from the piece's pre-highlight position, before
                 // HighlightBlockUI moves the piece itself into UI camera space.
-                HighlightBlockUI(go, levelManager);
-                levelManager.CurrentTutorialManager.HighlightedBlockUIs.Add(go);
+                HighlightBlockUI(blockUi, levelManager);
+                levelManager.CurrentTutorialManager.HighlightedBlockUIs.Add(blockUi);
             }
         }
 
@@ -76,9 +76,9 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Tutorial
 
             for (int i = 0; i < blockSpaceUIs.Length; i++)
             {
-                BlockSpaceUi go = blockSpaceUIs[i];
-                HighlightBlockSpace(go, levelManager);
-                levelManager.CurrentTutorialManager.HighlightedBlockSpaceUIs.Add(go);
+                BlockSpaceUi blockSpaceUi = blockSpaceUIs[i];
+                HighlightBlockSpace(blockSpaceUi, levelManager);
+                levelManager.CurrentTutorialManager.HighlightedBlockSpaceUIs.Add(blockSpaceUi);
             }
         }
 
@@ -273,7 +273,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Tutorial
         private static GameObject CreateDepthMaskForGameObject(LevelManager levelManager, GameObject parentObject, bool disabled, Vector3 position)
         {
             GameObject depthMask = Instantiate(levelManager.CurrentTutorialManager.DepthMaskPrefab, position,
-                        Quaternion.identity) as GameObject;
+                        Quaternion.identity);
             depthMask.transform.parent = parentObject.transform;
             // 0.038 is the base cell size of a mask, scaled by the camera ratio to match pieces
             // that were enlarged the same way.
@@ -298,7 +298,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Tutorial
             // mask is created, and SetZOfDepthMask adjusts z again afterwards.
             targetPosition.z = -8.5f;
             targetPosition.y -= 0.1f;
-            GameObject mask = Instantiate(tutorialManager.DepthMaskPrefab, targetPosition, Quaternion.identity) as GameObject;
+            GameObject mask = Instantiate(tutorialManager.DepthMaskPrefab, targetPosition, Quaternion.identity);
             mask.transform.parent = parentObject.transform;
             mask.transform.localScale = new Vector3(xScale, yScale, 1f);
             TutorialHelper.SetZOfDepthMask(mask);
@@ -341,7 +341,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Tutorial
             Vector3 targetPosition = levelManager.CurrentOrientationManager.PositionInUiCamera(new Vector3(xMid, yMid, 0));
             targetPosition.z = -8.5f;
 
-            GameObject mask = Instantiate(levelManager.CurrentTutorialManager.DepthMaskPrefab, targetPosition, Quaternion.identity) as GameObject;
+            GameObject mask = Instantiate(levelManager.CurrentTutorialManager.DepthMaskPrefab, targetPosition, Quaternion.identity);
             mask.transform.parent = parentObject.transform;
             mask.GetComponent<BoxCollider2D>().size = new Vector2(0.98f, 0.98f);
             float multiplier = 8.45f / levelManager.CurrentOrientationManager.MainCamera.orthographicSize;
