@@ -57,21 +57,21 @@ public class PowerBarScript : MonoBehaviour {
     /// <summary>
     /// Adds energy to the roles power bar.
     /// </summary>
-    /// <param name="num">Fill amount to add.</param>
-    public void AddRatio(float num){
+    /// <param name="amount">Fill amount to add.</param>
+    public void AddRatio(float amount){
 
         if(RoleManager.Instance.IsRoleUnlocked() )
         {
             // Only clamps once the bar is already full; a partial bar still takes the whole add,
             // and Unity's Image.fillAmount is itself clamped to 0..1. E.g. 0.9 + 0.3 gives 1.0,
             // and the full-power glow appears on the next add.
-            if( m_process.fillAmount >= 1f && m_process.fillAmount+num >= 1f){
+            if( m_process.fillAmount >= 1f && m_process.fillAmount+amount >= 1f){
                 m_process.fillAmount = 1f;
                 if( powerFullParticle!=null && powerFullParticle.gameObject.activeSelf == false)
                     powerFullParticle.gameObject.SetActive(true);
             }
             else{
-                m_process.fillAmount += num;			
+                m_process.fillAmount += amount;			
                 m_color.a = m_process.fillAmount;
                 m_boosterIcon.color = m_color;
             }
@@ -82,14 +82,14 @@ public class PowerBarScript : MonoBehaviour {
         AddRatio(1.0f);
 	}
 
-    public void SubRatio(float num) {
-        if (m_process.fillAmount <= 0 && m_process.fillAmount-num <= 0) {
+    public void SubRatio(float amount) {
+        if (m_process.fillAmount <= 0 && m_process.fillAmount-amount <= 0) {
             m_process.fillAmount = 0f;
             return;
         }
 
 
-        m_process.fillAmount -= num;			
+        m_process.fillAmount -= amount;			
         // Alpha here is twice the fill, so the icon stays opaque until the bar falls below half;
         // e.g. fill 0.3 gives alpha 0.6.
         m_color.a = m_process.fillAmount*2;

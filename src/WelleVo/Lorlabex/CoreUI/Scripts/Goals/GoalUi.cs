@@ -82,11 +82,11 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Goals
             }
         }
 
-        public void UpdateText(int num)
+        public void UpdateText(int count)
         {
             // At zero or below the number is hidden and the completed image is shown at its native
             // size.
-            if (num <= 0)
+            if (count <= 0)
             {
                 NumberDisplayerScript.gameObject.SetActive(false);
                 NumberText.text = string.Empty;
@@ -107,20 +107,20 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Goals
 
                 if (_isGamePlays)
                 {
-                    NumberText.text = num.ToString();
+                    NumberText.text = count.ToString();
                     NumberDisplayerScript.gameObject.SetActive(false);
                 }
                 else
                 {
                     NumberText.gameObject.SetActive(false);
-                    NumberDisplayerScript.UpdateText(num.ToString(), CharColor.defaultColor);
+                    NumberDisplayerScript.UpdateText(count.ToString(), CharColor.defaultColor);
                 }
 
                 if (_isGamePlays)
                 {
                     // Two-digit counts need a different offset than single digits so the number
                     // stays in place on the icon.
-                    if (num >= 10)
+                    if (count >= 10)
                         NumberDisplayerScript.gameObject.transform.localPosition = new Vector3(30.5f, -47f, 0f);
                     else
                         NumberDisplayerScript.gameObject.transform.localPosition = new Vector3(43f, -50f, 0f);
@@ -156,11 +156,11 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Goals
             NumberText.gameObject.SetActive(text);
         }
 
-        private IEnumerator ItemCollectedAnimation(int num)
+        private IEnumerator ItemCollectedAnimation(int count)
         {
             // The text animation runs alongside this squash, so the count changes halfway through
             // the icon bounce.
-            StartCoroutine(ItemCollectedTextAnimation(num));
+            StartCoroutine(ItemCollectedTextAnimation(count));
             StartCoroutine(Auto.ScaleTo(GoalImage.transform, _imageScaleState1, duration1));
             // Each scale step takes duration1, so the whole squash lasts about 0.24 seconds.
             yield return new WaitForSeconds(duration1);
@@ -170,13 +170,13 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Goals
             yield return new WaitForSeconds(duration1);
         }
 
-        private IEnumerator ItemCollectedTextAnimation(int num)
+        private IEnumerator ItemCollectedTextAnimation(int count)
         {
             // The number grows to 1.8x, takes the new value at its largest, then shrinks back,
             // taking about 0.24 seconds in total.
             StartCoroutine(Auto.ScaleTo(NumberDisplayerScript.gameObject.transform, _numberDisplayerState1, duration2));
             yield return new WaitForSeconds(duration2);
-            UpdateText(num);
+            UpdateText(count);
             StartCoroutine(Auto.ScaleTo(NumberDisplayerScript.gameObject.transform, _numberDisplayerStateIdle,
                 duration2));
             yield return new WaitForSeconds(duration2);
