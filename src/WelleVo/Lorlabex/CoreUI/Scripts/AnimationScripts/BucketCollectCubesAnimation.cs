@@ -270,9 +270,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
 
                 for (int i = 0; i < animationItems.Count; i++)
                 {
-                    var item = animationItems[i];
-
-                    newQueue.Enqueue(item);
+                    newQueue.Enqueue(animationItems[i]);
                 }
 
                 newQueue.Enqueue(scoreAnim);
@@ -514,30 +512,27 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
         /// enumerator ends.
         /// </summary>
         private IEnumerator MoveToBucket(Vector3 primaryTarget, Vector3 secondaryTarget,
-            GameObject blockUi, float duration)
+            GameObject blockObject, float duration)
         {
             IEnumerator enumerator =
-                blockUi.transform.CurveTo(primaryTarget, secondaryTarget, duration,
+                blockObject.transform.CurveTo(primaryTarget, secondaryTarget, duration,
                     EaseType.BackIn);
             // The int overload of Random.Range excludes its upper bound, so this returns 1 or 2
             // and each spin direction has a half chance.
             bool direction = Random.Range(1, 3) == 1;
             while (enumerator != null && enumerator.MoveNext())
             {
-                Vector3 rotation = blockUi.transform.eulerAngles;
-                var a = rotation.z;
+                Vector3 rotation = blockObject.transform.eulerAngles;
                 // Spin speed is 100 degrees per second whatever the frame rate.
-                var b = 100 * Time.deltaTime;
-                var c = direction ? 1 : -1;
-                rotation.z = a + b * c;
-                blockUi.transform.eulerAngles = rotation;
+                rotation.z = rotation.z + 100 * Time.deltaTime * (direction ? 1 : -1);
+                blockObject.transform.eulerAngles = rotation;
 
-                float distanceFromBottom = Vector3.Distance(blockUi.transform.position, secondaryTarget);
+                float distanceFromBottom = Vector3.Distance(blockObject.transform.position, secondaryTarget);
                 // Within 1 unit of the bucket the cube shrinks by 1 per second, and only while
                 // scale.x is at least 0.8. It settles near 0.8, not zero.
                 if (distanceFromBottom < 1)
                 {
-                    Vector3 scale = blockUi.transform.localScale;
+                    Vector3 scale = blockObject.transform.localScale;
                     if (scale.x >= 0.8)
                     {
                         scale.x -= 1 * Time.deltaTime;
@@ -545,20 +540,20 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
                         scale.z -= 1 * Time.deltaTime;
                     }
 
-                    blockUi.transform.localScale = scale;
+                    blockObject.transform.localScale = scale;
                 }
 
                 yield return enumerator.Current;
             }
         }
 
-        private void SwitchImages(BlockUi block, GameObject BucketImage, bool rainbow = false)
+        private void SwitchImages(BlockUi block, GameObject bucketImage, bool rainbow = false)
         {
             BoardUi boardUi = CurrentLevelManager.CurrentBoardUi;
             SpriteRenderer frontRenderer =
-                BucketImage.GetComponent<BucketImageHolderScript>().FrontGo.GetComponent<SpriteRenderer>();
+                bucketImage.GetComponent<BucketImageHolderScript>().FrontGo.GetComponent<SpriteRenderer>();
             SpriteRenderer backRenderer =
-                BucketImage.GetComponent<BucketImageHolderScript>().BackGo.GetComponent<SpriteRenderer>();
+                bucketImage.GetComponent<BucketImageHolderScript>().BackGo.GetComponent<SpriteRenderer>();
             // Picks bucket sprites by the cube's solid colour. Colours 1 to 5 map to indexes 0 to
             // 4, and any other type uses index 5, so both sprite arrays need at least six entries.
             BlockType blockType = block.BlockObject.BlockType.AsSolidColor();
@@ -601,9 +596,9 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
 
         public void OnPlayBucketEmoticonAnimation(BlockSpace blockSpace, System.Action cb)
         {
-            var BSUi_g = CurrentLevelManager.CurrentBoardUi.CurrentBlockSpaceUiGrid;
-            var BSUi = BSUi_g[blockSpace.X, blockSpace.Y];
-            var blockUi = BSUi.CurrentBlockUi;
+            var blockSpaceUiGrid = CurrentLevelManager.CurrentBoardUi.CurrentBlockSpaceUiGrid;
+            var blockSpaceUi = blockSpaceUiGrid[blockSpace.X, blockSpace.Y];
+            var blockUi = blockSpaceUi.CurrentBlockUi;
             // These checks use Unity's bool conversion, so destroyed objects count as missing as
             // well as null ones.
             if (!(bool)blockUi)
@@ -648,7 +643,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
             bucket.SetActive(false);
             // The coroutine runs on the cell's behaviour, so it stops if that object is disabled,
             // and then cb is never called.
-            BSUi.StartCoroutine(PlayBucketEmoticonAnimation(blockUi, anim, cb));
+            blockSpaceUi.StartCoroutine(PlayBucketEmoticonAnimation(blockUi, anim, cb));
         }
 
         private IEnumerator PlayBucketEmoticonAnimation(BlockUi blockUi, Animator blockAnimation, System.Action cb)
