@@ -231,8 +231,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
 				break;
 			}
 
-			var o = sourceBlockUi.GetPuzzleBoxObject();
-            var trail = o.GetComponent<PuzzleCubeTrail>();
+			var puzzleBox = sourceBlockUi.GetPuzzleBoxObject();
+            var trail = puzzleBox.GetComponent<PuzzleCubeTrail>();
 
 			// Get all blocks for the box.
 			var blockUis = new List<BlockUi> {
@@ -245,10 +245,10 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
 
 			for (int i = 0; i < bsList.Count; i++)
 			{
-				var bb = bsList[i];
+				var bs = bsList[i];
 				// Empty cells are skipped for the trail, but still get a special item in the loop
 				// below.
-				var blockUi = grid[bb.X, bb.Y].CurrentBlockUi;
+				var blockUi = grid[bs.X, bs.Y].CurrentBlockUi;
 
 				if (blockUi != null)
 				{
@@ -264,8 +264,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
 				blockUiExtra = new List<BlockUi>();
 				for (int i = 0; i < extraRays.Count; i++) 
 				{
-					var bb = extraRays[i];
-					var blockUi = grid[bb.X, bb.Y].CurrentBlockUi;
+					var bs = extraRays[i];
+					var blockUi = grid[bs.X, bs.Y].CurrentBlockUi;
 
 					if (blockUi != null)
 					{
@@ -325,13 +325,13 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
 				blockUi.CubeExplosionColor = CubeExplodeColor.None;
 
 				// Start the creation animation...
-				var handle2 = AnimationItemFactory.CreateStopBasedAnimation(blockUi.name, CreateSpecialItemAnimation(blockUi, blockSpace.CurrentBlock.BlockType));
-				handle2.AnimationItemType = AnimationItemType.RotorExplode;
+				var creationHandle = AnimationItemFactory.CreateStopBasedAnimation(blockUi.name, CreateSpecialItemAnimation(blockUi, blockSpace.CurrentBlock.BlockType));
+				creationHandle.AnimationItemType = AnimationItemType.RotorExplode;
 				// As written this holds for every type except TntBlock, so only TNT skips the
 				// creation effect and sound.
 				if (blockSpace.CurrentBlock.BlockType == BlockType.Rotor || blockSpace.CurrentBlock.BlockType != BlockType.TntBlock) 
 				{
-					handle2.OnAnimationStarted += () =>
+					creationHandle.OnAnimationStarted += () =>
 					{
 					    blockUi.PlaySpecialItemCreationAnimation(true);
 					    CurrentLevelManager.CurrentAudioManager.PlayShortAudioEffect(ShortAudioEffectType.SpecialItemCreated);
@@ -339,7 +339,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
 				}
                 
 
-				CurrentLevelManager.CurrentAnimationQueueManager.Queue(handle2);
+				CurrentLevelManager.CurrentAnimationQueueManager.Queue(creationHandle);
 
 				// The 0.1 s gap staggers the creations one after another.
 				CurrentLevelManager.CurrentAnimationQueueManager.Queue(AnimationItemFactory.CreateBlockingAnimationWithName("bucketcomboblocking", 0.1f));
@@ -360,9 +360,9 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
         /// Stops any running ice visuals on the target by deactivating the block UI and removing
         /// its effects.
         /// </summary>
-        public void CancelIceAnim(BlockSpace obj)
+        public void CancelIceAnim(BlockSpace blockSpace)
         {
-            var toElement = CurrentLevelManager.CurrentBoardUi.CurrentBlockSpaceUiGrid[obj.X, obj.Y];
+            var toElement = CurrentLevelManager.CurrentBoardUi.CurrentBlockSpaceUiGrid[blockSpace.X, blockSpace.Y];
             if (toElement != null)
             {
                 var toBlockUi = toElement.CurrentBlockUi;
@@ -382,17 +382,17 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
         /// <param name="to"></param>
         public virtual void OnCreateIceEvents(BlockSpace from, BlockSpace to)
         {
-            AnimationItem aa = AnimationItemFactory.CreateStopBasedAnimation("iceExpand"+to, CreateIceAnimation(from, to));
-            aa.AnimationItemType = AnimationItemType.IceExpand;
+            AnimationItem iceAnimation = AnimationItemFactory.CreateStopBasedAnimation("iceExpand"+to, CreateIceAnimation(from, to));
+            iceAnimation.AnimationItemType = AnimationItemType.IceExpand;
             // No spread sound when the source is an ice generator.
             if (from.CurrentBlock.BlockType != BlockType.IceGenerator) 
             {
-                aa.OnAnimationStarted += () => 
+                iceAnimation.OnAnimationStarted += () => 
                 {
                     CurrentLevelManager.CurrentAudioManager.PlayShortAudioEffect(ShortAudioEffectType.ItemIceSpreadClip);
                 };
             }
-            CurrentLevelManager.CurrentAnimationQueueManager.Queue(aa);
+            CurrentLevelManager.CurrentAnimationQueueManager.Queue(iceAnimation);
         }
         #endregion
 
@@ -497,7 +497,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
                             break;
                     }
 
-					System.Action e = () => 
+					System.Action onFreezeEnd = () => 
 					{
 						// When the freeze ends, the block may no longer be Ice; in that case
 						// painting is skipped.
@@ -514,7 +514,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
 						blockUi.BlockSprite.enabled = true;
 					};
 
-					freezer.startFreezeAnimation (direction, e,blockUi);
+					freezer.startFreezeAnimation (direction, onFreezeEnd,blockUi);
                 }
             }
         }
