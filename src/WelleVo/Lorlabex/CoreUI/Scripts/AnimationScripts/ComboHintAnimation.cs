@@ -51,7 +51,7 @@ using WelleVo.Lorlabex.CoreUI.Scripts.AnimationQueue;
                                         }
                                     }
                                 }
-                                var bac1 = CurrentLevelManager.CurrentAnimationQueueManager;
+                                var animationQueueManager = CurrentLevelManager.CurrentAnimationQueueManager;
                                 var hideBlockUiList = new List<BlockUi>(20);
                                 for (var i = 0; i < _oldBlockUiList.Count; i++)
                                 {
@@ -80,7 +80,7 @@ using WelleVo.Lorlabex.CoreUI.Scripts.AnimationQueue;
                                 {
                                     // Queued only when there are groups, as the show enumerator
                                     // walks the list without a null check.
-                                    bac1.Queue(AnimationItemFactory.CreateStopBasedAnimation(null, ShowHintEnumerator(effectedBlockSpaces)));
+                                    animationQueueManager.Queue(AnimationItemFactory.CreateStopBasedAnimation(null, ShowHintEnumerator(effectedBlockSpaces)));
                                 }
                                 // The list is swapped only after queueing, since the queued items
                                 // hold their own lists and not this field.
