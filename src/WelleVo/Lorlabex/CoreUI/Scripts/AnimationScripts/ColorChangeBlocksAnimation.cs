@@ -79,7 +79,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
         /// </summary>
         public IEnumerator DeactivateDelayer(BlockUi currentBlockUi)
         {
-            yield return new UnityEngine.WaitForSeconds((float)(1 + Statistics.NextFloat() * 2f));
+            yield return new UnityEngine.WaitForSeconds(1 + Statistics.NextFloat() * 2f);
             if (currentBlockUi != null)
             {
                 currentBlockUi.FrontBlockDecor.color = UnityEngine.Color.white;
@@ -193,10 +193,10 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
         {
             var boardUi = CurrentLevelManager.CurrentBoardUi;
             var blockSpaceUiGrid = boardUi.CurrentBlockSpaceUiGrid;
-            var obj = CurrentLevelManager.CurrentBoosterManagerUi.IsSkill ? CurrentLevelManager.CurrentBoosterManagerUi.ShinSkillPrefab : CurrentLevelManager.CurrentBoosterManagerUi.PaintbrushAnimationPrefab;
+            var prefab = CurrentLevelManager.CurrentBoosterManagerUi.IsSkill ? CurrentLevelManager.CurrentBoosterManagerUi.ShinSkillPrefab : CurrentLevelManager.CurrentBoosterManagerUi.PaintbrushAnimationPrefab;
             // The prefab is placed at the origin with no rotation; PaintbrushAnimation is left to
             // move it to the target space.
-            var anim = UnityEngine.Object.Instantiate(obj, UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity) as UnityEngine.GameObject;
+            var anim = UnityEngine.Object.Instantiate(prefab, UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity) as UnityEngine.GameObject;
             var paintbrush = new PaintbrushAnimation(CurrentLevelManager.CurrentBoosterManagerUi, anim, blockSpace);
             paintbrush.Play(() => { PaintCubeToNewColor(blockSpace, blockSpaceUiGrid, boardUi); });
         }
