@@ -16,8 +16,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts {
       CurrentLevelManager = levelManager;
     }
     
-    public void OnEasterEggBroken(BlockSpace obj, Queue<AnimationItem> queue = null) {
-      BlockUi targetBlockUi = CurrentLevelManager.CurrentBoardUi.CurrentBlockSpaceUiGrid[obj.X, obj.Y].CurrentBlockUi;
+    public void OnEasterEggBroken(BlockSpace blockSpace, Queue<AnimationItem> queue = null) {
+      BlockUi targetBlockUi = CurrentLevelManager.CurrentBoardUi.CurrentBlockSpaceUiGrid[blockSpace.X, blockSpace.Y].CurrentBlockUi;
       // Tiles with no block get no animation and nothing is queued.
       if (targetBlockUi == null){
         return;

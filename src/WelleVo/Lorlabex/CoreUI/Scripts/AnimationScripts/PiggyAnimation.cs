@@ -24,9 +24,9 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
         /// When a queue is passed, the item goes into it instead of the manager, so the caller
         /// decides when it runs. If the space has no block UI, nothing is queued.
         /// </summary>
-        public void OnPiggyBroken(WelleVo.Lorlabex.Core.BlockSpace obj, Queue<AnimationItem> queue = null)
+        public void OnPiggyBroken(WelleVo.Lorlabex.Core.BlockSpace blockSpace, Queue<AnimationItem> queue = null)
         {
-            BlockUi blockUi = CurrentLevelManager.CurrentBoardUi.CurrentBlockSpaceUiGrid[obj.X, obj.Y].CurrentBlockUi;
+            BlockUi blockUi = CurrentLevelManager.CurrentBoardUi.CurrentBlockSpaceUiGrid[blockSpace.X, blockSpace.Y].CurrentBlockUi;
             if(blockUi != null)
             {
                 AnimationItem item = AnimationItemFactory.CreateStopBasedAnimation(blockUi.name + "_Piggy", CreateAnimation(blockUi));

@@ -13,9 +13,9 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
             CurrentLevelManager = levelManager;
         }
 
-        public void OnPumpkinTriggered(WelleVo.Lorlabex.Core.BlockSpace obj, Queue<AnimationItem> queue = null)
+        public void OnPumpkinTriggered(WelleVo.Lorlabex.Core.BlockSpace blockSpace, Queue<AnimationItem> queue = null)
         {
-            BlockUi blockUi = CurrentLevelManager.CurrentBoardUi.CurrentBlockSpaceUiGrid[obj.X, obj.Y].CurrentBlockUi;
+            BlockUi blockUi = CurrentLevelManager.CurrentBoardUi.CurrentBlockSpaceUiGrid[blockSpace.X, blockSpace.Y].CurrentBlockUi;
             if (blockUi == null)
                 return;
 
