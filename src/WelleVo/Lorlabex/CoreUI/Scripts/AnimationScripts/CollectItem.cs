@@ -14,10 +14,10 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
         public int YDist;
         public BlockType BlockType;
 
-        public CollectItem(CollectGoal _goal, BlockSpace _bs, int xDist = 0, int yDist = 0, BlockType blockType = BlockType.Blocking)
+        public CollectItem(CollectGoal goal, BlockSpace blockSpace, int xDist = 0, int yDist = 0, BlockType blockType = BlockType.Blocking)
         {
-            Goal = _goal;
-            BlockSpace = _bs;
+            Goal = goal;
+            BlockSpace = blockSpace;
             XDist = xDist;
             YDist = yDist;
             BlockType = blockType;
