@@ -77,7 +77,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
 					// Immediate mode runs each explosion as a scene-lifetime task, so all of them
 					// play at once outside the queue.
 					var task = new Task (currentAnimationItem.Play (), false, WelleVo.MatchEngine.Libs.Tasks.LifeTime.Scene);
-					task.Finished += (bool P1, Task p2) => 
+					task.Finished += (bool manual, Task finishedTask) => 
 					{
 						// End events are raised by hand because this item never passes through the
 						// queue manager.
