@@ -9,7 +9,6 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
     using AnimationQueue;
     using Helpers;
     using MatchEngine.Libs.AutoMotion.Scripts;
-    using WelleVo.Lorlabex.Core;
     using UnityEngine;
 
     /// <summary>
