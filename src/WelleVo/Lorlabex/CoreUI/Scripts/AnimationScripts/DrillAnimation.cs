@@ -22,13 +22,13 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts {
     private static readonly Vector3 DrillPosition = new Vector3(0,0,-7);
     
     /// <summary>
-    /// Waits s seconds before placing the debris object, shaking the camera and showing it, so the
+    /// Waits delay seconds before placing the debris object, shaking the camera and showing it, so the
     /// debris appears only after digging has begun.
     /// </summary>
-    private IEnumerator ShowDrillTalasWithDelay(float s, GameObject talas, Vector3 toPosition)
+    private IEnumerator ShowDrillTalasWithDelay(float delay, GameObject talas, Vector3 toPosition)
     {
       var currentBoardUi = CurrentLevelManager.CurrentBoardUi;
-      yield return new WaitForSeconds(s);
+      yield return new WaitForSeconds(delay);
       talas.transform.position = toPosition;
       currentBoardUi.StartCoroutine(Auto.Shake(CurrentLevelManager.CurrentOrientationManager.MainCamera.gameObject.transform, 0.1f, 0.5f));
       talas.SetActive(true);
@@ -82,8 +82,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts {
           drillTalasParticle.SetActive(false);
           // Slides the drill back off screen and returns it to the pool only once that move
           // finishes.
-          var t = new Task(Auto.MoveTo(drillAnimSkel.transform, boosterStartPosition, .5f, EaseType.CubeIn));
-          t.Finished += (isSuccess, task) => { drillAnimSkel.Recycle(); };
+          var moveOutTask = new Task(Auto.MoveTo(drillAnimSkel.transform, boosterStartPosition, .5f, EaseType.CubeIn));
+          moveOutTask.Finished += (manual, task) => { drillAnimSkel.Recycle(); };
 
           CurrentLevelManager.CurrentAudioManager.PlayShortAudioEffect(ShortAudioEffectType.BoosterOutClip,0.2f);
           CurrentLevelManager.CurrentBoosterManagerUi.SetBoostCanvas(true);
