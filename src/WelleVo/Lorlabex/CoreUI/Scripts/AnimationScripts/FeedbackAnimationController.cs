@@ -51,7 +51,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts {
           PlayAnimation(feedbackNo, waitDuration, sfxType), AnimationItemType.Fantastic));
     }
 
-    public IEnumerator PlayAnimation(int feedbackNo, float waitDuration, ShortAudioEffectType v) {
+    public IEnumerator PlayAnimation(int feedbackNo, float waitDuration, ShortAudioEffectType sfxType) {
       yield return null;
       // Always adds 0.2 seconds. A negative waitDuration still skips the wait if the total stays
       // at or below zero.
@@ -75,7 +75,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts {
       var animPlayed = CurrentLevelManager.CurrentFeedbackAnimation.Play(feedbackNo);
       if (animPlayed) {
         CurrentLevelManager.CurrentCanvasManager.CurrentLorlabexAnimationController.BeHappy();
-        CurrentLevelManager.CurrentAudioManager.PlayShortAudioEffect(v);
+        CurrentLevelManager.CurrentAudioManager.PlayShortAudioEffect(sfxType);
       }
 
     }
