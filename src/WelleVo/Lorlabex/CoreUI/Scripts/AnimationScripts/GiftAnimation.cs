@@ -107,11 +107,11 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts {
         var oldSkeletonObjectParent = skeletonObject.transform.parent;
         skeletonObject.transform.parent = blockUi.transform;
         blockUi.SkeletonAnimation = skeletonObject.GetComponent<Spine.Unity.SkeletonAnimation>();
-        var s = blockUi.SkeletonAnimation;
+        var skeletonAnimation = blockUi.SkeletonAnimation;
         // Copies the block sprite's sorting layer and order so the skeleton draws at the same
         // depth.
-        s.GetComponent<Renderer>().sortingLayerID = blockUi.BlockSprite.sortingLayerID;
-        s.GetComponent<Renderer>().sortingOrder = blockUi.BlockSprite.sortingOrder;
+        skeletonAnimation.GetComponent<Renderer>().sortingLayerID = blockUi.BlockSprite.sortingLayerID;
+        skeletonAnimation.GetComponent<Renderer>().sortingOrder = blockUi.BlockSprite.sortingOrder;
         var position = blockUi.gameObject.transform.position;
         var localScale = blockUi.gameObject.transform.localScale;
         // Offsets the skeleton 0.29 units down and 0.01 units left, and scales it to 0.91 on x and
@@ -120,8 +120,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts {
         position.x -= 0.01f;
         localScale.x = 0.91f;
         localScale.y = 0.91f;
-        s.gameObject.transform.position = position;
-        s.gameObject.transform.localScale = localScale;
+        skeletonAnimation.gameObject.transform.position = position;
+        skeletonAnimation.gameObject.transform.localScale = localScale;
         SpineAnimationLibrary.EnableSpineAnimation("idle", blockUi.SkeletonAnimation.gameObject, true);
         levelManager.StartCoroutine(PlayGiftOpened(blockUi, levelManager, oldSkeletonObjectParent));
       }
