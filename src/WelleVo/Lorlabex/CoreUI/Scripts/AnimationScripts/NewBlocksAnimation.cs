@@ -21,22 +21,22 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
                 return;
             // This array counts spawns per column, indexed by From.X, so any X of 9 or more
             // throws.
-            var arr = new int[9];
+            var spawnsPerColumn = new int[9];
 
             float totalDuration = 0;
             for (int i = 0; i < newBlocks.Count; i++)
             {
                 var block = newBlocks[i];
-                bool isFirst = arr[block.From.X] == 0;
-                ++arr[block.From.X];
+                bool isFirst = spawnsPerColumn[block.From.X] == 0;
+                ++spawnsPerColumn[block.From.X];
                 BlockSpaceRouteMove realMove = block;
                 BlockSpacePoint from = block.From;
                 // Each new block in a column starts one space higher than the last one, plus 2
                 // spaces of headroom. In one column, the first starts 3 spaces up and the second
                 // 4.
-                from.Y += arr[block.From.X] + 2;
+                from.Y += spawnsPerColumn[block.From.X] + 2;
                 realMove.From = from;
-                float distance = arr[block.From.X] + 2;
+                float distance = spawnsPerColumn[block.From.X] + 2;
                 // The fall time follows the free-fall formula t = sqrt(d / g), with d scaled by
                 // 0.1. For a distance of 3 and a gravity of 30, that gives sqrt(0.01) = 0.1
                 // seconds.
