@@ -33,7 +33,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
 			}
 
 			BlockSpaceUiGrid blockSpaceUiGrid = CurrentLevelManager.CurrentBoardUi.CurrentBlockSpaceUiGrid;
-			Dictionary<UnmutableBlockSpacePoint, BlockUi> tempBlockUiList = new Dictionary<UnmutableBlockSpacePoint, BlockUi>();
+			Dictionary<UnmutableBlockSpacePoint, BlockUi> liftedBlockUis = new Dictionary<UnmutableBlockSpacePoint, BlockUi>();
 
 			// Every tile is lifted out before any is placed, so a cell that is both a source and a
 			// target is not overwritten. A duplicate From point throws on Add.
@@ -42,7 +42,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
 				BlockSpaceMove moveItem = blocksToBeMoved[i];
 
 				BlockSpaceUi fromBlockSpaceUi = blockSpaceUiGrid[moveItem.From];
-				tempBlockUiList.Add(moveItem.From.AsUnmutable(), fromBlockSpaceUi.RemoveCurrentBlockUi());
+				liftedBlockUis.Add(moveItem.From.AsUnmutable(), fromBlockSpaceUi.RemoveCurrentBlockUi());
 			}
 
 			for (int i = 0; i < blocksToBeMoved.Count; i++)
@@ -53,11 +53,11 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
 
 				// Lookup is by From point, so each To cell gets the tile that started at its
 				// paired From.
-				BlockUi blockUi = tempBlockUiList[blockSpaceMove.From.AsUnmutable()];
+				BlockUi blockUi = liftedBlockUis[blockSpaceMove.From.AsUnmutable()];
 				blockSpaceUi.CurrentBlockUi = blockUi;
 
-				Vector3 temp = blockSpaceUi.gameObject.transform.localPosition;
-				AnimationItem animationItem = AnimationItemFactory.CreateStopBasedAnimationWithType(blockUi.gameObject.name, blockUi.gameObject.transform.MoveTo(temp, time, EaseType.BackInOut), AnimationItemType.Swap);
+				Vector3 targetPosition = blockSpaceUi.gameObject.transform.localPosition;
+				AnimationItem animationItem = AnimationItemFactory.CreateStopBasedAnimationWithType(blockUi.gameObject.name, blockUi.gameObject.transform.MoveTo(targetPosition, time, EaseType.BackInOut), AnimationItemType.Swap);
 				// Only the first item waits for all earlier animations, and the rest follow it as
 				// one group.
 				if (i == 0)
