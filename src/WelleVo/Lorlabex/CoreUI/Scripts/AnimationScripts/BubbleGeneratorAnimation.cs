@@ -97,10 +97,10 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
                     int iClosure = i;
 
 
-                    BlockUi b = CurrentLevelManager.CurrentBoardUi.CurrentBlockSpaceUiGrid[bs.X,bs.Y].CurrentBlockUi;
+                    BlockUi targetBlockUi = CurrentLevelManager.CurrentBoardUi.CurrentBlockSpaceUiGrid[bs.X,bs.Y].CurrentBlockUi;
                         
                     animationItem = AnimationItemFactory.CreateStopBasedAnimation(bs.X + "_" + bs.Y + "_bubble_generator",
-                        CreateItemAnimation(target, b, bs,iClosure));
+                        CreateItemAnimation(target, targetBlockUi, bs,iClosure));
                     
                     animationItem.AnimationItemType = AnimationItemType.GeneratorItem;
                     if (animations == null)
@@ -164,7 +164,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
 
             GameObject item = CurrentLevelManager.CurrentBubbleThrowItemPool.GetPooledObject();
             item.transform.position = sp;
-            Transform transform = item.transform.GetChild(0);
+            Transform firstChild = item.transform.GetChild(0);
 
             CurrentLevelManager.CurrentAudioManager.PlayShortAudioEffect(ShortAudioEffectType.LevelRemainingMoveThrow);
             
@@ -203,7 +203,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
                 {
                     // The shake is on the first child, so it stacks with the scale tween on the
                     // root without fighting it.
-                    animationSeq.Insert(0,transform.DOShakeScale(duration, ShakeStr, ShakeVib, ShakeRand).SetEase(ShakeEase));
+                    animationSeq.Insert(0,firstChild.DOShakeScale(duration, ShakeStr, ShakeVib, ShakeRand).SetEase(ShakeEase));
                 }
                 
                 animationSeq.Play();
@@ -224,14 +224,14 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
 
                 CurrentLevelManager.CurrentAudioManager.PlayShortAudioEffect(ShortAudioEffectType.LevelRemainingMovePlace);
 
-                BlockSpaceUi b = CurrentLevelManager.CurrentBoardUi.CurrentBlockSpaceUiGrid[bs.X,bs.Y];
+                BlockSpaceUi targetBlockSpaceUi = CurrentLevelManager.CurrentBoardUi.CurrentBlockSpaceUiGrid[bs.X,bs.Y];
 
                 // The bubble is added to the board only on arrival, after the pooled item is
                 // recycled.
-                CurrentLevelManager.CurrentBoardUi.AddBubbleToBlockSpace(b, bs);
+                CurrentLevelManager.CurrentBoardUi.AddBubbleToBlockSpace(targetBlockSpaceUi, bs);
 
                 // A short shake on the target cell's constraint marks where the bubble lands.
-                b.Constraint.transform.DOShakeScale(OturmaShake, 0.4f,10,50).Play();
+                targetBlockSpaceUi.Constraint.transform.DOShakeScale(OturmaShake, 0.4f,10,50).Play();
         }
 
         /// <summary>
@@ -250,21 +250,21 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
         /// </summary>
         public void OnBubbleGeneratorAnimation(BlockSpace bs, Queue<AnimationItem> animations = null)
         {
-            BlockUi b = CurrentLevelManager.CurrentBoardUi.CurrentBlockSpaceUiGrid[bs.X,bs.Y].CurrentBlockUi;
+            BlockUi blockUi = CurrentLevelManager.CurrentBoardUi.CurrentBlockSpaceUiGrid[bs.X,bs.Y].CurrentBlockUi;
 
-            if (b == null)
+            if (blockUi == null)
             {
                 return;
             }
 
-            GameObject controllerObject = b.GetBubbleGenerator();
+            GameObject controllerObject = blockUi.GetBubbleGenerator();
             AnimationItem animationItem;
             if (controllerObject != null)
             {
                 BubbleGeneratorController bgc = controllerObject.GetComponent<BubbleGeneratorController>();
 
                 animationItem = AnimationItemFactory.CreateStopBasedAnimation(bs.X + "_" + bs.Y + "_bubble_generator",
-                    PlayAnim(bgc,b));
+                    PlayAnim(bgc,blockUi));
 
                 animationItem.AnimationItemType = AnimationItemType.GeneratorItem;
                 if (animations == null)
