@@ -57,7 +57,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
             // copy sets the order in which targets are hit.
             var shuffledBsArrays = new List<Array> {bsList.ToArray()};
             Statistics.Shuffle(shuffledBsArrays);
-            var rotorVpBlocksArray = shuffledBsArrays[0];
+            var shuffledBlockSpaces = shuffledBsArrays[0];
 
             // The WaitAll item is queued first, so the fanfare starts only after every earlier
             // animation has finished.
@@ -70,9 +70,9 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
             // in the queue.
             toyBlastAnimation.OnAnimationEnded += () =>
             {
-                for (var index = 0; index < rotorVpBlocksArray.GetLength(0); index++)
+                for (var index = 0; index < shuffledBlockSpaces.GetLength(0); index++)
                 {
-                    var bs = (BlockSpace) rotorVpBlocksArray.GetValue(index);
+                    var bs = (BlockSpace) shuffledBlockSpaces.GetValue(index);
                     var blockSpaceUi = CurrentLevelManager.CurrentBoardUi.
                         CurrentBlockSpaceUiGrid[bs.X, bs.Y];
                     var blockUi = blockSpaceUi.CurrentBlockUi;
@@ -97,7 +97,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.AnimationScripts
                         flushBreakAnimationTotalDelay);
                     // AILock is released only after the last gap ends; with an empty bsList no gap
                     // exists, so this callback never runs.
-                    if ((index == (rotorVpBlocksArray.GetLength(0) - 1)))
+                    if ((index == (shuffledBlockSpaces.GetLength(0) - 1)))
                     {
                         animationItemBlockingAnimation.OnAnimationEnded += () =>
                         {
