@@ -11,7 +11,7 @@ namespace WelleVo.Lorlabex.Core
 		/// One slot per enum name, indexed by the enum value; this assumes BoardItemKeys values run
 		/// 0..N-1 with no gaps, or an index can fall outside the array.
 		/// </summary>
-		readonly int[] _usedItemsDictionary = new int[System.Enum.GetNames(typeof(BoardItemKeys)).Length];
+		readonly int[] _usedItemCounts = new int[System.Enum.GetNames(typeof(BoardItemKeys)).Length];
 
 		public BoardItemCounter () 
 		{
@@ -24,7 +24,7 @@ namespace WelleVo.Lorlabex.Core
 		public void IncreaseUsedCount(BoardItemKeys itemKey)
 		{
 			// An undefined key cast to int throws IndexOutOfRangeException.
-			_usedItemsDictionary [(int)itemKey]++;
+			_usedItemCounts [(int)itemKey]++;
 		}
 
 		/// <summary>
@@ -34,7 +34,7 @@ namespace WelleVo.Lorlabex.Core
 		/// <param name="itemKey">Item key.</param>
 		public int GetUsedItemsCount(BoardItemKeys itemKey)
 		{
-			return _usedItemsDictionary [(int)itemKey];
+			return _usedItemCounts [(int)itemKey];
 		}
 	}
 }

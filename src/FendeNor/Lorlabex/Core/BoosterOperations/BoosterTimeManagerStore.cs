@@ -189,7 +189,7 @@ namespace FendeNor.Lorlabex.Core.BoosterOperations
             }
         }
 
-        public static void SubTimeBooster(BoosterStoreItem boos, int count = 1)
+        public static void SubTimeBooster(BoosterStoreItem booster, int count = 1)
         {
             try
             {
@@ -201,9 +201,9 @@ namespace FendeNor.Lorlabex.Core.BoosterOperations
                         (DataStoreKey.Boosters);
                 // The booster is decreased only if this exact instance is one of the stored values
                 // and its count is above zero. Otherwise the dictionary is saved unchanged.
-                if (boosters.ContainsValue(boos) && boos.BoosterCount > 0)
+                if (boosters.ContainsValue(booster) && booster.BoosterCount > 0)
                 {
-                    boos.DecreaseBoosterCount(count);
+                    booster.DecreaseBoosterCount(count);
                 }
 
                 DataService.GetInstance().SetValue(DataStoreKey.Boosters, boosters);
