@@ -86,14 +86,14 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Algorithms
             {
                 for (int y = 0; y < maxY; y++)
                 {
-                    int currentComplanetNumber = _m_matrix[x, y];
+                    int currentComponentNumber = _m_matrix[x, y];
                     // A component number of zero or below never joins a region.
-                    if (currentComplanetNumber <= 0) continue;
+                    if (currentComponentNumber <= 0) continue;
 
-                    int leftComplanetNumber = x > 0 ? _m_matrix[x - 1, y] : 0;
-                    int topComplanetNumber = y > 0 ? _m_matrix[x, y - 1] : 0;
+                    int leftComponentNumber = x > 0 ? _m_matrix[x - 1, y] : 0;
+                    int topComponentNumber = y > 0 ? _m_matrix[x, y - 1] : 0;
                     int leftRegion = 0;
-                    if (leftComplanetNumber == currentComplanetNumber)
+                    if (leftComponentNumber == currentComponentNumber)
                     {
                         leftRegion = _m_region[x - 1, y];
                         // The left cell was a singleton until now, so both cells get a fresh
@@ -106,7 +106,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Algorithms
                         _m_region[x, y] = leftRegion;
                     }
 
-                    if (topComplanetNumber == currentComplanetNumber)
+                    if (topComponentNumber == currentComponentNumber)
                     {
                         int topRegion = _m_region[x, y - 1];
                         if (topRegion == 0)
@@ -117,9 +117,9 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Algorithms
                             }
                             else
                             {
-                                var lastRegionW = ++lastRegion;
-                                _m_region[x, y - 1] = lastRegionW;
-                                _m_region[x, y] = lastRegionW;
+                                var newRegion = ++lastRegion;
+                                _m_region[x, y - 1] = newRegion;
+                                _m_region[x, y] = newRegion;
                             }
                         }
                         else
