@@ -180,7 +180,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers
 
             for (int i = 0; i < nearBlockSpaces.Count; i++)
             {
-                BlockSpace bs = ((BlockSpace)nearBlockSpaces[i]);
+                BlockSpace bs = nearBlockSpaces[i];
                 if (bs.CurrentBlock is RotorBlock)
                 {
                     ++rotorCount;
@@ -273,7 +273,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers
         {
             for (int i = 0; i < nearBlockSpaces.Count; i++)
             {
-                BlockSpace bs = ((BlockSpace)nearBlockSpaces[i]);
+                BlockSpace bs = nearBlockSpaces[i];
                 // Goal and type are read before removal, since RemoveBlock clears the space.
                 var collectGoal = bs.CurrentBlock.AsCollectGoal();
                 var blockType = bs.CurrentBlock.AsBlockType();
@@ -286,8 +286,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers
                 {
                     List<CollectItem> nearCollectItems = new List<CollectItem>(2);
                     //Always collect from combo-ed items
-                    var addedType = blockType;
-                    nearCollectItems.Add(new CollectItem(collectGoal, bs, 0, 0, addedType));
+                    nearCollectItems.Add(new CollectItem(collectGoal, bs, 0, 0, blockType));
                     board.TriggerCollectEvents(context, nearCollectItems, true, null);
                 }
             }
@@ -312,7 +311,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers
             {
                 for (int i = 0; i < nearBlockSpaces.Count; i++)
                 {
-                    BlockSpace bs = ((BlockSpace)nearBlockSpaces[i]);
+                    BlockSpace bs = nearBlockSpaces[i];
                     // With several buckets in the chain the last one found is used.
                     if (bs.CurrentBlock is BucketBlock)
                     {
@@ -327,7 +326,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers
             // Chain pieces are removed by the combo itself, so they must not also be converted.
             for (int i = 0; i < nearBlockSpaces.Count; i++)
             {
-                BlockSpace bs = ((BlockSpace)nearBlockSpaces[i]);
+                BlockSpace bs = nearBlockSpaces[i];
                 if (spaces.Contains(bs))
                 {
                     spaces.Remove(bs);
@@ -338,8 +337,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers
             {
                 spaces.Remove(tappedBlockSpace);
             }
-            var qB = subQueue;
-            RemoveNearPositiveItems(tappedBlockSpace, nearBlockSpaces, board, context, true, qB);
+            RemoveNearPositiveItems(tappedBlockSpace, nearBlockSpaces, board, context, true, subQueue);
 
             var collectGoal = tappedBlockSpace.CurrentBlock.AsCollectGoal();
             var blockType = tappedBlockSpace.CurrentBlock.AsBlockType();
@@ -351,11 +349,10 @@ namespace WelleVo.Lorlabex.Core.GameHandlers
 
             if (collectGoal != CollectGoal.None)
             {
-                var nearCollectItemsC = new List<CollectItem>(2);
+                var tappedCollectItems = new List<CollectItem>(2);
                 //Always collect from bucket
-                var addedType = blockType;
-                nearCollectItemsC.Add(new CollectItem(collectGoal, tappedBlockSpace, 0, 0, addedType));
-                board.TriggerCollectEvents(context, nearCollectItemsC, true, null);
+                tappedCollectItems.Add(new CollectItem(collectGoal, tappedBlockSpace, 0, 0, blockType));
+                board.TriggerCollectEvents(context, tappedCollectItems, true, null);
             }
 
             List<CollectItem> nearCollectItems = new List<CollectItem>(10);
@@ -369,7 +366,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers
 
             for (int i = 0; i < spaces.Count; i++)
             {
-                BlockSpace bs = (BlockSpace)spaces[i];
+                BlockSpace bs = spaces[i];
                 var collectGoal2 = bs.CurrentBlock.AsCollectGoal();
                 var blockType2 = bs.CurrentBlock.AsBlockType();
 
@@ -386,8 +383,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers
                 if (collectGoal2 != CollectGoal.None && (!isCinnamoned || isMagicHat))
                 {
                     {
-                        var addedType = blockType2;
-                        nearCollectItems.Add(new CollectItem(collectGoal2, null, 0, 0, addedType));
+                        nearCollectItems.Add(new CollectItem(collectGoal2, null, 0, 0, blockType2));
                     }
                 }
 
