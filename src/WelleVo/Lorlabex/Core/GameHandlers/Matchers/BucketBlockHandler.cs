@@ -110,12 +110,12 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
                 BlockSpace bs = effectedBlockSpace[i];
                 CollectGoal blockSpaceItemGoal = bs.CurrentBlock.AsCollectGoal();
                 collectedBlockGoalBlockType = bs.CurrentBlock.AsBlockType();
-                bool isMhb = bs.CurrentBlock is MagicHatBlock;
-                bool isTb = bs.CurrentBlock is ToastBlock;
+                bool isMagicHat = bs.CurrentBlock is MagicHatBlock;
+                bool isToast = bs.CurrentBlock is ToastBlock;
 
                 // Cinnamonned blocks and magic hats are kept out of the first pass and removed
                 // after the others, so their own collect events are raised separately.
-                if (bs.HasBlock() && (bs.CurrentBlock.IsCinnamonned() || isMhb))
+                if (bs.HasBlock() && (bs.CurrentBlock.IsCinnamonned() || isMagicHat))
                 {
                     bucketSpecials.Add(bs);
                     continue;
@@ -164,17 +164,16 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
                 }
 
                 // A toast adds a toast entry even when it was not removed.
-                if (isCollected || isTb)
+                if (isCollected || isToast)
                 {
                     // A booster passes no space, so the collect animation has no origin tile.
                     toastList.Add(new CollectItem(CollectGoal.None, isBooster ? null : bs, 0, 0, collectedBlockGoalBlockType));
                 }
 
-                if (isCollected || isTb || jackpotBlockSpaces != null)
+                if (isCollected || isToast || jackpotBlockSpaces != null)
                 {
                     if (blockSpaceItemGoal != CollectGoal.None)
                     {
-                        collectedBlockGoalBlockType = collectedBlockGoalBlockType;
                         collectList.Add(new CollectItem(blockSpaceItemGoal, isBooster ? null : bs, 0, 0, collectedBlockGoalBlockType));
                     }
                 }
@@ -218,12 +217,12 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
                 for (int i = 0; i < bucketSpecials.Count; i++)
                 {
                     BlockSpace bs = bucketSpecials[i];
-                    bool isMhb = bs.CurrentBlock is MagicHatBlock;
+                    bool isMagicHat = bs.CurrentBlock is MagicHatBlock;
                     Block block = bs.CurrentBlock;
-                    if (bs.HasBlock() && (block.IsCinnamonned() || isMhb))
+                    if (bs.HasBlock() && (block.IsCinnamonned() || isMagicHat))
                     {
                         Queue<AnimationItem> currentQueueBlockSpace = new Queue<AnimationItem>();
-                        if (isMhb)
+                        if (isMagicHat)
                         {
                             collectedBlockGoalBlockType = block.AsBlockType();
                             bucketSpecialToastCollectList.Add(new CollectItem(block.AsCollectGoal(), isBooster ? null : bs, 0, 0, collectedBlockGoalBlockType));
@@ -264,8 +263,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
             // after the bucket event and the score.
             if (!bucketCombo && collectList.Count > 0)
             {
-                bool dynamicCollect = !isBooster;
-                board.TriggerCollectEvents(context, collectList, true, overrideAnimationQueues: null, disableDynamicCollect: dynamicCollect, forceShowToast: false, animationItems: toastList);
+                board.TriggerCollectEvents(context, collectList, true, overrideAnimationQueues: null, disableDynamicCollect: !isBooster, forceShowToast: false, animationItems: toastList);
             }
 
             if (!bucketCombo)
@@ -280,14 +278,14 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
                 {
                     BlockSpace bs = bucketSpecials[i];
                     Block block = bs.CurrentBlock;
-                    bool isMhb = bs.CurrentBlock is MagicHatBlock;
-                    if (block.IsCinnamonned() || isMhb)
+                    bool isMagicHat = bs.CurrentBlock is MagicHatBlock;
+                    if (block.IsCinnamonned() || isMagicHat)
                     {
                         // Removal runs before collecting the magic hat, but the block is read
                         // first so its type and goal are still known.
                         if (bs.HasBlock())
                             bs.CurrentBlock.RemoveBlock(context, board.CurrentBlockSpaceGrid, board, ExplodeReason.Bucket);
-                        if (isMhb)
+                        if (isMagicHat)
                         {
                             collectedBlockGoalBlockType = block.AsBlockType();
                             bucketSpecialCollectList.Add(new CollectItem(block.AsCollectGoal(), isBooster ? null : bs, 0, 0, collectedBlockGoalBlockType));
