@@ -93,20 +93,20 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
 			// Count is taken before the list is swapped for the removed subset, so special-item
 			// size follows the matched group, not how many blocks actually cleared.
 			var count = list.Count;
-			var adjList = new List<BlockSpace>(count * 2);
-			var cItems = new List<CollectItem>(5);
+			var removedBlockSpaces = new List<BlockSpace>(count * 2);
+			var goalCollectItems = new List<CollectItem>(5);
 			var allCollectItems = new List<CollectItem>();
 			if (blockSpace.CurrentBlock != null)
 			{
 				var tappedBlockType = blockSpace.CurrentBlock.BlockType;
 				board.TriggerMoveIncrease();
-				// 99 works as an upper bound only while grid coordinates stay below it; root and
+				// 99 works as an upper bound only while grid coordinates stay below it; rootY and
 				// rootX become the top-left corner used for each block's relative offset.
-				var root = 99;
+				var rootY = 99;
 				var rootX = 99;
 				foreach (var current in list)
 				{
-					root = Math.Min(root, current.Y);
+					rootY = Math.Min(rootY, current.Y);
 					rootX = Math.Min(rootX, current.X);
 				}
 
@@ -117,16 +117,15 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
 					// block.
 					var collectGoal = current.CurrentBlock.AsCollectGoal();
 					var blockType = current.CurrentBlock.AsBlockType();
-					var flag = current.HasBlock() &&
-							   current.CurrentBlock.RemoveBlock(context, board.CurrentBlockSpaceGrid, board, ExplodeReason.Match, null, current.X - rootX, current.Y - root);
-					if (flag)
+					var removed = current.HasBlock() &&
+							   current.CurrentBlock.RemoveBlock(context, board.CurrentBlockSpaceGrid, board, ExplodeReason.Match, null, current.X - rootX, current.Y - rootY);
+					if (removed)
 					{
 						allCollectItems.Add(new CollectItem(collectGoal, current, 0, 0, blockType));
-						adjList.Add(current);
+						removedBlockSpaces.Add(current);
 						if (collectGoal != CollectGoal.None)
 						{
-							var collectItemBlockType = blockType;
-							cItems.Add(new CollectItem(collectGoal, current, 0, 0, collectItemBlockType));
+							goalCollectItems.Add(new CollectItem(collectGoal, current, 0, 0, blockType));
 						}
 
 						foreach (var aroundBlockSpace in board.CurrentBlockSpaceGrid.AroundWithoutCorners(new BlockSpacePoint(current, board.CurrentBlockSpaceGrid)))
@@ -152,7 +151,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
 					}
 				}
 
-				list = adjList;
+				list = removedBlockSpaces;
 				board.TriggerAddScore(ScoreCalculator.Calculate(list.Count), new BlockSpacePoint(blockSpace, board.CurrentBlockSpaceGrid), true, false);
 				board.TriggerPlaySoundEffects(AnimationQueue.ShortAudioEffectType.ClickWrongClip);
 				// Gift taps take priority over the size rules, so a large gift group never spawns
@@ -165,19 +164,19 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
 				{
 					board.TriggerExplodeEvents(list, false, null);
 
-					if (cItems.Count > 0)
+					if (goalCollectItems.Count > 0)
 					{
 						// Small groups explode directly and pass the full removed list along with
 						// the goal items.
-						board.TriggerCollectEvents(context, cItems, true, null, false, false, false, default(Vector3), allCollectItems);
+						board.TriggerCollectEvents(context, goalCollectItems, true, null, false, false, false, default(Vector3), allCollectItems);
 					}
 				}
 				else
 				{
 					CreateSpecialItem(list, blockSpace, board, tappedBlockType, count);
-					if (cItems.Count > 0)
+					if (goalCollectItems.Count > 0)
 					{
-						board.TriggerCollectEvents(context, cItems, false, null, false, false, false, default(Vector3), null);
+						board.TriggerCollectEvents(context, goalCollectItems, false, null, false, false, false, default(Vector3), null);
 					}
 				}
 
@@ -191,7 +190,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
 					}
 
 					cinnamonnedBlockSpace.CurrentBlock.RemoveBlock(context, board.CurrentBlockSpaceGrid, board, ExplodeReason.Match, null, cinnamonnedBlockSpace.X - rootX,
-						cinnamonnedBlockSpace.Y - root);
+						cinnamonnedBlockSpace.Y - rootY);
 				}
 			}
 
@@ -234,8 +233,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
 			else if (count >= 5)
 			{
 				var blockType = BlockType.Rotor;
-				var random = Statistics.Next(2);
-				switch (random)
+				switch (Statistics.Next(2))
 				{
 					case 0:
 						blockType = BlockType.Rotor;
@@ -259,8 +257,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
 		{
 			if (ActivitiesDialogScript.activity != null)
 			{
-				var temp = ActivitiesDialogScript.activity;
-				var curActivityCollectList = temp.activity.activityCollectList;
+				var curActivityCollectList = ActivitiesDialogScript.activity.activity.activityCollectList;
 				for (int i = 0; i < curActivityCollectList.Count; i++)
 				{
 					// Matches the collect type to the block type by parsing its text as an

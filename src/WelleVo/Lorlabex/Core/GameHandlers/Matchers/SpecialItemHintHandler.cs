@@ -41,7 +41,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
 
             List<List<BlockSpace>> allPossibleMatchesBlockSpaces = _matcher.FindAllPossibleMatchesBlockSpaces(board.CurrentBlockSpaceGrid);
 
-            List<List<BlockSpace>> list = new List<List<BlockSpace>>();
+            List<List<BlockSpace>> specialItemMatches = new List<List<BlockSpace>>();
             for (int i = 0; i < allPossibleMatchesBlockSpaces.Count; i++)
             {
                 List<BlockSpace> itemBlockSpaces = allPossibleMatchesBlockSpaces[i];
@@ -49,10 +49,10 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
                 // first cell holds a gift block are left out.
                 if (itemBlockSpaces.Count >= 5 && !(itemBlockSpaces[0].CurrentBlock is GiftClosedBlock) && !(itemBlockSpaces[0].CurrentBlock is GiftOpenedBlock))
                 {
-                    list.Add(itemBlockSpaces);
+                    specialItemMatches.Add(itemBlockSpaces);
                 }
             }
-            board.TriggerShowSpecialItemEvents(list);
+            board.TriggerShowSpecialItemEvents(specialItemMatches);
             // Idle hints receive every possible match, including the groups filtered out of the
             // special-item list.
             board.TriggerShowIdleHintEvents(allPossibleMatchesBlockSpaces);
