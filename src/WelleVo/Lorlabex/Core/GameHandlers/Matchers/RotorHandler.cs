@@ -76,14 +76,13 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
                 // animation comes before the three-wide row and column.
                 CollectAroundBlocks(selectedBlockSpace, board, context);
 
-                var oldqueue = queue;
                 ExplodeRotorHorizontal(null, selectedBlockSpace, board, context, 
                     isBooster, 
                     triggeredByAnotherItem, 
                     true,
                     fastAnimation, 
                     currentQueue,
-                    oldqueue);
+                    queue);
 
                 // Blocks the board for a fixed count of steps between the row and column sweeps of
                 // the rotor plus TNT combo.
@@ -230,9 +229,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
                     {
                         var collect = new List<CollectItem>();
 
-                        BlockType ct = blockType;
-
-                        collect.Add(new CollectItem(collectableGoal, blockSpace, 0, 0, ct));
+                        collect.Add(new CollectItem(collectableGoal, blockSpace, 0, 0, blockType));
 
                         board.TriggerCollectEvents(context, collect, true, 
                             rowQueue);
@@ -249,13 +246,13 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
                 {
                     // Every cell swept after the centre is recorded for the whole turn, across all
                     // rotors. The set is created lazily and shared through the context.
-                    HashSet<BlockSpace> list = (HashSet<BlockSpace>)context[TurnSessionContextKeys.OnExplodedRotorRowBlockspaces];
-                    if(list == null)
+                    HashSet<BlockSpace> rotorRowBlockSpaces = (HashSet<BlockSpace>)context[TurnSessionContextKeys.OnExplodedRotorRowBlockspaces];
+                    if(rotorRowBlockSpaces == null)
                     {
-                        list = new HashSet<BlockSpace>();
-                        context[TurnSessionContextKeys.OnExplodedRotorRowBlockspaces] = list;
+                        rotorRowBlockSpaces = new HashSet<BlockSpace>();
+                        context[TurnSessionContextKeys.OnExplodedRotorRowBlockspaces] = rotorRowBlockSpaces;
                     }
-                    list.Add(blockSpace);
+                    rotorRowBlockSpaces.Add(blockSpace);
 
                     /* destroy effected */
                     if (blockSpace.HasBlock() && blockSpace.CurrentBlock.CanBeRemovedByRotor())
@@ -273,8 +270,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
                         // removal branch instead of being triggered a second time.
                         if (blockSpace.CurrentBlock is BucketBlock && !GameHandler.IsBlockspaceAlreadyEffected(blockSpace, context))
                         {
-                            var currentqueue = rowQueue;
-                            BucketBlockHandler.CollectToBucket(blockSpace, board, context, false, true, false, currentqueue);
+                            BucketBlockHandler.CollectToBucket(blockSpace, board, context, false, true, false, rowQueue);
                         }
                         else if (blockSpace.CurrentBlock is TntBlock && !GameHandler.IsBlockspaceAlreadyEffected(blockSpace, context))
                         {
@@ -656,9 +652,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
                     {
                         var collect = new List<CollectItem>();
 
-                        BlockType ct = blockType;
-                            
-                        collect.Add(new CollectItem(collectableGoal, blockSpace, 0, 0, ct));
+                        collect.Add(new CollectItem(collectableGoal, blockSpace, 0, 0, blockType));
 
                         board.TriggerCollectEvents(context, collect, true,
                             columnQueue);
@@ -674,13 +668,13 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
                 }
                 else
                 {
-                    HashSet<BlockSpace> list = (HashSet<BlockSpace>)context[TurnSessionContextKeys.OnExplodedRotorRowBlockspaces];
-                    if (list == null)
+                    HashSet<BlockSpace> rotorRowBlockSpaces = (HashSet<BlockSpace>)context[TurnSessionContextKeys.OnExplodedRotorRowBlockspaces];
+                    if (rotorRowBlockSpaces == null)
                     {
-                        list = new HashSet<BlockSpace>();
-                        context[TurnSessionContextKeys.OnExplodedRotorRowBlockspaces] = list;
+                        rotorRowBlockSpaces = new HashSet<BlockSpace>();
+                        context[TurnSessionContextKeys.OnExplodedRotorRowBlockspaces] = rotorRowBlockSpaces;
                     }
-                    list.Add(blockSpace);
+                    rotorRowBlockSpaces.Add(blockSpace);
 
 
                     /* destroy effected */
@@ -695,9 +689,8 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
 
                         if (blockSpace.CurrentBlock is BucketBlock && !GameHandler.IsBlockspaceAlreadyEffected(blockSpace, context))
                         {
-                            var currentqueue = columnQueue;
                             BucketBlockHandler.CollectToBucket(blockSpace, board, context, 
-                                false, true, false, currentqueue);
+                                false, true, false, columnQueue);
                         }
                         else if (blockSpace.CurrentBlock is TntBlock && !GameHandler.IsBlockspaceAlreadyEffected(blockSpace, context))
                         {
@@ -958,13 +951,13 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
                     board.TriggerPlayTrainAnimationEvents(blockSpace);
                 }
 
-                HashSet<BlockSpace> list = (HashSet<BlockSpace>)context[TurnSessionContextKeys.OnExplodedRotorRowBlockspaces];
-                if (list == null)
+                HashSet<BlockSpace> rotorRowBlockSpaces = (HashSet<BlockSpace>)context[TurnSessionContextKeys.OnExplodedRotorRowBlockspaces];
+                if (rotorRowBlockSpaces == null)
                 {
-                    list = new HashSet<BlockSpace>();
-                    context[TurnSessionContextKeys.OnExplodedRotorRowBlockspaces] = list;
+                    rotorRowBlockSpaces = new HashSet<BlockSpace>();
+                    context[TurnSessionContextKeys.OnExplodedRotorRowBlockspaces] = rotorRowBlockSpaces;
                 }
-                list.Add(blockSpace);
+                rotorRowBlockSpaces.Add(blockSpace);
 
                 /* destroy effected */
                 if (blockSpace.HasBlock() && blockSpace.CurrentBlock.CanBeRemovedByRotor())
