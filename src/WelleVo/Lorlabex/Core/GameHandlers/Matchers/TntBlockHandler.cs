@@ -41,10 +41,10 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
 
             // The booster position is read separately, so a tap and a booster in the same context
             // both run.
-            BlockSpace vacuumUsed = context[TurnSessionContextKeys.TntBoosterUsedAt] as BlockSpace;
-            if (vacuumUsed != null)
+            BlockSpace tntBoosterUsedAt = context[TurnSessionContextKeys.TntBoosterUsedAt] as BlockSpace;
+            if (tntBoosterUsedAt != null)
             {
-                List<BlockSpace> blockSpaces = new List<BlockSpace> { vacuumUsed };
+                List<BlockSpace> blockSpaces = new List<BlockSpace> { tntBoosterUsedAt };
                 ExplodeTntBlockSpace(blockSpaces, board, context, true);
             }
 
@@ -69,13 +69,13 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
             HashSet<BlockSpace> checkedTntBlockSpaces = new HashSet<BlockSpace>(); //To Protect second too fast collect action
             for (int i = 0; i < tntBlockSpaces.Count; i++)
             {
-                //blockSpacesThatWillBeExplode and specialItemSet could not be changed after this method.
+                //blockSpacesThatWillBeExplode and unTiedBlockSpaces could not be changed after this method.
                 BlockSpace tntBlockSpace = tntBlockSpaces[i];
-                HashSet<BlockSpace> blockSpacesThatWillBeExplode = new HashSet<BlockSpace>(), specialItemSet = new HashSet<BlockSpace>();
+                HashSet<BlockSpace> blockSpacesThatWillBeExplode = new HashSet<BlockSpace>(), unTiedBlockSpaces = new HashSet<BlockSpace>();
                 // Arguments go in parameter order, so checkedTntBlockSpaces fills the
-                // specialItemSet parameter and the local specialItemSet fills
+                // specialItemSet parameter and the local unTiedBlockSpaces fills
                 // blockSpacesThatWillBeUnTied.
-                PopulateEffectedBlockSpacesFromTnt(blockSpacesThatWillBeExplode, checkedTntBlockSpaces, specialItemSet, tntBlockSpace, board.CurrentBlockSpaceGrid,
+                PopulateEffectedBlockSpacesFromTnt(blockSpacesThatWillBeExplode, checkedTntBlockSpaces, unTiedBlockSpaces, tntBlockSpace, board.CurrentBlockSpaceGrid,
                                                    board, context, doubleTnt);
 
                 int scoreCount = 0;
@@ -184,7 +184,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Matchers
 
                 // This set holds the cinnamon-covered cells found in range; a second RemoveBlock
                 // call on them frees the covering rather than destroying the block.
-                foreach (BlockSpace blockSpace in specialItemSet)
+                foreach (BlockSpace blockSpace in unTiedBlockSpaces)
                 {
                     if (blockSpace.HasBlock() && blockSpace.CurrentBlock.IsCinnamonned())
                     {
