@@ -3,6 +3,7 @@ using System;
 using WelleVo.Lorlabex.CoreUI.Scripts.Helpers;
 using WelleVo.Lorlabex.Core.Helpers;
 using WelleVo.Lorlabex.Core.GameHandlers;
+using WelleVo.Lorlabex.Core.GameHandlers.Algorithms;
 using WelleVo.Utils;
 using WelleVo.Lorlabex.Core.DataHelpers;
 using WelleVo.MatchEngine.Libs.DataStore;
@@ -117,7 +118,7 @@ namespace WelleVo.MatchEngine.Lorlabex.GameHandlers
                         // bought, 7 are left and the bonus is 17500.
                         remainingMoves = (int)board.CurrentLevel.MoveGoal - (board.MovesPerformed - board.MovesBought);
                         if (remainingMoves > 0)
-                            board.TriggerAddScore(2500 * remainingMoves);
+                            board.TriggerAddScore(ScoreCalculator.ExtraMovesScore * remainingMoves);
                     }
 
                     if (ToysCabinetManager.Instance != null)
@@ -206,10 +207,10 @@ namespace WelleVo.MatchEngine.Lorlabex.GameHandlers
             {
                 try
                 {
-                    foreach (var i in board.UesBootserInGame)
+                    foreach (var usage in board.UesBootserInGame)
                     {
                         // Usage is sent as a negative count, so 3 uses become "-3".
-                        data.props[i.Key.ToString()] = "" + -i.Value;
+                        data.props[usage.Key.ToString()] = "" + -usage.Value;
                     }
                 }
                 catch (Exception ex)
@@ -248,8 +249,8 @@ namespace WelleVo.MatchEngine.Lorlabex.GameHandlers
             // Seconds since 1970 measured in local time and cast to int, which is used for both
             // time fields.
             var span = DateTime.Now - TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-            var currentMillis = (int)span.TotalSeconds;
-            UserLevelDataHelper.SetDataOfLevel((int)lorlabexLevel.LevelNo, new UserLevelData((int)lorlabexLevel.LevelNo, maxStar, maxScore, true, true, currentMillis, currentMillis, isOffLine), false);
+            var currentSeconds = (int)span.TotalSeconds;
+            UserLevelDataHelper.SetDataOfLevel((int)lorlabexLevel.LevelNo, new UserLevelData((int)lorlabexLevel.LevelNo, maxStar, maxScore, true, true, currentSeconds, currentSeconds, isOffLine), false);
             // Winning always unlocks the next level number.
             UserLevelDataHelper.UnlockLevel((int)lorlabexLevel.LevelNo + 1, false);
             Libs.DataStore.Services.GetDataService().Save();
@@ -312,25 +313,25 @@ namespace WelleVo.MatchEngine.Lorlabex.GameHandlers
             var spacesOperated = new List<BlockSpace>();
             // One coin flip per call decides the kind, so every new piece is TNT, or every new
             // piece is a rotor with its direction chosen per piece.
-            var isXAxisPositive = Statistics.Next(2) == 1;
+            var makeRotors = Statistics.Next(2) == 1;
             foreach (BlockSpace blockSpace in firstArray)
             {
                 if (totalIndex >= itemsToCreate)
                     break;
-                BlockType rType = BlockType.TntBlock;
-                if (isXAxisPositive)
+                BlockType pieceType = BlockType.TntBlock;
+                if (makeRotors)
                 {
                     switch (Statistics.Next(2))
                     {
                         case 0:
-                            rType = BlockType.Rotor;
+                            pieceType = BlockType.Rotor;
                             break;
                         case 1:
-                            rType = BlockType.RotorVertical;
+                            pieceType = BlockType.RotorVertical;
                             break;
                     }
                 }
-                LevelFactory.InitBlockSpace(board, rType, blockSpace, null, -1, -1, -1, -1);
+                LevelFactory.InitBlockSpace(board, pieceType, blockSpace, null, -1, -1, -1, -1);
                 blockSpace.CurrentBlock.IsAIItem = true;
                 totalIndex++;
                 spacesOperated.Add(blockSpace);

@@ -25,10 +25,10 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Moves
         private readonly bool _hasTeleport;
         private readonly WonGameHandler currentWonGameHandler;
 
-        public FallDownAndLeftHandler(bool hasTeleport, WonGameHandler wonHandlerGameHandler)
+        public FallDownAndLeftHandler(bool hasTeleport, WonGameHandler wonGameHandler)
         {
             _hasTeleport = hasTeleport;
-            currentWonGameHandler = wonHandlerGameHandler;
+            currentWonGameHandler = wonGameHandler;
         }
 
         public override bool HandleGame(Board board, TurnSessionContext context)
@@ -80,7 +80,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Moves
             bool forceWait = false;
             // The loop repeats while a ground touch removed toys, because each removal opens gaps
             // that need another fall and refill pass.
-            for (bool continueLookUp = true; continueLookUp; continueLookUp = continueLookUp)
+            for (bool continueLookUp = true; continueLookUp;)
             {
                 anyFalls = DoFall(board, bucketCombo, forceWait) || anyFalls;
                 // Only the first fall is allowed to start without waiting; later passes wait for
@@ -245,7 +245,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Moves
                 _blocksThatAreRemoved.Add(blockSpace);
                 BlockSpacePoint blockSpacePoint = new BlockSpacePoint(blockSpace.X, blockSpace.Y, grid);
                 // Each rescued toy scores a fixed 2500 points at its cell.
-                board.TriggerAddScore(2500, blockSpacePoint, true);
+                board.TriggerAddScore(ScoreCalculator.ToyScore, blockSpacePoint, true);
                 board.TriggerToyRescued(blockSpacePoint, blockSpace.CurrentBlock.AsToyGoal());
                 context[TurnSessionContextKeys.ToyRescued] = true;
                 blockSpace.CurrentBlock.RemoveBlock(context, grid, board, ExplodeReason.GroundTouch);
