@@ -111,10 +111,9 @@ namespace WelleVo.Lorlabex.Core.TiledFactory
             {
                 JSONNode value = kvp.Value;
                 string key = kvp.Key;
-                string text = key;
-                if (text != null)
+                if (key != null)
                 {
-                    int num;
+                    int propertyIndex;
                     // The lookup table is built once, on first use, and shared by every instance
                     // through the static field. Keys that share an index are spelling or naming
                     // variants that set the same field.
@@ -211,9 +210,9 @@ namespace WelleVo.Lorlabex.Core.TiledFactory
                         dictionary.Add("candyjarGoal", 65);
                         propertyIndexMap = dictionary;
                     }
-                    if (propertyIndexMap.TryGetValue(text, out num))
+                    if (propertyIndexMap.TryGetValue(key, out propertyIndex))
                     {
-                        switch (num)
+                        switch (propertyIndex)
                         {
                             case 0:
                                 level.GroundImageName = ReadString(value);
@@ -1163,7 +1162,7 @@ namespace WelleVo.Lorlabex.Core.TiledFactory
                         int scoreToGain = -1;
                         int movesLeftForLoss = -1;
                         int destroyCountForStage = -1;
-                        int throwCountCount = -1;
+                        int throwCount = -1;
 
                         if (itemProperties != null)
                         {
@@ -1197,7 +1196,7 @@ namespace WelleVo.Lorlabex.Core.TiledFactory
                                         destroyCountForStage = ReadInt(value);
                                         continue;
                                     case "throw":
-                                        throwCountCount = ReadInt(value);
+                                        throwCount = ReadInt(value);
                                         continue;
                                 }
 
@@ -1205,7 +1204,7 @@ namespace WelleVo.Lorlabex.Core.TiledFactory
                             }
                         }
                         blockGroup.Add(new BlockGroupObject(MapValue(gid), ratio, maxDrops, minDrops, scoreToGain, movesLeftForLoss,
-                        destroyCountForStage, throwCountCount));
+                        destroyCountForStage, throwCount));
                     }
                 }
                 else if (layerName.StartsWith("hat"))
@@ -1224,7 +1223,7 @@ namespace WelleVo.Lorlabex.Core.TiledFactory
                     foreach (KeyValuePair kvp in properties.KeyValuePairs)
                     {
                         var key = kvp.Key;
-                        var vals = (string)kvp.Value;
+                        var hatLevelText = (string)kvp.Value;
                             
                         var timeToAdd = -1;
                         int movesLeftToLost = -1;
@@ -1281,9 +1280,9 @@ namespace WelleVo.Lorlabex.Core.TiledFactory
 
                         if (id != -1)
                         {
-                            int level1 = Convert.ToInt32(vals);
+                            int hatLevel = Convert.ToInt32(hatLevelText);
                             
-                            hatItem = new HatItem(MapValue(id),level1, MapNegativeValue(negativeId), timeToAdd, movesLeftToLost);
+                            hatItem = new HatItem(MapValue(id),hatLevel, MapNegativeValue(negativeId), timeToAdd, movesLeftToLost);
                         }
 
                         if (hatItem != null)
@@ -1315,12 +1314,12 @@ namespace WelleVo.Lorlabex.Core.TiledFactory
 					result.Add(int.Parse(digits[i]));
 				}
 
-				Converter<int, int> intEntension = (int i) => 
+				Converter<int, int> toZeroBased = (int i) => 
 				{
 					return i - 1;
 				};
 
-				return new GroupColumnCondition(Array.ConvertAll(result.ToArray(), intEntension));
+				return new GroupColumnCondition(Array.ConvertAll(result.ToArray(), toZeroBased));
 			}
 
             // Order matters because several prefixes overlap: "countofcoloredbrick" must come
@@ -1364,8 +1363,7 @@ namespace WelleVo.Lorlabex.Core.TiledFactory
 
             if (conditionText.StartsWith("countofmovesleft", true, null))
             {
-                CountOfMovesLeftCondition countOfMovesLeftCondition = new CountOfMovesLeftCondition(conditionText);
-                return countOfMovesLeftCondition;
+                return new CountOfMovesLeftCondition(conditionText);
             }
 
             if (conditionText.StartsWith("countofgift", true, null))
