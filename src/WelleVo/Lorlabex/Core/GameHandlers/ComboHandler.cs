@@ -367,8 +367,8 @@ namespace WelleVo.Lorlabex.Core.GameHandlers
             for (int i = 0; i < spaces.Count; i++)
             {
                 BlockSpace bs = spaces[i];
-                var collectGoal2 = bs.CurrentBlock.AsCollectGoal();
-                var blockType2 = bs.CurrentBlock.AsBlockType();
+                var targetCollectGoal = bs.CurrentBlock.AsCollectGoal();
+                var targetBlockType = bs.CurrentBlock.AsBlockType();
 
                 var isMagicHat = bs.CurrentBlock is MagicHatBlock;
                 // Magic hats count as cinnamonned: they are not converted, yet their goal is still
@@ -380,10 +380,10 @@ namespace WelleVo.Lorlabex.Core.GameHandlers
                     bs.CurrentBlock.RemoveBlock(context, board.CurrentBlockSpaceGrid, board, ExplodeReason.Combo, subQueue);
                 }
 
-                if (collectGoal2 != CollectGoal.None && (!isCinnamoned || isMagicHat))
+                if (targetCollectGoal != CollectGoal.None && (!isCinnamoned || isMagicHat))
                 {
                     {
-                        nearCollectItems.Add(new CollectItem(collectGoal2, null, 0, 0, blockType2));
+                        nearCollectItems.Add(new CollectItem(targetCollectGoal, null, 0, 0, targetBlockType));
                     }
                 }
 

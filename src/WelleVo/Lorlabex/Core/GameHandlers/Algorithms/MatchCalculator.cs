@@ -202,7 +202,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Algorithms
                 _m_stack.Clear();
             }
 
-            List<BlockSpace> retList = new List<BlockSpace>(10);
+            List<BlockSpace> touchingBlockSpaces = new List<BlockSpace>(10);
             _m_stack.Push(touchedBlockSpace);
 
             // The visit matrix is cleared at full 9 by 9 size regardless of grid size.
@@ -224,7 +224,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Algorithms
                     continue;
                 }
 
-                retList.Add(checkBs);
+                touchingBlockSpaces.Add(checkBs);
                 _m_blockSpaceVisitMatrix[checkBs.X, checkBs.Y] = true;
 
                 if (checkBs.Y + 1 < grid.YLength)
@@ -272,7 +272,7 @@ namespace WelleVo.Lorlabex.Core.GameHandlers.Algorithms
 
             }
 
-            return retList;
+            return touchingBlockSpaces;
         }
 
         /// <summary>
