@@ -16,7 +16,7 @@ namespace Assets.Scripts.net
     public class HotUpdateHelper
     {
         private const string fileVersionUTC = "fileVersionUTC";
-        private bool _needUpData = false;
+        private bool _needUpdate = false;
 
         public static readonly HotUpdateHelper instance = new HotUpdateHelper();
 
@@ -51,7 +51,7 @@ namespace Assets.Scripts.net
         public string GetServerInfo(string url)
         {
             var uri = new Uri(url);
-            var request = (HttpWebRequest)HttpRequreUtils.createHttpWebReqest(uri);
+            var request = HttpRequreUtils.createHttpWebReqest(uri);
             request.Timeout = 2000;
             try
             {
@@ -92,7 +92,7 @@ namespace Assets.Scripts.net
         {
 
             var uri = new Uri(url);
-            var request = (HttpWebRequest)HttpRequreUtils.createHttpWebReqest(uri);
+            var request = HttpRequreUtils.createHttpWebReqest(uri);
             using (var response = request.GetResponse() as HttpWebResponse)
             {
                 if (response.StatusCode != HttpStatusCode.OK)
@@ -141,11 +141,11 @@ namespace Assets.Scripts.net
 
             string url = Constants.EntityUrl + versionUTC;
 
-            var tempStr = GetServerInfo(url);
+            var entitiesJson = GetServerInfo(url);
 
-            if (!string.IsNullOrEmpty(tempStr))
+            if (!string.IsNullOrEmpty(entitiesJson))
             {
-                JsonData data = JsonMapper.ToObject(tempStr);
+                JsonData data = JsonMapper.ToObject(entitiesJson);
 
                 foreach (System.Collections.DictionaryEntry item in data as System.Collections.IDictionary)
                 {
@@ -157,7 +157,7 @@ namespace Assets.Scripts.net
                                 var vercode = item.Value.ToString();
                                 if (!vercode.Equals(versionUTC))
                                 {
-                                    _needUpData = true;
+                                    _needUpdate = true;
                                     m_fileEntities.UpdateTime = vercode;
 
                                 }
@@ -165,12 +165,12 @@ namespace Assets.Scripts.net
                             break;
                         case "entities":
                             {
-                                var d = item.Value as JsonData;
-                                for (int i = 0; i < d.Count; i++)
+                                var entities = item.Value as JsonData;
+                                for (int i = 0; i < entities.Count; i++)
                                 {
-                                    var id = d[i]["id"].ToString();
-                                    var fileSize = (int)d[i]["fileSize"];
-                                    var fileMd5 = d[i]["fileMd5"].ToString();
+                                    var id = entities[i]["id"].ToString();
+                                    var fileSize = (int)entities[i]["fileSize"];
+                                    var fileMd5 = entities[i]["fileMd5"].ToString();
                                     FileEntity fileEntity = new FileEntity(id, fileSize, fileMd5);
                                     m_fileEntities.Entities.Add(fileEntity);
                                 }
@@ -227,7 +227,7 @@ namespace Assets.Scripts.net
             _assetName = string.Format("level_{0}.dat", no);
             Debug.Log(_assetName);
             var uri = new Uri(url);
-            var request = (HttpWebRequest)HttpRequreUtils.createHttpWebReqest(uri);
+            var request = HttpRequreUtils.createHttpWebReqest(uri);
             if (request != null)
             {
                 request.BeginGetResponse(ResponseCallback, request);
@@ -271,7 +271,7 @@ namespace Assets.Scripts.net
                 state.OrginalStream = stream;
 
                 // Begin reading the contents of the response.
-                stream.BeginRead(state.Buffer, 0, 1024, ReadDataCallback, state);
+                stream.BeginRead(state.Buffer, 0, WebReqState.BufferSize, ReadDataCallback, state);
             }
             else
             {
@@ -289,7 +289,7 @@ namespace Assets.Scripts.net
                 // Call the Read method again to read the next buffer.
                 state.fs.Write(state.Buffer, 0, read);
                 state.fs.Flush();
-                state.OrginalStream.BeginRead(state.Buffer, 0, 1024, ReadDataCallback, state);
+                state.OrginalStream.BeginRead(state.Buffer, 0, WebReqState.BufferSize, ReadDataCallback, state);
             }
             else
             {
@@ -322,15 +322,15 @@ namespace Assets.Scripts.net
                 string filePath = fileDirectory + "/" + name;
                 FileStream fs = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.Write);
                 long fileLength = fs.Length;
-                float fsLength = fileSize;
+                float expectedLength = fileSize;
 
 
                 try
                 {
-                    if (fileLength < fsLength)
+                    if (fileLength < expectedLength)
                     {
                         var uri = new Uri(url);
-                        var request = (HttpWebRequest)HttpRequreUtils.createHttpWebReqest(uri);
+                        var request = HttpRequreUtils.createHttpWebReqest(uri);
                         request.AddRange((int)fileLength);
                         HttpWebResponse rsp = (HttpWebResponse)request.GetResponse();
                         fs.Seek(fileLength, SeekOrigin.Begin);
@@ -348,7 +348,7 @@ namespace Assets.Scripts.net
                                 }
                                 fs.Write(bArr, 0, readSize);
                                 fileLength += readSize;
-                                progress = fileLength / fsLength * 100;
+                                progress = fileLength / expectedLength * 100;
                                 Debug.Log("下载进度" + progress);
 
 
@@ -362,7 +362,7 @@ namespace Assets.Scripts.net
                     }
                     else
                     {
-                        progress = fileLength / fsLength * 100;
+                        progress = fileLength / expectedLength * 100;
                     }
                 }
                 catch (Exception e)
@@ -372,7 +372,7 @@ namespace Assets.Scripts.net
 
                 fs.Close();
                 fs.Dispose();
-                if (fileLength >= fsLength && !string.IsNullOrEmpty(MD5) && !MD5.Equals(BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(File.ReadAllBytes(filePath))).Replace("-", string.Empty), StringComparison.OrdinalIgnoreCase))
+                if (fileLength >= expectedLength && !string.IsNullOrEmpty(MD5) && !MD5.Equals(BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(File.ReadAllBytes(filePath))).Replace("-", string.Empty), StringComparison.OrdinalIgnoreCase))
                 {
                     File.Delete(filePath);
                 }
@@ -401,9 +401,9 @@ namespace Assets.Scripts.net
 
             string fileMd5 = string.Empty;
 
-            string tempName = data["name"].ToString();
-            string tempVersion = data["versionShort"].ToString();
-            string tempUrl = data["direct_install_url"].ToString();
+            string appName = data["name"].ToString();
+            string version = data["versionShort"].ToString();
+            string downloadUrl = data["direct_install_url"].ToString();
 
 
             string[] changelog = data["changelog"].ToString().Split('\n');
@@ -420,8 +420,8 @@ namespace Assets.Scripts.net
             if (Int32.TryParse(data["binary"]["fsize"].ToString(), out fileSize))
             {
 
-                string tempName1 = string.Format("{0}_{1}.apk", tempName, tempVersion);
-                Resume2BreakDownLoad(tempName1, Application.persistentDataPath, tempUrl, fileSize, fileMd5);
+                string apkName = string.Format("{0}_{1}.apk", appName, version);
+                Resume2BreakDownLoad(apkName, Application.persistentDataPath, downloadUrl, fileSize, fileMd5);
             }
 
 
