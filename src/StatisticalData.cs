@@ -31,7 +31,7 @@ public class StatisticalData :StatisticalDataInterface {
             case TEST:
                 Debug.Log("StatisticalData  Test id:" + id);
                 break;
-            case 100:               // USE_PROPS:
+            case USE_PROPS:
                 // The "+5步" prop is recorded as an item purchase, not as a generic use event.
                 if (data.va.ContainsKey("props") && data.va["props"].ToString() == "+5步")
                 {
@@ -51,7 +51,7 @@ public class StatisticalData :StatisticalDataInterface {
                 TDGAItem.OnPurchase(id.ToString() + data.va["name"], int.Parse(data.va["count"].ToString()), int.Parse(data.va["price"].ToString()));
                 break;
 
-            case 200:               // BILLING_SDK_BUY:
+            case BILLING_SDK_BUY:
                 string orderID = data.va["orderId"].ToString();
                 // An empty order id gets a random one in [100000, 1000000000), so the request and
                 // success below pair up.
