@@ -32,7 +32,7 @@ public class GamePrefs
     private static string _token;
     private static string _userID;
     private static string _playerId;
-    private static long _levelStartTIme;
+    private static long _levelStartTime;
     private static string _socialId;
 
     #endregion
@@ -102,14 +102,14 @@ public class GamePrefs
             // Throws if the key was never written, since parsing an empty string fails; set this
             // before reading it.
             string levelStartTimeString = PlayerPrefs.GetString(LevelStartTimeKey);
-            _levelStartTIme = Int64.Parse(levelStartTimeString);
-            return _levelStartTIme;
+            _levelStartTime = Int64.Parse(levelStartTimeString);
+            return _levelStartTime;
         }
         set
         {
-            _levelStartTIme = value;
+            _levelStartTime = value;
             // Stored as a string because PlayerPrefs has no 64-bit integer slot.
-            PlayerPrefs.SetString(LevelStartTimeKey, _levelStartTIme.ToString());
+            PlayerPrefs.SetString(LevelStartTimeKey, _levelStartTime.ToString());
         }
     }
 
