@@ -51,11 +51,11 @@ public class NPlayer
     private Dictionary<int,MailNotice> _mailNotices;
     private List<RouletteData> _rouletteDatas;
 
-    private static NPlayer _insatnce;
+    private static NPlayer _instance;
 
     public static NPlayer Instance
     {
-        get { return _insatnce ?? (_insatnce = new NPlayer()); }
+        get { return _instance ?? (_instance = new NPlayer()); }
     }
 
     public SimpleJson.JsonArray PropConfig;
@@ -455,12 +455,12 @@ public class NPlayer
             // GuideStep backend sends a Dictionary<int, bool> as Dictionary<int, int>.
             if (jo["guideStep"] != null) {
                 string guideStep = jo["guideStep"].ToString();
-                var gdx = JsonConvert.DeserializeObject<Dictionary<int, int>>(guideStep);
+                var guideSteps = JsonConvert.DeserializeObject<Dictionary<int, int>>(guideStep);
                 if(_player.GuideStep == null)
                 {
                     _player.GuideStep = new Dictionary<int, bool>();
                 }
-                foreach (KeyValuePair<int, int> kvp in gdx) {
+                foreach (KeyValuePair<int, int> kvp in guideSteps) {
                     if(_player.GuideStep.ContainsKey(kvp.Key))
                         _player.GuideStep[kvp.Key] = kvp.Value == 1;
                     else
@@ -538,8 +538,8 @@ public class NPlayer
         JsonArray levelDatas = (JsonArray)jo["levelDatas"];
         for (int i = 0; i < levelDatas.Count; i++)
         {
-            int id = ((JsonObject)((JsonArray)levelDatas)[i]).Get<int>("id");
-            int highestScore = ((JsonObject) ((JsonArray) levelDatas)[i]).Get<int>("highestScore");
+            int id = ((JsonObject)levelDatas[i]).Get<int>("id");
+            int highestScore = ((JsonObject) levelDatas[i]).Get<int>("highestScore");
             var cell = new FriendCellData(name, toId, highestScore, avatarurl, false);
             GameFriendsHelper.SetFriendsCellDataByLevel(id,cell,i==0);
         }
@@ -575,13 +575,13 @@ public class NPlayer
 
         try
         {
-            long[] ss = Newtonsoft.Json.JsonConvert.DeserializeObject<long[]>(limits);
+            long[] stamps = Newtonsoft.Json.JsonConvert.DeserializeObject<long[]>(limits);
             System.Text.StringBuilder builder = new StringBuilder();
             // A negative or zero start keeps every element.
-            int start = ss.Length - propNum;
+            int start = stamps.Length - propNum;
             start = start <= 0 ? 0 : start;
             int i = 0;
-            foreach (long l in ss)
+            foreach (long l in stamps)
             {
                 if (i++ >= start)
                 {
@@ -610,20 +610,20 @@ public class NPlayer
             //道具
             if (jo.ContainsKey("propDatas"))
             {
-                JsonObject rs = (JsonObject)jo["propDatas"];
-                JsonObject pts = new JsonObject();
+                JsonObject props = (JsonObject)jo["propDatas"];
+                JsonObject propTimeLimits = new JsonObject();
                 if (jo.ContainsKey("propTimeLimits"))
                 {
-                    pts = (JsonObject)jo["propTimeLimits"];
+                    propTimeLimits = (JsonObject)jo["propTimeLimits"];
                 }
                 // Prop keys 0 to 28 inclusive are scanned; keys outside that range are ignored.
                 int count = 28;
                 _allData.propDatas = new Dictionary<int, PropData>();
                 for (int i = 0; i <= count; i++)
                 {
-                    if (rs.ContainsKey(i.ToString()))
+                    if (props.ContainsKey(i.ToString()))
                     {
-                        JsonObject j = (JsonObject)rs[i.ToString()];
+                        JsonObject j = (JsonObject)props[i.ToString()];
                         if (j != null)
                         {
                             int id = j.Get<int>("id");
@@ -632,10 +632,10 @@ public class NPlayer
                             // ConvertServerLimitsToLocal, fails to parse as an array and becomes
                             // an empty string there.
                             string limitTime = "-1";
-                            if (pts.ContainsKey(id.ToString()))
+                            if (propTimeLimits.ContainsKey(id.ToString()))
                             {
                                 // The time limits are keyed by the prop id.
-                                limitTime = pts[id.ToString()].ToString();
+                                limitTime = propTimeLimits[id.ToString()].ToString();
                             }
                             PropData pd = new PropData
                             {
@@ -650,15 +650,15 @@ public class NPlayer
             }
             if (jo.ContainsKey("levelDatas"))
             {
-                JsonObject levelO = (JsonObject)jo["levelDatas"];
+                JsonObject levels = (JsonObject)jo["levelDatas"];
                 _allData.levelDatas = new Dictionary<int, LevelData>();
                 // Level entries are read in order from 1 and stop at the first missing number, so
                 // a gap hides every later level.
                 for (int i = 1; i <= Constants.MaxLevel; i++)
                 {
-                    if (levelO.ContainsKey(i.ToString()))
+                    if (levels.ContainsKey(i.ToString()))
                     {
-                        JsonObject j = (JsonObject)levelO[i.ToString()];
+                        JsonObject j = (JsonObject)levels[i.ToString()];
                         int id=j.Get<int>("id");
                         _allData.levelDatas.Add(id, new LevelData
                         {
@@ -745,20 +745,20 @@ public class NPlayer
                 {
                     // Quotes are stripped because the parsed node's string form keeps them, and
                     // the later split on '@' needs bare numbers.
-                    string key=item.Value.ToString().Replace("\"",string.Empty);
+                    string countAtTime=item.Value.ToString().Replace("\"",string.Empty);
                     int index=int.Parse(item.Key);
-                    string[] v=key.Split('@');
+                    string[] v=countAtTime.Split('@');
                     if (v.Length==2)
                     {
                         long time=long.Parse(v[1]);
                         long midnight=TimeHelper.GetMidnight(0);
                         if (time<midnight)
                         {
-                            key="0@"+midnight;
+                            countAtTime="0@"+midnight;
                         }
                     }
 
-                    _allData.adDatas.Add(index,key);
+                    _allData.adDatas.Add(index,countAtTime);
                 }
                 SaveADDatasToLocal();
             }
@@ -810,7 +810,7 @@ public class NPlayer
             JSONNode jo = JSON.Parse(data["data"].ToString());
             if (jo != null)
             {
-                int Id = jo["id"].AsInt;
+                int levelId = jo["id"].AsInt;
 
                 int highestScore = jo["highestScore"].AsInt;
 
@@ -820,7 +820,7 @@ public class NPlayer
                 {
                     FriendCellData cell = new FriendCellData(g.Name, playerId.ToString(), highestScore, g.CustomImageUrl, false);
                     bool first = GameFriendsHelper.GetFriendsCellDataByLevelCount() == 0;
-                    GameFriendsHelper.SetFriendsCellDataByLevel(Id, cell, first);
+                    GameFriendsHelper.SetFriendsCellDataByLevel(levelId, cell, first);
                 }
             }
 
@@ -862,7 +862,7 @@ public class NPlayer
 
     private void ResetAdDatas()
     {
-        foreach (var VARIABLE in _allData.adDatas)
+        foreach (var adData in _allData.adDatas)
         {
 
         }
@@ -914,17 +914,17 @@ public class NPlayer
     private void SaveLevelDataToLocal()
     {
         var levels = _allData.levelDatas;
-        var tData = UserLevelDataHelper.GetAllLevelsData();
-        tData.Clear();
+        var levelsData = UserLevelDataHelper.GetAllLevelsData();
+        levelsData.Clear();
         foreach (KeyValuePair<int, LevelData> kvp in levels)
         {
-            var t = kvp.Value;
-            tData[t.id] = new UserLevelData(t.id, t.star, t.highestScore, true, true, t.firstThroughTime, t.highestScoreTime);
+            var level = kvp.Value;
+            levelsData[level.id] = new UserLevelData(level.id, level.star, level.highestScore, true, true, level.firstThroughTime, level.highestScoreTime);
         }
         // The entry is keyed by progress+1 but built with the player's level number; the two match
         // only while they are consistent.
-        tData[_player.LevelProgress + 1] = new UserLevelData(_player.Level, 0, 0, false, true);
-        DataStore.Services.GetDataService().SetValue(DataStoreKey.UserLevelData, tData);
+        levelsData[_player.LevelProgress + 1] = new UserLevelData(_player.Level, 0, 0, false, true);
+        DataStore.Services.GetDataService().SetValue(DataStoreKey.UserLevelData, levelsData);
     }
 
     public void SaveLevelData(UserLevelData userLevelData)
@@ -969,7 +969,7 @@ public class NPlayer
                 continue;
 
             }
-            storeBoosterItems.Add(boosterType, new BoosterStoreItem(boosterType, (int)booster.Value.number, limitTime));
+            storeBoosterItems.Add(boosterType, new BoosterStoreItem(boosterType, booster.Value.number, limitTime));
         }
 
         DataStore.Services.GetDataService().SetValue(DataStoreKey.Boosters, storeBoosterItems);
@@ -1119,21 +1119,21 @@ public class NPlayer
             {
                 if (string.IsNullOrEmpty(tAttachment) == false)
                 {
-                    var tam = SimpleJson.SimpleJson.DeserializeObject<SimpleJson.JsonArray>(tAttachment);
-                    for (int index = 0; index < tam.Count; index++)
+                    var attachments = SimpleJson.SimpleJson.DeserializeObject<SimpleJson.JsonArray>(tAttachment);
+                    for (int index = 0; index < attachments.Count; index++)
                     {
-                        var jo = (SimpleJson.JsonObject)tam[index];
+                        var jo = (SimpleJson.JsonObject)attachments[index];
                         // Each attachment object maps prop ids to amounts, and every pair becomes
                         // one award.
                         foreach (var key in jo.Keys)
                         {
-                            AwardItem temp = new AwardItem();
-                            object o;
-                            if (jo.TryGetValue(key, out o))
+                            AwardItem award = new AwardItem();
+                            object propNum;
+                            if (jo.TryGetValue(key, out propNum))
                             {
-                                temp.PropId = Convert.ToInt32(key);
-                                temp.PropNum = Convert.ToInt32(o);
-                                item.Awards.Add(temp);
+                                award.PropId = Convert.ToInt32(key);
+                                award.PropNum = Convert.ToInt32(propNum);
+                                item.Awards.Add(award);
 
                             }
                         }
