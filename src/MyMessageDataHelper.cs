@@ -81,21 +81,21 @@ public class MyMessageDataHelper
 
     public static bool HasNewNoticeMsg()
     {
-        var tempMail = NPlayer.Instance.Mail; 
-        return null != tempMail && ((null != tempMail.gMails && tempMail.gMails.Count > 0) || (null != tempMail.mails && tempMail.mails.Count > 0));
+        var mail = NPlayer.Instance.Mail;
+        return null != mail && ((null != mail.gMails && mail.gMails.Count > 0) || (null != mail.mails && mail.mails.Count > 0));
     }
 
     public static List<MailNotice> FindNewNoticeMsg()
     {
-        var syncNoticeId = (List<MailNotice>)Services.GetDataService().GetValue(DataStoreKey.SystemMailId) ?? new List<MailNotice>();
+        var localNotices = (List<MailNotice>)Services.GetDataService().GetValue(DataStoreKey.SystemMailId) ?? new List<MailNotice>();
         // With nothing stored yet, the server notices are returned untouched.
-        if (syncNoticeId.Count <= 0 && NoticeList.Count > 0)
+        if (localNotices.Count <= 0 && NoticeList.Count > 0)
         {
             return NoticeList;
         }
         // Drops a notice only when the stored entry with the same Id is marked IsGetGift; notices
         // without a stored match are kept.
-        NoticeList.RemoveAll(n => syncNoticeId.Any(s => s.Id.Equals(n.Id) && s.IsGetGift));
+        NoticeList.RemoveAll(n => localNotices.Any(s => s.Id.Equals(n.Id) && s.IsGetGift));
         return NoticeList;
     }
 
@@ -279,15 +279,15 @@ public class MyMessageDataHelper
                 SaveMessageList(messagelist);
                 // Only notices of type 2 are kept.
                 NoticeList = noticeList.FindAll(n => n.Type == 2);
-                var RcvLeft = JsonExtend.Get<int>(record, "RcvLiveLeft");
-                var SndLeft = JsonExtend.Get<int>(record, "SndLiveLeft");
+                var rcvLiveLeft = JsonExtend.Get<int>(record, "RcvLiveLeft");
+                var sndLiveLeft = JsonExtend.Get<int>(record, "SndLiveLeft");
                 // Note the crossed keys: SndMax comes from "GetMax" and RcvMax from "GiveMax".
                 SndMax = JsonExtend.Get<int>(record, "GetMax");
                 RcvMax = JsonExtend.Get<int>(record, "GiveMax");
                 // Left counts are max plus the server value; for example GetMax 5 with SndLiveLeft
                 // -2 gives 3.
-                MyMessageDataHelper.SndLeft = SndMax + SndLeft;
-                MyMessageDataHelper.RcvLeft = RcvMax + RcvLeft;
+                MyMessageDataHelper.SndLeft = SndMax + sndLiveLeft;
+                MyMessageDataHelper.RcvLeft = RcvMax + rcvLiveLeft;
                 if (success != null)
                 {
                     success.Invoke();
@@ -295,12 +295,12 @@ public class MyMessageDataHelper
             },
             record =>
             {
-                var RcvLeft = JsonExtend.Get<int>(record, "RcvLiveLeft");
-                var SndLeft = JsonExtend.Get<int>(record, "SndLiveLeft");
+                var rcvLiveLeft = JsonExtend.Get<int>(record, "RcvLiveLeft");
+                var sndLiveLeft = JsonExtend.Get<int>(record, "SndLiveLeft");
                 SndMax = JsonExtend.Get<int>(record, "GetMax");
                 RcvMax = JsonExtend.Get<int>(record, "GiveMax");
-                MyMessageDataHelper.SndLeft = SndMax + SndLeft;
-                MyMessageDataHelper.RcvLeft = RcvMax + RcvLeft;
+                MyMessageDataHelper.SndLeft = SndMax + sndLiveLeft;
+                MyMessageDataHelper.RcvLeft = RcvMax + rcvLiveLeft;
                 Debug.Log("mymessDataHelper.GetData.ReceiveMail.error");
                 if (fail != null)
                 {
