@@ -78,9 +78,9 @@ namespace net.pomelo
         /// 链接服务器，设置初始值
         /// 获取玩家账户数据
         /// </summary>
-        public void StartLogin(Action loginAction, Action faileAction)
+        public void StartLogin(Action loginAction, Action failAction)
         {
-            PomeloHelper.GetGameToken(loginAction, faileAction);
+            PomeloHelper.GetGameToken(loginAction, failAction);
         }
 
         IEnumerator DoPull()

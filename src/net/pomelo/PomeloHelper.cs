@@ -164,9 +164,9 @@ public class PomeloHelper
 
   public static int InRequestCount => _inRequestCount;
 
-  private static void ConnectorRequest(string uri, JsonObject msg, Action<JsonObject> successAction, Action<int> failAction = null, bool backgroud = false, DataStoreKey cacheKey = DataStoreKey.NO_STORE)
+  private static void ConnectorRequest(string uri, JsonObject msg, Action<JsonObject> successAction, Action<int> failAction = null, bool background = false, DataStoreKey cacheKey = DataStoreKey.NO_STORE)
   {
-    if (!backgroud)
+    if (!background)
     {
       lock (_inRequestLock)
       {
@@ -230,12 +230,12 @@ public class PomeloHelper
       Identity(isReConnected =>
       {
         IsReConnected = true;
-        _pomeloEntry.ConnectRequest(uri, msg, successAction, failAction, false, backgroud);
+        _pomeloEntry.ConnectRequest(uri, msg, successAction, failAction, false, background);
       }, failAction, true);
     }
     else
     {
-      _pomeloEntry.ConnectRequest(uri, msg, successAction, failAction, false, backgroud);
+      _pomeloEntry.ConnectRequest(uri, msg, successAction, failAction, false, background);
     }
   }
 
@@ -311,7 +311,7 @@ public class PomeloHelper
     _pomeloEntry.ReClientConnect(EntryType.CONNECTOR);
   }
 
-  public static void Sync(List<AllOperation> allOperations, Action<JsonObject> successAction, Action<int> failActoin = null)
+  public static void Sync(List<AllOperation> allOperations, Action<JsonObject> successAction, Action<int> failAction = null)
   {
     try
     {
@@ -320,7 +320,7 @@ public class PomeloHelper
         var obj = new JsonObject();
         obj["version"] = (DataService.GetInstance().GetValue(DataStoreKey.SyncVersion) ?? "0").ToString();
         obj["allOperations"] = allOperations;
-        ConnectorRequest(CmdSync, obj, successAction, failActoin,true);
+        ConnectorRequest(CmdSync, obj, successAction, failAction,true);
         return;
       }
     }
@@ -530,7 +530,7 @@ public class PomeloHelper
         , null);
   }
 
-  public static void NoticeGet(string partnerId, Action<string> successAction, Action<int> failueAction)
+  public static void NoticeGet(string partnerId, Action<string> successAction, Action<int> failAction)
   {
     var url = Constants.Notice + "/" + partnerId;
     NetWorkModule.Instance.StartCoroutine(HttpRequest(url, jo =>
@@ -538,7 +538,7 @@ public class PomeloHelper
       var notice = jo.Get<string>("notice_content");
       if (successAction != null)
         successAction(notice);
-    },failueAction));
+    },failAction));
   }
 
 
