@@ -12,18 +12,18 @@ namespace FendeNor.Lorlabex.Core.NetUtils.Backend
             Hashtable info = new Hashtable();
             info["playerid"] = CalvitecApiHelper.getPlayerID();
             info["act_type"] = "advideo";//action type
-            Hashtable temp_hash = new Hashtable();
-            temp_hash["info"] = info;
+            Hashtable sendParams = new Hashtable();
+            sendParams["info"] = info;
             // The same key is sent inside the payload and kept in requestKey, so the reply can be
             // matched to this request.
             string key = WelleVo.Lorlabex.Core.NetUtils.Backend.Command.getRequestKey();
-            temp_hash["request_key"] = key;
+            sendParams["request_key"] = key;
             this.requestKey = key;
             try
             {
                 // If encoding throws, the command still exists but carries an empty params string,
                 // so the request goes out with no player id or key.
-                this.paramsString = MiniJSON.jsonEncode(temp_hash, false, 0);
+                this.paramsString = MiniJSON.jsonEncode(sendParams, false, 0);
             }
             catch (Exception)
             {

@@ -13,15 +13,15 @@ namespace FendeNor.Lorlabex.Core.NetUtils.Backend
         public FetchmsgCommand (int msgid) 
 		{
 			Hashtable sendParamsHt = new Hashtable();
-			Hashtable requestHP = new Hashtable();
-			requestHP["playerid"]=CalvitecApiHelper.getPlayerID();
-			requestHP["limit"]=20;
-			requestHP["preMaxMsgId"]=msgid;
-			sendParamsHt["info"]=requestHP;
-			string _t_key = Command.getRequestKey();
-			sendParamsHt["request_key"] = _t_key;
+			Hashtable info = new Hashtable();
+			info["playerid"]=CalvitecApiHelper.getPlayerID();
+			info["limit"]=20;
+			info["preMaxMsgId"]=msgid;
+			sendParamsHt["info"]=info;
+			string key = Command.getRequestKey();
+			sendParamsHt["request_key"] = key;
 			this.paramsString =  MiniJSON.jsonEncode(sendParamsHt,false,0);
-			this.requestKey =  _t_key;
+			this.requestKey =  key;
 		}  
 		
 		public override void ProcessReply (CommandReply reply)

@@ -21,12 +21,12 @@ namespace WelleVo.Lorlabex.Core.NetUtils.Backend
         public GameConfigCommand():base()
         {
             Hashtable sendParamsHt = new Hashtable();
-            Hashtable requestHP = new Hashtable();
-            requestHP["playerid"] = CalvitecApiHelper.getPlayerID();
-            string _t_key = Command.getRequestKey();
-            sendParamsHt["request_key"] = _t_key;
+            Hashtable info = new Hashtable();
+            info["playerid"] = CalvitecApiHelper.getPlayerID();
+            string key = Command.getRequestKey();
+            sendParamsHt["request_key"] = key;
             this.paramsString = MiniJSON.jsonEncode(sendParamsHt, false, 0);
-            this.requestKey =  _t_key;
+            this.requestKey =  key;
         }
         
         public override void ProcessReply (CommandReply reply)

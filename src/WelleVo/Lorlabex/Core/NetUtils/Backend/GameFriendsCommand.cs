@@ -16,13 +16,13 @@ namespace WelleVo.Lorlabex.Core.NetUtils.Backend
         public GameFriendsCommand():base("game_friends")
         {
             Hashtable sendParamsHt = new Hashtable();
-            Hashtable requestHP = new Hashtable();
-            requestHP["playerid"] = CalvitecApiHelper.getPlayerID();
-            sendParamsHt["info"] = requestHP;
-            string _t_key = Command.getRequestKey();
-            sendParamsHt["request_key"] = _t_key;
+            Hashtable info = new Hashtable();
+            info["playerid"] = CalvitecApiHelper.getPlayerID();
+            sendParamsHt["info"] = info;
+            string key = Command.getRequestKey();
+            sendParamsHt["request_key"] = key;
             this.paramsString =  MiniJSON.jsonEncode(sendParamsHt, false, 0);
-            this.requestKey = _t_key;
+            this.requestKey = key;
         }
         
         public override void ProcessReply (CommandReply reply)
@@ -73,14 +73,14 @@ namespace WelleVo.Lorlabex.Core.NetUtils.Backend
 							// Entries without an "id" are skipped silently.
 							if (tempFriendHT.Contains("id")) {
 								string nickName = Convert.ToString (tempFriendHT ["nickname"]);
-								string Identifier = Convert.ToString (tempFriendHT ["id"]);
+								string identifier = Convert.ToString (tempFriendHT ["id"]);
 								int maxAchievedLevel = Convert.ToInt32 (tempFriendHT ["last_unlocked_level"]);
 								int star = Convert.ToInt32 (tempFriendHT ["star"]);
                                 string imageUrl = Convert.ToString (tempFriendHT["image_url"]);
                                 string last_login = Convert.ToString(tempFriendHT["last_login"]);
 								int lastdayStar = Convert.ToInt32 (tempFriendHT["lastdayStar"]);
 								int lastdayGates = Convert.ToInt32 (tempFriendHT["lastdayGates"]);
-                                GameFriendsHelper.Add (new GameFriend (nickName, Identifier, maxAchievedLevel, imageUrl, star, false, last_login, lastdayStar, lastdayGates));
+                                GameFriendsHelper.Add (new GameFriend (nickName, identifier, maxAchievedLevel, imageUrl, star, false, last_login, lastdayStar, lastdayGates));
 							}
 						} catch (Exception e) {
 							Debug.LogError (e.StackTrace);

@@ -20,13 +20,13 @@ namespace WelleVo.Lorlabex.Core.NetUtils.Backend
 		public GetConfigCommand (Hashtable paramsHt) 
 		{
 			Hashtable sendParamsHt = new Hashtable();
-			Hashtable requestHP = new Hashtable();
-			requestHP["playerid"]=CalvitecApiHelper.getPlayerID();
-            requestHP["act_type"] = paramsHt["act_type"];
-            sendParamsHt["info"]=requestHP;
-			string _t_key = Command.getRequestKey();
-			sendParamsHt["request_key"] = _t_key;
-            requestKey = _t_key;
+			Hashtable info = new Hashtable();
+			info["playerid"]=CalvitecApiHelper.getPlayerID();
+            info["act_type"] = paramsHt["act_type"];
+            sendParamsHt["info"]=info;
+			string key = Command.getRequestKey();
+			sendParamsHt["request_key"] = key;
+            requestKey = key;
             // If encoding fails, an empty parameter string is sent rather than the exception
             // propagating.
             try
@@ -37,7 +37,7 @@ namespace WelleVo.Lorlabex.Core.NetUtils.Backend
             {
                 paramsString = string.Empty;
             }
-			this.requestKey =  _t_key;
+			this.requestKey =  key;
 		}  
 		
 		public override void ProcessReply (CommandReply reply)

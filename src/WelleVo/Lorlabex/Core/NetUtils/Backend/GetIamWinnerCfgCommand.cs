@@ -13,13 +13,13 @@ namespace WelleVo.Lorlabex.Core.NetUtils.Backend
 		public  GetIamWinnerCfgCommand()
 		{
 			Hashtable sendParamsHt = new Hashtable();
-			Hashtable requestHP = new Hashtable();
-			requestHP["playerid"] = CalvitecApiHelper.getPlayerID();
-			sendParamsHt["info"] = requestHP;
-			string _t_key = Command.getRequestKey();
-			sendParamsHt["request_key"] = _t_key;
+			Hashtable info = new Hashtable();
+			info["playerid"] = CalvitecApiHelper.getPlayerID();
+			sendParamsHt["info"] = info;
+			string key = Command.getRequestKey();
+			sendParamsHt["request_key"] = key;
 			this.paramsString = MiniJSON.jsonEncode(sendParamsHt, false, 0);
-			this.requestKey = _t_key;
+			this.requestKey = key;
 		}
 		
 		/// <summary>
