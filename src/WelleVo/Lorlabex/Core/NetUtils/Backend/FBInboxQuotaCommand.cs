@@ -28,8 +28,7 @@ namespace WelleVo.Lorlabex.Core.NetUtils.Backend
                 {
                     // Splits the comma-separated reply back into ids, for example "a,b" becomes
                     // ["a","b"].
-                    string[] toArr = replyResult.Split (',');
-                    reply.PayLoad = toArr;
+                    reply.PayLoad = replyResult.Split (',');
                 }
             }
         }

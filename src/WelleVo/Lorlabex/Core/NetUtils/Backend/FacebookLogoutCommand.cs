@@ -24,9 +24,9 @@ namespace WelleVo.Lorlabex.Core.NetUtils.Backend
         public override void ProcessReply(CommandReply reply)
         {
             LogManager.Debug(LogTags.FACEBOOK, "FacebookLogoutCommand > Logout Facebook called.");
-            var _tMapMaxLevelObj = Services.GetDataService().GetValue(DataStoreKey.MaxMapLevel);
+            var maxMapLevelObj = Services.GetDataService().GetValue(DataStoreKey.MaxMapLevel);
             // A missing max map level is reported as 0.
-            var aMaxMapLevel = _tMapMaxLevelObj == null ? 0 : (int)_tMapMaxLevelObj;
+            var maxMapLevel = maxMapLevelObj == null ? 0 : (int)maxMapLevelObj;
 
             JSONClass rootNode = new JSONClass();
             CalvitecApiHelper.PopulateWithUserData(rootNode);
@@ -37,7 +37,7 @@ namespace WelleVo.Lorlabex.Core.NetUtils.Backend
             string param = rootNode.ToJSON(1);
             // The analytics event runs before the Facebook id is cleared, so FB.UserId still
             // refers to the departing account.
-            CalvitecApiFactory.Instance.SendEvent("FacebookDisconnect", aMaxMapLevel.ToString(), null, FB.UserId, null, null, param);
+            CalvitecApiFactory.Instance.SendEvent("FacebookDisconnect", maxMapLevel.ToString(), null, FB.UserId, null, null, param);
             GameFriendsHelper.ClearCache();
 			Services.GetDataService().SetValue(DataStoreKey.FacebookId, null);
 			// Refreshes user data from the logout reply after the local Facebook state is reset.

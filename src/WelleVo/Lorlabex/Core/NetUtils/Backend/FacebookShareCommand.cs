@@ -36,12 +36,12 @@ namespace WelleVo.Lorlabex.Core.NetUtils.Backend
 			{
                 // The server reply supplies the object type key, its URL and the Open Graph action
                 // used as the path in /me/{action}.
-                var result = (string)reply.Result["object"];
+                var objectType = (string)reply.Result["object"];
                 var url = (string)reply.Result["url"];
                 var shareAction = (string)reply.Result["action"];
 
                 Dictionary<string, string> dictionary = new Dictionary<string, string>();
-                dictionary[result] = url;
+                dictionary[objectType] = url;
                 // A random 16-character tag, prefixed "og__", is added as the share's ref value.
                 dictionary["ref"] = "og__" + GenerateTag(16);
                 if (explicitShare)
@@ -58,35 +58,35 @@ namespace WelleVo.Lorlabex.Core.NetUtils.Backend
 
         /// <summary>
         /// Builds a random alphanumeric string of length len. Each draw maps to one of 62 symbols:
-        /// 0-9 become digits, 10-35 become 'A'-'Z' (num+55, so 10 gives 'A'), and 36-61 become
-        /// 'a'-'z' (num+61, so 36 gives 'a').
+        /// 0-9 become digits, 10-35 become 'A'-'Z' (symbol+55, so 10 gives 'A'), and 36-61 become
+        /// 'a'-'z' (symbol+61, so 36 gives 'a').
         /// </summary>
         string GenerateTag(int len)
         {
-            string text = string.Empty;
-            while (text.Length < len)
+            string tag = string.Empty;
+            while (tag.Length < len)
             {
-                float value = UnityEngine.Random.Range(0f, 1f);
+                float draw = UnityEngine.Random.Range(0f, 1f);
                 // Random.Range with floats can return 1.0, which yields 62; the remainder turns it
                 // into 0, so every draw stays one of the 62 symbols.
-                int num = (int)Math.Floor((double)value * 62.0) % 62;
-                if (num < 10)
+                int symbol = (int)Math.Floor((double)draw * 62.0) % 62;
+                if (symbol < 10)
                 {
-                    text += num;
+                    tag += symbol;
                 }
                 else
                 {
-                    if (num < 36)
+                    if (symbol < 36)
                     {
-                        text += Convert.ToChar(num + 55);
+                        tag += Convert.ToChar(symbol + 55);
                     }
                     else
                     {
-                        text += Convert.ToChar(num + 61);
+                        tag += Convert.ToChar(symbol + 61);
                     }
                 }
             }
-            return text;
+            return tag;
         }
 
     }    
