@@ -1082,8 +1082,7 @@ public class NPlayer
     public Topup GetTopupById(string id)
     {
         int proId = Int32.Parse(id);
-        Topup topup = _topups[proId];
-        return topup;
+        return _topups[proId];
     }
 
 
@@ -1211,7 +1210,7 @@ public class NPlayer
     public RankData ReadRankData(JsonObject jobj)
     {
         if (jobj == null) return null;
-        RankData rd = new RankData
+        return new RankData
                     {
                 playerId = jobj.Get<long>("playerId"),
                 allScore = jobj.Get<long>("allScore"),
@@ -1220,7 +1219,6 @@ public class NPlayer
                 rankIndex = jobj.Get<int>("rankIndex"),
                 uid = jobj.Get<long>("uid")
             };
-        return rd;
     }
     /// <summary>
     /// An activity counts as finished only when its stored value is exactly 1.

@@ -97,8 +97,7 @@ public class PomeloHelper
         GamePrefs.UserID = uid;
         if (data.ContainsKey("socialId"))
         {
-          var sId = data["socialId"].ToString();
-          GamePrefs.SocialId = sId;
+          GamePrefs.SocialId = data["socialId"].ToString();
         }
 
         InitEntry(GamePrefs.Host, GamePrefs.Port, () => { Loom.QueueOnMainThread((() => { successAction(isReConnected); })); }, errorCode =>
@@ -983,8 +982,7 @@ public class PomeloHelper
 
   public static void HandlerMail(JsonObject opts, Action<int> successAction, Action<int> failAction)
   {
-    var msg = opts;
-    ConnectorRequest(CmdHandleMail, msg,
+    ConnectorRequest(CmdHandleMail, opts,
       result =>
       {
         Loom.QueueOnMainThread(() =>
@@ -1610,8 +1608,7 @@ public class PomeloHelper
     var lastDayGates = jo.Get<int>("lastDayGates");
     var lastDayStar = jo.Get<int>("lastDayStar");
 
-    var gameFriend = new GameFriend(nickName, selfId, levelProgress, avatarUrl, allstar, false, lastOfflineTime, lastDayStar, lastDayGates);
-    return gameFriend;
+    return new GameFriend(nickName, selfId, levelProgress, avatarUrl, allstar, false, lastOfflineTime, lastDayStar, lastDayGates);
   }
 
 
