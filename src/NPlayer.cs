@@ -680,7 +680,7 @@ public class NPlayer
 
             _allData.starAwards = new Dictionary<int, int>();
             // Only star award sections 1 to 26 are kept.
-            for (int i = 1; i <= 26; i++)
+            for (int i = 1; i <= StarsRewardManager.Sections; i++)
             {
                 if (stars.ContainsKey(i.ToString()))
                 {
