@@ -97,8 +97,7 @@ public class PomeloHelper
         GamePrefs.UserID = uid;
         if (data.ContainsKey("socialId"))
         {
-          var sId = data["socialId"].ToString();
-          GamePrefs.SocialId = sId;
+          GamePrefs.SocialId = data["socialId"].ToString();
         }
 
         InitEntry(GamePrefs.Host, GamePrefs.Port, () => { Loom.QueueOnMainThread((() => { successAction(isReConnected); })); }, errorCode =>
@@ -164,9 +163,9 @@ public class PomeloHelper
 
   public static int InRequestCount => _inRequestCount;
 
-  private static void ConnectorRequest(string uri, JsonObject msg, Action<JsonObject> successAction, Action<int> failAction = null, bool backgroud = false, DataStoreKey cacheKey = DataStoreKey.NO_STORE)
+  private static void ConnectorRequest(string uri, JsonObject msg, Action<JsonObject> successAction, Action<int> failAction = null, bool background = false, DataStoreKey cacheKey = DataStoreKey.NO_STORE)
   {
-    if (!backgroud)
+    if (!background)
     {
       lock (_inRequestLock)
       {
@@ -230,12 +229,12 @@ public class PomeloHelper
       Identity(isReConnected =>
       {
         IsReConnected = true;
-        _pomeloEntry.ConnectRequest(uri, msg, successAction, failAction, false, backgroud);
+        _pomeloEntry.ConnectRequest(uri, msg, successAction, failAction, false, background);
       }, failAction, true);
     }
     else
     {
-      _pomeloEntry.ConnectRequest(uri, msg, successAction, failAction, false, backgroud);
+      _pomeloEntry.ConnectRequest(uri, msg, successAction, failAction, false, background);
     }
   }
 
@@ -311,7 +310,7 @@ public class PomeloHelper
     _pomeloEntry.ReClientConnect(EntryType.CONNECTOR);
   }
 
-  public static void Sync(List<AllOperation> allOperations, Action<JsonObject> successAction, Action<int> failActoin = null)
+  public static void Sync(List<AllOperation> allOperations, Action<JsonObject> successAction, Action<int> failAction = null)
   {
     try
     {
@@ -320,7 +319,7 @@ public class PomeloHelper
         var obj = new JsonObject();
         obj["version"] = (DataService.GetInstance().GetValue(DataStoreKey.SyncVersion) ?? "0").ToString();
         obj["allOperations"] = allOperations;
-        ConnectorRequest(CmdSync, obj, successAction, failActoin,true);
+        ConnectorRequest(CmdSync, obj, successAction, failAction,true);
         return;
       }
     }
@@ -530,7 +529,7 @@ public class PomeloHelper
         , null);
   }
 
-  public static void NoticeGet(string partnerId, Action<string> successAction, Action<int> failueAction)
+  public static void NoticeGet(string partnerId, Action<string> successAction, Action<int> failAction)
   {
     var url = Constants.Notice + "/" + partnerId;
     NetWorkModule.Instance.StartCoroutine(HttpRequest(url, jo =>
@@ -538,7 +537,7 @@ public class PomeloHelper
       var notice = jo.Get<string>("notice_content");
       if (successAction != null)
         successAction(notice);
-    },failueAction));
+    },failAction));
   }
 
 
@@ -983,8 +982,7 @@ public class PomeloHelper
 
   public static void HandlerMail(JsonObject opts, Action<int> successAction, Action<int> failAction)
   {
-    var msg = opts;
-    ConnectorRequest(CmdHandleMail, msg,
+    ConnectorRequest(CmdHandleMail, opts,
       result =>
       {
         Loom.QueueOnMainThread(() =>
@@ -1610,8 +1608,7 @@ public class PomeloHelper
     var lastDayGates = jo.Get<int>("lastDayGates");
     var lastDayStar = jo.Get<int>("lastDayStar");
 
-    var gameFriend = new GameFriend(nickName, selfId, levelProgress, avatarUrl, allstar, false, lastOfflineTime, lastDayStar, lastDayGates);
-    return gameFriend;
+    return new GameFriend(nickName, selfId, levelProgress, avatarUrl, allstar, false, lastOfflineTime, lastDayStar, lastDayGates);
   }
 
 
