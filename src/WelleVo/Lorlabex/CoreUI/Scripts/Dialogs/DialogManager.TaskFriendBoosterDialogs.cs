@@ -36,25 +36,24 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                     Resources.Load("Prefabs/Dialog/" + "NewPlayerTaskDialogPrefab") as GameObject;
             }
 
-            var newTaskDialog = (NewTaskDialogPrefab);
-            var dialog = PrepareForShow(newTaskDialog);
+            var dialog = PrepareForShow(NewTaskDialogPrefab);
 
 
             // Uses the task data already stored on NPlayer without fetching it. The value must
             // have been loaded earlier, or the reads below fail.
-            var npt = NPlayer.Instance.NewTask;
-            var dialogs = dialog.GetComponent<NewPlayerTaskDialog>();
-            dialogs.Task = npt.activityNewbieTaskList;
-            dialogs.TaskRecords = npt.newbieTaskRecords;
+            var newTask = NPlayer.Instance.NewTask;
+            var taskDialog = dialog.GetComponent<NewPlayerTaskDialog>();
+            taskDialog.Task = newTask.activityNewbieTaskList;
+            taskDialog.TaskRecords = newTask.newbieTaskRecords;
             // Mirrors the dialog's task list and records onto the player object, so other code
             // reads the same lists the dialog shows.
-            NPlayer.Instance.Tasks = dialogs.Task;
-            NPlayer.Instance.TaskRecords = dialogs.TaskRecords;
-            Debug.Log("TaskList:=================" + npt.activityNewbieTaskList.Count);
-            dialogs.ArrangePopup(UiCamera, this, onCancelClicked);
-            dialogs.CloseMethod += HideCurrentFullScreenDialog;
-            dialogs.CurrentAudioManager = this.CurrentAudioManager;
-            var dialogGo = dialogs.ParentGO;
+            NPlayer.Instance.Tasks = taskDialog.Task;
+            NPlayer.Instance.TaskRecords = taskDialog.TaskRecords;
+            Debug.Log("TaskList:=================" + newTask.activityNewbieTaskList.Count);
+            taskDialog.ArrangePopup(UiCamera, this, onCancelClicked);
+            taskDialog.CloseMethod += HideCurrentFullScreenDialog;
+            taskDialog.CurrentAudioManager = this.CurrentAudioManager;
+            var dialogGo = taskDialog.ParentGO;
 
 
             ShowFullScreenPopupAnimation(
@@ -85,23 +84,22 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                 // dialog opens only for a non-null list with at least one task. Otherwise the
                 // player sees the no-activity tip.
                 NPlayer.Instance.NewTask = JsonConvert.DeserializeObject<NewPlayerTask>(result);
-                var npt = NPlayer.Instance.NewTask;
+                var newTask = NPlayer.Instance.NewTask;
 
-                if (npt != null && npt.activityNewbieTaskList != null && npt.activityNewbieTaskList.Count > 0)
+                if (newTask != null && newTask.activityNewbieTaskList != null && newTask.activityNewbieTaskList.Count > 0)
                 {
-                    var newTaskDialog = (NewTaskDialogPrefab);
-                    var dialog = PrepareForShow(newTaskDialog);
+                    var dialog = PrepareForShow(NewTaskDialogPrefab);
 
-                    var dialogs = dialog.GetComponent<NewPlayerTaskDialog>();
-                    dialogs.Task = npt.activityNewbieTaskList;
-                    dialogs.TaskRecords = npt.newbieTaskRecords;
-                    NPlayer.Instance.Tasks = dialogs.Task;
-                    NPlayer.Instance.TaskRecords = dialogs.TaskRecords;
-                    Debug.Log("TaskList:=================" + npt.activityNewbieTaskList.Count);
-                    dialogs.ArrangePopup(UiCamera, this, onCancelClicked);
-                    dialogs.CloseMethod += HideCurrentFullScreenDialog;
-                    dialogs.CurrentAudioManager = this.CurrentAudioManager;
-                    var dialogGo = dialogs.ParentGO;
+                    var taskDialog = dialog.GetComponent<NewPlayerTaskDialog>();
+                    taskDialog.Task = newTask.activityNewbieTaskList;
+                    taskDialog.TaskRecords = newTask.newbieTaskRecords;
+                    NPlayer.Instance.Tasks = taskDialog.Task;
+                    NPlayer.Instance.TaskRecords = taskDialog.TaskRecords;
+                    Debug.Log("TaskList:=================" + newTask.activityNewbieTaskList.Count);
+                    taskDialog.ArrangePopup(UiCamera, this, onCancelClicked);
+                    taskDialog.CloseMethod += HideCurrentFullScreenDialog;
+                    taskDialog.CurrentAudioManager = this.CurrentAudioManager;
+                    var dialogGo = taskDialog.ParentGO;
 
                     ShowFullScreenPopupAnimation(
                         "NewPlayerTaskDialog",
@@ -185,8 +183,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                     Resources.Load("Prefabs/Dialog/" + "AddFriendDialogPrefab") as GameObject;
             }
 
-            var addFriendDialog = (AddFriendDialogPrefab);
-            var dialog = PrepareForShow(addFriendDialog);
+            var dialog = PrepareForShow(AddFriendDialogPrefab);
 
 
             var dialogHelper = dialog.GetComponent<AddFriendDialogScript>();
@@ -232,12 +229,12 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
             BackendCaller.ShowLoader();
             // Friends already in the game are collected up front from the Facebook-id map. They go
             // first in the combined list, and they are also passed on their own as the first list.
-            List<FriendData> friendDatas2 = new List<FriendData>();
+            List<FriendData> gameFriendDatas = new List<FriendData>();
             foreach (var gameFriend in GameFriendsHelper.GetFriendsByFacebookId().Values)
             {
-                friendDatas2.Add(new FriendData(gameFriend));
+                gameFriendDatas.Add(new FriendData(gameFriend));
             }
-            GameFriendsHelper.GetInvitableFriendsAsync((status, frList) =>
+            GameFriendsHelper.GetInvitableFriendsAsync((status, invitableFriends) =>
             {
                 BackendCaller.HideLoader();
                 // On failure the guard is reset only once the player dismisses the no-connection
@@ -251,10 +248,10 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                     });
                     return;
                 }
-                List<FriendData> friendDatas = new List<FriendData>();
-                foreach (var gameFriend in frList)
+                List<FriendData> invitableFriendDatas = new List<FriendData>();
+                foreach (var invitableFriend in invitableFriends)
                 {
-                    friendDatas.Add(new FriendData(gameFriend));
+                    invitableFriendDatas.Add(new FriendData(invitableFriend));
                 }
                 if (AskForHelpDialogPrefab == null)
                 {
@@ -262,8 +259,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                         Resources.Load(string.Concat(new object[] { "Prefabs/", "Dialog/", "AskForHelpDialogPrefab" }))
                             as GameObject;
                 }
-                var askForHelpDialog = (AskForHelpDialogPrefab);
-                var dialog = PrepareForShow(askForHelpDialog);
+                var dialog = PrepareForShow(AskForHelpDialogPrefab);
                 var helper = dialog.GetComponent<AskForHelpDialogScript>();
                 helper.CloseMethod += HideCurrentDialog;
                 // This handler is added after HideCurrentDialog, so the dialog is hidden before
@@ -274,10 +270,10 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                 helper.CurrentAudioManager = CurrentAudioManager;
                 // The second list is game friends followed by invitable friends. For 3 game
                 // friends and 5 invitable ones the dialog gets 3 and 8 entries.
-                var tempList = new List<FriendData>();
-                tempList.AddRange(friendDatas2);
-                tempList.AddRange(friendDatas);
-                helper.ArrangePopup(friendDatas2.ToArray(), tempList.ToArray(), UiCamera, onSendClickHandler, title,
+                var allFriendDatas = new List<FriendData>();
+                allFriendDatas.AddRange(gameFriendDatas);
+                allFriendDatas.AddRange(invitableFriendDatas);
+                helper.ArrangePopup(gameFriendDatas.ToArray(), allFriendDatas.ToArray(), UiCamera, onSendClickHandler, title,
                     mainHelpType);
                 var dialogGo = helper.ParentGO;
                 ShowPopupAnimation("askforhelp", dialog, null, null, true, dialogGo);
@@ -333,8 +329,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                 AskForHelpDialogPrefab = Resources.Load("Prefabs/Dialog/" + "AskForHelpDialogPrefab") as GameObject;
             }
 
-            var askForHelpDialog = (AskForHelpDialogPrefab);
-            var dialog = PrepareForShow(askForHelpDialog);
+            var dialog = PrepareForShow(AskForHelpDialogPrefab);
 
 
             var helper = dialog.GetComponent<AskForHelpDialogScript>();
@@ -413,8 +408,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                     Resources.Load("Prefabs/Dialog/" + "AskForHelpDialogPrefab") as GameObject;
             }
 
-            var askForHelpDialog = (AskForHelpDialogPrefab);
-            var dialog = PrepareForShow(askForHelpDialog);
+            var dialog = PrepareForShow(AskForHelpDialogPrefab);
 
 
             var helper = dialog.GetComponent<AskForHelpDialogScript>();
@@ -495,8 +489,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
         public void ShowBoosterUnlockedDialog(Action shareButtonClicked, Action onCancelButtonClicked,
             BoosterType? unlockedBoosterType, bool enqueue = true, bool autoClose = false)
         {
-            var boosterDialog = (BoosterUnlockedDialogPrefab);
-            var dialog = PrepareForShow(boosterDialog);
+            var dialog = PrepareForShow(BoosterUnlockedDialogPrefab);
 
 
             var helper = dialog.GetComponent<BoosterUnlockedDialogScript>();
@@ -526,9 +519,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                     Resources.Load("Prefabs/Dialog/" + "BuyBoosterDialogPrefab") as GameObject;
             }
 
-            var buyBoosterDialog = (BuyBoosterDialogPrefab);
-
-            var dialog = PrepareForShow(buyBoosterDialog);
+            var dialog = PrepareForShow(BuyBoosterDialogPrefab);
 
 
             var boosterDialog = dialog.GetComponent<BuyBoosterDialogScript>();
@@ -587,8 +578,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                     Resources.Load("Prefabs/Dialog/" + "BuyBoosterDialogPrefab") as GameObject;
             }
 
-            var buyBoosterDialog = (BuyBoosterDialogPrefab);
-            var dialog = PrepareForShow(buyBoosterDialog);
+            var dialog = PrepareForShow(BuyBoosterDialogPrefab);
 
 
             var boosterDialog = dialog.GetComponent<BuyBoosterDialogScript>();
@@ -641,8 +631,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                     Resources.Load("Prefabs/Dialog/" + "BuyBoosterDialogPrefab") as GameObject;
             }
 
-            var buyBoosterDialog = (BuyBoosterDialogPrefab);
-            var dialog = PrepareForShow(buyBoosterDialog);
+            var dialog = PrepareForShow(BuyBoosterDialogPrefab);
 
 
             var boosterDialog = dialog.GetComponent<BuyBoosterDialogScript>();
@@ -679,8 +668,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                     Resources.Load("Prefabs/Dialog/" + "BuyBoosterDialogPrefab") as GameObject;
             }
 
-            var buyBoosterDialog = (BuyBoosterDialogPrefab);
-            var dialog = PrepareForShow(buyBoosterDialog);
+            var dialog = PrepareForShow(BuyBoosterDialogPrefab);
 
 
             var boosterDialog = dialog.GetComponent<BuyBoosterDialogScript>();
