@@ -145,9 +145,9 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
             var go = popupGo.transform;
             // The start point is placed above the visible area and grows with the camera size. For
             // orthographicSize 5 it is y = 5 * 60 + 900 = 1200.
-            var targetPos = new Vector3(0, UiCamera.orthographicSize * 60 + 900, 0);
+            var startPos = new Vector3(0, UiCamera.orthographicSize * 60 + 900, 0);
             var aniItem = AnimationItemFactory.CreateWaitAllAnimation(animationName,
-                Auto.MoveFrom(go, targetPos, 0.4f, EaseType.BackOut));
+                Auto.MoveFrom(go, startPos, 0.4f, EaseType.BackOut));
             // The queue item lasts 1.4 s while the move takes 0.4 s, so the next queued dialog
             // waits the full 1.4 s.
             aniItem.WaitDuration = 1.4f;
@@ -241,13 +241,13 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                 // The DOTween path uses OnStart and OnComplete in place of the queue item's start
                 // and end events. OnStart fires after FadeDelay, so the count and ActiveDialog
                 // change only then.
-                TweenCallback tweenCallback = null;
-                TweenCallback tweenCallback2 = null;
+                TweenCallback onStart = null;
+                TweenCallback onComplete = null;
                 // The tween is applied to the DialogScript's transform. popupGo must carry a
                 // DialogScript, or this will throw a NullReferenceException.
                 var dialog = popupGo.GetComponent<DialogScript>();
 
-                tweenCallback += delegate
+                onStart += delegate
                 {
                     if (onAnimationStarted != null)
                     {
@@ -256,7 +256,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                 };
                 if (bottomGo == null)
                 {
-                    tweenCallback2 += delegate
+                    onComplete += delegate
                     {
                         MapManager.BackButtonDisabled = false;
                         if (popupGo.GetComponent<CanvasGroup>() != null)
@@ -282,11 +282,11 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                     // started; only actionBeforeLeaderBoard runs on completion.
                     if (actionBeforeLeaderBoard != null)
                     {
-                        tweenCallback2 += delegate { actionBeforeLeaderBoard(); };
+                        onComplete += delegate { actionBeforeLeaderBoard(); };
                     }
                 }
 
-                tweenCallback += delegate
+                onStart += delegate
                 {
                     ModifyDialogCount(1);
                     if (OnDialogDisplayed != null)
@@ -302,15 +302,15 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                 // Scales to one, so the dialog prefab must start at a smaller scale, or nothing
                 // visible happens.
                 dialog.transform.DOScale(Vector3.one, FadeInDuration).SetDelay(FadeDelay).SetEase(FadeInCurve)
-                    .OnStart(tweenCallback).OnComplete(tweenCallback2);
+                    .OnStart(onStart).OnComplete(onComplete);
             }
             else
             {
                 var go = popupGo.transform;
                 // ScaleFrom zero grows the pop-up from nothing up to its current scale.
-                var targetPos = new Vector3(0, 0, 0);
+                var fromScale = new Vector3(0, 0, 0);
                 var aniItem = AnimationItemFactory.CreateWaitAllAnimation(animationName,
-                    Auto.ScaleFrom(go, targetPos, 0.4f, EaseType.BackOut));
+                    Auto.ScaleFrom(go, fromScale, 0.4f, EaseType.BackOut));
                 aniItem.WaitDuration = 1.4f;
                 if (onAnimationStarted != null)
                 {
@@ -474,10 +474,10 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
         /// <summary>
         /// Runs the action 0.4 s later; the caller must start it as a coroutine.
         /// </summary>
-        public IEnumerator ShowPrelevelDialog_delay(Action ac)
+        public IEnumerator ShowPrelevelDialog_delay(Action action)
         {
             yield return new WaitForSeconds(0.4f);
-            ac.Invoke();
+            action.Invoke();
         }
 
         public void ShowPrizeDialog(Action onCancelClicked, LuckyDrawClass info, SalePackage salePackage, string code,
@@ -505,8 +505,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                     Resources.Load("Prefabs/Dialog/PurchaseCompletedDialogPrefab") as GameObject;
             }
 
-            var prdItem = PrepareForShow(PurchaseCompletedDialogPrefab);
-            var purchaseCompletedDialog = prdItem.GetComponent<ConfirmDialogScript>();
+            var dialog = PrepareForShow(PurchaseCompletedDialogPrefab);
+            var purchaseCompletedDialog = dialog.GetComponent<ConfirmDialogScript>();
             purchaseCompletedDialog.ArrangePopup(onOkClicked, onCancelClicked, UiCamera);
             purchaseCompletedDialog.CloseMethod += HideCurrentDialog;
 
@@ -526,7 +526,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
             purchaseCompletedDialog.CurrentAudioManager = CurrentAudioManager;
 
             var parentGo = purchaseCompletedDialog.ParentGO;
-            ShowPopupAnimation("purchasecompleted", prdItem, null, delegate
+            ShowPopupAnimation("purchasecompleted", dialog, null, delegate
             {
                 CurrentAudioManager.PlayShortAudioEffect(
                     ShortAudioEffectType.PurchaseMoney);
@@ -535,8 +535,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
 
         public void ShowPurchaseFailedDialog(Action onOkClicked, Action onCancelClicked, string msg = "")
         {
-            var prdItem = PrepareForShow(PurchaseFailedDialogPrefab);
-            var purchaseFailedDialog = prdItem.GetComponent<ConfirmDialogScript>();
+            var dialog = PrepareForShow(PurchaseFailedDialogPrefab);
+            var purchaseFailedDialog = dialog.GetComponent<ConfirmDialogScript>();
             purchaseFailedDialog.ArrangePopup(onOkClicked, onCancelClicked, UiCamera);
             purchaseFailedDialog.CloseMethod += HideCurrentDialog;
 
@@ -553,7 +553,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
             purchaseFailedDialog.CurrentAudioManager = CurrentAudioManager;
 
             var parentGo = purchaseFailedDialog.ParentGO;
-            ShowPopupAnimation("purchasefailed", prdItem, null, null, true, parentGo);
+            ShowPopupAnimation("purchasefailed", dialog, null, null, true, parentGo);
         }
 
         public void ShowQuitLevelDialog(Action onReplayClicked, Action onQuitClicked, Action onCancelClicked,
@@ -571,36 +571,36 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                 QuitLevelDialogPrefab = Resources.Load("Prefabs/Dialog/QuitLevelDialogPrefab") as GameObject;
             }
 
-            var preLevelDialog = PrepareForShow(QuitLevelDialogPrefab);
-            var prelevelDialogScript = preLevelDialog.GetComponent<QuitDialogScript>();
-            prelevelDialogScript.SetSoundState();
-            prelevelDialogScript.setReplayBtn();
-            prelevelDialogScript.CancelButton.text =
+            var quitDialog = PrepareForShow(QuitLevelDialogPrefab);
+            var quitDialogScript = quitDialog.GetComponent<QuitDialogScript>();
+            quitDialogScript.SetSoundState();
+            quitDialogScript.setReplayBtn();
+            quitDialogScript.CancelButton.text =
                 TranslationHelper.Instance.GetTextValue("CancelButtonText");
-            prelevelDialogScript.OkButton.text = TranslationHelper.Instance.GetTextValue("OkButtonText");
-            prelevelDialogScript.Title.text = TranslationHelper.Instance.GetTextValue("strQuitLevelTitle");
-            prelevelDialogScript.OnOkButtonClickedEvents += onQuitClicked;
+            quitDialogScript.OkButton.text = TranslationHelper.Instance.GetTextValue("OkButtonText");
+            quitDialogScript.Title.text = TranslationHelper.Instance.GetTextValue("strQuitLevelTitle");
+            quitDialogScript.OnOkButtonClickedEvents += onQuitClicked;
             // onQuitClicked is attached to both the OK event and the quit action.
-            prelevelDialogScript.OnQuitAction += onQuitClicked;
-            prelevelDialogScript.OnReplayAction += onReplayClicked;
-            prelevelDialogScript.CurrentLevelManager = CurrentLevelManager;
+            quitDialogScript.OnQuitAction += onQuitClicked;
+            quitDialogScript.OnReplayAction += onReplayClicked;
+            quitDialogScript.CurrentLevelManager = CurrentLevelManager;
             if (onCancelClicked != null)
             {
-                prelevelDialogScript.OnCancelButtonClickedEvents += onCancelClicked;
+                quitDialogScript.OnCancelButtonClickedEvents += onCancelClicked;
             }
 
             if (UiCamera != null)
             {
-                prelevelDialogScript.DialogCanvas.GetComponent<Canvas>().worldCamera = UiCamera;
+                quitDialogScript.DialogCanvas.GetComponent<Canvas>().worldCamera = UiCamera;
             }
 
-            prelevelDialogScript.CloseMethod += HideCurrentDialog;
-            prelevelDialogScript.CloseMethod += delegate { _quitDialog = null; };
+            quitDialogScript.CloseMethod += HideCurrentDialog;
+            quitDialogScript.CloseMethod += delegate { _quitDialog = null; };
             // A quit during a level resumes the board timer on close. The application-quit variant
             // leaves the board paused and swaps in quit-app texts.
             if (!isApplicationQuit)
             {
-                prelevelDialogScript.CloseMethod += delegate
+                quitDialogScript.CloseMethod += delegate
                 {
                     if (CurrentLevelManager != null)
                     {
@@ -610,25 +610,25 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
             }
             else
             {
-                prelevelDialogScript.Title.SetWithExpanding("strQuit", 0, true);
-                prelevelDialogScript.OkButtonText.SetWithExpanding("strQuit2", 0, true);
-                prelevelDialogScript.Message.SetWithExpanding("str316", 0, true);
-                prelevelDialogScript.QuitButtonActionImage.enabled = false;
+                quitDialogScript.Title.SetWithExpanding("strQuit", 0, true);
+                quitDialogScript.OkButtonText.SetWithExpanding("strQuit2", 0, true);
+                quitDialogScript.Message.SetWithExpanding("str316", 0, true);
+                quitDialogScript.QuitButtonActionImage.enabled = false;
             }
 
 
-            prelevelDialogScript.CurrentAudioManager = CurrentAudioManager;
+            quitDialogScript.CurrentAudioManager = CurrentAudioManager;
 
             // The field is set before the animation is queued, so a call made during the animation
             // is already blocked.
-            _quitDialog = preLevelDialog;
+            _quitDialog = quitDialog;
             if (CurrentLevelManager != null)
             {
                 CurrentLevelManager.CurrentLevel.CurrentBoard.TimeGoalPaused = true;
             }
 
-            var parentGo = prelevelDialogScript.ParentGO;
-            ShowPopupAnimation("quitlevel", preLevelDialog, null, null, true, parentGo);
+            var parentGo = quitDialogScript.ParentGO;
+            ShowPopupAnimation("quitlevel", quitDialog, null, null, true, parentGo);
 
             // Tells the SDKs the game is paused as soon as the dialog is queued, not when it
             // appears.
@@ -639,34 +639,34 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
         public void ShowRankGetRewardPopDialog(int model, string title, string content, string rewardString,
             Action onOkClick)
         {
-            var prdItem = PrepareForShow(RankGetRewardPopDialogPrefab);
-            var purchaseCompletedDialog = prdItem.GetComponent<RankGetGiftRewardDialog>();
-            purchaseCompletedDialog.ArrangePopup(model, title, content, rewardString, UiCamera, onOkClick);
-            purchaseCompletedDialog.CloseMethod += HideCurrentDialog;
-            purchaseCompletedDialog.mCurrentDialogManager = this;
-            purchaseCompletedDialog.CurrentAudioManager = CurrentAudioManager;
+            var dialog = PrepareForShow(RankGetRewardPopDialogPrefab);
+            var rewardDialog = dialog.GetComponent<RankGetGiftRewardDialog>();
+            rewardDialog.ArrangePopup(model, title, content, rewardString, UiCamera, onOkClick);
+            rewardDialog.CloseMethod += HideCurrentDialog;
+            rewardDialog.mCurrentDialogManager = this;
+            rewardDialog.CurrentAudioManager = CurrentAudioManager;
 
-            var parentGo = purchaseCompletedDialog.ParentGO;
-            ShowPopupAnimation("ShowRankGetRewardPopDialog", prdItem, null, null, true, parentGo);
+            var parentGo = rewardDialog.ParentGO;
+            ShowPopupAnimation("ShowRankGetRewardPopDialog", dialog, null, null, true, parentGo);
         }
 
         public void ShowRateUsDialog(Action postButtonClicked, Action onCancelButtonClicked)
         {
             LogManager.Debug(LogTags.DIALOG, "DialogManager > Rate Button Clicked");
-            var prdItem = PrepareForShow(RateUsDialogPrefab);
-            var rateUsDialog = prdItem.GetComponent<RateUsDialogScript>();
+            var dialog = PrepareForShow(RateUsDialogPrefab);
+            var rateUsDialog = dialog.GetComponent<RateUsDialogScript>();
             rateUsDialog.ArrangePopup(postButtonClicked, onCancelButtonClicked, UiCamera);
             rateUsDialog.CloseMethod += HideCurrentDialog;
             rateUsDialog.CurrentAudioManager = CurrentAudioManager;
 
             var parentGo = rateUsDialog.ParentGO;
-            ShowPopupAnimation("rateus", prdItem, null, null, true, parentGo);
+            ShowPopupAnimation("rateus", dialog, null, null, true, parentGo);
         }
 
         public void ShowRedRankDialog(Action onOkClick)
         {
-            var prdItem = PrepareForShow(RedRankDialogPrefab);
-            var intro = prdItem.GetComponent<RedCraftDialog>();
+            var dialog = PrepareForShow(RedRankDialogPrefab);
+            var intro = dialog.GetComponent<RedCraftDialog>();
             intro.CloseMethod += HideCurrentFullScreenDialog;
             intro.CurrentAudioManager = CurrentAudioManager;
             intro.ArrangePopup(UiCamera, this, onOkClick);
@@ -674,22 +674,22 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
             var parentGo = intro.ParentGO;
             // The two trailing booleans are arguments of ShowFullScreenPopupAnimation; they are
             // passed as given.
-            ShowFullScreenPopupAnimation("ShowRedRankDialog", prdItem, null, null, true, parentGo, null, null, null,
+            ShowFullScreenPopupAnimation("ShowRedRankDialog", dialog, null, null, true, parentGo, null, null, null,
                 true, false);
         }
 
-        public void ShowRedResultDialog(Level currenLevel, Action onOkClick)
+        public void ShowRedResultDialog(Level currentLevel, Action onOkClick)
         {
-            var prdItem = PrepareForShow(RedRankResultDialogPrefab);
-            var intro = prdItem.GetComponent<RedCraftResultDialog>();
+            var dialog = PrepareForShow(RedRankResultDialogPrefab);
+            var intro = dialog.GetComponent<RedCraftResultDialog>();
 
-            intro.ArrangePopup(currenLevel, UiCamera, onOkClick);
+            intro.ArrangePopup(currentLevel, UiCamera, onOkClick);
             intro.CloseMethod += HideCurrentFullScreenDialog;
             intro.CurrentDialogManager = this;
             intro.CurrentAudioManager = CurrentAudioManager;
 
             var parentGo = intro.ParentGO;
-            ShowFullScreenPopupAnimation("ShowIamWinnerGameResultDialog", prdItem, null, null, true, parentGo, null,
+            ShowFullScreenPopupAnimation("ShowIamWinnerGameResultDialog", dialog, null, null, true, parentGo, null,
                 null, null, true, false);
         }
 
@@ -699,20 +699,18 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
         }
 
         /// <summary>
-        /// Sets the dialog up right away; the single yield only makes this a coroutine. waitTime is
-        /// not read.
+        /// Sets the dialog up right away; the single yield only makes this a coroutine.
         /// </summary>
         private IEnumerator ShowReloginDialogOnReady(Action onOkClick)
         {
-            var waitTime = Time.time;
-            var preLevelDialog = PrepareForShow(ReloginDailogPrefab);
-            var preDialogScript = preLevelDialog.GetComponent<ReloginDailogScript>();
-            preDialogScript.ArrangePopup(UiCamera, onOkClick, null);
-            preDialogScript.CloseMethod += HideCurrentDialog;
-            preDialogScript.CurrentAudioManager = CurrentAudioManager;
+            var dialog = PrepareForShow(ReloginDailogPrefab);
+            var reloginDialog = dialog.GetComponent<ReloginDailogScript>();
+            reloginDialog.ArrangePopup(UiCamera, onOkClick, null);
+            reloginDialog.CloseMethod += HideCurrentDialog;
+            reloginDialog.CurrentAudioManager = CurrentAudioManager;
 
-            var parentGo = preDialogScript.ParentGO;
-            ShowPopupAnimation("Relogin", preLevelDialog, null, null, true, parentGo);
+            var parentGo = reloginDialog.ParentGO;
+            ShowPopupAnimation("Relogin", dialog, null, null, true, parentGo);
 
             yield return null;
         }
