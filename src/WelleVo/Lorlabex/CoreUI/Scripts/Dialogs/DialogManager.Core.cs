@@ -184,19 +184,19 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
         }
 
         /// <summary>
-        /// No panel is raised above the dialogs in this build, so there is none to lower.
+        /// No panel is raised above the dialogs, so there is none to lower.
         /// </summary>
         public void HideTopPanel()
         {
         }
 
-        public void FadeInHiderWindow2(int direction)
+        public void FadeInHiderWindow(int direction)
         {
             Hider.SetActive(true);
             TriggerHider();
         }
 
-        public void FadeOutHiderWindow2(int direction)
+        public void FadeOutHiderWindow(int direction)
         {
             Hider.SetActive(false);
         }

@@ -497,13 +497,13 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       // dialogs.
       if (this._playScaleAnimation) {
         MapManager.BackButtonDisabled = true;
-        TweenCallback tweenCallback = null;
+        TweenCallback onStart = null;
         TweenCallback onComplete = null;
         // dialogScript is read from popupGo itself, not its parent, so the scale tween needs a
         // DialogScript on the popup root even when bottomGo is given.
         DialogScript dialogScript = popupGo.GetComponent<DialogScript>();
         if (onAnimationStarted != null) {
-          tweenCallback += () => onAnimationStarted();
+          onStart += () => onAnimationStarted();
         }
 
         // With no bottom object, finishing the tween restores the back button and popup input.
@@ -534,7 +534,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
 
         // Count, event and ActiveDialog are set when the tween starts, after FadeDelay, not when
         // it is created. For that delay a second call sees the previous ActiveDialog.
-        tweenCallback += () =>
+        onStart += () =>
         {
                            this.ModifyDialogCount(1);
                            if (this.OnDialogDisplayed != null) {
@@ -554,15 +554,15 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
         };
         dialogScript.transform.DOScale(Vector3.one, this.FadeInDuration)
                                      .SetDelay(this.FadeDelay).SetEase(this.FadeInCurve)
-                                     .OnStart(tweenCallback).OnComplete(onComplete);
+                                     .OnStart(onStart).OnComplete(onComplete);
       } else {
         Transform outlook = popupGo.transform;
         // Start point above the screen, scaled by the camera's orthographic size. For example,
         // size 5 gives y = 5 * 60 + 900 = 1200, and MoveFrom slides in from there to the current
         // position.
-        Vector3 dest = new Vector3(0, this.UiCamera.orthographicSize * 60 + 900, 0);
+        Vector3 startPos = new Vector3(0, this.UiCamera.orthographicSize * 60 + 900, 0);
         var animations = AnimationItemFactory.CreateWaitAllAnimation(animationName,
-                                                                     Auto.MoveFrom(outlook, dest, 0.4f,
+                                                                     Auto.MoveFrom(outlook, startPos, 0.4f,
                                                                                    EaseType.BackOut));
         // The 0.4 s move is shorter than the 1.4 s wait, so the queue holds for 1.4 s before the
         // next queued animation runs.

@@ -307,19 +307,19 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                 // Back is disabled while the dialog scales away. Nothing in this method turns it
                 // back on.
                 MapManager.BackButtonDisabled = true;
-                TweenCallback openingComplete = null;
-                TweenCallback tweenCallback = null;
+                TweenCallback onStart = null;
+                TweenCallback onComplete = null;
                 var dialogScript = dialog.GetComponent<DialogScript>();
                 if (preAction != null)
                 {
                     // preAction runs when the scale tween starts, after FadeDelay, not when this
                     // method is called.
-                    openingComplete += () =>
+                    onStart += () =>
                     {
                         preAction();
                     };
                 }
-                tweenCallback += () =>
+                onComplete += () =>
                {
                    if (dialog.GetComponent<FlyEffectDialogScript>() == null)
                    {
@@ -363,7 +363,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                };
                 // The dialog must have a DialogScript, since the tween is started on its
                 // transform.
-                dialogScript.transform.DOScale(0, FadeOutDuration).SetDelay(FadeDelay).SetEase(FadeOutCurve).OnStart(openingComplete).OnComplete(tweenCallback);
+                dialogScript.transform.DOScale(0, FadeOutDuration).SetDelay(FadeDelay).SetEase(FadeOutCurve).OnStart(onStart).OnComplete(onComplete);
                 return;
             }
             var pos = new Vector3(0, -24, 0) * 55f;
@@ -519,12 +519,12 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                 if (_hiderActive && _activeDialogCounter <= 0)
                 {
                     _hiderActive = false;
-                    FadeOutHiderWindow2(-1);
+                    FadeOutHiderWindow(-1);
                 }
                 if (!_hiderActive && _activeDialogCounter > 0)
                 {
                     _hiderActive = true;
-                    FadeInHiderWindow2(1);
+                    FadeInHiderWindow(1);
                 }
             }
         }
@@ -544,17 +544,17 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
             MapCanvasManager.UpdateBalancePeriodically = true;
             if (_playScaleAnimation)
             {
-                TweenCallback openingComplete = null;
-                TweenCallback tweenCallback = null;
+                TweenCallback onStart = null;
+                TweenCallback onComplete = null;
                 var dialogScript = dialog.GetComponent<DialogScript>();
                 if (preAction != null)
                 {
-                    openingComplete += () =>
+                    onStart += () =>
                     {
                         preAction();
                     };
                 }
-                tweenCallback += () =>
+                onComplete += () =>
                 {
                     // Full-screen dialogs always lower the counter, with no fly-effect exception.
                     ModifyDialogCount(-1);
@@ -613,7 +613,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                     }
                 };
                 // As in HideCurrentDialog, preAction runs when the scale tween starts.
-                dialogScript.transform.DOScale(0, FadeOutDuration).SetDelay(FadeDelay).SetEase(FadeOutCurve).OnStart(openingComplete).OnComplete(tweenCallback);
+                dialogScript.transform.DOScale(0, FadeOutDuration).SetDelay(FadeDelay).SetEase(FadeOutCurve).OnStart(onStart).OnComplete(onComplete);
                 return;
             }
             var item = AnimationQueue.AnimationItemFactory.CreateWaitAllAnimation
