@@ -9,7 +9,7 @@ public class AtlasManager : MonoBehaviour
 {
     #region Member Variables
     private Dictionary<string, Object[]> m_pAtlasDic;
-    private string _atlasDic = "Atlas";//图集目录
+    private string _atlasDir = "Atlas";//图集目录
     #endregion
     #region unity event functions
  
@@ -28,7 +28,7 @@ public class AtlasManager : MonoBehaviour
             //在Resource文件夹，定义需要替换的图集
             return;
         }
-        _atlasDic = localAtlasDir;
+        _atlasDir = localAtlasDir;
         ReplaceLocalImgs();
     }
 
@@ -46,18 +46,18 @@ public class AtlasManager : MonoBehaviour
     void ReplaceLocalImgs()
     {
         initData();
-        Image[] graphics = transform.GetComponentsInChildren<Image>();
+        Image[] images = transform.GetComponentsInChildren<Image>();
         SpriteRenderer[] sprites = transform.GetComponentsInChildren<SpriteRenderer>();
-        foreach (var t in graphics)
+        foreach (var t in images)
         {
             if (t.sprite == null)
                 continue;
             // The replacement is found by the current sprite's texture name plus its own name, so
             // a localized atlas must reuse both names.
-            Sprite tex = GetLocalTexture(t.sprite.texture.name, t.sprite.name);
-            if (tex != null)
+            Sprite localSprite = GetLocalTexture(t.sprite.texture.name, t.sprite.name);
+            if (localSprite != null)
             {
-                t.sprite = tex;
+                t.sprite = localSprite;
             }
 
         }
@@ -65,10 +65,10 @@ public class AtlasManager : MonoBehaviour
         {
             if (t.sprite == null)
                 continue;
-            Sprite tex = GetLocalTexture(t.sprite.texture.name, t.sprite.name);
-            if (tex != null)
+            Sprite localSprite = GetLocalTexture(t.sprite.texture.name, t.sprite.name);
+            if (localSprite != null)
             {
-                t.sprite = tex;
+                t.sprite = localSprite;
             }
 
         }
@@ -92,7 +92,7 @@ public class AtlasManager : MonoBehaviour
         {
             // The result is cached even when nothing loads, so a missing atlas is not loaded again
             // in the same pass.
-            m_pAtlasDic[ttName] = Resources.LoadAll(string.Format("{0}/{1}", _atlasDic, ttName));
+            m_pAtlasDic[ttName] = Resources.LoadAll(string.Format("{0}/{1}", _atlasDir, ttName));
         }
     }
 

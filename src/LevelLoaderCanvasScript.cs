@@ -8,9 +8,9 @@ public class LevelLoaderCanvasScript : MonoBehaviour {
 	public void ArrangePanel() {		
 		// The camera's full view height (twice orthographicSize) divided by the panel's scale;
 		// e.g. size 5 at scale 0.01 gives 1000 units.
-		float desiredHalfHeight = UICamera.orthographicSize * 2f / transform.localScale.y;
+		float desiredHeight = UICamera.orthographicSize * 2f / transform.localScale.y;
 		// Width follows the camera aspect so the panel fills the screen.
-		GetComponent<RectTransform>().sizeDelta = new Vector2(desiredHalfHeight * UICamera.aspect, desiredHalfHeight);	   
+		GetComponent<RectTransform>().sizeDelta = new Vector2(desiredHeight * UICamera.aspect, desiredHeight);	   
 	}
 
 	public void OpenLevelLoader() {
