@@ -30,10 +30,10 @@ public class MessagePrefabScript : MonoBehaviour
 
 	public void CreateAwardImage(net.Domain.AwardItem item, int num = 0)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.AwardImageGameObject);
-		gameObject.transform.SetParent(this.AwardImageParent.transform, false);
-		gameObject.transform.localScale = Vector3.one;
-		AwardImage awardImage = gameObject.GetComponent<AwardImage>();
+		GameObject awardGo = UnityEngine.Object.Instantiate<GameObject>(this.AwardImageGameObject);
+		awardGo.transform.SetParent(this.AwardImageParent.transform, false);
+		awardGo.transform.localScale = Vector3.one;
+		AwardImage awardImage = awardGo.GetComponent<AwardImage>();
 		// A nonzero num shows a gold amount and ignores item; ArrangeRow always passes 0, so mail
 		// rows show item awards.
 		if (num != 0)

@@ -32,12 +32,12 @@ public class MyOwnPicture : MonoBehaviour
             case null:
                 break;
             default:
-                Color32[] rez = Encode(Content, Texture.width, Texture.height);
-                Texture.SetPixels32(rez);
+                Color32[] pixels = Encode(Content, Texture.width, Texture.height);
+                Texture.SetPixels32(pixels);
                 Texture.Apply();
                 // The camera buffer field starts out holding the generated QR pixels; it is not
                 // read anywhere after this.
-                _webCameraTextureData = rez;
+                _webCameraTextureData = pixels;
                 break;
         }
 
@@ -47,7 +47,7 @@ public class MyOwnPicture : MonoBehaviour
 
     private static Color32[] Encode(string textForEncoding, int width, int height)
     {
-        BarcodeWriter bw = new BarcodeWriter
+        BarcodeWriter writer = new BarcodeWriter
         {
             Format = BarcodeFormat.QR_CODE,
             Options = new QrCodeEncodingOptions
@@ -57,7 +57,7 @@ public class MyOwnPicture : MonoBehaviour
             }
         };
 
-        return bw.Write(textForEncoding);
+        return writer.Write(textForEncoding);
     }
 
     string DecodeQR(Color32[] data, int w, int h)
@@ -66,7 +66,7 @@ public class MyOwnPicture : MonoBehaviour
         {
             TryHarder = true
         };
-        var bw = new BarcodeReader
+        var reader = new BarcodeReader
         {
             AutoRotate = false,
             Options = options
@@ -75,10 +75,10 @@ public class MyOwnPicture : MonoBehaviour
         {
             // A null result throws inside the try, so "no code found" and decode errors both
             // return null.
-            var x = bw.Decode(data, w, h);
-            if (!string.IsNullOrEmpty(x.Text))
+            var result = reader.Decode(data, w, h);
+            if (!string.IsNullOrEmpty(result.Text))
             {
-                return x.Text;
+                return result.Text;
             }
         }
         catch
