@@ -291,11 +291,11 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
         private void CreatMessageItem()
         {
 
-            var tsf = LiveContent.GetComponent<RectTransform>();
-            var messageDateList = MyMessageDataHelper.MessagesList;
+            var contentRect = LiveContent.GetComponent<RectTransform>();
+            var messages = MyMessageDataHelper.MessagesList;
             // Height is 150 per life message, the entries that get a row below.
-            tsf.sizeDelta = new Vector2(0, (MyMessageDataHelper.GetMessageList(MessageType.AskForLife).Count + MyMessageDataHelper.GetMessageList(MessageType.ReceiveLife).Count) * 150);
-            foreach (Message message in messageDateList)
+            contentRect.sizeDelta = new Vector2(0, (MyMessageDataHelper.GetMessageList(MessageType.AskForLife).Count + MyMessageDataHelper.GetMessageList(MessageType.ReceiveLife).Count) * 150);
+            foreach (Message message in messages)
             {
                 if (message.MessageType == MessageType.AskForLife ||
                     message.MessageType == MessageType.ReceiveLife)
@@ -303,7 +303,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
                     // Each row copies the LiveItem template and is parented with
                     // worldPositionStays false, so it takes the content's layout rather than the
                     // template's world position.
-                    var go = Instantiate(LiveItem, LiveItem.transform.position, gameObject.transform.rotation) as GameObject;
+                    var go = Instantiate(LiveItem, LiveItem.transform.position, gameObject.transform.rotation);
                     go.GetComponent<mymLivesItem>().UpdateData(message);
                     go.SetActive(true);
                     go.transform.SetParent(LiveContent.transform, false);
@@ -315,16 +315,16 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 
         private void CreateAllNotice()
         {
-            var messageDateList = MyMessageDataHelper.FindNewNoticeMsg();
-            if(messageDateList== null)
+            var notices = MyMessageDataHelper.FindNewNoticeMsg();
+            if(notices== null)
             {
                 return;
             }
 
-            foreach (MailNotice message in messageDateList)
+            foreach (MailNotice notice in notices)
             {
-                var go = Instantiate(SystemItem, SystemItem.transform.position, gameObject.transform.rotation) as GameObject;
-                go.GetComponent<mymSystemItem>().UpdateData(message);
+                var go = Instantiate(SystemItem, SystemItem.transform.position, gameObject.transform.rotation);
+                go.GetComponent<mymSystemItem>().UpdateData(notice);
                 go.SetActive(true);
                 go.transform.SetParent(SystemContent.transform, false);
                 go.transform.localScale = Vector3.one;
@@ -338,28 +338,28 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
             // HasNewNoticeMsg for its empty hint.
             if (NPlayer.Instance.Mail == null) return;
 
-            List<JMail> sysMsg = NPlayer.Instance.Mail.mails;
-            if (sysMsg != null)
+            List<JMail> mails = NPlayer.Instance.Mail.mails;
+            if (mails != null)
             {
-                foreach (var msg in sysMsg)
+                foreach (var mail in mails)
                 {
-                    CreateMessageItem(msg);
+                    CreateMessageItem(mail);
                 }
             }
 
-            List<JGlobalMail> gmailMsg = NPlayer.Instance.Mail.gMails;
-            if (gmailMsg != null)
+            List<JGlobalMail> globalMails = NPlayer.Instance.Mail.gMails;
+            if (globalMails != null)
             {
-                for (int i = 0; i < gmailMsg.Count; i++)
+                for (int i = 0; i < globalMails.Count; i++)
                 {
-                    CreateMessageItem(gmailMsg[i]);
+                    CreateMessageItem(globalMails[i]);
                 }
             }
         }
 
         private void CreateMessageItem(BaseMail mail)
         {
-            var go = Instantiate(SystemItem, SystemItem.transform.position, gameObject.transform.rotation) as GameObject;
+            var go = Instantiate(SystemItem, SystemItem.transform.position, gameObject.transform.rotation);
             go.GetComponent<mymSystemItem>().UpdateData(mail);
             go.SetActive(true);
             go.transform.SetParent(SystemContent.transform, false);
