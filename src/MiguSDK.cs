@@ -95,8 +95,7 @@ public class MiguSDK : I_SDK
     /// <returns></returns>
     public string GetLoginUsername(string loginInfo)
     {
-        string _info = Adapter.Call<string>("getLoginUsername", loginInfo);
-        return _info;
+        return Adapter.Call<string>("getLoginUsername", loginInfo);
     }
     #endregion
 

@@ -16,7 +16,6 @@ using WelleVo.Lorlabex.Core.NetUtils.Backend;
 using WelleVo.MatchEngine.Lorlabex.GameHandlers;
 using Calvitec.MatchEngine.Libs.SimpleJSON;
 using WelleVo.MatchEngine.Lorlabex;
-using Calvitec.MatchEngine.Libs.SimpleJSON;
 using FendeNor.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages;
 
 public class SdkEditor : MonoBehaviour

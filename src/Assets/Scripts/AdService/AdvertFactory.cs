@@ -6,8 +6,7 @@ namespace Assets.Scripts.AdService
 
         public void Init()
         {
-            var advertType = CalviTecConfig.Instance.AdvertType;
-            switch (advertType)
+            switch (CalviTecConfig.Instance.AdvertType)
             {
                 case AdvertType.UnityAds:
                     _advert = new UnityAd();

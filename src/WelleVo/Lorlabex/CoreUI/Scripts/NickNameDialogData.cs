@@ -37,11 +37,9 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
 
         public override void ShowDialog(DialogManager manager)
         {
-            var okAction = this.OnOkAction;
-            var cancelAction = this.OnCancelAction;
             var messageLabel = TranslationHelper.Instance.GetTextValue("tip_dialog_0");
             // Only the OK action is passed to the manager.
-            manager.ShowNickName(okAction, null,true);
+            manager.ShowNickName(this.OnOkAction, null,true);
 
         }
     }

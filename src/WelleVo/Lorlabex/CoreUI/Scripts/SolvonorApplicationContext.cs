@@ -88,16 +88,16 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
         /// This returns null when the translation lookup throws, and that null is passed on as the
         /// notification text.
         /// </summary>
-        private static string GetText(string strNot)
+        private static string GetText(string textKey)
         {
             try
             {
-                return TranslationHelper.Instance.GetTextValue(strNot);
+                return TranslationHelper.Instance.GetTextValue(textKey);
             }
             catch
             {
                 LogManager.Error(LogTags.APP_FOCUS,
-                    "SolvonorApplicationContext > Error Fetching Text: {0}", strNot);
+                    "SolvonorApplicationContext > Error Fetching Text: {0}", textKey);
             }
             return null;
         }
@@ -193,8 +193,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
                     // not shifted.
                     if (offerEndDateZeroDelay.Hour < 23 && offerEndDateZeroDelay.Hour >= 9)
                     {
-                        var zero = offerEndDateZeroDelay.Subtract(DateTime.Now);
-                        var seconds = (int) zero.TotalSeconds;
+                        var delay = offerEndDateZeroDelay.Subtract(DateTime.Now);
+                        var seconds = (int) delay.TotalSeconds;
                         
                         // If that moment has already passed, the delay is zero or negative and
                         // nothing is scheduled.
@@ -218,8 +218,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts
                     var offerEndDateOneDelay = endTime.Subtract(new TimeSpan(1, 0, 0));
                     if (offerEndDateOneDelay.Hour < 23 && offerEndDateOneDelay.Hour >= 9)
                     {
-                        var zero = offerEndDateOneDelay.Subtract(DateTime.Now);
-                        var seconds = (int) zero.TotalSeconds;
+                        var delay = offerEndDateOneDelay.Subtract(DateTime.Now);
+                        var seconds = (int) delay.TotalSeconds;
                         
                         if (seconds > 0)
                         {
