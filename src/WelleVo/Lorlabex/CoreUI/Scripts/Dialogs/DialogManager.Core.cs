@@ -76,7 +76,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
         private bool _askForLiveActiveShown;
         private List<FriendData> _friendDatas;
         private GameObject _noConnDialog;
-        private GameObject _showNoMoreLivesDialog;
+        private GameObject _noMoreLivesDialog;
         private GameObject _quitDialog;
         private TutorialManager _currentTutorialManager;
         private readonly List<AnimationItem> _dialogQueue = new List<AnimationItem>();

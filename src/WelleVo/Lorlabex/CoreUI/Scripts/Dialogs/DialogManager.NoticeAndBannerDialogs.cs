@@ -48,8 +48,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       }
 
       comingSoonDialog.CurrentAudioManager = this.CurrentAudioManager;
-      var dialogAnimator = comingSoonDialog.ParentGO;
-      this.ShowPopupAnimation("comingsoondialog", showDialog, null, null, true, dialogAnimator);
+      var parentGo = comingSoonDialog.ParentGO;
+      this.ShowPopupAnimation("comingsoondialog", showDialog, null, null, true, parentGo);
     }
 
     public void ShowNewLevelsDialog(System.Action onOkClicked, System.Action onCancelClicked) {
@@ -58,8 +58,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       confirmDialog.ArrangePopup(onOkClicked, onCancelClicked, this.UiCamera);
       confirmDialog.CloseMethod += this.HideCurrentDialog;
       confirmDialog.CurrentAudioManager = this.CurrentAudioManager;
-      var dialogAnimator = confirmDialog.ParentGO;
-      this.ShowPopupAnimation("newlevels", showDialog, null, null, true, dialogAnimator);
+      var parentGo = confirmDialog.ParentGO;
+      this.ShowPopupAnimation("newlevels", showDialog, null, null, true, parentGo);
     }
 
     public void ShowNewPlayerTaskDialog(System.Action onOkClick) {
@@ -72,8 +72,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       dialogScript.ArrangePopup(this.UiCamera, this, onOkClick);
       dialogScript.CloseMethod += this.HideCurrentDialog;
       dialogScript.CurrentAudioManager = this.CurrentAudioManager;
-      var dialogAnimator = dialogScript.ParentGO;
-      this.ShowPopupAnimation("showNewPlayerTaskDialog", showDialog, null, null, true, dialogAnimator);
+      var parentGo = dialogScript.ParentGO;
+      this.ShowPopupAnimation("showNewPlayerTaskDialog", showDialog, null, null, true, parentGo);
     }
 
     public void ShowNickName(System.Action okHandle, System.Action okButtonClickedEvent = null, bool isTutorialsOpen = false) {
@@ -85,8 +85,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       dialogScript.OkAction = okButtonClickedEvent;
       dialogScript.CurrentAudioManager = this.CurrentAudioManager;
       dialogScript.CurrentDialogManager = this;
-      var dialogAnimator = dialogScript.ParentGO;
-      this.ShowPopupAnimation("signdialog", showDialog, null, null, true, dialogAnimator);
+      var parentGo = dialogScript.ParentGO;
+      this.ShowPopupAnimation("signdialog", showDialog, null, null, true, parentGo);
     }
 
     public void ShowNoConnectionDialog() {
@@ -120,8 +120,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       }
 
       dialogScript.CurrentAudioManager = this.CurrentAudioManager;
-      var dialogAnimator = dialogScript.ParentGO;
-      this.ShowPopupAnimation("noconndialog", showDialog, null, null, true, dialogAnimator);
+      var parentGo = dialogScript.ParentGO;
+      this.ShowPopupAnimation("noconndialog", showDialog, null, null, true, parentGo);
     }
 
     public void ShowNoConnectionDialogTips(string tips) {
@@ -139,7 +139,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
 
       // Guards against stacking two no-lives dialogs. The field is set right after creation and
       // cleared by the close handler below.
-      if (this._showNoMoreLivesDialog != null) {
+      if (this._noMoreLivesDialog != null) {
         return;
       }
 
@@ -148,14 +148,14 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       }
 
       var showDialog = this.PrepareForShow(this.NoMoreLivesPrefab);
-      this._showNoMoreLivesDialog = showDialog;
+      this._noMoreLivesDialog = showDialog;
       var dialogScript = showDialog.GetComponent<NoLivesLeftDialogScript>();
       dialogScript.Prepare(this.UiCamera, title, this, this.CurrentLevelManager, onLivesEarned, onCancelClicked);
       // The watch-ad button is hidden before cancel handlers run. It is only shown after the popup
       // animation ends, through the last callback below.
       dialogScript.OnCancelBreforeEvents += dialogScript.HideWatchAdVideo;
       dialogScript.CloseMethod += this.HideCurrentDialog;
-      dialogScript.CloseMethod += (p1, p2, p3) => this._showNoMoreLivesDialog = null;
+      dialogScript.CloseMethod += (p1, p2, p3) => this._noMoreLivesDialog = null;
       dialogScript.CurrentAudioManager = this.CurrentAudioManager;
       if (onCancelClicked != null) {
         dialogScript.OnCancelButtonClickedEvents += onCancelClicked;
@@ -171,8 +171,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                                   HelpType.AskLife);
       };
 
-      var dialogAnimator = dialogScript.ParentGO;
-      this.ShowPopupAnimation("nomorelive", showDialog, null, null, true, dialogAnimator, null, null,
+      var parentGo = dialogScript.ParentGO;
+      this.ShowPopupAnimation("nomorelive", showDialog, null, null, true, parentGo, null, null,
                               () => {
                                 dialogScript.ShowWatchAdVideo(this.CurrentMapManager);
                               });
@@ -188,8 +188,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       dialogScript.ArrangePopup(this.UiCamera, onOkClick, title, desc, this);
       dialogScript.CloseMethod += this.HideCurrentDialog;
       dialogScript.CurrentAudioManager = this.CurrentAudioManager;
-      var dialogAnimator = dialogScript.ParentGO;
-      this.ShowPopupAnimation("ShowNoteDialog", showDialog, null, null, true, dialogAnimator);
+      var parentGo = dialogScript.ParentGO;
+      this.ShowPopupAnimation("ShowNoteDialog", showDialog, null, null, true, parentGo);
     }
 
     public void ShowNoteDialog() {
@@ -202,8 +202,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       dialogScript.ArrangePopup(this.UiCamera, this);
       dialogScript.CloseMethod += this.HideCurrentDialog;
       dialogScript.CurrentAudioManager = this.CurrentAudioManager;
-      var dialogAnimator = dialogScript.ParentGO;
-      this.ShowPopupAnimation("ShowNoteDialog", showDialog, null, null, true, dialogAnimator);
+      var parentGo = dialogScript.ParentGO;
+      this.ShowPopupAnimation("ShowNoteDialog", showDialog, null, null, true, parentGo);
     }
 
     public void ShowMapNoticeDialog(System.Action callBack, string title, string desc) {
@@ -216,8 +216,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       dialogScript.ArrangePopup(this.UiCamera, callBack, title, desc);
       dialogScript.CloseMethod += this.HideCurrentDialog;
       dialogScript.CurrentAudioManager = this.CurrentAudioManager;
-      var dialogAnimator = dialogScript.ParentGO;
-      this.ShowPopupAnimation("ShowMapNoticeDialog", showDialog, null, null, true, dialogAnimator, null, null,
+      var parentGo = dialogScript.ParentGO;
+      this.ShowPopupAnimation("ShowMapNoticeDialog", showDialog, null, null, true, parentGo, null, null,
                               () => {
                                 dialogScript.TextEnable();
                               });
@@ -235,8 +235,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       // callBack is called on every close without a null check, so callers must always pass one.
       dialogScript.CloseMethod += (p1, p2, p3) => { callBack(); };
       dialogScript.CurrentAudioManager = this.CurrentAudioManager;
-      var dialogAnimator = dialogScript.ParentGO;
-      this.ShowPopupAnimation("ShowMapAdNoticeDialog", showDialog, null, null, true, dialogAnimator);
+      var parentGo = dialogScript.ParentGO;
+      this.ShowPopupAnimation("ShowMapAdNoticeDialog", showDialog, null, null, true, parentGo);
     }
 
     public void ShowNoticeDialog(System.Action okHandler, System.Action cancelHandler, Sprite sprite) {
@@ -250,8 +250,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       dialogScript.CloseMethod += this.HideCurrentDialog;
       dialogScript.CurrentDialogManager = this;
       dialogScript.CurrentAudioManager = this.CurrentAudioManager;
-      var dialogAnimator = dialogScript.ParentGO;
-      this.ShowPopupAnimation("noticeanim", showDialog, null, null, true, dialogAnimator);
+      var parentGo = dialogScript.ParentGO;
+      this.ShowPopupAnimation("noticeanim", showDialog, null, null, true, parentGo);
     }
 
     public void ShowNovicepacksDialog(System.Action shareButtonClicked, System.Action onCancelButtonClicked, bool enqueue = true) {
@@ -276,8 +276,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       dialogScript.manager = this;
       dialogScript.CloseMethod += this.HideCurrentDialog;
       dialogScript.CurrentAudioManager = this.CurrentAudioManager;
-      var dialogAnimator = dialogScript.ParentGO;
-      this.ShowPopupAnimation("boosterunlock", showDialog, null, null, true, dialogAnimator);
+      var parentGo = dialogScript.ParentGO;
+      this.ShowPopupAnimation("boosterunlock", showDialog, null, null, true, parentGo);
     }
 
     public bool ShowOfflinePayDialog(System.Action<SalePackage> onButtonClicked, System.Action onCancelClicked, SalePackage salePackage) {
@@ -298,8 +298,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       dialogScript.CurrentDialogManager = this;
       dialogScript.CurrentAudioManager = this.CurrentAudioManager;
       dialogScript.ArrangePopup(onButtonClicked, onCancelClicked, this.UiCamera, salePackage);
-      var dialogAnimator = dialogScript.ParentGO;
-      this.ShowPopupAnimation("OfflinePay", showDialog, null, null, true, dialogAnimator);
+      var parentGo = dialogScript.ParentGO;
+      this.ShowPopupAnimation("OfflinePay", showDialog, null, null, true, parentGo);
       return true;
     }
 
@@ -311,8 +311,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       dialogScript.ArrangePopup(onOkButton, onCancelButton);
       dialogScript.CurrentAudioManager = this.CurrentAudioManager;
       dialogScript.CurrentDialogManager = this;
-      var dialogAnimator = dialogScript.ParentGO;
-      this.ShowPopupAnimation("onyuanshop", showDialog, null, null, true, dialogAnimator);
+      var parentGo = dialogScript.ParentGO;
+      this.ShowPopupAnimation("onyuanshop", showDialog, null, null, true, parentGo);
     }
 
     public void ShowOppoDialog(System.Action<bool> getCallBack) {
@@ -323,8 +323,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       dialogScript.CurrentAudioManager = this.CurrentAudioManager;
       dialogScript.dialogManager = this;
       dialogScript.ArrangePopup(getCallBack);
-      var dialogAnimator = dialogScript.ParentGO;
-      this.ShowPopupAnimation("showNewPlayerTaskDialog", showDialog, null, null, true, dialogAnimator);
+      var parentGo = dialogScript.ParentGO;
+      this.ShowPopupAnimation("showNewPlayerTaskDialog", showDialog, null, null, true, parentGo);
     }
 
     public void ShowOutOfBombCountDialog(System.Action onButtonClicked, System.Action adHandler, System.Action onCancelClicked) {
