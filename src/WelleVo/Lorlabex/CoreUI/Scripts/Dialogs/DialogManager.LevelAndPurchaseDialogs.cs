@@ -412,12 +412,11 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
             var preLevelDialog = PrepareForShow(PrelevelDialogPrefab);
             var prelevelDialogScript = preLevelDialog.GetComponent<PrelevelDialogScript>();
 
-            // LevelNo is cast to int both for the stored-data lookup and for the dialog.
-            var userLevelData = UserLevelDataHelper.GetDataOfLevel((int) level.LevelNo);
+            var userLevelData = UserLevelDataHelper.GetDataOfLevel(level.LevelNo);
 
             prelevelDialogScript.CurrentDialogManager = this;
             prelevelDialogScript.PreLevelCanvas = DialogCanvas;
-            prelevelDialogScript.ArrangePopup(level, userLevelData.StarsWon, (int) level.LevelNo, actionToPerformOnOk,
+            prelevelDialogScript.ArrangePopup(level, userLevelData.StarsWon, level.LevelNo, actionToPerformOnOk,
                 actionOnClose, UiCamera, selectedInGameBoosters);
             if (actionOnClose != null)
             {

@@ -165,7 +165,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       // and its cancel. That way the player returns here after asking, with forceShow true.
       System.Action handler = () => this.ShowNoMoreLives(onLivesEarned, title, onCancelClicked, noLivesAndNoConnectionAction);
       dialogScript.OnAskFriendClicked += delegate () {
-        this.ShowAskForLiveDialog((p1, p2) => this.FriendsAskedForlive(p1, p2, handler), handler, TranslationHelper
+        this.ShowAskForLiveDialog((friends, helpType) => this.FriendsAskedForlive(friends, helpType, handler), handler, TranslationHelper
                                                                                                   .Instance.GetTextValue(
                                                                                                       "str46"),
                                   HelpType.AskLife);
@@ -391,9 +391,9 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
         moveBombDialogScript.ArrangePopup();
         // The position is written to the origin and then straight back. The end result is the
         // original position.
-        var outlookPosition = showDialog.transform.position;
+        var originalPosition = showDialog.transform.position;
         showDialog.transform.position = new Vector3(0, 0, 0);
-        showDialog.transform.position = outlookPosition;
+        showDialog.transform.position = originalPosition;
         this.ShowBannerAnimation("outofBombCount", showDialog, moveBombDialogScript.LorlabexImage,
                                  () => {
                                    this.CurrentAudioManager.PlayLongAudioEffect(LongAudioEffectType.StingerEgsClip);
@@ -556,24 +556,24 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
                                      .SetDelay(this.FadeDelay).SetEase(this.FadeInCurve)
                                      .OnStart(onStart).OnComplete(onComplete);
       } else {
-        Transform outlook = popupGo.transform;
+        Transform popupTransform = popupGo.transform;
         // Start point above the screen, scaled by the camera's orthographic size. For example,
         // size 5 gives y = 5 * 60 + 900 = 1200, and MoveFrom slides in from there to the current
         // position.
         Vector3 startPos = new Vector3(0, this.UiCamera.orthographicSize * 60 + 900, 0);
-        var animations = AnimationItemFactory.CreateWaitAllAnimation(animationName,
-                                                                     Auto.MoveFrom(outlook, startPos, 0.4f,
+        var item = AnimationItemFactory.CreateWaitAllAnimation(animationName,
+                                                                     Auto.MoveFrom(popupTransform, startPos, 0.4f,
                                                                                    EaseType.BackOut));
         // The 0.4 s move is shorter than the 1.4 s wait, so the queue holds for 1.4 s before the
         // next queued animation runs.
-        animations.WaitDuration = 1.4f;
+        item.WaitDuration = 1.4f;
         if (onAnimationStarted != null) {
-          animations.OnAnimationStarted += () => onAnimationStarted();
+          item.OnAnimationStarted += () => onAnimationStarted();
         }
 
         MapManager.BackButtonDisabled = true;
         if (bottomGo == null) {
-          animations.OnAnimationEnded += () => {
+          item.OnAnimationEnded += () => {
                                            MapManager.BackButtonDisabled = false;
                                            if (popupGo.GetComponent<CanvasGroup>() != null) {
                                              popupGo.GetComponent<CanvasGroup>().interactable = true;
@@ -591,10 +591,10 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
 
           // In the bottom-object case the leaderboard coroutine runs after the slide-in ends. Any
           // restoring of the back button and input is left to it.
-          animations.OnAnimationEnded += () => this.StartCoroutine(this.LeaderBoardAnimation(bottomGo, landscapeLeaderBoard, actionBeforeLeaderBoard));
+          item.OnAnimationEnded += () => this.StartCoroutine(this.LeaderBoardAnimation(bottomGo, landscapeLeaderBoard, actionBeforeLeaderBoard));
         }
 
-        animations.OnAnimationStarted += () =>
+        item.OnAnimationStarted += () =>
                                     {
                                         this.ModifyDialogCount(1);
                                         if (this.OnDialogDisplayed != null) {
@@ -613,7 +613,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
 
         // Queued rather than played, so the started handlers, and with them ModifyDialogCount and
         // ActiveDialog, run only when the queue reaches this item.
-        this.QueueDialog(animations);
+        this.QueueDialog(item);
       }
     }
   }

@@ -433,8 +433,6 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
         void ShowBannerAnimation(string animationName, GameObject bannerGo, GameObject lorlabexGo = null,
             Action onAnimationStarted = null, float duration = 0.5f)
         {
-            float effectiveDuration = duration;
-
             if (CurrentLevelManager != null)
             {
                 // Pauses the board's time goal while the banner is on screen, so a timed level
@@ -448,7 +446,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
             // 0.5 s by default. The item is wrapped as a wait-all animation so the queue waits for
             // it to finish.
             var item = AnimationItemFactory.CreateWaitAllAnimation(animationName,
-                Auto.MoveFrom(bannerGo.transform, new Vector3(-1000, 0, 0), effectiveDuration, EaseType.MiniBackOut));
+                Auto.MoveFrom(bannerGo.transform, new Vector3(-1000, 0, 0), duration, EaseType.MiniBackOut));
 
             if (onAnimationStarted != null)
                 item.OnAnimationStarted += () =>
