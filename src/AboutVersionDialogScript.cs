@@ -220,9 +220,9 @@ public class AboutVersionDialogScript : DialogScript
 
 		// This works only on Android, where the Java class exists; elsewhere the constructor
 		// fails.
-		AndroidJavaObject activity = new AndroidJavaObject("com.calvitec.solvonor.qa.sdk.Adapter");
-		activity.Call("moreGame");
-		activity.Dispose();
+		AndroidJavaObject adapter = new AndroidJavaObject("com.calvitec.solvonor.qa.sdk.Adapter");
+		adapter.Call("moreGame");
+		adapter.Dispose();
 	}
 
 	public void Logoff()
