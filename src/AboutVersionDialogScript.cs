@@ -104,8 +104,8 @@ public class AboutVersionDialogScript : DialogScript
 			// overlay and hides the base image, and null is treated as unmuted.
 			music.ToggleImage.gameObject.SetActive(isMuteMusic == true);
 
-			var setMusicImage = music.GetComponent<Image>();
-			setMusicImage.enabled = isMuteMusic != true;
+			var musicImage = music.GetComponent<Image>();
+			musicImage.enabled = isMuteMusic != true;
 		}
 
 		ToggleButtonImage sound = MuteSoundButton.GetComponent<ToggleButtonImage>();
@@ -114,8 +114,8 @@ public class AboutVersionDialogScript : DialogScript
 
 			sound.ToggleImage.gameObject.SetActive(isMuteSound == true);
 
-			var setSoundImage = sound.GetComponent<Image>();
-			setSoundImage.enabled = isMuteSound != true;
+			var soundImage = sound.GetComponent<Image>();
+			soundImage.enabled = isMuteSound != true;
 		}
 	}
 
@@ -141,8 +141,8 @@ public class AboutVersionDialogScript : DialogScript
 
 			music.ToggleImage.gameObject.SetActive(newMuteMusic == true);
 
-			var setMusicImage = music.GetComponent<Image>();
-			setMusicImage.enabled = newMuteMusic != true;
+			var musicImage = music.GetComponent<Image>();
+			musicImage.enabled = newMuteMusic != true;
 		}
 
 		
@@ -178,8 +178,8 @@ public class AboutVersionDialogScript : DialogScript
 
 			sound.ToggleImage.gameObject.SetActive(newMuteSound == true);
 
-			var setSoundImage = sound.GetComponent<Image>();
-			setSoundImage.enabled = newMuteSound != true;
+			var soundImage = sound.GetComponent<Image>();
+			soundImage.enabled = newMuteSound != true;
 		}
 
 		StartCoroutine(ToggleAudio());

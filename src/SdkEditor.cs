@@ -322,7 +322,7 @@ public class SdkEditor : MonoBehaviour
 		{
 			var dic = MiniJSON.jsonDecode(json) as Hashtable;
 			
-			var mUserId = dic["user_id"].ToString().Trim();
+			var userId = dic["user_id"].ToString().Trim();
 			int loginType= System.Convert.ToInt32(dic["login_type"]);
 
             if (loginType == LOGIN_TYPE_WEIXIN || loginType == LOGIN_TYPE_QQ)
@@ -357,7 +357,7 @@ public class SdkEditor : MonoBehaviour
 				IDSPlayerPrefs.DeleteKey(IDSPlayerPrefsKeys.TencentLoginType.ToString());
 			}
 			IDSPlayerPrefs.Save();
-			sdkDalnoRexHelper.initUIDSuccess(mUserId);
+			sdkDalnoRexHelper.initUIDSuccess(userId);
 			onTencentLoginSuccess_event();
 		}
 		
