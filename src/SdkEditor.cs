@@ -16,7 +16,6 @@ using WelleVo.Lorlabex.Core.NetUtils.Backend;
 using WelleVo.MatchEngine.Lorlabex.GameHandlers;
 using Calvitec.MatchEngine.Libs.SimpleJSON;
 using WelleVo.MatchEngine.Lorlabex;
-using Calvitec.MatchEngine.Libs.SimpleJSON;
 using FendeNor.Lorlabex.Core.NetUtils.Backend.ValueObjects.Packages;
 
 public class SdkEditor : MonoBehaviour
@@ -323,7 +322,7 @@ public class SdkEditor : MonoBehaviour
 		{
 			var dic = MiniJSON.jsonDecode(json) as Hashtable;
 			
-			var mUserId = dic["user_id"].ToString().Trim();
+			var userId = dic["user_id"].ToString().Trim();
 			int loginType= System.Convert.ToInt32(dic["login_type"]);
 
             if (loginType == LOGIN_TYPE_WEIXIN || loginType == LOGIN_TYPE_QQ)
@@ -358,7 +357,7 @@ public class SdkEditor : MonoBehaviour
 				IDSPlayerPrefs.DeleteKey(IDSPlayerPrefsKeys.TencentLoginType.ToString());
 			}
 			IDSPlayerPrefs.Save();
-			sdkDalnoRexHelper.initUIDSuccess(mUserId);
+			sdkDalnoRexHelper.initUIDSuccess(userId);
 			onTencentLoginSuccess_event();
 		}
 		

@@ -76,7 +76,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
         private bool _askForLiveActiveShown;
         private List<FriendData> _friendDatas;
         private GameObject _noConnDialog;
-        private GameObject _showNoMoreLivesDialog;
+        private GameObject _noMoreLivesDialog;
         private GameObject _quitDialog;
         private TutorialManager _currentTutorialManager;
         private readonly List<AnimationItem> _dialogQueue = new List<AnimationItem>();
@@ -184,19 +184,19 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
         }
 
         /// <summary>
-        /// No panel is raised above the dialogs in this build, so there is none to lower.
+        /// No panel is raised above the dialogs, so there is none to lower.
         /// </summary>
         public void HideTopPanel()
         {
         }
 
-        public void FadeInHiderWindow2(int direction)
+        public void FadeInHiderWindow(int direction)
         {
             Hider.SetActive(true);
             TriggerHider();
         }
 
-        public void FadeOutHiderWindow2(int direction)
+        public void FadeOutHiderWindow(int direction)
         {
             Hider.SetActive(false);
         }

@@ -48,8 +48,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       }
 
       comingSoonDialog.CurrentAudioManager = this.CurrentAudioManager;
-      var dialogAnimator = comingSoonDialog.ParentGO;
-      this.ShowPopupAnimation("comingsoondialog", showDialog, null, null, true, dialogAnimator);
+      var parentGo = comingSoonDialog.ParentGO;
+      this.ShowPopupAnimation("comingsoondialog", showDialog, null, null, true, parentGo);
     }
 
     public void ShowNewLevelsDialog(System.Action onOkClicked, System.Action onCancelClicked) {
@@ -58,8 +58,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       confirmDialog.ArrangePopup(onOkClicked, onCancelClicked, this.UiCamera);
       confirmDialog.CloseMethod += this.HideCurrentDialog;
       confirmDialog.CurrentAudioManager = this.CurrentAudioManager;
-      var dialogAnimator = confirmDialog.ParentGO;
-      this.ShowPopupAnimation("newlevels", showDialog, null, null, true, dialogAnimator);
+      var parentGo = confirmDialog.ParentGO;
+      this.ShowPopupAnimation("newlevels", showDialog, null, null, true, parentGo);
     }
 
     public void ShowNewPlayerTaskDialog(System.Action onOkClick) {
@@ -72,8 +72,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       dialogScript.ArrangePopup(this.UiCamera, this, onOkClick);
       dialogScript.CloseMethod += this.HideCurrentDialog;
       dialogScript.CurrentAudioManager = this.CurrentAudioManager;
-      var dialogAnimator = dialogScript.ParentGO;
-      this.ShowPopupAnimation("showNewPlayerTaskDialog", showDialog, null, null, true, dialogAnimator);
+      var parentGo = dialogScript.ParentGO;
+      this.ShowPopupAnimation("showNewPlayerTaskDialog", showDialog, null, null, true, parentGo);
     }
 
     public void ShowNickName(System.Action okHandle, System.Action okButtonClickedEvent = null, bool isTutorialsOpen = false) {
@@ -85,8 +85,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       dialogScript.OkAction = okButtonClickedEvent;
       dialogScript.CurrentAudioManager = this.CurrentAudioManager;
       dialogScript.CurrentDialogManager = this;
-      var dialogAnimator = dialogScript.ParentGO;
-      this.ShowPopupAnimation("signdialog", showDialog, null, null, true, dialogAnimator);
+      var parentGo = dialogScript.ParentGO;
+      this.ShowPopupAnimation("signdialog", showDialog, null, null, true, parentGo);
     }
 
     public void ShowNoConnectionDialog() {
@@ -120,8 +120,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       }
 
       dialogScript.CurrentAudioManager = this.CurrentAudioManager;
-      var dialogAnimator = dialogScript.ParentGO;
-      this.ShowPopupAnimation("noconndialog", showDialog, null, null, true, dialogAnimator);
+      var parentGo = dialogScript.ParentGO;
+      this.ShowPopupAnimation("noconndialog", showDialog, null, null, true, parentGo);
     }
 
     public void ShowNoConnectionDialogTips(string tips) {
@@ -139,7 +139,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
 
       // Guards against stacking two no-lives dialogs. The field is set right after creation and
       // cleared by the close handler below.
-      if (this._showNoMoreLivesDialog != null) {
+      if (this._noMoreLivesDialog != null) {
         return;
       }
 
@@ -148,14 +148,14 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       }
 
       var showDialog = this.PrepareForShow(this.NoMoreLivesPrefab);
-      this._showNoMoreLivesDialog = showDialog;
+      this._noMoreLivesDialog = showDialog;
       var dialogScript = showDialog.GetComponent<NoLivesLeftDialogScript>();
       dialogScript.Prepare(this.UiCamera, title, this, this.CurrentLevelManager, onLivesEarned, onCancelClicked);
       // The watch-ad button is hidden before cancel handlers run. It is only shown after the popup
       // animation ends, through the last callback below.
       dialogScript.OnCancelBreforeEvents += dialogScript.HideWatchAdVideo;
       dialogScript.CloseMethod += this.HideCurrentDialog;
-      dialogScript.CloseMethod += (p1, p2, p3) => this._showNoMoreLivesDialog = null;
+      dialogScript.CloseMethod += (p1, p2, p3) => this._noMoreLivesDialog = null;
       dialogScript.CurrentAudioManager = this.CurrentAudioManager;
       if (onCancelClicked != null) {
         dialogScript.OnCancelButtonClickedEvents += onCancelClicked;
@@ -165,14 +165,14 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       // and its cancel. That way the player returns here after asking, with forceShow true.
       System.Action handler = () => this.ShowNoMoreLives(onLivesEarned, title, onCancelClicked, noLivesAndNoConnectionAction);
       dialogScript.OnAskFriendClicked += delegate () {
-        this.ShowAskForLiveDialog((p1, p2) => this.FriendsAskedForlive(p1, p2, handler), handler, TranslationHelper
+        this.ShowAskForLiveDialog((friends, helpType) => this.FriendsAskedForlive(friends, helpType, handler), handler, TranslationHelper
                                                                                                   .Instance.GetTextValue(
                                                                                                       "str46"),
                                   HelpType.AskLife);
       };
 
-      var dialogAnimator = dialogScript.ParentGO;
-      this.ShowPopupAnimation("nomorelive", showDialog, null, null, true, dialogAnimator, null, null,
+      var parentGo = dialogScript.ParentGO;
+      this.ShowPopupAnimation("nomorelive", showDialog, null, null, true, parentGo, null, null,
                               () => {
                                 dialogScript.ShowWatchAdVideo(this.CurrentMapManager);
                               });
@@ -188,8 +188,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       dialogScript.ArrangePopup(this.UiCamera, onOkClick, title, desc, this);
       dialogScript.CloseMethod += this.HideCurrentDialog;
       dialogScript.CurrentAudioManager = this.CurrentAudioManager;
-      var dialogAnimator = dialogScript.ParentGO;
-      this.ShowPopupAnimation("ShowNoteDialog", showDialog, null, null, true, dialogAnimator);
+      var parentGo = dialogScript.ParentGO;
+      this.ShowPopupAnimation("ShowNoteDialog", showDialog, null, null, true, parentGo);
     }
 
     public void ShowNoteDialog() {
@@ -202,8 +202,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       dialogScript.ArrangePopup(this.UiCamera, this);
       dialogScript.CloseMethod += this.HideCurrentDialog;
       dialogScript.CurrentAudioManager = this.CurrentAudioManager;
-      var dialogAnimator = dialogScript.ParentGO;
-      this.ShowPopupAnimation("ShowNoteDialog", showDialog, null, null, true, dialogAnimator);
+      var parentGo = dialogScript.ParentGO;
+      this.ShowPopupAnimation("ShowNoteDialog", showDialog, null, null, true, parentGo);
     }
 
     public void ShowMapNoticeDialog(System.Action callBack, string title, string desc) {
@@ -216,8 +216,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       dialogScript.ArrangePopup(this.UiCamera, callBack, title, desc);
       dialogScript.CloseMethod += this.HideCurrentDialog;
       dialogScript.CurrentAudioManager = this.CurrentAudioManager;
-      var dialogAnimator = dialogScript.ParentGO;
-      this.ShowPopupAnimation("ShowMapNoticeDialog", showDialog, null, null, true, dialogAnimator, null, null,
+      var parentGo = dialogScript.ParentGO;
+      this.ShowPopupAnimation("ShowMapNoticeDialog", showDialog, null, null, true, parentGo, null, null,
                               () => {
                                 dialogScript.TextEnable();
                               });
@@ -235,8 +235,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       // callBack is called on every close without a null check, so callers must always pass one.
       dialogScript.CloseMethod += (p1, p2, p3) => { callBack(); };
       dialogScript.CurrentAudioManager = this.CurrentAudioManager;
-      var dialogAnimator = dialogScript.ParentGO;
-      this.ShowPopupAnimation("ShowMapAdNoticeDialog", showDialog, null, null, true, dialogAnimator);
+      var parentGo = dialogScript.ParentGO;
+      this.ShowPopupAnimation("ShowMapAdNoticeDialog", showDialog, null, null, true, parentGo);
     }
 
     public void ShowNoticeDialog(System.Action okHandler, System.Action cancelHandler, Sprite sprite) {
@@ -250,8 +250,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       dialogScript.CloseMethod += this.HideCurrentDialog;
       dialogScript.CurrentDialogManager = this;
       dialogScript.CurrentAudioManager = this.CurrentAudioManager;
-      var dialogAnimator = dialogScript.ParentGO;
-      this.ShowPopupAnimation("noticeanim", showDialog, null, null, true, dialogAnimator);
+      var parentGo = dialogScript.ParentGO;
+      this.ShowPopupAnimation("noticeanim", showDialog, null, null, true, parentGo);
     }
 
     public void ShowNovicepacksDialog(System.Action shareButtonClicked, System.Action onCancelButtonClicked, bool enqueue = true) {
@@ -276,8 +276,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       dialogScript.manager = this;
       dialogScript.CloseMethod += this.HideCurrentDialog;
       dialogScript.CurrentAudioManager = this.CurrentAudioManager;
-      var dialogAnimator = dialogScript.ParentGO;
-      this.ShowPopupAnimation("boosterunlock", showDialog, null, null, true, dialogAnimator);
+      var parentGo = dialogScript.ParentGO;
+      this.ShowPopupAnimation("boosterunlock", showDialog, null, null, true, parentGo);
     }
 
     public bool ShowOfflinePayDialog(System.Action<SalePackage> onButtonClicked, System.Action onCancelClicked, SalePackage salePackage) {
@@ -298,8 +298,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       dialogScript.CurrentDialogManager = this;
       dialogScript.CurrentAudioManager = this.CurrentAudioManager;
       dialogScript.ArrangePopup(onButtonClicked, onCancelClicked, this.UiCamera, salePackage);
-      var dialogAnimator = dialogScript.ParentGO;
-      this.ShowPopupAnimation("OfflinePay", showDialog, null, null, true, dialogAnimator);
+      var parentGo = dialogScript.ParentGO;
+      this.ShowPopupAnimation("OfflinePay", showDialog, null, null, true, parentGo);
       return true;
     }
 
@@ -311,8 +311,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       dialogScript.ArrangePopup(onOkButton, onCancelButton);
       dialogScript.CurrentAudioManager = this.CurrentAudioManager;
       dialogScript.CurrentDialogManager = this;
-      var dialogAnimator = dialogScript.ParentGO;
-      this.ShowPopupAnimation("onyuanshop", showDialog, null, null, true, dialogAnimator);
+      var parentGo = dialogScript.ParentGO;
+      this.ShowPopupAnimation("onyuanshop", showDialog, null, null, true, parentGo);
     }
 
     public void ShowOppoDialog(System.Action<bool> getCallBack) {
@@ -323,8 +323,8 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       dialogScript.CurrentAudioManager = this.CurrentAudioManager;
       dialogScript.dialogManager = this;
       dialogScript.ArrangePopup(getCallBack);
-      var dialogAnimator = dialogScript.ParentGO;
-      this.ShowPopupAnimation("showNewPlayerTaskDialog", showDialog, null, null, true, dialogAnimator);
+      var parentGo = dialogScript.ParentGO;
+      this.ShowPopupAnimation("showNewPlayerTaskDialog", showDialog, null, null, true, parentGo);
     }
 
     public void ShowOutOfBombCountDialog(System.Action onButtonClicked, System.Action adHandler, System.Action onCancelClicked) {
@@ -391,9 +391,9 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
         moveBombDialogScript.ArrangePopup();
         // The position is written to the origin and then straight back. The end result is the
         // original position.
-        var outlookPosition = showDialog.transform.position;
+        var originalPosition = showDialog.transform.position;
         showDialog.transform.position = new Vector3(0, 0, 0);
-        showDialog.transform.position = outlookPosition;
+        showDialog.transform.position = originalPosition;
         this.ShowBannerAnimation("outofBombCount", showDialog, moveBombDialogScript.LorlabexImage,
                                  () => {
                                    this.CurrentAudioManager.PlayLongAudioEffect(LongAudioEffectType.StingerEgsClip);
@@ -497,13 +497,13 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
       // dialogs.
       if (this._playScaleAnimation) {
         MapManager.BackButtonDisabled = true;
-        TweenCallback tweenCallback = null;
+        TweenCallback onStart = null;
         TweenCallback onComplete = null;
         // dialogScript is read from popupGo itself, not its parent, so the scale tween needs a
         // DialogScript on the popup root even when bottomGo is given.
         DialogScript dialogScript = popupGo.GetComponent<DialogScript>();
         if (onAnimationStarted != null) {
-          tweenCallback += () => onAnimationStarted();
+          onStart += () => onAnimationStarted();
         }
 
         // With no bottom object, finishing the tween restores the back button and popup input.
@@ -534,7 +534,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
 
         // Count, event and ActiveDialog are set when the tween starts, after FadeDelay, not when
         // it is created. For that delay a second call sees the previous ActiveDialog.
-        tweenCallback += () =>
+        onStart += () =>
         {
                            this.ModifyDialogCount(1);
                            if (this.OnDialogDisplayed != null) {
@@ -554,26 +554,26 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
         };
         dialogScript.transform.DOScale(Vector3.one, this.FadeInDuration)
                                      .SetDelay(this.FadeDelay).SetEase(this.FadeInCurve)
-                                     .OnStart(tweenCallback).OnComplete(onComplete);
+                                     .OnStart(onStart).OnComplete(onComplete);
       } else {
-        Transform outlook = popupGo.transform;
+        Transform popupTransform = popupGo.transform;
         // Start point above the screen, scaled by the camera's orthographic size. For example,
         // size 5 gives y = 5 * 60 + 900 = 1200, and MoveFrom slides in from there to the current
         // position.
-        Vector3 dest = new Vector3(0, this.UiCamera.orthographicSize * 60 + 900, 0);
-        var animations = AnimationItemFactory.CreateWaitAllAnimation(animationName,
-                                                                     Auto.MoveFrom(outlook, dest, 0.4f,
+        Vector3 startPos = new Vector3(0, this.UiCamera.orthographicSize * 60 + 900, 0);
+        var item = AnimationItemFactory.CreateWaitAllAnimation(animationName,
+                                                                     Auto.MoveFrom(popupTransform, startPos, 0.4f,
                                                                                    EaseType.BackOut));
         // The 0.4 s move is shorter than the 1.4 s wait, so the queue holds for 1.4 s before the
         // next queued animation runs.
-        animations.WaitDuration = 1.4f;
+        item.WaitDuration = 1.4f;
         if (onAnimationStarted != null) {
-          animations.OnAnimationStarted += () => onAnimationStarted();
+          item.OnAnimationStarted += () => onAnimationStarted();
         }
 
         MapManager.BackButtonDisabled = true;
         if (bottomGo == null) {
-          animations.OnAnimationEnded += () => {
+          item.OnAnimationEnded += () => {
                                            MapManager.BackButtonDisabled = false;
                                            if (popupGo.GetComponent<CanvasGroup>() != null) {
                                              popupGo.GetComponent<CanvasGroup>().interactable = true;
@@ -591,10 +591,10 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
 
           // In the bottom-object case the leaderboard coroutine runs after the slide-in ends. Any
           // restoring of the back button and input is left to it.
-          animations.OnAnimationEnded += () => this.StartCoroutine(this.LeaderBoardAnimation(bottomGo, landscapeLeaderBoard, actionBeforeLeaderBoard));
+          item.OnAnimationEnded += () => this.StartCoroutine(this.LeaderBoardAnimation(bottomGo, landscapeLeaderBoard, actionBeforeLeaderBoard));
         }
 
-        animations.OnAnimationStarted += () =>
+        item.OnAnimationStarted += () =>
                                     {
                                         this.ModifyDialogCount(1);
                                         if (this.OnDialogDisplayed != null) {
@@ -613,7 +613,7 @@ namespace WelleVo.Lorlabex.CoreUI.Scripts.Dialogs
 
         // Queued rather than played, so the started handlers, and with them ModifyDialogCount and
         // ActiveDialog, run only when the queue reaches this item.
-        this.QueueDialog(animations);
+        this.QueueDialog(item);
       }
     }
   }
